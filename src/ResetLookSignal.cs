@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Carries no data; built from "ResetLook".
+/// </summary>
+public class ResetLookSignal : ISignalStructure
+{
+}

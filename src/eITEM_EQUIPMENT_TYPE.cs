@@ -1,0 +1,12 @@
+public enum eITEM_EQUIPMENT_TYPE
+{
+	NONE,
+	ENCHANT_ITEM_WEAPON,
+	ENCHANT_ITEM_GUARD,
+	ENCHANT_ITEM_ACCE,
+	ENCHANT_ITEM_JEWEL,
+	/// <summary>
+	/// MAX is 5, one past ENCHANT_ITEM_JEWEL at 4.
+	/// </summary>
+	MAX
+}

@@ -1,0 +1,11 @@
+public enum eRANK_TYPE : byte
+{
+	NONE,
+	CHARACTER_POINT_TOTAL,
+	TEAM_LEVEL,
+	PVP_TAGMATCH = 7,
+	/// <summary>
+	/// MAX is 8, one past PVP_TAGMATCH, and the values 3 to 6 have no name.
+	/// </summary>
+	MAX
+}
