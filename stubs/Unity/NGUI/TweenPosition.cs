@@ -1,0 +1,46 @@
+// Replacement for NGUI's TweenPosition (NGUI 2.x API): tweens the object's local position from
+// `from` to `to`.
+using UnityEngine;
+
+public class TweenPosition : UITweener
+{
+	public Vector3 from;
+	public Vector3 to;
+
+	Transform mTrans;
+
+	public Transform cachedTransform
+	{
+		get
+		{
+			if (mTrans == null)
+				mTrans = transform;
+			return mTrans;
+		}
+	}
+
+	public Vector3 position
+	{
+		get { return cachedTransform.localPosition; }
+		set { cachedTransform.localPosition = value; }
+	}
+
+	protected override void OnUpdate(float factor, bool isFinished)
+	{
+		position = from * (1f - factor) + to * factor;
+	}
+
+	/// <summary>Tweens the object from where it is to pos over duration seconds; at once when duration is not positive.</summary>
+	public static TweenPosition Begin(GameObject go, float duration, Vector3 pos)
+	{
+		TweenPosition comp = UITweener.Begin<TweenPosition>(go, duration);
+		comp.from = comp.position;
+		comp.to = pos;
+		if (duration <= 0f)
+		{
+			comp.Sample(1f, true);
+			comp.enabled = false;
+		}
+		return comp;
+	}
+}

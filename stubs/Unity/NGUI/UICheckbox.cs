@@ -1,0 +1,139 @@
+// Replacement for NGUI's UICheckbox (NGUI 2.x API, with this game's additions StartCheck, InitCheck
+// and CheckGroup): a checkbox or radio button toggled by clicks. A change sets the static current,
+// calls onStateChange and sends functionName with the new state to eventReceiver (its own object
+// when that is null). Checking a box of a radio group (radioButtonRoot) unchecks the other boxes
+// under the root; a checked radio box cannot be unchecked by itself unless optionCanBeNone. A box
+// takes its starting state (startsChecked) quietly.
+using UnityEngine;
+
+public class UICheckbox : MonoBehaviour
+{
+	public delegate void OnStateChange(bool state);
+
+	/// <summary>The checkbox whose change is being announced, while its receivers run.</summary>
+	public static UICheckbox current;
+
+	public UISprite checkSprite;
+	public bool startsChecked = true;
+	public Transform radioButtonRoot;
+	public bool optionCanBeNone = false;
+	public GameObject eventReceiver;
+	public string functionName = "OnActivate";
+	public OnStateChange onStateChange;
+
+	/// <summary>This game's switch: with it off the box ignores its radio group and checks on its own.</summary>
+	public bool CheckGroup = true;
+
+	bool mChecked = true;
+	bool mAwake = false;
+	bool mStarted = false;
+	bool mAnnounceAtStart = false;
+
+	bool InGroup
+	{
+		get { return CheckGroup && radioButtonRoot != null; }
+	}
+
+	/// <summary>Whether the box is checked (before it wakes, its starting state).</summary>
+	public bool isChecked
+	{
+		get { return mAwake ? mChecked : startsChecked; }
+		set
+		{
+			if (!InGroup || value || optionCanBeNone || !mStarted)
+				Set(value, false);
+		}
+	}
+
+	void Awake()
+	{
+		mAwake = true;
+		mChecked = startsChecked;
+		ShowState();
+	}
+
+	// A box starts in the state it was given quietly; only a StartCheck made before Start is
+	// announced here.
+	void Start()
+	{
+		mStarted = true;
+		if (mAnnounceAtStart)
+		{
+			mAnnounceAtStart = false;
+			Set(startsChecked, true);
+		}
+	}
+
+	void OnClick()
+	{
+		if (enabled)
+			isChecked = !isChecked;
+	}
+
+	/// <summary>
+	/// This game's call: puts the box in that state and announces it even if it already had it
+	/// (a checked box also unchecks the rest of its group). Before Start the state is taken at once
+	/// and announced when the box starts.
+	/// </summary>
+	public void StartCheck(bool state = true)
+	{
+		startsChecked = state;
+		if (mStarted)
+			Set(state, true);
+		else
+		{
+			mChecked = state;
+			ShowState();
+			mAnnounceAtStart = true;
+		}
+	}
+
+	/// <summary>This game's call: sets the state quietly, without announcing it or touching the group.</summary>
+	public void InitCheck(bool state)
+	{
+		startsChecked = state;
+		mChecked = state;
+		mAnnounceAtStart = false;
+		ShowState();
+	}
+
+	void Set(bool state, bool force)
+	{
+		if (!mStarted)
+		{
+			mChecked = state;
+			startsChecked = state;
+			ShowState();
+			return;
+		}
+		if (mChecked == state && !force)
+			return;
+
+		if (state && InGroup)
+		{
+			foreach (UICheckbox cb in radioButtonRoot.GetComponentsInChildren<UICheckbox>(true))
+			{
+				if (cb != this && cb.isChecked)
+					cb.Set(false, false);
+			}
+		}
+
+		mChecked = state;
+		ShowState();
+
+		UICheckbox previous = current;
+		current = this;
+		if (onStateChange != null)
+			onStateChange(state);
+		GameObject receiver = eventReceiver != null ? eventReceiver : gameObject;
+		if (!string.IsNullOrEmpty(functionName))
+			receiver.SendMessage(functionName, state, SendMessageOptions.DontRequireReceiver);
+		current = previous;
+	}
+
+	void ShowState()
+	{
+		if (checkSprite != null)
+			checkSprite.alpha = mChecked ? 1f : 0f;
+	}
+}

@@ -1,0 +1,14 @@
+// Stand-in for UnityEngine.WaitForSeconds (Unity 4 API): a coroutine resumes once this many seconds
+// of scaled time have passed.
+namespace UnityEngine
+{
+	public sealed class WaitForSeconds : YieldInstruction
+	{
+		internal readonly float m_Seconds;
+
+		public WaitForSeconds(float seconds)
+		{
+			m_Seconds = seconds;
+		}
+	}
+}
