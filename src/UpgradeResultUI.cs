@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 
-using Debug = Debug_<UpgradeResultUI>;
 
 public class UpgradeResultUI : MonoBehaviour 
 {

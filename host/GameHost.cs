@@ -1,0 +1,125 @@
+using System;
+using System.Collections.Generic;
+using System.Text;
+using UnityEngine;
+
+/// <summary>
+/// Does the engine's part for the game: creates the first scene's frame object, runs the player
+/// loop, creates each scene's frame object when the game loads a scene, and delivers the player's
+/// input (clicks, typing, keys) the way the engine and NGUI would.
+/// </summary>
+public class GameHost
+{
+	public const string FirstScene = "TitleScene";
+
+	// Scene name to the class of the frame object the scene holds.
+	static readonly Dictionary<string, Type> s_SceneFrames = new Dictionary<string, Type>
+	{
+		{ "TitleScene", typeof(DnTitleFrame) },
+		{ "LoginScene", typeof(DnLoginFrame) },
+		{ "NetworkFailedScene", typeof(DnNetworkCheckFrame) },
+	};
+
+	public GameHost()
+	{
+		EngineLoop.LevelLoaded = CreateSceneFrame;
+	}
+
+	public bool HasQuit
+	{
+		get { return EngineLoop.HasQuit; }
+	}
+
+	public void Boot()
+	{
+		EngineLoop.LevelLoaded = CreateSceneFrame;
+		Application.LoadLevel( FirstScene );
+		EngineLoop.Step();
+	}
+
+	static void CreateSceneFrame( string sceneName )
+	{
+		Type frame;
+		if( !s_SceneFrames.TryGetValue( sceneName, out frame ) )
+		{
+			UnityEngine.Debug.LogWarning( "Host: no frame for scene " + sceneName );
+			return;
+		}
+		new GameObject( frame.Name.Substring( 2 ) ).AddComponent( frame );
+	}
+
+	public void Step( int frames = 1 )
+	{
+		for( int i = 0; i < frames && !EngineLoop.HasQuit; ++i )
+			EngineLoop.Step();
+	}
+
+	// An active object by its path of names from a root ("A/B/C"), or by the end of its path
+	// ("B/C") when only one object's path ends so.
+	public static GameObject Find( string path )
+	{
+		path = path.Trim().Trim( '/' );
+		GameObject found = null;
+		int count = 0;
+		foreach( Transform t in UnityEngine.Object.FindObjectsOfType<Transform>() )
+		{
+			GameObject go = t.gameObject;
+			string full = PathOf( go );
+			if( full == path )
+				return go;
+			if( full.EndsWith( "/" + path ) )
+			{
+				found = go;
+				++count;
+			}
+		}
+		return count == 1 ? found : null;
+	}
+
+	public static string PathOf( GameObject go )
+	{
+		StringBuilder sb = new StringBuilder( go.name );
+		for( Transform t = go.transform.parent; t != null; t = t.parent )
+			sb.Insert( 0, t.name + "/" );
+		return sb.ToString();
+	}
+
+	public bool Click( string path )
+	{
+		GameObject go = Find( path );
+		return go != null && UICamera.Click( go );
+	}
+
+	public bool Type( string path, string text )
+	{
+		GameObject go = Find( path );
+		return go != null && UICamera.Type( go, text );
+	}
+
+	public bool Key( string name )
+	{
+		KeyCode key;
+		if( !Enum.TryParse( name, true, out key ) )
+			return false;
+		Input.PressKey( key );
+		return true;
+	}
+
+	// The path and text of every active label, and the path of every active button, under the UI
+	// roots.
+	public List<string> Show()
+	{
+		List<string> lines = new List<string>();
+		foreach( UIRoot root in UnityEngine.Object.FindObjectsOfType<UIRoot>() )
+		{
+			foreach( UILabel label in root.GetComponentsInChildren<UILabel>() )
+				lines.Add( "label  " + PathOf( label.gameObject ) + " = " + label.text );
+			foreach( Collider c in root.GetComponentsInChildren<Collider>() )
+			{
+				if( c.enabled )
+					lines.Add( "button " + PathOf( c.gameObject ) );
+			}
+		}
+		return lines;
+	}
+}

@@ -1,0 +1,10 @@
+/// <summary>
+/// The task of the achievements.
+/// </summary>
+public class AchievementTask : Task<AchievementTask>
+{
+	public AchievementTask()
+	{
+		Instance = this;
+	}
+}

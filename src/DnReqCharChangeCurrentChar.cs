@@ -1,0 +1,4 @@
+public class DnReqCharChangeCurrentChar
+{
+	public long m_nChangeCharacterUnique;
+}

@@ -1,0 +1,10 @@
+/// <summary>
+/// The task of the dragon road.
+/// </summary>
+public class DragonRoadTask : Task<DragonRoadTask>
+{
+	public DragonRoadTask()
+	{
+		Instance = this;
+	}
+}

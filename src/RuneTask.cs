@@ -1,0 +1,10 @@
+/// <summary>
+/// The task of runes.
+/// </summary>
+public class RuneTask : Task<RuneTask>
+{
+	public RuneTask()
+	{
+		Instance = this;
+	}
+}

@@ -1,0 +1,46 @@
+using UnityEngine;
+
+/// <summary>
+/// The screen of the VIP grades and their rewards; one reward a grade, each received once (a bit
+/// a grade in VipSystemTask.m_nVipRewardItemFlag).
+/// </summary>
+public class VIPInfoUI : GeneralUI
+{
+	public static string _MY_NAME = "VIPInfoUI";
+
+	private static VIPInfoUI m_Instance = null;
+
+	/// <summary>
+	/// The screen, loaded the first time.
+	/// </summary>
+	public static VIPInfoUI Instance
+	{
+		get
+		{
+			if( m_Instance == null && MonoSingleton<UIManager>.instance.Load( _MY_NAME ) )
+				m_Instance = MonoSingleton<UIManager>.instance.GetUIComponent<VIPInfoUI>( UIList.VIPInfoUI );
+
+			return m_Instance;
+		}
+	}
+
+	/// <summary>
+	/// The mark on each grade's reward that it has been received, by grade.
+	/// </summary>
+	public GameObject[] m_goReceived;
+
+	void OnDestroy()
+	{
+		m_Instance = null;
+	}
+
+	/// <summary>
+	/// Marks the rewards received, from the flag that the last reward answer brought.
+	/// </summary>
+	public void ReFreshItemInfo()
+	{
+		int nFlag = Task<VipSystemTask>.Instance.m_nVipRewardItemFlag;
+		for( int i = 0; i < m_goReceived.Length; ++i )
+			NGUITools.SetActive( m_goReceived[i], ( nFlag & ( 1 << i ) ) != 0 );
+	}
+}
