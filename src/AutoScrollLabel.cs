@@ -58,7 +58,7 @@ public class AutoScrollLabel : MonoBehaviour
         if(font == null)
         {
             GameObject pFontPrefab = Singleton<EtResMng>.Instance.Load<GameObject>("UI_Font!/GoDoB_Font");
-			GameObject pFont = SundriesFunc.Instantiate<GameObject>(pFontPrefab);
+			GameObject pFont = SundriesFunc.Instantiate(pFontPrefab);
             font = pFont.GetComponent<UIFont>();
         }
     }

@@ -34,7 +34,7 @@ class CashDragDrop : DragDropBase
 		
 		DnObjectCheckBox objChecked = 	GetComponent<DnObjectCheckBox>();
 		// A deactivated check box is set to selected when a drag starts.
-		if( objChecked != null && objChecked.CheckState == DnObjectCheckBox.ECheckState.eDeactivate )
+		if( objChecked != null && objChecked.CheckState == DnObjectCheckBox.ECheckState.eDisable )
 		{
 			objChecked.CheckState = DnObjectCheckBox.ECheckState.eSelect;
 		}

@@ -846,6 +846,7 @@ public class CharInfoUI : LobbyMenuUI {
 		CEHCK = 0,
 		CANCEL,
 		NOT_DELETE,
+		REGIST = CEHCK,
 	}
 
 	/// <summary>
@@ -1242,6 +1243,7 @@ public class CharInfoUI : LobbyMenuUI {
 		UI_TYPE_GEM_MIX,
 		UI_TYPE_DELETE,
 		UI_TYPE_BREAKUP,
+		UI_TYPE_INVEN,
 	}
 
 	private enum SORT_TYPE {

@@ -4,4 +4,10 @@
 public class DnAchievementNet
 {
 	public int m_nTableID;
+
+	// The achievement's row of the table.
+	public THachievement RESOURCE
+	{
+		get { return Singleton<DnTableMng>.Instance.GetItem<THachievement>( m_nTableID ); }
+	}
 }

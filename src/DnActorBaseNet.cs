@@ -16,4 +16,51 @@ public class DnActorBaseNet
 	{
 		get { return NetworkUtility.CharToString( m_szAccountNickname ); }
 	}
+
+	// Makes the character's actor: one of the player's own characters is a DnLocalPlayerActor,
+	// another player's a DnPlayerActor. bRegist puts it in the list of actors by unique ID
+	// (CSmartList), bAI gives it the AI's components, bUIModel puts it on the "gui" layer for the
+	// screens that show it.
+	public DnActor MakeActor( EtActionBase.USE_ELENEMT eUseElement, bool bRegist = true, bool bAI = true, bool bUIModel = false )
+	{
+		DnActor kActor;
+		if( Task<PlayerTask>.Instance != null && Task<PlayerTask>.Instance.IsMyCharacter( CharacterUnique ) )
+			kActor = DnActor.Create<DnLocalPlayerActor, DnPlayerState>( ClassID, eUseElement );
+		else
+			kActor = DnActor.Create<DnPlayerActor, DnPlayerState>( ClassID, eUseElement );
+
+		DnActorState kState = kActor.State;
+		kState.ClassID = ClassID;
+		kState.Level = Level;
+		kState.Experience = EXP;
+		kActor.CharNickName = AccountNickname;
+		kActor.UniqueID = CharacterUnique;
+		if( bRegist )
+			kActor.Regist();
+
+		foreach( DnItemNet kItemNet in m_kItemNets )
+		{
+			if( kItemNet == null || kItemNet.ItemID == 0 )
+				continue;
+			DnItem kItem = DnItem.Create( kItemNet, bRegist );
+			if( kItem != null )
+				kActor.PartsBody.EquipFromItem( kItem, false );
+		}
+
+		if( bAI )
+		{
+			kActor.gameObject.AddComponent<MAAiComponent>();
+			kActor.gameObject.AddComponent<MAAiReceiver>();
+		}
+		kActor.Initialize();
+		if( bUIModel )
+			SundriesFunc.ChangeLayer( kActor.gameObject, "gui" );
+		return kActor;
+	}
+
+	// The items the character wears, after they changed on its actor.
+	public void ResetItemNet( DnItemNet[] kItemNets )
+	{
+		m_kItemNets = kItemNets != null ? kItemNets : new DnItemNet[0];
+	}
 }

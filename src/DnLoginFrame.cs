@@ -1,7 +1,9 @@
 using UnityEngine;
 
 /// <summary>
-/// The frame of the login scene.
+/// The frame of the login scene: it holds the login state machine, which LoginTask drives
+/// (LOGIN leads to the village, CHARCREATE to character creation), opens the login screen and
+/// asks the server whether this client's version may play.
 /// </summary>
 public class DnLoginFrame : MonoBehaviour
 {
@@ -11,16 +13,31 @@ public class DnLoginFrame : MonoBehaviour
 	{
 		Instance = this;
 		DnMainFrame.sceneType = DnMainFrame.SceneType.login;
+
+		PlayMakerFSM fsm = gameObject.AddComponent<PlayMakerFSM>();
+		fsm.fsmResource = "Fsm/Login";
+		Task<LoginTask>.Instance.currentFSM = fsm;
+	}
+
+	void Start()
+	{
+		New_LoginUI loginUI = MonoSingleton<UIManager>.instance.OpenUI( UIList.New_LoginUI ) as New_LoginUI;
+		loginUI.Set( New_LoginUI.eState.Login );
+		Task<LoginTask>.Instance.ReqCheckVersion();
 	}
 
 	void OnDestroy()
 	{
 		if( Instance == this )
 			Instance = null;
+		if( MonoSingleton<UIManager>.instance.IsActiveUI( UIList.New_LoginUI ) )
+			MonoSingleton<UIManager>.instance.CloseUI( UIList.New_LoginUI );
 	}
 
-	// A new account has no character yet: the intro plays before the character is made.
+	// A new account has no character yet. The intro movie would play here; there is no movie
+	// player, so the player goes on to make a character.
 	public void StartIntroMovie()
 	{
+		Task<LoginTask>.Instance.currentFSM.SendEvent( "CHARCREATE" );
 	}
 }

@@ -33,7 +33,7 @@ public class DnNetworkCheckFrame : MonoBehaviour
 
 		// A successful download of this file is taken as proof that the network works. Its
 		// contents are never read.
-		string resourceVerUrl = "http://download.game-patch.example/PatchDown/Android";
+		string resourceVerUrl = "http://" + GameDefine.Server.game_web_url + "/PatchDown/Android";
 		// 체크파일은 교체되면 안되므로 캐쉬가 남지 않는 정적인 파일 필요, 되도록 없는 파일  
 		using (WWW www = new WWW(resourceVerUrl+"/Resources.xml"))
 		{

@@ -66,6 +66,19 @@ public static class DnProtocol
 		AUTO_COMBAT			= 5,
 		VIP_GRADE_UP		= 6,
 		DUNGEON_RESULT_ITEM	= 18,	// ClearResultBoxUI sends this number as it stands
+		INVENTORY_UPGRADE	= 19,
+		POST_READ				= 20,
+		POST_GET_ITEM			= 21,
+		POST_DELETE				= 22,
+		TIME_COUNT_UPDATE		= 23,
+		READ_ACHIEVEMENT		= 24,
+		ACHIEVEMENT_COMPLETE	= 25,
+		WEALTH_EXCHANGE_2		= 26,
+		CASH_BUY				= 27,
+		MAKE_DUNGEON			= 28,
+		ENTER_DUNGEON			= 29,
+		DUNGEON_CLEAR_INFO		= 30,
+		DUNGEON_THEME_ITEM		= 31,
 	}
 
 	public enum eSubCommand_Login : byte
@@ -90,6 +103,17 @@ public static class DnProtocol
 		DELETE				= 3,
 		CHANGE_COLOR		= 4,
 		ALTAR_INFO			= 5,
+		SECOND_CREATE_CHAR	= 6,
+		EQUIP_AVATAR		= 7,
+		CHANGE_SHOW_AVATAR	= 8,
+		CHECK_STAR_COUNT	= 9,
+		ALTAR_ENTER			= 10,
+		ALTAR_RESET_STAGE	= 11,
+		ALTAR_AUTO_MATCH	= 12,
+		ALTAR_SELECT_CHAR	= 13,
+		ALTAR_RESULT		= 14,
+		PVP_ADD_CHAR		= 15,
+		PVP_RESULT			= 16,
 	}
 
 	public enum eSubCommand_GameServer : byte
@@ -111,10 +135,25 @@ public static class DnProtocol
 		VIP_TEST						= 10,
 		CRAFT_BREAK_UP_ITEM				= 11,
 		CRAFT_MAKE_UP_ITEM				= 12,
+		CHANGE_ITEM						= 13,
+		SELL_ITEM						= 14,
+		OPEN_SOCKET						= 15,
+		ADD_GEM							= 16,
+		MIX_GEM							= 17,
+		IS_CRAFT_ITEM					= 18,
+		GACHA							= 19,
+		GACHA_RENEW						= 20,
+		RANDOM_ITEM_STORE_RENEW			= 21,
+		ITEM_STORE_BUY					= 22,
 	}
 
 	public enum eSubCommand_Village : byte
 	{
+		STRUCTURE_INFO		= 1,
+		WORKER_NPC_INFO		= 2,
+		WORK_STATUS			= 3,
+		ADD_WORKER_NPC		= 4,
+		REMOVE_WORKER_NPC	= 5,
 	}
 
 	// The GM commands: GOCommandManager names each command after its member here.
@@ -139,14 +178,32 @@ public static class DnProtocol
 	public enum eSubCommand_Social : byte
 	{
 		FRIEND_REGISTRATION	= 1,
+		FRIEND_LIST				= 2,
+		FRIEND_ADD				= 3,
+		FRIEND_REMOVE			= 4,
+		FRIEND_REQUEST_REMOVE	= 5,
+		SEARCH_FRIEND			= 6,
+		FRIEND_RECOMMEND_LIST	= 7,
+		DELETE_FRIEND_LIST		= 8,
+		ACTION_LOG				= 9,
+		GET_NICKNAME			= 10,
+		PROFILE_CHANGE			= 11,
+		GOLD_TREE_INFO			= 12,
+		GOLD_TREE_TAKE			= 13,
 	}
 
 	public enum eSubCommand_Search : byte
 	{
+		SEARCH_ITEM_LIST		= 1,
+		SEARCH					= 2,
+		RANKING_LIST			= 3,
 	}
 
 	public enum eSubCommand_Exchange : byte
 	{
+		REGISTER		= 1,
+		SEARCH			= 2,
+		REGISTER_LIST	= 3,
 	}
 
 	public enum eSubCommand_Collection : byte
@@ -158,10 +215,13 @@ public static class DnProtocol
 	public enum eSubCommand_Event : byte
 	{
 		EVENT_SHOP_INFO	= 1,
+		ATTENDANCE_INFO			= 2,
 	}
 
 	public enum eSubCommand_DragonRoad : byte
 	{
+		START			= 1,
+		END				= 2,
 	}
 
 	public enum eSubCommand_Test : byte

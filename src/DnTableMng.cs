@@ -98,6 +98,19 @@ public class DnTableMng : Singleton<DnTableMng>
 	}
 
 	/// <summary>
+	/// The first row of the table whose column szColumn holds value, or null when the table or
+	/// the value is not found.
+	/// </summary>
+	public ITableHeader Value2Item<T>( string szTable, string szColumn, T value )
+	{
+		EtTable table = GetTable( szTable );
+		if( table == null )
+			return null;
+
+		return table.Value2Item<T>( szColumn, value );
+	}
+
+	/// <summary>
 	/// Every row of the table whose column szColumn holds value, in table order. The list is never
 	/// null: empty when the table or the value is not found. bWarnNoTable and bWarnNoItem log those
 	/// two cases.

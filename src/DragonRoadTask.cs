@@ -1,10 +1,124 @@
+using System.Collections.Generic;
+
 /// <summary>
-/// The task of the dragon road.
+/// The task of the dragon road: a road (a preset, THdragonroadpreset) of stages played one after
+/// another (THdragonroadstage, by _PresetID and _Stage). It keeps the road and the stage reached as
+/// the server told; a stage is started (START) and ended (END), and the end of a cleared stage
+/// opens its reward box, after which the next stage's reward shows (DL_NextStageRewardViewUI).
 /// </summary>
-public class DragonRoadTask : Task<DragonRoadTask>
+public class DragonRoadTask : Task<DragonRoadTask>, IDnNetMsg, IDnNetMsgWorker
 {
+	public DnNetMsgOperator NetMsgOperator { get; private set; }
+
+	/// <summary>
+	/// The road and the number of its last stage cleared (0 before the first).
+	/// </summary>
+	public int PresetID { get; private set; }
+	public int StageNum { get; private set; }
+
+	/// <summary>
+	/// The stage being played (a THdragonroadstage row); 0 while none is.
+	/// </summary>
+	public int CurrentStageTableID { get; private set; }
+
 	public DragonRoadTask()
 	{
+		NetMsgOperator = new DnNetMsgOperator( this );
 		Instance = this;
+	}
+
+	public override void Initialize()
+	{
+		PresetID = 0;
+		StageNum = 0;
+		CurrentStageTableID = 0;
+	}
+
+	public override void Destroy()
+	{
+		Singleton<PmNetworkManager>.Instance.RemoveNetMsgWorker( this );
+	}
+
+	/// <summary>
+	/// The stage nStage of road nPresetID; null when the road has no such stage.
+	/// </summary>
+	public THdragonroadstage GetStage( int nPresetID, int nStage )
+	{
+		foreach( ITableHeader header in Singleton<DnTableMng>.Instance.Value2ItemList<int>( "dragonroadstage", "_PresetID", nPresetID, false, false ) )
+		{
+			THdragonroadstage row = header as THdragonroadstage;
+			if( row != null && row._Stage == nStage )
+				return row;
+		}
+		return null;
+	}
+
+	/// <summary>
+	/// Starts the stage nStageTableID of the road.
+	/// </summary>
+	public void RequestDragonRoadStart( int nStageTableID )
+	{
+		CurrentStageTableID = nStageTableID;
+
+		DnReqDragonRoadStart kRequest = new DnReqDragonRoadStart();
+		kRequest.m_nAccountID = Singleton<PmNetworkManager>.Instance.AccountUnique;
+		kRequest.m_nTableID = nStageTableID;
+		Singleton<PmNetworkManager>.Instance.SendWebPacketDragonRoad( DnProtocol.eSubCommand_DragonRoad.START, kRequest );
+	}
+
+	[DnRPC_DragonRoad( DnProtocol.eSubCommand_DragonRoad.START )]
+	void OnResDragonRoadStart( DnResDragonRoadStart kResponse )
+	{
+		if( kResponse.m_nResult != (int)DnProtocol.eResult.SUCCESS )
+		{
+			CurrentStageTableID = 0;
+			MessageBoxUI.Show( Singleton<UIStringMng>.Instance.GetString( 5019 ), string.Format( "ErrorCode : {0}", kResponse.m_nResult ) );
+			return;
+		}
+
+		Task<TimeCountTask>.Instance.SetCurrentCount( eTIME_COUNT.KEY, (short)kResponse.m_nCurrentKeyCount );
+
+		THdragonroadstage kStage = Singleton<DnTableMng>.Instance.GetItem<THdragonroadstage>( CurrentStageTableID, false );
+		if( kStage != null )
+			PresetID = kStage._PresetID;
+
+		// The road's state machine plays the stage.
+		if( Task<DungeonTask>.Instance.dungeonFSM != null )
+			Task<DungeonTask>.Instance.dungeonFSM.SendEvent( "NEXT" );
+	}
+
+	/// <summary>
+	/// Ends the stage being played; bCompleted when it was cleared.
+	/// </summary>
+	public void RequestDragonRoadEnd( bool bCompleted )
+	{
+		DnReqDragonRoadEnd kRequest = new DnReqDragonRoadEnd();
+		kRequest.m_nAccountID = Singleton<PmNetworkManager>.Instance.AccountUnique;
+		kRequest.m_nTableID = CurrentStageTableID;
+		kRequest.m_bCompleted = bCompleted;
+		Singleton<PmNetworkManager>.Instance.SendWebPacketDragonRoad( DnProtocol.eSubCommand_DragonRoad.END, kRequest );
+	}
+
+	[DnRPC_DragonRoad( DnProtocol.eSubCommand_DragonRoad.END )]
+	void OnResDragonRoadEnd( DnResDragonRoadEnd kResponse )
+	{
+		CurrentStageTableID = 0;
+		if( kResponse.m_nResult != (int)DnProtocol.eResult.SUCCESS )
+		{
+			MessageBoxUI.Show( Singleton<UIStringMng>.Instance.GetString( 5019 ), string.Format( "ErrorCode : {0}", kResponse.m_nResult ) );
+			return;
+		}
+
+		PresetID = kResponse.m_nPresetID;
+		StageNum = kResponse.m_nStageNum;
+		Task<TimeCountTask>.Instance.SetCurrentCount( eTIME_COUNT.KEY, (short)kResponse.m_nResultKey );
+
+		if( !kResponse.m_bCompleted )
+			return;
+
+		// The cleared stage's reward box.
+		ClearResultBoxUI kBoxUI = MonoSingleton<UIManager>.instance.OpenUI( UIList.ClearResultBoxUI ) as ClearResultBoxUI;
+		if( kBoxUI != null )
+			kBoxUI.Open( false );
 	}
 }

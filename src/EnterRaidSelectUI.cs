@@ -59,7 +59,7 @@ public class EnterRaidSelectUI : MonoBehaviour
 	void CheckPlayableRaidStage()
 	{
 		// Only dungeon sets of the community type are listed as raid stages.
-		List< ITableHeader > DungeonSetTable = Singleton<DnTableMng>.Instance.Value2ItemList<int>( "dungeonset", "_DungeonType", (int)THdungeonset._D_TYPE.COMMUNITY , false);
+		List< ITableHeader > DungeonSetTable = Singleton<DnTableMng>.Instance.Value2ItemList<int>( "dungeonset", "_DungeonType", (int)THdungeonset.DUNGEON_TYPE.COMMUNITY , false);
 
 		foreach ( THdungeonset table in DungeonSetTable )
 		{

@@ -46,6 +46,36 @@ public class EtTable
 		return m_listItem[nIndex] as T;
 	}
 
+	/// <summary>
+	/// The rows in table order.
+	/// </summary>
+	public IEnumerable<ITableHeader> Values
+	{
+		get { return m_listItem; }
+	}
+
+	/// <summary>
+	/// The TableID of the row at nIndex in table order, or 0 outside the table.
+	/// </summary>
+	public int Index2ItemID( int nIndex )
+	{
+		if( nIndex < 0 || nIndex >= m_listItem.Count )
+			return 0;
+
+		return m_listItem[nIndex].TableID;
+	}
+
+	/// <summary>
+	/// The TableIDs of the rows in table order.
+	/// </summary>
+	public List<int> GetTableIDList()
+	{
+		List<int> list = new List<int>( m_listItem.Count );
+		foreach( ITableHeader item in m_listItem )
+			list.Add( item.TableID );
+		return list;
+	}
+
 	public bool IsExistItem( int nTableID )
 	{
 		return m_dicItem.ContainsKey( nTableID );
@@ -87,18 +117,25 @@ public class EtTable
 	/// <summary>
 	/// Every row whose column szColumn holds value, in table order; empty when none does.
 	/// </summary>
-	public List<ITableHeader> Value2ItemList<T>( string szColumn, T value )
+	// bWarnNoColumn and bWarnNoItem log a warning when the column is unknown or no row matches.
+	public List<ITableHeader> Value2ItemList<T>( string szColumn, T value, bool bWarnNoColumn = false, bool bWarnNoItem = false )
 	{
 		List<ITableHeader> list = new List<ITableHeader>();
 		FieldInfo field = _GetColumn( szColumn );
 		if( field == null )
+		{
+			if( bWarnNoColumn )
+				Debug.LogWarning( "EtTable.Value2ItemList : no column " + szColumn );
 			return list;
+		}
 
 		foreach( ITableHeader item in m_listItem )
 		{
 			if( _IsEqual( field.GetValue( item ), value ) )
 				list.Add( item );
 		}
+		if( bWarnNoItem && list.Count == 0 )
+			Debug.LogWarning( "EtTable.Value2ItemList : no row with " + szColumn + " = " + value );
 		return list;
 	}
 

@@ -227,7 +227,7 @@ public class FriendListItem : MonoBehaviour {
 
                 // Plus is offered only to accounts with no existing social relation; with no
                 // account it is hidden.
-                if (accountInfo != null && accountInfo.socialState == SocialTask.eSocialType.None)
+                if (accountInfo != null && accountInfo.socialState == SocialTask.eSocialState.None)
                     m_PlusBtn.gameObject.SetActiveRecursively(true);
                 else
                     m_PlusBtn.gameObject.SetActiveRecursively(false);

@@ -106,7 +106,7 @@ public class GachaExpectancyItem : MonoBehaviour
 		{
 			// Detail info only changes while the store is ready, so selecting during a draw does
 			// nothing.
-			if (GachaStoreUI.Instance.phase != GachaStoreUI.Phase.PHASE_READY) return;
+			if (GachaStoreUI.Instance.phase != GachaStoreUI.GachaEffectPhase.None) return;
 			GachaStoreUI.Instance.SetItemDetailInfo(itemInfo);
 		}
 	}

@@ -1,7 +1,9 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// The left part of the lobby's gauges: the player's VIP grade and level. Loaded through UIManager
+/// The left part of the lobby's gauges: the player's team level, VIP grade and level, and the
+/// alarm of unread text notices (TextNoticeUI reads the notices from m_dicTextNoticeInfo). Loaded through UIManager
 /// from the view UI/NewUI/HUD_LobbyUI_Left the first time it is asked for.
 /// </summary>
 public class HUD_LobbyUI_Left : MonoBehaviour
@@ -24,8 +26,32 @@ public class HUD_LobbyUI_Left : MonoBehaviour
 		}
 	}
 
+	/// <summary>
+	/// A text notice of the lobby, as TextNoticeUI lists it; the dates are in a form that
+	/// DateTime.Parse reads, and the notice shows until strEndDate.
+	/// </summary>
+	public class TextNoticeInfo
+	{
+		public string strNumber = string.Empty;
+		public string strTitle = string.Empty;
+		public string strContents = string.Empty;
+		public string strStartDate = string.Empty;
+		public string strEndDate = string.Empty;
+	}
+
+	/// <summary>
+	/// The text notices by number.
+	/// </summary>
+	public static Dictionary<long, TextNoticeInfo> m_dicTextNoticeInfo = new Dictionary<long, TextNoticeInfo>();
+
+	public UILabel m_lblTeamLevel;
 	public UILabel m_lblVIPGrade;
 	public UILabel m_lblVIPLevel;
+
+	/// <summary>
+	/// The mark of unread notices; TextNoticeUI hides it once they are read.
+	/// </summary>
+	public GameObject m_NoticeAlarm;
 
 	void Awake()
 	{
@@ -43,6 +69,12 @@ public class HUD_LobbyUI_Left : MonoBehaviour
 	public void Update_VIPGradeLabel( THvip kVip )
 	{
 		m_lblVIPGrade.text = null == kVip ? "0" : kVip.TableID.ToString();
+	}
+
+	public void SetTeamLevel( int nTeamLevel )
+	{
+		if( m_lblTeamLevel != null )
+			m_lblTeamLevel.text = nTeamLevel.ToString();
 	}
 
 	public void SetVIPLevel( int nLevel )

@@ -246,7 +246,7 @@ public class ItemDetailInfoUI : MonoBehaviour
     /// 아이템 정보 셋팅.
     /// </summary>
     /// <param name="kItem"></param>
-    public void SetItem(DnItem kItem, int nAddValue, bool isSelectItem)
+    public void SetItem(DnItem kItem, int nAddValue, bool isSelectItem = false)
     {
         // A null item hides both this panel and the set panel. The set panel must have been
         // assigned through SetItemSetUI, or this path throws as well.

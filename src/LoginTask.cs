@@ -519,6 +519,7 @@ internal class LoginTask : Task<LoginTask>, IDnNetMsg, IDnNetMsgWorker
 
 	public void AccountCheck(string strUserID)
 	{
+		this.userID = strUserID;
 		DnReqLoginAccountCheck pkParam = new DnReqLoginAccountCheck(strUserID);
 		Singleton<PmNetworkManager>.Instance.SendWebPacketLogin(DnProtocol.eSubCommand_Login.ACCOUNT_CHECK, new object[] { pkParam });
 	}

@@ -2,13 +2,36 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Hit tests of attacks: which objects of a kind stand inside a fan in front of the attacker.
+/// Hit tests of attacks: which objects of a kind stand inside a fan in front of the attacker, or
+/// inside a sphere.
 /// </summary>
 public static class MGHitObject
 {
+	// A hit: who attacks (Attacker), the object that carries the hit (the actor itself or its
+	// projectile, whose state gives the attack), the signal that makes it (its values: DamageProb,
+	// HitAction...), where it lands, the way it pushes (zero: none) and a share of damage added.
 	public class HitResult
 	{
 		public DnActor Attacker;
+		public MonoBehaviour HitObject;
+		public EtActionSignal Signal;
+		public Vector3 Position;
+		public Vector3 Direction;
+		public float fAddDamageRatio;
+
+		public HitResult()
+		{
+		}
+
+		public HitResult( DnActor attacker, MonoBehaviour hitObject, EtActionSignal signal, Vector3 vPosition, Vector3 vDirection, float fAddDamageRatio )
+		{
+			Attacker = attacker;
+			HitObject = hitObject;
+			Signal = signal;
+			Position = vPosition;
+			Direction = vDirection;
+			this.fAddDamageRatio = fAddDamageRatio;
+		}
 	}
 
 	// The active objects of type T whose distance from vPos on the ground plane lies between
@@ -31,6 +54,19 @@ public static class MGHitObject
 			if( fDistance > 0f && Vector3.Angle( vForward, vTo ) > fAngle * 0.5f )
 				continue;
 			list.Add( obj );
+		}
+		return list;
+	}
+
+	// The active objects of type T within fRadius of vCenter.
+	public static List<T> CalcHitObject<T>( Vector3 vCenter, float fRadius ) where T : Component
+	{
+		List<T> list = new List<T>();
+		float fSqrRadius = fRadius * fRadius;
+		foreach( T obj in Object.FindObjectsOfType<T>() )
+		{
+			if( ( obj.transform.position - vCenter ).sqrMagnitude <= fSqrRadius )
+				list.Add( obj );
 		}
 		return list;
 	}

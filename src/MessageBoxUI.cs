@@ -25,19 +25,34 @@ public class MessageBoxUI : MessageBox
 		}
 	}
 
-	public static void Show( string strMessage )
+	/// <summary>
+	/// Shows the message with an OK button; the box is returned so that a callback can be given
+	/// after (SetCallback).
+	/// </summary>
+	public static MessageBoxUI Show( string strMessage )
 	{
-		Show( string.Empty, strMessage, MessageBoxType.OK, null, null );
+		return Show( string.Empty, strMessage, MessageBoxType.OK, null, null );
 	}
 
 	/// <summary>
 	/// Shows the box; a box that shows already takes the new text, type and callback. Without a
 	/// callback the answer only closes the box.
 	/// </summary>
-	public static void Show( string strTitle, string strMessage, MessageBoxType eType = MessageBoxType.OK, OnReturnCallBack kCallBack = null, object objParam = null )
+	public static MessageBoxUI Show( string strTitle, string strMessage, MessageBoxType eType = MessageBoxType.OK, OnReturnCallBack kCallBack = null, object objParam = null )
 	{
 		// Instance makes this box MessageBox's too, so MessageBox.Show below shows this one.
-		Instance.ReturnCallBack = kCallBack;
+		MessageBoxUI box = Instance;
+		box.ReturnCallBack = kCallBack;
 		MessageBox.Show( strTitle, strMessage, eType, objParam );
+		return box;
+	}
+
+	/// <summary>
+	/// The callback of the answer to the box that shows.
+	/// </summary>
+	public MessageBoxUI SetCallback( OnReturnCallBack kCallBack )
+	{
+		ReturnCallBack = kCallBack;
+		return this;
 	}
 }

@@ -51,5 +51,14 @@ public class MissionListUI : MonoBehaviour
 			m_ePeriod = ePeriod;
 
 		gameObject.SetActive( bOpen );
+
+		// The done missions are read anew each time the list opens.
+		if( bOpen && Task<AchievementTask>.Instance != null )
+			Task<AchievementTask>.Instance.RequestReadAchievement();
+	}
+
+	public void Close()
+	{
+		Open( false, DnAchievement.ePERIOD.NONE );
 	}
 }

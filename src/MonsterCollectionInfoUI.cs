@@ -437,7 +437,7 @@ public class MonsterCollectionInfoUI : MonoBehaviour
 			}
 			if(m_MonCollRewardItemList.Count > 1)
 			{
-				int nCount = m_MonCollRewardItemList.Count;
+				nCount = m_MonCollRewardItemList.Count;
 				bool bIsEven = nCount % 2 == 0;
 
 				for( int n = 0; n < m_MonCollRewardItemList.Count; n++)

@@ -1,9 +1,9 @@
 // The game's own namespaces that files name in a using line and that hold nothing those files use.
+namespace A2 {}
 namespace AssetLoader {}
 namespace BehaviorStructure {}
 namespace Character {}
 namespace ClientStructure {}
-namespace CustomData {}
 namespace DataTable {}
 namespace Devil {}
 namespace Devil.AssetManagement {}
@@ -12,12 +12,14 @@ namespace DnTableData {}
 namespace DrawAPI {}
 namespace EnumPackets {}
 namespace EternityEngine {}
+namespace GameData_define {}
 namespace GameFramework {}
 namespace GameTable {}
 namespace Interest {}
 namespace Map {}
 namespace Mecanim {}
 namespace Network {}
+namespace Network_define {}
 namespace PlayerTaskDefine {}
 namespace Protocol {}
 namespace Rio {}

@@ -1,12 +1,15 @@
 using System.Collections.Generic;
+using UnityEngine;
 
 /// <summary>
 /// The player's account: its characters (the slot uniques of the login reply and the information
 /// CHAR_INFO brings for each), the current character, the team level and what it opens, the VIP
 /// grade and the inventory.
 /// </summary>
-public class PlayerTask : Task<PlayerTask>
+public class PlayerTask : Task<PlayerTask>, IDnNetMsg, IDnNetMsgWorker
 {
+	public DnNetMsgOperator NetMsgOperator { get; private set; }
+
 	public DnInventory Inventory = new DnInventory();
 	// The account's characters whose information has arrived, in slot order.
 	public List<DnActorBaseNet> listCharacters = new List<DnActorBaseNet>();
@@ -22,15 +25,26 @@ public class PlayerTask : Task<PlayerTask>
 	public bool IsOpenAlterDungeon { get; set; }
 	public int CanMakeCharacterCount { get; set; }
 	public int MaxPartyCount { get; set; }
+	// The battle power of all the player's characters, and its value before the last change.
+	public int battlePoint;
+	public int prevBattlePoint;
 
 	// The character uniques by slot (0 for an empty slot), with their nicknames and avatars.
 	private long[] m_nCharacterUniques = new long[0];
 	private string[] m_szCharNicks = new string[0];
 	private int[] m_nAvatarIDs = new int[0];
+	// The characters whose new skills the player has looked at.
+	private HashSet<long> m_setNewSkillChecked = new HashSet<long>();
 
 	public PlayerTask()
 	{
+		NetMsgOperator = new DnNetMsgOperator( this );
 		Instance = this;
+	}
+
+	public override void Destroy()
+	{
+		Singleton<PmNetworkManager>.Instance.RemoveNetMsgWorker( this );
 	}
 
 	public override void Initialize()
@@ -47,6 +61,109 @@ public class PlayerTask : Task<PlayerTask>
 		VIPGrade = 0;
 		TeamLevel = 0;
 		TeamExp = 0;
+		battlePoint = 0;
+		prevBattlePoint = 0;
+		m_setNewSkillChecked.Clear();
+	}
+
+	// The uniques of the account's characters, in slot order.
+	public List<long> charList
+	{
+		get
+		{
+			List<long> list = new List<long>();
+			foreach( long nUnique in m_nCharacterUniques )
+			{
+				if( nUnique != 0 )
+					list.Add( nUnique );
+			}
+			return list;
+		}
+	}
+
+	public bool IsMyCharacter( long nCharacterUnique )
+	{
+		return nCharacterUnique != 0 && System.Array.IndexOf( m_nCharacterUniques, nCharacterUnique ) >= 0;
+	}
+
+	// The character's number in the list (1 for the first); 0 when it is not the player's.
+	public int GetCharIndex( long nCharacterUnique )
+	{
+		return listCharacters.FindIndex( c => c.CharacterUnique == nCharacterUnique ) + 1;
+	}
+
+	// Forgets a deleted character; the current character moves on with the lobby.
+	public void DeleteCharacterUnique( long nCharacterUnique )
+	{
+		int nSlot = System.Array.IndexOf( m_nCharacterUniques, nCharacterUnique );
+		if( nSlot >= 0 )
+		{
+			m_nCharacterUniques[nSlot] = 0;
+			if( nSlot < m_szCharNicks.Length )
+				m_szCharNicks[nSlot] = string.Empty;
+			if( nSlot < m_nAvatarIDs.Length )
+				m_nAvatarIDs[nSlot] = 0;
+		}
+		listCharacters.RemoveAll( c => c.CharacterUnique == nCharacterUnique );
+		if( CurrentCharacterUnique == nCharacterUnique )
+			CurrentCharacterUnique = 0;
+	}
+
+	// Makes the actor the one the player controls: the current character.
+	public void ChangeLocalActor( DnActor kActor )
+	{
+		DnActor.s_LocalActor = kActor;
+		CurrentCharacterUnique = kActor.UniqueID;
+	}
+
+	// Puts the actors of the player's characters back on their places, in list order.
+	public void ResetPosAllMyCharacter( Vector3[] vPositions )
+	{
+		for( int i = 0; i < listCharacters.Count && i < vPositions.Length; ++i )
+		{
+			DnActor kActor = CSmartList<DnActor>.FindFromUniqueID( listCharacters[i].CharacterUnique );
+			if( kActor != null )
+				kActor.trans.localPosition = vPositions[i];
+		}
+	}
+
+	// Writes an actor's level back into its character information; without an actor, the one the
+	// player controls.
+	public void ResetCurrentActorBase( DnActor kActor = null )
+	{
+		if( kActor == null )
+			kActor = DnActor.s_LocalActor;
+		if( kActor == null )
+			return;
+		DnActorBaseNet kBase = GetActorBaseNet( kActor.UniqueID );
+		if( kBase != null )
+			kBase.Level = (short)kActor.State.Level;
+	}
+
+	// Adds up the battle power of the player's characters; the former total stays in
+	// prevBattlePoint.
+	public void SetMyAllBattlePoint()
+	{
+		prevBattlePoint = battlePoint;
+		int nTotal = 0;
+		foreach( DnActorBaseNet kBase in listCharacters )
+		{
+			DnActor kActor = CSmartList<DnActor>.FindFromUniqueID( kBase.CharacterUnique );
+			if( kActor != null )
+				nTotal += kActor.BattlePoint;
+		}
+		battlePoint = nTotal;
+	}
+
+	public int GetBattlePoint()
+	{
+		return battlePoint;
+	}
+
+	// The player has looked at the current character's new skills.
+	public void TurnOnNewSkillChecked()
+	{
+		m_setNewSkillChecked.Add( CurrentCharacterUnique );
 	}
 
 	public int CreateCharacterCount
@@ -144,5 +261,70 @@ public class PlayerTask : Task<PlayerTask>
 	public DnActorBaseNet GetCurrentActorBaseNet()
 	{
 		return GetActorBaseNet( CurrentCharacterUnique );
+	}
+
+	// A character's information outside the login scene (where LoginTask reads it): one of the
+	// player's own updates the list; another player's goes to the screen that asked for it.
+	[DnRPC_Char( DnProtocol.eSubCommand_Char.CHAR_INFO )]
+	private void OnResCharInfo( PacketHelper kPacketHelper )
+	{
+		if( DnMainFrame.sceneType == DnMainFrame.SceneType.login )
+			return;
+		DnActorBaseNet kActor = kPacketHelper.GetPacket<DnActorBaseNet>();
+		if( IsMyCharacter( kActor.CharacterUnique ) )
+		{
+			int nIndex = listCharacters.FindIndex( c => c.CharacterUnique == kActor.CharacterUnique );
+			if( nIndex >= 0 )
+				listCharacters[nIndex] = kActor;
+			else
+				listCharacters.Add( kActor );
+			LobbyCharacterListInit( true );
+		}
+		EtMessenger<DnActorBaseNet>.Broadcast( "CHAR_INFO", kActor, MessengerMode.DONT_REQUIRE_LISTENER );
+	}
+
+	[DnRPC_Char( DnProtocol.eSubCommand_Char.CHANGE_CURRENT_CHAR )]
+	private void OnResChangeCurrentChar( DnResCharChangeCurrentChar kResponse )
+	{
+		if( kResponse.m_nResult != (int)DnProtocol.eResult.SUCCESS )
+			return;
+		CurrentCharacterUnique = kResponse.m_nCharacterUnique;
+		DnActor kActor = CSmartList<DnActor>.FindFromUniqueID( kResponse.m_nCharacterUnique );
+		if( kActor != null )
+			ChangeLocalActor( kActor );
+		EtMessenger.Broadcast( "ResetLocalCharInfoUI", MessengerMode.DONT_REQUIRE_LISTENER );
+	}
+
+	[DnRPC_Char( DnProtocol.eSubCommand_Char.DELETE )]
+	private void OnResCharDelete( DnResCharDelete kResponse )
+	{
+		if( kResponse.m_nResult != (int)DnProtocol.eResult.SUCCESS )
+			return;
+		if( LobbyCharInfo._IS_INSTANCED )
+			LobbyCharInfo.Instance.ResCharDelete( kResponse.m_nCharacterUnique );
+		else
+			DeleteCharacterUnique( kResponse.m_nCharacterUnique );
+	}
+
+	// A new character takes the first free slot and becomes the current one; its information is
+	// asked for at once.
+	[DnRPC_Char( DnProtocol.eSubCommand_Char.SECOND_CREATE_CHAR )]
+	private void OnResSecondCreateChar( DnResCharSecondCreateChar kResponse )
+	{
+		if( kResponse.m_nResult != (int)DnProtocol.eResult.SUCCESS )
+		{
+			MessageBoxUI.Show( Singleton<UIStringMng>.Instance.GetString( 5019 ), kResponse.m_nResult.ToString() );
+			return;
+		}
+		int nSlot = System.Array.IndexOf( m_nCharacterUniques, 0L );
+		if( nSlot < 0 )
+		{
+			System.Array.Resize( ref m_nCharacterUniques, m_nCharacterUniques.Length + 1 );
+			nSlot = m_nCharacterUniques.Length - 1;
+		}
+		m_nCharacterUniques[nSlot] = kResponse.m_nCharacterUnique;
+		CurrentCharacterUnique = kResponse.m_nCharacterUnique;
+		Inventory.SetCash( Inventory.ChargeCash, kResponse.m_nResultCash - Inventory.ChargeCash );
+		RequestAllCharacterInfo();
 	}
 }

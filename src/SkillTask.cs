@@ -1,10 +1,18 @@
+using System.Collections.Generic;
+
 /// <summary>
-/// The task of the skills.
+/// The task of skills.
 /// </summary>
 public class SkillTask : Task<SkillTask>
 {
 	public SkillTask()
 	{
 		Instance = this;
+	}
+
+	// The rows of the "skill" table of the class (THskill._NeedJobClass); null without the table.
+	public static List<ITableHeader> FindSkillListByJobClass( int nClassID )
+	{
+		return Singleton<DnTableMng>.Instance.Value2ItemList<int>( "skill", "_NeedJobClass", nClassID, false, false );
 	}
 }

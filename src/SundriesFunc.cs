@@ -6,7 +6,7 @@ using DnTableData;
 using System.IO;
 using UnityEngine;
 
-public class SundriesFunc
+public static class SundriesFunc
 {
     public static T GetComponent<T>(GameObject go) where T : Component
     {
@@ -39,7 +39,7 @@ public class SundriesFunc
         return list;
     }
 
-    public static T GetComponentInChildren<T>(GameObject go, string name = null, bool bIncludeDeactive = false) where T : Component
+    public static T GetComponentInChildren<T>(this GameObject go, string name = null, bool bIncludeDeactive = false) where T : Component
 	{
 		if (go == null)
 		{
@@ -252,7 +252,7 @@ public class SundriesFunc
 		return comp;
 	}
 
-    public static GameObject FindChildObject(GameObject obj, string name)
+    public static GameObject FindChildObject(this GameObject obj, string name)
     {
         if (null == obj)
             return null;
@@ -577,7 +577,7 @@ public class SundriesFunc
         return GetColor32(colorTableID);
     }
 
-    public static GameObject RefreshGridPanel(UIGrid rootGrid, string szPanelName, bool bDestroyChild = true, bool bResetCellSize = true )
+    public static GameObject RefreshGridPanel(UIGrid rootGrid, string szPanelName = null, bool bDestroyChild = true, bool bResetCellSize = true )
     {
         if (null == rootGrid)
             return null;
@@ -622,7 +622,7 @@ public class SundriesFunc
         return go;
     }
 
-    public static GameObject RefreshTablePanel(UITable rootTable, string szPanelName, bool bDestroyChild = true)
+    public static GameObject RefreshTablePanel(UITable rootTable, string szPanelName = null, bool bDestroyChild = true)
     {
         if (true == bDestroyChild)
         {
@@ -926,7 +926,7 @@ public class SundriesFunc
     /// <summary>
     /// 배열에 따른 랜덤값 5
     /// </summary>
-    public static T GetRandomValue<T>(T[] values, EtRandom Random = null)
+    public static T GetRandomValue<T>(this T[] values, EtRandom Random = null)
     {
         int value = 0;
 

@@ -4,6 +4,10 @@
 [System.Serializable]
 public class THdungeonset : ITableHeader
 {
+	// The values of _DungeonType (eDUNGEON_TYPE's numbers, COMMUNITY for the raids); TITLE marks a
+	// theme's title stage.
+	public enum DUNGEON_TYPE { NONE, NORMAL, COMMUNITY, TUTORIAL, NEST, ELITE, TITLE }
+
 	public bool _Active;
 	public int _DungeonType;
 	public int _TeamLevel;

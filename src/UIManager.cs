@@ -7,13 +7,17 @@ using UnityEngine;
 /// not manage (so it outlives UIMng.LoadUI and scene loads), and shown and hidden from then on.
 /// The open screens (GeneralUI) form a stack: the one opened last is the current one, the screen
 /// it covers is hidden while it is covered unless its hideInStack is off, and closing the current
-/// screen shows the one below again (StackOpen).
+/// screen shows the one below again (StackOpen). A HUD (a screen whose view holds a HUDUI) goes
+/// under gaugeRoot instead. The common parts that screens build themselves from (CommonUIList)
+/// are the views UI/NewUI/Common/<name>, loaded once and copied where a screen asks.
 /// </summary>
 public class UIManager : MonoSingleton<UIManager>
 {
 	const string UI_PATH = "UI/NewUI/";
+	const string COMMON_UI_PATH = "UI/NewUI/Common/";
 
 	Dictionary<string, GameObject> m_dicUI = new Dictionary<string, GameObject>();
+	Dictionary<CommonUIList, GameObject> m_dicCommonUI = new Dictionary<CommonUIList, GameObject>();
 	List<GeneralUI> m_lstStack = new List<GeneralUI>();
 	GameObject m_goGaugeRoot;
 
@@ -58,7 +62,14 @@ public class UIManager : MonoSingleton<UIManager>
 			return false;
 
 		go.name = strName;
-		_AttachToRoot( go );
+		if( go.GetComponent<HUDUI>() != null )
+		{
+			go.transform.parent = gaugeRoot.transform;
+			go.transform.localPosition = Vector3.zero;
+			go.transform.localScale = Vector3.one;
+		}
+		else
+			_AttachToRoot( go );
 		go.SetActive( false );
 
 		m_dicUI[strName] = go;
@@ -75,6 +86,49 @@ public class UIManager : MonoSingleton<UIManager>
 			return null;
 
 		return go.GetComponent<T>();
+	}
+
+	/// <summary>
+	/// The component T of a loaded HUD (under gaugeRoot); null when it is not loaded.
+	/// </summary>
+	public T GetHUDComponent<T>( UIList eUI ) where T : Component
+	{
+		return GetUIComponent<T>( eUI );
+	}
+
+	/// <summary>
+	/// The view of a common part, loaded once, to copy from (NGUITools.AddChild); null when there
+	/// is no such view.
+	/// </summary>
+	public GameObject GetCommonUIObj( CommonUIList eCommon )
+	{
+		GameObject prefab;
+		if( m_dicCommonUI.TryGetValue( eCommon, out prefab ) && prefab != null )
+			return prefab;
+
+		prefab = Singleton<EtResMng>.Instance.Load<GameObject>( COMMON_UI_PATH + eCommon );
+		if( prefab == null )
+		{
+			Debug.LogError( "UIManager.GetCommonUIObj : no view " + COMMON_UI_PATH + eCommon );
+			return null;
+		}
+
+		m_dicCommonUI[eCommon] = prefab;
+		return prefab;
+	}
+
+	/// <summary>
+	/// A copy of the common part as the last child of parent; null when there is no such view.
+	/// </summary>
+	public GameObject AddChildCommonUI( CommonUIList eCommon, Transform parent )
+	{
+		GameObject prefab = GetCommonUIObj( eCommon );
+		if( prefab == null )
+			return null;
+
+		GameObject go = NGUITools.AddChild( parent != null ? parent.gameObject : null, prefab );
+		go.name = eCommon.ToString();
+		return go;
 	}
 
 	/// <summary>
@@ -127,6 +181,27 @@ public class UIManager : MonoSingleton<UIManager>
 		GeneralUI ui = GetUIComponent<GeneralUI>( eUI );
 		if( ui != null && ui.isActive )
 			ui.OnClose();
+	}
+
+	/// <summary>
+	/// Takes the screen off the stack at once, without showing the screen below, and destroys it;
+	/// the next OpenUI loads it anew. A screen that is left this way cannot be gone back to.
+	/// </summary>
+	public void StackClearAndDestoryUI( UIList eUI )
+	{
+		GameObject go;
+		if( !m_dicUI.TryGetValue( eUI.ToString(), out go ) )
+			return;
+
+		m_dicUI.Remove( eUI.ToString() );
+		if( go == null )
+			return;
+
+		GeneralUI ui = go.GetComponent<GeneralUI>();
+		if( ui != null )
+			m_lstStack.Remove( ui );
+
+		Destroy( go );
 	}
 
 	/// <summary>

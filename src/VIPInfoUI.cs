@@ -29,9 +29,25 @@ public class VIPInfoUI : GeneralUI
 	/// </summary>
 	public GameObject[] m_goReceived;
 
+	/// <summary>
+	/// The player's VIP grade, where the view shows it.
+	/// </summary>
+	public UILabel m_lblGrade;
+
 	void OnDestroy()
 	{
 		m_Instance = null;
+	}
+
+	/// <summary>
+	/// Sets the screen up as it opens: the player's VIP grade, and the rewards received so far.
+	/// </summary>
+	public void SetInit()
+	{
+		if( m_lblGrade != null )
+			m_lblGrade.text = Task<PlayerTask>.Instance.VIPGrade.ToString();
+
+		ReFreshItemInfo();
 	}
 
 	/// <summary>

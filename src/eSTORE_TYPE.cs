@@ -7,5 +7,6 @@ public enum eSTORE_TYPE
 	RANDOM,
 	SINGLE,
 	EVENT,
-	FREE
+	FREE,
+	NONE
 }

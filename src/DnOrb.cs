@@ -1,0 +1,15 @@
+using UnityEngine;
+
+/// <summary>
+/// An orb that a monster drops (it gives back hit points or mana to the actor that takes it).
+/// </summary>
+public class DnOrb : MonoBehaviour
+{
+	[HideInInspector]
+	public Transform trans;
+
+	void Awake()
+	{
+		trans = transform;
+	}
+}

@@ -1,0 +1,8 @@
+public class DnShop_Common
+{
+	public enum Category
+	{
+		Deco,
+		Paint,
+	}
+}

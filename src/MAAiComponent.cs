@@ -1,0 +1,64 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// What the AI of an actor (the PlayerBehave* actions of its state machine) works on: the actor
+/// it fights (target, whose targetedList holds this actor meanwhile), the prop it goes to break
+/// (prop, at propPos), and whether the actor was hit since the AI last looked (onHit). MAAiReceiver,
+/// beside it, switches the AI on and off.
+/// </summary>
+public class MAAiComponent : MonoBehaviour
+{
+	public bool onHit;
+	public DnProp prop;
+	public Vector3 propPos;
+
+	private DnActor m_kActor;
+	private DnActor m_kTarget;
+
+	public DnActor target
+	{
+		get { return m_kTarget; }
+		set
+		{
+			if( m_kTarget == value )
+				return;
+			if( m_kTarget != null )
+				m_kTarget.targetedList.Remove( m_kActor );
+			m_kTarget = value;
+			if( m_kTarget != null && !m_kTarget.targetedList.Contains( m_kActor ) )
+				m_kTarget.targetedList.Add( m_kActor );
+		}
+	}
+
+	void Awake()
+	{
+		m_kActor = GetComponent<DnActor>();
+	}
+
+	// The nearest living actor of another team within fDistance (to its hit position); with
+	// bSetTarget it becomes the target. Null when there is none.
+	public DnActor GetNearTarget( float fDistance, bool bSetTarget )
+	{
+		if( m_kActor == null || m_kActor.State == null )
+			return null;
+
+		DnActor kNear = null;
+		float fMin = fDistance * fDistance;
+		foreach( DnActor actor in DnActor.ScanActor( m_kActor.trans.position, fDistance, false ) )
+		{
+			if( actor == m_kActor || actor.State == null || actor.State.IsDie() )
+				continue;
+			if( actor.State.Team == m_kActor.State.Team )
+				continue;
+			float fSqr = ( actor.HitPosition - m_kActor.trans.position ).sqrMagnitude;
+			if( fSqr > fMin )
+				continue;
+			fMin = fSqr;
+			kNear = actor;
+		}
+		if( bSetTarget && kNear != null )
+			target = kNear;
+		return kNear;
+	}
+}

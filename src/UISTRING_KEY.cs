@@ -1,0 +1,18 @@
+/// <summary>
+/// UI string ids of the exchange that the code names (cast to int for UIStringMng.GetString). The
+/// numbers are not shown anywhere in the code; the order is that of the names.
+/// </summary>
+public enum UISTRING_KEY
+{
+	DN_UI_STRING_BUY_COMPLETE_DESC,
+	DN_UI_STRING_BUY_COMPLETE_TITLE,
+	DN_UI_STRING_CANCEL_COMPLETE_DESC,
+	DN_UI_STRING_CANCEL_COMPLETE_TITLE,
+	DN_UI_STRING_EXCHANGE_BUY_MONEY,
+	DN_UI_STRING_EXCHANGE_BUY_RETRY,
+	DN_UI_STRING_EXCHANGE_EXPIRE_TIME_0,
+	DN_UI_STRING_EXCHANGE_EXPIRE_TIME_1,
+	DN_UI_STRING_EXCHANGE_EXPIRE_TIME_2,
+	DN_UI_STRING_EXCHANGE_EXPIRE_TIME_3,
+	DN_UI_STRING_REGISTER_COMPLETE_TITLE,
+}

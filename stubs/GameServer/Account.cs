@@ -1,0 +1,135 @@
+// Stand-in for an account as the game server keeps it: the ID and password it logs in with, its
+// unique id and nickname, its characters by slot and the current one, its wealth, limits and team
+// level, and the rest that the LOGIN reply and the commands after it carry (inventory, counters
+// that refill with time, treasure boxes, the random item store, collections, post, followers).
+using System.Collections.Generic;
+
+namespace GameServer
+{
+	public class Account
+	{
+		// The LOGIN reply has this many character slots (m_nCharacterUnique and the arrays beside it).
+		public const int SLOT_COUNT = 5;
+		// Slots of the random item store (DnResItemRandomItemStore.m_bBuys).
+		public const int ITEM_STORE_SLOT_COUNT = 8;
+
+		public long			AccountUnique;
+		public string		ID;
+		public string		Password;
+		public string		NickName = string.Empty;		// empty until CREATE_NICKNAME
+		public string		CountryCode = string.Empty;
+		public bool			Suspended;
+		public byte			GOLevel;
+
+		// The characters by slot; null is an empty slot.
+		public Character[]	Slots = new Character[SLOT_COUNT];
+		public long			CurrentCharacterUnique;
+
+		public long			Gold;
+		public int			ChargeCash;
+		public int			GameCash;
+		public short		Star;
+		public int			VIPPoint;
+		public byte			VipGrade;
+		public int			VipRewardItemFlag;
+		public short		TeamLevel = 1;
+		public short		TeamExp;
+		public short		MaxBaseInventory;
+		public short		MaxClearRankInventory;
+		public short		MaxFriend;
+		// The characters chosen for a tag match: slot numbers from 1, 0 for none.
+		public byte[]		TagMatchCharacterIndex = new byte[3];
+
+		public int			GachaRandomSeed;
+		public int			GachaUpdateTime;				// DnDate seconds
+		public int			ItemStoreRandomSeed;
+		public int			ItemStoreUpdateTime;			// DnDate seconds: when a new offer is drawn
+		public bool[]		ItemStoreBuys = new bool[ITEM_STORE_SLOT_COUNT];
+		public byte			FriendDeleteCount;
+		public int			FriendDeleteTime;				// DnDate seconds
+		public byte			PartyCostExemptionCnt;			// used today
+		public int			PartyCostExemptionUpdateDate;	// DnDate seconds: when it starts again
+		public byte			AltarStage;
+		public short		AltarFindCount;
+		public int			DragonRoadPresetID;
+		public int			DragonRoadStage;
+		public int			Point;
+		public short		ContinueCount;
+
+		public List<TimeCount>			TimeCounts = new List<TimeCount>();
+		public List<DnWealthInfoNet>	WealthInfos = new List<DnWealthInfoNet>();
+		public List<DnTreasureBoxNet>	TreasureBoxes = new List<DnTreasureBoxNet>();
+		public List<DnMonthlyGoodsNet>	MonthlyGoods = new List<DnMonthlyGoodsNet>();
+		public List<int>				HeroCollectionFocus = new List<int>();
+		public List<DnItemNet>			Inventory = new List<DnItemNet>();
+		public List<CollectionNet>		Collections = new List<CollectionNet>();
+		public List<PostMail>			Mails = new List<PostMail>();
+		// The accounts that have asked this one to be their friend (Social/FRIEND_REGISTRATION).
+		public List<long>				Followers = new List<long>();
+
+		// The characters in slot order, empty slots left out.
+		public List<Character> Characters
+		{
+			get
+			{
+				List<Character> list = new List<Character>();
+				foreach( Character kCharacter in Slots )
+				{
+					if( kCharacter != null )
+						list.Add( kCharacter );
+				}
+				return list;
+			}
+		}
+
+		public int CharacterCount
+		{
+			get { return Characters.Count; }
+		}
+
+		public Character CurrentCharacter
+		{
+			get { return FindCharacter( CurrentCharacterUnique ); }
+		}
+
+		public Character FindCharacter( long nCharacterUnique )
+		{
+			int nSlot = SlotOf( nCharacterUnique );
+			return nSlot >= 0 ? Slots[nSlot] : null;
+		}
+
+		// The slot of the character, -1 when it is not the account's.
+		public int SlotOf( long nCharacterUnique )
+		{
+			if( nCharacterUnique == 0 )
+				return -1;
+
+			for( int i = 0; i < Slots.Length; ++i )
+			{
+				if( Slots[i] != null && Slots[i].CharacterUnique == nCharacterUnique )
+					return i;
+			}
+			return -1;
+		}
+
+		// The first empty slot, -1 when every slot is taken.
+		public int FreeSlot()
+		{
+			return System.Array.IndexOf( Slots, null );
+		}
+
+		public int UnreadMailCount
+		{
+			get
+			{
+				int nCount = 0;
+				foreach( PostMail kMail in Mails )
+				{
+					if( false == kMail.Read )
+						++nCount;
+				}
+				return nCount;
+			}
+		}
+	}
+}

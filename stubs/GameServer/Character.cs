@@ -1,0 +1,24 @@
+// Stand-in for a character as the game server keeps it: its unique id, class (DnActorState.ActorType),
+// level, experience, nickname, avatar, the colours it was created with and the items it wears. The
+// Char/CHAR_INFO reply (DnActorBaseNet) and the character slots of the LOGIN reply are made from it.
+using System.Collections.Generic;
+
+namespace GameServer
+{
+	public class Character
+	{
+		public long				CharacterUnique;
+		public byte				ClassID;
+		public short			Level = 1;
+		public int				Exp;
+		public string			NickName = string.Empty;
+		public int				AvatarID;
+		public uint				HairColor;
+		public uint				EyeColor;
+		public uint				BodyColor;
+		// Whether the hero is marked for attention (DnHeroFocusInfo of the inventory reply).
+		public bool				Focus;
+		// The items it wears (DnActorBaseNet.m_kItemNets).
+		public List<DnItemNet>	Equipment = new List<DnItemNet>();
+	}
+}

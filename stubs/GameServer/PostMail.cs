@@ -1,0 +1,12 @@
+// Stand-in for a letter in an account's post box as the game server keeps it: its category
+// (DnResSystemPostNewCount.MailCount.m_nCategory), when it came and whether it has been read. The
+// System/POST_NEW_COUNT reply and the unread count of the LOGIN reply are counted from these.
+namespace GameServer
+{
+	public class PostMail
+	{
+		public byte		Category;
+		public int		SendTime;		// DnDate seconds
+		public bool		Read;
+	}
+}

@@ -1,0 +1,31 @@
+// Stand-in for the game server's result codes: the m_nResult values of its replies. Those that the
+// client tells apart (LoginTask's switches) carry the client's numbers; the rest are the stand-in's
+// own, and the client shows them as a number.
+namespace GameServer
+{
+	public static class ResultCode
+	{
+		public const int SUCCESS				= (int)DnProtocol.eResult.SUCCESS;
+
+		// LOGIN (LoginTask.OnResLogin)
+		public const int WRONG_PASSWORD			= -1;			// "check your ID and password"
+		public const int NO_NICKNAME			= -2;			// the client opens the nickname screen
+		public const int SUSPENDED				= -100;			// "this account has been suspended"
+		public const int OLD_VERSION			= -10002;		// "a new version of the game is out" (AUTH too)
+		public const int NO_ACCOUNT				= 1050000003;	// the client offers to create the account
+
+		// CREATE_ACCOUNT and CREATE_NICKNAME (LoginTask.OnResCreateAccount, OnReqCreateNick)
+		public const int NAME_TAKEN				= -1;			// "this name is already in use"
+		public const int NAME_FORM				= -3;			// "names must be 2 to 10 letters or digits"
+		public const int ID_TAKEN				= -101;			// "this ID is already in use"
+		public const int CREATE_FAILED			= -201;			// "could not create the account"
+
+		// The stand-in's own.
+		public const int BAD_REQUEST			= -400;			// the request does not hold what the command reads
+		public const int NO_SESSION				= -410;			// no login session has this key (or it ran out)
+		public const int NO_CHARACTER			= -500;			// not a character of the account
+		public const int BAD_CLASS				= -501;			// not a class that can be created
+		public const int NO_FREE_SLOT			= -502;			// every character slot is taken
+		public const int LAST_CHARACTER			= -503;			// the account's only character is not deleted
+	}
+}

@@ -1,0 +1,123 @@
+// Stand-in for the game server's configuration: the ports it listens on, the one client version it
+// accepts, the address it names for its game-server socket, and the starting values and limits
+// that a new account gets. The defaults hold unless an environment variable or a command-line
+// argument says otherwise (FromEnvironment).
+using System;
+using System.Collections.Generic;
+
+namespace GameServer
+{
+	public class ServerSettings
+	{
+		public const int DEFAULT_HTTP_PORT = 8080;
+		public const int DEFAULT_TCP_PORT = 8081;
+
+		// The port of the web server (/default.aspx) and of the game-server socket; 0 takes a free one.
+		public int HttpPort = DEFAULT_HTTP_PORT;
+		public int TcpPort = DEFAULT_TCP_PORT;
+
+		// The only client version that AUTH and LOGIN let in.
+		public int AcceptedClientVersion = GameDefine.GetVersionCode();
+
+		// The game-server address that the LOGIN reply names.
+		public string GameServerIP = "127.0.0.1";
+
+		// A web session that sends nothing for this long is over (the client's keep-alive comes every
+		// 60 seconds); a socket that sends nothing for this long is closed.
+		public int SessionTimeoutSeconds = 600;
+		public int SocketTimeoutSeconds = 180;
+
+		// What a new account starts with.
+		public long StartGold = 10000;
+		public int StartChargeCash = 0;
+		public int StartGameCash = 0;
+		public short StartStar = 0;
+		public short StartTeamLevel = 1;
+		public short MaxBaseInventory = 60;
+		public short MaxClearRankInventory = 30;
+		public short MaxFriend = 30;
+		public string CountryCode = "KR";
+
+		// The counters that refill with time (eTIME_COUNT) and their maximum; a new account has them full.
+		public Dictionary<eTIME_COUNT, short> TimeCountMax = new Dictionary<eTIME_COUNT, short>()
+		{
+			{ eTIME_COUNT.KEY,				10 },
+			{ eTIME_COUNT.PVP,				5 },
+			{ eTIME_COUNT.CLEAR_INSTANCE,	3 },
+			{ eTIME_COUNT.ALTAR_DRAGON,		3 },
+			{ eTIME_COUNT.TREASURE_BOX,		1 },
+			{ eTIME_COUNT.RAID,				3 },
+			{ eTIME_COUNT.NEST,				3 },
+		};
+
+		// The character classes that may be created (DnActorState.ActorType: Warrior .. Sorceress).
+		public byte MinCharacterClass = 1;
+		public byte MaxCharacterClass = 4;
+
+		// How long the random item store's offer lasts before a new one is drawn.
+		public int ItemStoreRenewSeconds = 6 * 60 * 60;
+
+		// Rows a page of the inventory and of the follower list.
+		public int InventoryPageSize = 100;
+		public int FriendPageSize = 10;
+
+		/// <summary>
+		/// The defaults, then the environment (GAME_SERVER_PORT, GAME_TCP_PORT, GAME_CLIENT_VERSION),
+		/// then the arguments: --http-port N, --tcp-port N, --client-version N (also as --name=N).
+		/// </summary>
+		public static ServerSettings FromEnvironment( string[] args )
+		{
+			ServerSettings kSettings = new ServerSettings();
+			kSettings.HttpPort = _ParseInt( Environment.GetEnvironmentVariable( "GAME_SERVER_PORT" ), kSettings.HttpPort, "GAME_SERVER_PORT" );
+			kSettings.TcpPort = _ParseInt( Environment.GetEnvironmentVariable( "GAME_TCP_PORT" ), kSettings.TcpPort, "GAME_TCP_PORT" );
+			kSettings.AcceptedClientVersion = _ParseInt( Environment.GetEnvironmentVariable( "GAME_CLIENT_VERSION" ), kSettings.AcceptedClientVersion, "GAME_CLIENT_VERSION" );
+
+			if( args == null )
+				return kSettings;
+
+			for( int i = 0; i < args.Length; ++i )
+			{
+				string strArg = args[i];
+				string strName = strArg;
+				string strValue = null;
+				int nEqual = strName.IndexOf( '=' );
+				if( nEqual >= 0 )
+				{
+					strValue = strName.Substring( nEqual + 1 );
+					strName = strName.Substring( 0, nEqual );
+				}
+				else if( i + 1 < args.Length )
+				{
+					strValue = args[++i];
+				}
+
+				switch( strName )
+				{
+				case "--http-port":
+					kSettings.HttpPort = _ParseInt( strValue, kSettings.HttpPort, strName );
+					break;
+				case "--tcp-port":
+					kSettings.TcpPort = _ParseInt( strValue, kSettings.TcpPort, strName );
+					break;
+				case "--client-version":
+					kSettings.AcceptedClientVersion = _ParseInt( strValue, kSettings.AcceptedClientVersion, strName );
+					break;
+				default:
+					throw new ArgumentException( string.Format( "unknown argument {0} (known: --http-port N, --tcp-port N, --client-version N)", strArg ) );
+				}
+			}
+			return kSettings;
+		}
+
+		private static int _ParseInt( string strValue, int nDefault, string strName )
+		{
+			if( string.IsNullOrEmpty( strValue ) )
+				return nDefault;
+
+			int nValue;
+			if( false == int.TryParse( strValue, out nValue ) )
+				throw new ArgumentException( string.Format( "{0}: not a number: {1}", strName, strValue ) );
+			return nValue;
+		}
+	}
+}

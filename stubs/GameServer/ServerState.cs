@@ -1,0 +1,380 @@
+// Stand-in for the game server's store, kept in memory: the accounts with their characters and
+// items, the login sessions by their 17-byte key, and the counters that hand out unique ids. Every
+// method takes SyncRoot, so a test may call them while the server runs; the commands run under
+// SyncRoot as a whole.
+using System;
+using System.Collections.Generic;
+using System.Security.Cryptography;
+
+namespace GameServer
+{
+	public class ServerState
+	{
+		public const int DAY_SECONDS = 24 * 60 * 60;
+
+		public readonly object SyncRoot = new object();
+
+		private ServerSettings m_kSettings;
+		private List<Account> m_listAccounts = new List<Account>();
+		private Dictionary<string, Session> m_dicSessions = new Dictionary<string, Session>();
+		private Random m_kRandom = new Random();
+
+		private long m_nNextAccountUnique = 100001;
+		private long m_nNextCharacterUnique = 500001;
+		private long m_nNextItemSerial = 900001;
+
+		public ServerState( ServerSettings kSettings )
+		{
+			m_kSettings = kSettings;
+		}
+
+		public ServerSettings Settings
+		{
+			get { return m_kSettings; }
+		}
+
+		// The port the game-server socket listens on, which the LOGIN reply names.
+		public int GameServerPort { get; set; }
+
+		// The protocol's time now, DnDate seconds.
+		public static int Now
+		{
+			get { return DnDate.CurrentDiffSeconds(); }
+		}
+
+		// The start of the day after nNow (days begin at 00:00 UTC), when the daily counters start again.
+		public static int NextDayStart( int nNow )
+		{
+			return ( nNow / DAY_SECONDS + 1 ) * DAY_SECONDS;
+		}
+
+		public int NextRandom()
+		{
+			lock( SyncRoot )
+			{
+				return m_kRandom.Next( 1, int.MaxValue );
+			}
+		}
+
+		//================================================================================//
+		//	Accounts																	  //
+		//================================================================================//
+
+		// A copy of the account list as it is now.
+		public List<Account> Accounts
+		{
+			get
+			{
+				lock( SyncRoot )
+				{
+					return new List<Account>( m_listAccounts );
+				}
+			}
+		}
+
+		public Account FindAccount( string strID )
+		{
+			lock( SyncRoot )
+			{
+				return m_listAccounts.Find( a => string.Equals( a.ID, strID, StringComparison.OrdinalIgnoreCase ) );
+			}
+		}
+
+		public Account FindAccount( long nAccountUnique )
+		{
+			lock( SyncRoot )
+			{
+				return m_listAccounts.Find( a => a.AccountUnique == nAccountUnique );
+			}
+		}
+
+		public Account FindAccountByNickName( string strNickName )
+		{
+			lock( SyncRoot )
+			{
+				return m_listAccounts.Find( a => a.NickName.Length > 0 && string.Equals( a.NickName, strNickName, StringComparison.OrdinalIgnoreCase ) );
+			}
+		}
+
+		/// <summary>
+		/// A new account with the settings' starting values, or null when the ID is taken. Without a
+		/// nickname, LOGIN answers NO_NICKNAME until CREATE_NICKNAME gives it one.
+		/// </summary>
+		public Account CreateAccount( string strID, string strPassword, string strNickName = null )
+		{
+			lock( SyncRoot )
+			{
+				if( FindAccount( strID ) != null )
+					return null;
+
+				int nNow = Now;
+				Account kAccount = new Account();
+				kAccount.AccountUnique = m_nNextAccountUnique++;
+				kAccount.ID = strID;
+				kAccount.Password = strPassword ?? string.Empty;
+				kAccount.NickName = strNickName ?? string.Empty;
+				kAccount.CountryCode = m_kSettings.CountryCode;
+				kAccount.Gold = m_kSettings.StartGold;
+				kAccount.ChargeCash = m_kSettings.StartChargeCash;
+				kAccount.GameCash = m_kSettings.StartGameCash;
+				kAccount.Star = m_kSettings.StartStar;
+				kAccount.TeamLevel = m_kSettings.StartTeamLevel;
+				kAccount.MaxBaseInventory = m_kSettings.MaxBaseInventory;
+				kAccount.MaxClearRankInventory = m_kSettings.MaxClearRankInventory;
+				kAccount.MaxFriend = m_kSettings.MaxFriend;
+				kAccount.FriendDeleteTime = NextDayStart( nNow );
+				kAccount.PartyCostExemptionUpdateDate = NextDayStart( nNow );
+
+				foreach( KeyValuePair<eTIME_COUNT, short> kPair in m_kSettings.TimeCountMax )
+				{
+					TimeCount kCount = new TimeCount();
+					kCount.m_nType = (byte)kPair.Key;
+					kCount.m_nCurrentCount = kPair.Value;
+					kCount.m_nMaxCount = kPair.Value;
+					kCount.m_nUpdateSeconds = 0;
+					kAccount.TimeCounts.Add( kCount );
+				}
+
+				RenewGacha( kAccount, nNow );
+				RenewItemStore( kAccount, nNow );
+
+				m_listAccounts.Add( kAccount );
+				return kAccount;
+			}
+		}
+
+		// A new gacha seed once the old one's day is over.
+		public void RenewGacha( Account kAccount, int nNow )
+		{
+			lock( SyncRoot )
+			{
+				if( nNow < kAccount.GachaUpdateTime )
+					return;
+
+				kAccount.GachaRandomSeed = NextRandom();
+				kAccount.GachaUpdateTime = NextDayStart( nNow );
+			}
+		}
+
+		// A new offer of the random item store, nothing of it bought, once the old one has run out.
+		public void RenewItemStore( Account kAccount, int nNow )
+		{
+			lock( SyncRoot )
+			{
+				if( nNow < kAccount.ItemStoreUpdateTime )
+					return;
+
+				kAccount.ItemStoreRandomSeed = NextRandom();
+				kAccount.ItemStoreUpdateTime = nNow + m_kSettings.ItemStoreRenewSeconds;
+				kAccount.ItemStoreBuys = new bool[Account.ITEM_STORE_SLOT_COUNT];
+			}
+		}
+
+		//================================================================================//
+		//	Characters and items														  //
+		//================================================================================//
+
+		/// <summary>
+		/// A new character in the account's first free slot, or null when every slot is taken. The
+		/// first character of an account becomes its current one.
+		/// </summary>
+		public Character CreateCharacter( Account kAccount, byte nClassID, short nLevel = 1 )
+		{
+			lock( SyncRoot )
+			{
+				int nSlot = kAccount.FreeSlot();
+				if( nSlot < 0 )
+					return null;
+
+				Character kCharacter = new Character();
+				kCharacter.CharacterUnique = m_nNextCharacterUnique++;
+				kCharacter.ClassID = nClassID;
+				kCharacter.Level = nLevel;
+				kCharacter.NickName = kAccount.NickName;
+				kAccount.Slots[nSlot] = kCharacter;
+
+				if( kAccount.CurrentCharacter == null )
+					kAccount.CurrentCharacterUnique = kCharacter.CharacterUnique;
+				return kCharacter;
+			}
+		}
+
+		/// <summary>
+		/// Takes the character out of its slot (and out of the tag match); when it was the current one,
+		/// the first character left becomes current. False when it is not the account's.
+		/// </summary>
+		public bool DeleteCharacter( Account kAccount, long nCharacterUnique )
+		{
+			lock( SyncRoot )
+			{
+				int nSlot = kAccount.SlotOf( nCharacterUnique );
+				if( nSlot < 0 )
+					return false;
+
+				kAccount.Slots[nSlot] = null;
+				for( int i = 0; i < kAccount.TagMatchCharacterIndex.Length; ++i )
+				{
+					if( kAccount.TagMatchCharacterIndex[i] == nSlot + 1 )
+						kAccount.TagMatchCharacterIndex[i] = 0;
+				}
+
+				if( kAccount.CurrentCharacterUnique == nCharacterUnique )
+				{
+					List<Character> listLeft = kAccount.Characters;
+					kAccount.CurrentCharacterUnique = listLeft.Count > 0 ? listLeft[0].CharacterUnique : 0;
+				}
+				return true;
+			}
+		}
+
+		// Any account's character, with the account it belongs to; null when there is none.
+		public Character FindCharacter( long nCharacterUnique, out Account kOwner )
+		{
+			lock( SyncRoot )
+			{
+				foreach( Account kAccount in m_listAccounts )
+				{
+					Character kCharacter = kAccount.FindCharacter( nCharacterUnique );
+					if( kCharacter != null )
+					{
+						kOwner = kAccount;
+						return kCharacter;
+					}
+				}
+				kOwner = null;
+				return null;
+			}
+		}
+
+		// A new item with a serial id of its own, put in the account's inventory.
+		public DnItemNet AddItem( Account kAccount, int nItemID, short nCount = 1 )
+		{
+			lock( SyncRoot )
+			{
+				DnItemNet kItem = new DnItemNet();
+				kItem.SerialID = m_nNextItemSerial++;
+				kItem.ItemID = nItemID;
+				kItem.Count = nCount;
+				kItem.Seed = NextRandom();
+				kAccount.Inventory.Add( kItem );
+				return kItem;
+			}
+		}
+
+		//================================================================================//
+		//	Sessions																	  //
+		//================================================================================//
+
+		/// <summary>
+		/// A new session with a fresh random key; an older session of the account ends (and its socket
+		/// is closed).
+		/// </summary>
+		public Session OpenSession( Account kAccount )
+		{
+			lock( SyncRoot )
+			{
+				Session kOld = FindSessionOf( kAccount );
+				if( kOld != null )
+					CloseSession( kOld );
+
+				Session kSession = new Session();
+				kSession.Key = new byte[Session.KEY_SIZE];
+				do
+				{
+					RandomNumberGenerator.Fill( kSession.Key );
+					kSession.KeyText = Convert.ToHexString( kSession.Key );
+				}
+				while( _IsZeroKey( kSession.Key ) || m_dicSessions.ContainsKey( kSession.KeyText ) );
+
+				kSession.Account = kAccount;
+				kSession.LoginTime = Now;
+				kSession.LastSeen = DateTime.UtcNow;
+				m_dicSessions.Add( kSession.KeyText, kSession );
+				return kSession;
+			}
+		}
+
+		/// <summary>
+		/// The live session with this key, marked as used now; null for an unknown key, a key of zeros
+		/// (the client's key before LOGIN) or a session that has run out (which then ends).
+		/// </summary>
+		public Session FindSession( byte[] bytKey )
+		{
+			if( bytKey == null || bytKey.Length != Session.KEY_SIZE || _IsZeroKey( bytKey ) )
+				return null;
+
+			lock( SyncRoot )
+			{
+				Session kSession;
+				if( false == m_dicSessions.TryGetValue( Convert.ToHexString( bytKey ), out kSession ) )
+					return null;
+
+				if( ( DateTime.UtcNow - kSession.LastSeen ).TotalSeconds > m_kSettings.SessionTimeoutSeconds )
+				{
+					CloseSession( kSession );
+					return null;
+				}
+
+				kSession.LastSeen = DateTime.UtcNow;
+				return kSession;
+			}
+		}
+
+		public Session FindSessionOf( Account kAccount )
+		{
+			lock( SyncRoot )
+			{
+				foreach( Session kSession in m_dicSessions.Values )
+				{
+					if( kSession.Account == kAccount )
+						return kSession;
+				}
+				return null;
+			}
+		}
+
+		// Whether the account has a live session (it shows as connected to its friends).
+		public bool IsOnline( Account kAccount )
+		{
+			lock( SyncRoot )
+			{
+				Session kSession = FindSessionOf( kAccount );
+				return kSession != null && ( DateTime.UtcNow - kSession.LastSeen ).TotalSeconds <= m_kSettings.SessionTimeoutSeconds;
+			}
+		}
+
+		// Ends the session: its key no longer works and its socket is closed.
+		public void CloseSession( Session kSession )
+		{
+			lock( SyncRoot )
+			{
+				m_dicSessions.Remove( kSession.KeyText );
+				SocketConnection kConnection = kSession.Connection;
+				kSession.Connection = null;
+				if( kConnection != null )
+					kConnection.Close();
+			}
+		}
+
+		public int SessionCount
+		{
+			get
+			{
+				lock( SyncRoot )
+				{
+					return m_dicSessions.Count;
+				}
+			}
+		}
+
+		private static bool _IsZeroKey( byte[] bytKey )
+		{
+			foreach( byte b in bytKey )
+			{
+				if( b != 0 )
+					return false;
+			}
+			return true;
+		}
+	}
+}
