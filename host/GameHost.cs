@@ -18,6 +18,8 @@ public class GameHost
 		{ "TitleScene", typeof(DnTitleFrame) },
 		{ "LoginScene", typeof(DnLoginFrame) },
 		{ "NetworkFailedScene", typeof(DnNetworkCheckFrame) },
+		{ "CharCreateScene", typeof(DnCharCreateFrame) },
+		{ "VillageScene", typeof(DnVillageFrame) },
 	};
 
 	public GameHost()

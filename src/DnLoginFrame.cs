@@ -14,6 +14,10 @@ public class DnLoginFrame : MonoBehaviour
 		Instance = this;
 		DnMainFrame.sceneType = DnMainFrame.SceneType.login;
 
+		// Back at the login the game-server session of an earlier login ends.
+		if( Singleton<PmNetworkManager>.Instance.IsConnected )
+			Singleton<PmNetworkManager>.Instance.Disconnect();
+
 		PlayMakerFSM fsm = gameObject.AddComponent<PlayMakerFSM>();
 		fsm.fsmResource = "Fsm/Login";
 		Task<LoginTask>.Instance.currentFSM = fsm;

@@ -5,7 +5,8 @@ using UnityEngine;
 /// The frame of the village scene ("VillageFrame"). It sets up the village's world (its places,
 /// the PlayerPosition events, and its camera), makes the actors of the player's characters and
 /// stands them on those places, makes the current one the player's, creates the scene's panels
-/// from the ui table and holds the village state machine that VillageTask drives.
+/// from the ui table, logs in to the game server and holds the village state machine that
+/// VillageTask drives.
 /// </summary>
 public class DnVillageFrame : MonoBehaviour
 {
@@ -48,6 +49,12 @@ public class DnVillageFrame : MonoBehaviour
 
 		Singleton<UIMng>.Instance.LoadUI();
 		Task<VillageTask>.Instance.EnterVillage();
+
+		// In the village the player is on the game server too: the socket to the address the
+		// login named, logged in with the current character.
+		PmNetworkManager kNetwork = Singleton<PmNetworkManager>.Instance;
+		if( !kNetwork.IsConnected && kNetwork.AsyncConnectToServer() )
+			kNetwork.LoginGameServer();
 	}
 
 	// The place of one of the player's characters.

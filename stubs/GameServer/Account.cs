@@ -66,6 +66,9 @@ namespace GameServer
 		public List<PostMail>			Mails = new List<PostMail>();
 		// The accounts that have asked this one to be their friend (Social/FRIEND_REGISTRATION).
 		public List<long>				Followers = new List<long>();
+		// The dungeons cleared and the theme rewards taken (System/DUNGEON_CLEAR_INFO).
+		public List<DungeonClearInfo>		DungeonClears = new List<DungeonClearInfo>();
+		public List<DungeonThemeRewardInfo>	ThemeRewards = new List<DungeonThemeRewardInfo>();
 
 		// The characters in slot order, empty slots left out.
 		public List<Character> Characters

@@ -21,19 +21,21 @@ namespace GameServer
 			m_kSettings = kState.Settings;
 		}
 
-		// One page (m_nRequestPage, from 1) of the followers, and how many there are in all.
+		// One page (m_nRequestPage, from 1) of the friend requests the account has (its followers),
+		// how many there are in all, and the other accounts recommended as friends.
 		[DnRPC_Social( DnProtocol.eSubCommand_Social.FRIEND_REGISTRATION )]
 		private object OnFriendRegistration( GameRequest kRequest, DnReqSocialFollowerList kPacket )
 		{
-			DnResSocialFollowerList kResponse = new DnResSocialFollowerList();
+			DnResSocialFriendRegistrationList kResponse = new DnResSocialFriendRegistrationList();
 			if( kRequest.Session == null )
 			{
 				kResponse.m_nResult = ResultCode.NO_SESSION;
 				return kResponse;
 			}
 
+			Account kAccount = kRequest.Session.Account;
 			List<Account> listFollowers = new List<Account>();
-			foreach( long nAccountUnique in kRequest.Session.Account.Followers )
+			foreach( long nAccountUnique in kAccount.Followers )
 			{
 				Account kFollower = m_kState.FindAccount( nAccountUnique );
 				if( kFollower != null )
@@ -44,13 +46,26 @@ namespace GameServer
 			int nStart = Math.Min( ( Math.Max( 1, kPacket.m_nRequestPage ) - 1 ) * nPageSize, listFollowers.Count );
 			int nCount = Math.Min( nPageSize, listFollowers.Count - nStart );
 
-			List<SocialInfoNet> listInfos = new List<SocialInfoNet>();
+			List<SocialInfoNet> listRequests = new List<SocialInfoNet>();
 			foreach( Account kFollower in listFollowers.GetRange( nStart, nCount ) )
-				listInfos.Add( MakeSocialInfo( kFollower ) );
+				listRequests.Add( MakeSocialInfo( kFollower ) );
+
+			// Recommended: accounts with a nickname that are neither the account itself nor already
+			// linked to it.
+			List<SocialInfoNet> listRecommend = new List<SocialInfoNet>();
+			foreach( Account kOther in m_kState.Accounts )
+			{
+				if( listRecommend.Count >= nPageSize )
+					break;
+				if( kOther == kAccount || string.IsNullOrEmpty( kOther.NickName ) || kAccount.Followers.Contains( kOther.AccountUnique ) )
+					continue;
+				listRecommend.Add( MakeSocialInfo( kOther ) );
+			}
 
 			kResponse.m_nResult = ResultCode.SUCCESS;
 			kResponse.m_nTotalCount = listFollowers.Count;
-			kResponse.m_kInfos = listInfos.ToArray();
+			kResponse.m_kRequestFriendList = listRequests.ToArray();
+			kResponse.m_kRecommandFriendList = listRecommend.ToArray();
 			return kResponse;
 		}
 

@@ -1,5 +1,5 @@
 // Stand-in for the game server's System commands: how many unread letters the account's post box
-// holds, by category (POST_NEW_COUNT).
+// holds, by category (POST_NEW_COUNT), and the account's dungeon records (DUNGEON_CLEAR_INFO).
 using System.Collections.Generic;
 
 namespace GameServer
@@ -38,6 +38,22 @@ namespace GameServer
 
 			DnResSystemPostNewCount kResponse = new DnResSystemPostNewCount();
 			kResponse.m_kMailCounts = listCounts.ToArray();
+			return kResponse;
+		}
+
+		// The dungeons the account has cleared, with their ranks, and the theme rewards it took.
+		[DnRPC_System( DnProtocol.eSubCommand_System.DUNGEON_CLEAR_INFO )]
+		private object OnDungeonClearInfo( GameRequest kRequest )
+		{
+			DnResSystemDungeonClearInfo kResponse = new DnResSystemDungeonClearInfo();
+			if( kRequest.Session == null )
+			{
+				kResponse.m_nResult = ResultCode.NO_SESSION;
+				return kResponse;
+			}
+			kResponse.m_nResult = ResultCode.SUCCESS;
+			kResponse.m_kInfos = kRequest.Session.Account.DungeonClears.ToArray();
+			kResponse.m_kRewardInfos = kRequest.Session.Account.ThemeRewards.ToArray();
 			return kResponse;
 		}
 	}

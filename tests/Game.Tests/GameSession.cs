@@ -18,6 +18,7 @@ public static class GameSession
 	static GameHost s_Host;
 	static GameServer.Server s_Server;
 	static int s_NextId;
+	static readonly System.Collections.Generic.List<string> s_Log = new System.Collections.Generic.List<string>();
 
 	public static GameHost Host
 	{
@@ -41,8 +42,39 @@ public static class GameSession
 		}
 	}
 
+	// Every line the game has logged since the boot.
+	public static string[] Log
+	{
+		get
+		{
+			lock( s_Log )
+				return s_Log.ToArray();
+		}
+	}
+
+	// The lines logged from now on, when the returned mark is given to LogSince.
+	public static int LogMark
+	{
+		get
+		{
+			lock( s_Log )
+				return s_Log.Count;
+		}
+	}
+
+	public static string[] LogSince( int mark )
+	{
+		lock( s_Log )
+			return s_Log.GetRange( mark, s_Log.Count - mark ).ToArray();
+	}
+
 	static void Boot()
 	{
+		EngineLoop.LogWritten += ( type, line ) =>
+		{
+			lock( s_Log )
+				s_Log.Add( line );
+		};
 		string data = Path.Combine( Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString( "N" ) );
 		Directory.CreateDirectory( data );
 		Environment.SetEnvironmentVariable( "GAME_DATA_PATH", data );
@@ -89,6 +121,47 @@ public static class GameSession
 	{
 		Assert.True( Host.Click( path ), "nothing to click at " + path );
 		Step( 2 );
+	}
+
+	// Whether an object at that path (or path end) is active.
+	public static bool IsShown( string path )
+	{
+		return GameHost.Find( path ) != null;
+	}
+
+	// Closes the message boxes left open (Cancel where the box has it, else OK).
+	public static void DismissBoxes()
+	{
+		for( int i = 0; i < 5 && IsShown( "MessageBoxUI/Panel" ); ++i )
+		{
+			if( !Host.Click( "MessageBoxUI/Panel/Button_Cancel" ) )
+				Host.Click( "MessageBoxUI/Panel/Button_OK" );
+			Step( 15 );
+		}
+	}
+
+	// Back to the login screen, logged out, with no box open.
+	public static void ToLoginScreen()
+	{
+		GameHost host = Host;
+		if( Application.loadedLevelName != "LoginScene" )
+		{
+			Task<LoginTask>.Instance.OnLogoutAndGoLoginscene();
+			StepUntil( () => Application.loadedLevelName == "LoginScene" && IsShown( "New_LoginUI/Login" ) );
+		}
+		DismissBoxes();
+		if( !IsShown( "New_LoginUI/Login" ) )
+			( MonoSingleton<UIManager>.instance.OpenUI( UIList.New_LoginUI ) as New_LoginUI ).Set( New_LoginUI.eState.Login );
+		Step( 5 );
+	}
+
+	// Logs in on the login screen with an ID and password.
+	public static void LogIn( string id, string password )
+	{
+		ToLoginScreen();
+		Type( "Login/ID", id );
+		Type( "Login/Password", password );
+		Click( "Login/Button_Login" );
 	}
 
 	public static void Type( string path, string text )
