@@ -6,4 +6,6 @@ public enum CommonUIList
 {
 	ItemObject_Mini,
 	Sub_Frame,
+	Common_CharSelect_UI,
+	Balloon_CharacterInfoUI,
 }

@@ -48,6 +48,9 @@ public class DnVillageFrame : MonoBehaviour
 		}
 
 		Singleton<UIMng>.Instance.LoadUI();
+		// The lobby menu shows only the buttons marked visible; every content of the menu is open.
+		if( HUD_LobbyMenuUI._IS_INSTANCED )
+			HUD_LobbyMenuUI.Instance.ForceActivateAllButtons( true );
 		Task<VillageTask>.Instance.EnterVillage();
 
 		// In the village the player is on the game server too: the socket to the address the

@@ -36,14 +36,17 @@ public class LoadSlot : MonoBehaviour
 	}
 
 	/// <summary>
-	/// A new slot, a copy of slotPref, as the last child of the grid.
+	/// A new slot, a copy of slotPref, as the last child of the grid, named by its number there
+	/// (CharDragItem1, CharDragItem2, ...) so that each slot can be told apart by its path.
 	/// </summary>
 	protected GameObject AddSlot()
 	{
 		if( grid == null || slotPref == null )
 			return null;
 
-		return NGUITools.AddChild( grid.gameObject, slotPref );
+		GameObject go = NGUITools.AddChild( grid.gameObject, slotPref );
+		go.name = slotPref.name + grid.transform.childCount;
+		return go;
 	}
 
 	/// <summary>

@@ -290,9 +290,16 @@ public class PlayerTask : Task<PlayerTask>, IDnNetMsg, IDnNetMsgWorker
 			return;
 		CurrentCharacterUnique = kResponse.m_nCharacterUnique;
 		DnActor kActor = CSmartList<DnActor>.FindFromUniqueID( kResponse.m_nCharacterUnique );
+		// A change asked for from the character screen (its arrows and quick slots) moves the
+		// screen's preview from the old character to the new one.
+		bool bCharInfo = kActor != null && CharInfoUI._IS_INSTANCED && CharInfoUI.Instance.m_bOpen && CharInfoUI.Instance.mChangeChar;
+		if( bCharInfo )
+			CharInfoUI.Instance.ChangeCharPreTask();
 		if( kActor != null )
 			ChangeLocalActor( kActor );
 		EtMessenger.Broadcast( "ResetLocalCharInfoUI", MessengerMode.DONT_REQUIRE_LISTENER );
+		if( bCharInfo )
+			CharInfoUI.Instance.ChangeCharNextTask();
 	}
 
 	[DnRPC_Char( DnProtocol.eSubCommand_Char.DELETE )]

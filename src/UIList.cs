@@ -39,4 +39,6 @@ public enum UIList
 	TeamLvUpPopUI,
 	PvPRoundInfoUI,
 	EnterNestSelectUIRE,
+	CharacterInfo_PopUI,
+	CharSelectPopUI,
 }

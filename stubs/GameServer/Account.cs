@@ -1,7 +1,8 @@
 // Stand-in for an account as the game server keeps it: the ID and password it logs in with, its
 // unique id and nickname, its characters by slot and the current one, its wealth, limits and team
 // level, and the rest that the LOGIN reply and the commands after it carry (inventory, counters
-// that refill with time, treasure boxes, the random item store, collections, post, followers).
+// that refill with time, treasure boxes, the random item store, collections, post, followers, the
+// village).
 using System.Collections.Generic;
 
 namespace GameServer
@@ -69,6 +70,8 @@ namespace GameServer
 		// The dungeons cleared and the theme rewards taken (System/DUNGEON_CLEAR_INFO).
 		public List<DungeonClearInfo>		DungeonClears = new List<DungeonClearInfo>();
 		public List<DungeonThemeRewardInfo>	ThemeRewards = new List<DungeonThemeRewardInfo>();
+		// Its village: structures, workers and their work (the Village commands).
+		public Village					Village = new Village();
 
 		// The characters in slot order, empty slots left out.
 		public List<Character> Characters

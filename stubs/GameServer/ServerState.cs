@@ -1,7 +1,7 @@
-// Stand-in for the game server's store, kept in memory: the accounts with their characters and
-// items, the login sessions by their 17-byte key, and the counters that hand out unique ids. Every
-// method takes SyncRoot, so a test may call them while the server runs; the commands run under
-// SyncRoot as a whole.
+// Stand-in for the game server's store, kept in memory: the accounts with their characters, items
+// and villages, the login sessions by their 17-byte key, and the counters that hand out unique ids.
+// Every method takes SyncRoot, so a test may call them while the server runs; the commands run
+// under SyncRoot as a whole.
 using System;
 using System.Collections.Generic;
 using System.Security.Cryptography;
@@ -22,6 +22,9 @@ namespace GameServer
 		private long m_nNextAccountUnique = 100001;
 		private long m_nNextCharacterUnique = 500001;
 		private long m_nNextItemSerial = 900001;
+		// The client keeps a structure's unique as an int (DnStructureBase.Unique).
+		private long m_nNextStructureUnique = 700001;
+		private long m_nNextWorkerNpcUnique = 800001;
 
 		public ServerState( ServerSettings kSettings )
 		{
@@ -258,6 +261,70 @@ namespace GameServer
 				kItem.Seed = NextRandom();
 				kAccount.Inventory.Add( kItem );
 				return kItem;
+			}
+		}
+
+		//================================================================================//
+		//	Villages																	  //
+		//================================================================================//
+
+		// A new account's village is empty: the client's table list has no "house" or "nourish"
+		// table, so it would know no structure it were given. These put state in, for a test.
+
+		/// <summary>
+		/// A new structure of the account's village: nClassID a row of the "house" or the "nourish"
+		/// table, at the level given (0: not built yet), without deco parts or paints.
+		/// </summary>
+		public DnResVillageStructureInfo.StructureNet AddStructure( Account kAccount, int nClassID, byte nLevel )
+		{
+			lock( SyncRoot )
+			{
+				DnResVillageStructureInfo.StructureNet kStructure = new DnResVillageStructureInfo.StructureNet();
+				kStructure.m_nStructureUnique = m_nNextStructureUnique++;
+				kStructure.m_nClassID = nClassID;
+				kStructure.m_nLevel = nLevel;
+				kAccount.Village.Structures.Add( kStructure );
+				return kStructure;
+			}
+		}
+
+		// A new worker NPC of the account's village: nClassID a row of the "npc" table.
+		public WorkerNpcNet AddWorkerNpc( Account kAccount, int nClassID, WorkerNpcNet.eBORN_TYPE eBornType )
+		{
+			lock( SyncRoot )
+			{
+				WorkerNpcNet kWorker = new WorkerNpcNet();
+				kWorker.m_nWorkerNpcUnique = m_nNextWorkerNpcUnique++;
+				kWorker.m_nWorkerNpcClassID = nClassID;
+				kWorker.m_nRandomSeed = NextRandom();
+				kWorker.m_nBornType = (byte)eBornType;
+				kAccount.Village.Workers.Add( kWorker );
+				return kWorker;
+			}
+		}
+
+		/// <summary>
+		/// Sets a worker of the village growing an element ("farmelement" row) on a structure of the
+		/// village until nEndTime (DnDate seconds). Null when either is not the village's, or either
+		/// works already.
+		/// </summary>
+		public DnResVillageWorkStatus.WorkStatusNet StartWork( Account kAccount, long nWorkerNpcUnique, long nStructureUnique, int nElementID, int nEndTime )
+		{
+			lock( SyncRoot )
+			{
+				Village kVillage = kAccount.Village;
+				if( kVillage.FindWorker( nWorkerNpcUnique ) == null || kVillage.FindStructure( nStructureUnique ) == null )
+					return null;
+				if( kVillage.FindWorkOfWorker( nWorkerNpcUnique ) != null || kVillage.FindWorkOnStructure( nStructureUnique ) != null )
+					return null;
+
+				DnResVillageWorkStatus.WorkStatusNet kWork = new DnResVillageWorkStatus.WorkStatusNet();
+				kWork.m_nWorkerNpcUnique = nWorkerNpcUnique;
+				kWork.m_nStructureUnique = nStructureUnique;
+				kWork.m_nElementID = nElementID;
+				kWork.m_nTime = nEndTime;
+				kVillage.Works.Add( kWork );
+				return kWork;
 			}
 		}
 

@@ -3,7 +3,7 @@
 // writes them and RecvBuffer cuts them. Each request is answered by the socket's commands and the
 // reply goes back as one frame. The connection ends when the client closes it, sends nothing for
 // the settings' timeout, sends a frame that is not one, or a command asks for it (LOGOUT, a failed
-// GS_LOGIN); its session then no longer has a socket.
+// GS_LOGIN); the session it logged in with then ends.
 using System;
 using System.IO;
 using System.Net.Sockets;
@@ -130,10 +130,15 @@ namespace GameServer
 			finally
 			{
 				Close();
+				// A player whose game-server socket is gone has left the game: the session it logged in
+				// with ends (unless another socket has taken it over).
 				lock( m_kState.SyncRoot )
 				{
 					if( Session != null && Session.Connection == this )
+					{
 						Session.Connection = null;
+						m_kState.CloseSession( Session );
+					}
 					Session = null;
 				}
 				if( m_kOnClosed != null )

@@ -17,6 +17,9 @@ public static class GameSession
 	static readonly object s_Lock = new object();
 	static GameHost s_Host;
 	static GameServer.Server s_Server;
+
+	// Whether the boot ended in the login scene with its frame object.
+	public static bool LoginFrameAtBoot;
 	static int s_NextId;
 	static readonly System.Collections.Generic.List<string> s_Log = new System.Collections.Generic.List<string>();
 
@@ -87,6 +90,7 @@ public static class GameSession
 		s_Host = new GameHost();
 		s_Host.Boot();
 		StepUntil( () => Application.loadedLevelName == "LoginScene" && DnLoginFrame.Instance != null );
+		LoginFrameAtBoot = GameObject.Find( "LoginFrame" ) != null;
 	}
 
 	// A name no earlier test used.
@@ -140,7 +144,8 @@ public static class GameSession
 		}
 	}
 
-	// Back to the login screen, logged out, with no box open.
+	// Back to the login screen, logged out, with no box open: replies still on their way arrive
+	// first.
 	public static void ToLoginScreen()
 	{
 		GameHost host = Host;
@@ -149,10 +154,11 @@ public static class GameSession
 			Task<LoginTask>.Instance.OnLogoutAndGoLoginscene();
 			StepUntil( () => Application.loadedLevelName == "LoginScene" && IsShown( "New_LoginUI/Login" ) );
 		}
+		Step( 60 );
 		DismissBoxes();
 		if( !IsShown( "New_LoginUI/Login" ) )
 			( MonoSingleton<UIManager>.instance.OpenUI( UIList.New_LoginUI ) as New_LoginUI ).Set( New_LoginUI.eState.Login );
-		Step( 5 );
+		StepUntil( () => IsShown( "New_LoginUI/Login/ID" ) );
 	}
 
 	// Logs in on the login screen with an ID and password.

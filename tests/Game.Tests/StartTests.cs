@@ -30,7 +30,7 @@ public class StartTests
 		Assert.NotNull( DnMainFrame.Instance );
 		Assert.NotNull( Task<PlayerTask>.Instance );
 		Assert.Contains( "Loading scene LoginScene", log );
-		Assert.NotNull( GameObject.Find( "LoginFrame" ) );
+		Assert.True( GameSession.LoginFrameAtBoot );
 	}
 
 	[Fact]
