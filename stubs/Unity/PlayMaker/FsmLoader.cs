@@ -367,47 +367,13 @@ namespace HutongGames.PlayMaker
 			{
 				if (value == "null")
 					return null;
-				List<string> items = SplitList(value);
+				List<string> items = ViewLoader.SplitList(value);
 				Array array = Array.CreateInstance(type.GetElementType(), items.Count);
 				for (int i = 0; i < items.Count; ++i)
 					array.SetValue(Value(items[i], type.GetElementType(), fsm, root), i);
 				return array;
 			}
 			return ViewLoader.Parse(value, type, root);
-		}
-
-		// Splits "[a, (1, 2), "x, y"]" at the commas that stand outside brackets and quotes.
-		static List<string> SplitList(string value)
-		{
-			string inner = value.Trim();
-			if (!inner.StartsWith("[") || !inner.EndsWith("]"))
-				throw new FormatException("expected [a, b, ...], got " + value);
-			inner = inner.Substring(1, inner.Length - 2);
-			List<string> items = new List<string>();
-			int level = 0;
-			bool quoted = false;
-			int start = 0;
-			for (int i = 0; i < inner.Length; ++i)
-			{
-				char c = inner[i];
-				if (c == '\\' && quoted)
-					++i;
-				else if (c == '"')
-					quoted = !quoted;
-				else if (!quoted && (c == '(' || c == '['))
-					++level;
-				else if (!quoted && (c == ')' || c == ']'))
-					--level;
-				else if (!quoted && level == 0 && c == ',')
-				{
-					items.Add(inner.Substring(start, i - start).Trim());
-					start = i + 1;
-				}
-			}
-			string last = inner.Substring(start).Trim();
-			if (last.Length > 0 || items.Count > 0)
-				items.Add(last);
-			return items;
 		}
 
 		// An action class by its full name, else by its name, among the loaded assemblies; when none

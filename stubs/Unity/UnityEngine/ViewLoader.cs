@@ -303,8 +303,9 @@ namespace UnityEngine
 			return sb.ToString();
 		}
 
-		// Splits "[a, (1, 2), "x, y"]" at the commas that stand outside brackets and quotes.
-		static List<string> SplitList(string value)
+		// Splits "[a, (1, 2), "x, y"]" at the commas that stand outside brackets and quotes (the
+		// PlayMaker replacement's state machine files use it too).
+		internal static List<string> SplitList(string value)
 		{
 			string inner = value.Trim();
 			if (!inner.StartsWith("[") || !inner.EndsWith("]"))
