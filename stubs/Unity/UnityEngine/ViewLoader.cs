@@ -148,6 +148,9 @@ namespace UnityEngine
 				}
 				foreach (Type t in types)
 				{
+					// Only components count: the process may hold other types of the same name.
+					if (!typeof(Component).IsAssignableFrom(t))
+						continue;
 					if (t.FullName == name || (t.Name == name && !t.IsNested && found == null))
 						found = t;
 				}

@@ -1,0 +1,143 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Characters: making one, entering the village with it, switching and deleting them in the lobby,
+/// viewing another player's and picking one of the account's.
+/// </summary>
+public class CharacterTests
+{
+	static GameServer.Server Server
+	{
+		get { return GameSession.Server; }
+	}
+
+	// An account with characters of these classes, logged in and standing in the village.
+	static GameServer.Account InVillage( params byte[] classes )
+	{
+		string id = GameSession.NewId( "char" );
+		GameServer.Account account = Server.State.CreateAccount( id, id, GameSession.NewId( "Nk" ) );
+		foreach( byte classID in classes )
+			Server.State.CreateCharacter( account, classID );
+		GameSession.LogIn( id, id );
+		GameSession.StepUntil( () => Application.loadedLevelName == "VillageScene" && GameSession.IsShown( "LobbyCharInfo/CharTouch0" ) );
+		GameSession.Step( 10 );
+		return account;
+	}
+
+	[Fact]
+	public void NewAccount_MakesACharacterOfTheClassPicked_AndEntersTheVillageWithIt()
+	{
+		string id = GameSession.NewId( "make" );
+		Server.State.CreateAccount( id, id, GameSession.NewId( "Mk" ) );
+		GameSession.LogIn( id, id );
+		GameSession.StepUntil( () => Application.loadedLevelName == "CharCreateScene" && GameSession.IsShown( "CharacterCreateUI/Classes/Class2" ) );
+
+		GameSession.Click( "CharacterCreateUI/Classes/Class2" );
+		Assert.Equal( "Cleric", GameSession.LabelText( "CharacterCreateUI/ClassName" ) );
+		GameSession.Click( "CharacterCreateUI/Button_Create" );
+		GameSession.StepUntil( () => Application.loadedLevelName == "VillageScene" && DnActor.s_LocalActor != null );
+
+		GameServer.Character made = Server.State.FindAccount( id ).Characters.Single();
+		Assert.Equal( 3, made.ClassID );
+		Assert.Equal( made.CharacterUnique, Task<PlayerTask>.Instance.CurrentCharacterUnique );
+		Assert.Equal( made.CharacterUnique, DnActor.s_LocalActor.UniqueID );
+	}
+
+	// An actor in the scene, registered or not.
+	static DnActor FindActor( long unique )
+	{
+		return Object.FindObjectsOfType<DnActor>().FirstOrDefault( a => a.UniqueID == unique );
+	}
+
+	[Fact]
+	public void EnteringTheVillage_ShowsItsHud()
+	{
+		InVillage( 1 );
+
+		GameSession.StepUntil( () => GameSession.Host.Show().Any( l => l.Contains( "HUD_GoldCash/" ) && l.EndsWith( "= 10,000" ) ) );
+		string[] shown = GameSession.Host.Show().ToArray();
+		Assert.Contains( shown, l => l.StartsWith( "button " ) && l.EndsWith( "HUD_LobbyMenuUI/OpenBtn" ) );
+		Assert.Contains( shown, l => l.Contains( "HUD_GoldCash/" ) && l.EndsWith( "= 10,000" ) );
+		Assert.Contains( shown, l => l.StartsWith( "button " ) && l.EndsWith( "LobbyCharInfo/CharTouch0" ) );
+	}
+
+	[Fact]
+	public void TheLobby_SwitchesTheCurrentCharacter_AndShowsIt()
+	{
+		GameServer.Account account = InVillage( 1, 2 );
+		long second = Task<PlayerTask>.Instance.listCharacters[1].CharacterUnique;
+
+		GameSession.Click( "LobbyCharInfo/CharTouch1" );
+		GameSession.StepUntil( () => Task<PlayerTask>.Instance.CurrentCharacterUnique == second );
+		GameSession.Step( 5 );
+
+		Assert.Equal( second, DnActor.s_LocalActor.UniqueID );
+		Assert.Equal( second, account.CurrentCharacter.CharacterUnique );
+		Assert.Equal( "2", GameSession.LabelText( "LobbyCharInfo/_InfoBar/CountLabel" ) );
+	}
+
+	[Fact]
+	public void TheLobby_DeletesACharacterOnBothSides_AfterAsking()
+	{
+		GameServer.Account account = InVillage( 1, 2 );
+		long current = Task<PlayerTask>.Instance.CurrentCharacterUnique;
+		int index = Task<PlayerTask>.Instance.GetCharIndex( current ) - 1;
+
+		GameSession.Click( "LobbyCharInfo/CharTouch" + index );
+		GameSession.StepUntil( () => GameSession.IsShown( "LobbyCharInfo/DeleteBtn" ) );
+		GameSession.Click( "LobbyCharInfo/DeleteBtn" );
+		Assert.True( GameSession.IsShown( "MessageBoxUI/Panel" ) );
+		GameSession.Click( "MessageBoxUI/Panel/Button_OK" );
+		GameSession.StepUntil( () => Task<PlayerTask>.Instance.CreateCharacterCount == 1 );
+
+		Assert.Single( account.Characters );
+		Assert.DoesNotContain( account.Characters, c => c.CharacterUnique == current );
+		Assert.Null( CSmartList<DnActor>.FindFromUniqueID( current ) );
+		GameSession.StepUntil( () => DnActor.s_LocalActor != null );
+		Assert.Equal( account.Characters[0].CharacterUnique, DnActor.s_LocalActor.UniqueID );
+	}
+
+	[Fact]
+	public void AnotherPlayer_IsShownAsTheServerTellsIt()
+	{
+		string otherNick = GameSession.NewId( "Ot" );
+		GameServer.Account other = Server.State.CreateAccount( GameSession.NewId( "other" ), "x", otherNick );
+		GameServer.Character theirs = Server.State.CreateCharacter( other, 4, 3 );
+		InVillage( 1 );
+
+		CharacterInfo_PopUI popup = MonoSingleton<UIManager>.instance.OpenUI( UIList.CharacterInfo_PopUI ) as CharacterInfo_PopUI;
+		popup.SetInfoData( other.AccountUnique, theirs.CharacterUnique, true, false );
+		GameSession.StepUntil( () => GameSession.LabelText( "CharacterInfo_PopUI/Info/userID" ) == otherNick );
+
+		Assert.Equal( "3", GameSession.LabelText( "CharacterInfo_PopUI/Info/level" ) );
+		Assert.Equal( "Sorceress", GameSession.LabelText( "CharacterInfo_PopUI/Info/className" ) );
+
+		// The simple view shows the same character's actor, as made from the reply.
+		DnActor actor = theirs.CharacterUnique == 0 ? null : FindActor( theirs.CharacterUnique );
+		CharacterInfoSimpleUI.Instance.Open( actor );
+		GameSession.Step( 5 );
+		Assert.StartsWith( "Lv. 3", GameSession.LabelText( "CharacterInfoSimpleUI/TitleLabel" ) );
+		popup.OnClose();
+	}
+
+	[Fact]
+	public void ThePicker_ListsTheAccountsCharacters_AndReturnsThePickedOne()
+	{
+		InVillage( 1, 2, 3 );
+		long picked = 0;
+
+		CharSelectPopUI popup = MonoSingleton<UIManager>.instance.OpenUI( UIList.CharSelectPopUI ) as CharSelectPopUI;
+		popup.Set();
+		popup.onOkCB = unique => picked = unique;
+		GameSession.Step( 5 );
+
+		Assert.True( GameSession.IsShown( "SlotList/DragPanel/Grid/CharDragItem3" ) );
+		GameSession.Click( "SlotList/DragPanel/Grid/CharDragItem2" );
+		GameSession.Click( "CharSelectPopUI/Button_OK" );
+
+		Assert.Equal( Task<PlayerTask>.Instance.listCharacters[1].CharacterUnique, picked );
+		Assert.False( MonoSingleton<UIManager>.instance.IsActiveUI( UIList.CharSelectPopUI ) && MonoSingleton<UIManager>.instance.IsCurUI( UIList.CharSelectPopUI ) );
+	}
+}
