@@ -149,18 +149,18 @@ public class DnGameAttribute : Singleton<DnGameAttribute>
 	/// NOT_RECOMMAND or NONE, as DungeonTask tells it): up for recommended, down for not, none
 	/// otherwise.
 	/// </summary>
-	public static void SetSprCondition( System.Enum eCondition, UISprite spr )
+	public static void SetSprCondition( DungeonTask.eCLASSTYPE_RECOMMAND eCondition, UISprite spr )
 	{
 		if( spr == null )
 			return;
 
-		switch( eCondition != null ? eCondition.ToString() : string.Empty )
+		switch( eCondition )
 		{
-		case "RECOMMAND":
+		case DungeonTask.eCLASSTYPE_RECOMMAND.RECOMMAND:
 			spr.enabled = true;
 			spr.spriteName = "Condition_Up";
 			break;
-		case "NOT_RECOMMAND":
+		case DungeonTask.eCLASSTYPE_RECOMMAND.NOT_RECOMMAND:
 			spr.enabled = true;
 			spr.spriteName = "Condition_Down";
 			break;
