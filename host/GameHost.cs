@@ -22,11 +22,6 @@ public class GameHost
 		{ "VillageScene", typeof(DnVillageFrame) },
 	};
 
-	public GameHost()
-	{
-		EngineLoop.LevelLoaded = CreateSceneFrame;
-	}
-
 	public bool HasQuit
 	{
 		get { return EngineLoop.HasQuit; }

@@ -49,27 +49,29 @@ public class New_LoginUI : GeneralUI
 			ShowServerList();
 	}
 
-	void OnClickLogin()
+	// The ID typed; an empty one is refused here with its message (null).
+	string TypedID()
 	{
 		string strID = m_inputID.text.Trim();
-		if( string.IsNullOrEmpty( strID ) )
-		{
-			MessageBoxUI.Show( Singleton<UIStringMng>.Instance.GetString( STR_ENTER_ID ) );
-			return;
-		}
-		Task<LoginTask>.Instance.RequestLogin( strID, m_inputPassword.text );
+		if( !string.IsNullOrEmpty( strID ) )
+			return strID;
+		MessageBoxUI.Show( Singleton<UIStringMng>.Instance.GetString( STR_ENTER_ID ) );
+		return null;
+	}
+
+	void OnClickLogin()
+	{
+		string strID = TypedID();
+		if( strID != null )
+			Task<LoginTask>.Instance.RequestLogin( strID, m_inputPassword.text );
 	}
 
 	// A new account for the ID typed: LoginTask asks the server whether the ID is taken first.
 	void OnClickJoin()
 	{
-		string strID = m_inputID.text.Trim();
-		if( string.IsNullOrEmpty( strID ) )
-		{
-			MessageBoxUI.Show( Singleton<UIStringMng>.Instance.GetString( STR_ENTER_ID ) );
-			return;
-		}
-		Task<LoginTask>.Instance.AccountCheck( strID );
+		string strID = TypedID();
+		if( strID != null )
+			Task<LoginTask>.Instance.AccountCheck( strID );
 	}
 
 	void OnClickCreateNick()

@@ -242,8 +242,14 @@ public class PlayerTask : Task<PlayerTask>, IDnNetMsg, IDnNetMsgWorker
 	// A CHAR_INFO reply about one of the account's characters.
 	public void ParseMyCharacterInfo( PacketHelper kPacketHelper )
 	{
-		DnActorBaseNet kActor = kPacketHelper.GetPacket<DnActorBaseNet>();
-		if( System.Array.IndexOf( m_nCharacterUniques, kActor.CharacterUnique ) < 0 )
+		SetMyCharacterInfo( kPacketHelper.GetPacket<DnActorBaseNet>() );
+	}
+
+	// Keeps the information of one of the player's characters (another's is ignored), in slot
+	// order.
+	private void SetMyCharacterInfo( DnActorBaseNet kActor )
+	{
+		if( !IsMyCharacter( kActor.CharacterUnique ) )
 			return;
 		int nIndex = listCharacters.FindIndex( c => c.CharacterUnique == kActor.CharacterUnique );
 		if( nIndex >= 0 )
@@ -271,15 +277,7 @@ public class PlayerTask : Task<PlayerTask>, IDnNetMsg, IDnNetMsgWorker
 		if( DnMainFrame.sceneType == DnMainFrame.SceneType.login )
 			return;
 		DnActorBaseNet kActor = kPacketHelper.GetPacket<DnActorBaseNet>();
-		if( IsMyCharacter( kActor.CharacterUnique ) )
-		{
-			int nIndex = listCharacters.FindIndex( c => c.CharacterUnique == kActor.CharacterUnique );
-			if( nIndex >= 0 )
-				listCharacters[nIndex] = kActor;
-			else
-				listCharacters.Add( kActor );
-			LobbyCharacterListInit( true );
-		}
+		SetMyCharacterInfo( kActor );
 		EtMessenger<DnActorBaseNet>.Broadcast( "CHAR_INFO", kActor, MessengerMode.DONT_REQUIRE_LISTENER );
 	}
 

@@ -44,7 +44,9 @@ namespace UnityEngine
 			Time.BeginFrame(FrameTime);
 			Input.BeginFrame();
 
-			foreach (MonoBehaviour b in Behaviours())
+			// Scripts made during this frame start in the next one, so one list serves the frame.
+			List<MonoBehaviour> behaviours = Behaviours();
+			foreach (MonoBehaviour b in behaviours)
 			{
 				if (Runs(b) && !b.m_Started)
 				{
@@ -52,14 +54,14 @@ namespace UnityEngine
 					Messages.CallLifecycle(b, "Start");
 				}
 			}
-			foreach (MonoBehaviour b in Behaviours())
+			foreach (MonoBehaviour b in behaviours)
 			{
 				if (Runs(b) && b.m_Started)
 					Messages.CallLifecycle(b, "Update");
 			}
 			ResumeCoroutines(false);
 			RunInvokes();
-			foreach (MonoBehaviour b in Behaviours())
+			foreach (MonoBehaviour b in behaviours)
 			{
 				if (Runs(b) && b.m_Started)
 					Messages.CallLifecycle(b, "LateUpdate");
