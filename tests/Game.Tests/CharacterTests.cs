@@ -13,19 +13,6 @@ public class CharacterTests
 		get { return GameSession.Server; }
 	}
 
-	// An account with characters of these classes, logged in and standing in the village.
-	static GameServer.Account InVillage( params byte[] classes )
-	{
-		string id = GameSession.NewId( "char" );
-		GameServer.Account account = Server.State.CreateAccount( id, id, GameSession.NewId( "Nk" ) );
-		foreach( byte classID in classes )
-			Server.State.CreateCharacter( account, classID );
-		GameSession.LogIn( id, id );
-		GameSession.StepUntil( () => Application.loadedLevelName == "VillageScene" && GameSession.IsShown( "LobbyCharInfo/CharTouch0" ) );
-		GameSession.Step( 10 );
-		return account;
-	}
-
 	[Fact]
 	public void NewAccount_MakesACharacterOfTheClassPicked_AndEntersTheVillageWithIt()
 	{
@@ -54,7 +41,7 @@ public class CharacterTests
 	[Fact]
 	public void EnteringTheVillage_ShowsItsHud()
 	{
-		InVillage( 1 );
+		GameSession.InVillage( 1 );
 
 		GameSession.StepUntil( () => GameSession.Host.Show().Any( l => l.Contains( "HUD_GoldCash/" ) && l.EndsWith( "= 10,000" ) ) );
 		string[] shown = GameSession.Host.Show().ToArray();
@@ -66,7 +53,7 @@ public class CharacterTests
 	[Fact]
 	public void TheLobby_SwitchesTheCurrentCharacter_AndShowsIt()
 	{
-		GameServer.Account account = InVillage( 1, 2 );
+		GameServer.Account account = GameSession.InVillage( 1, 2 );
 		long second = Task<PlayerTask>.Instance.listCharacters[1].CharacterUnique;
 
 		GameSession.Click( "LobbyCharInfo/CharTouch1" );
@@ -81,7 +68,7 @@ public class CharacterTests
 	[Fact]
 	public void TheLobby_DeletesACharacterOnBothSides_AfterAsking()
 	{
-		GameServer.Account account = InVillage( 1, 2 );
+		GameServer.Account account = GameSession.InVillage( 1, 2 );
 		long current = Task<PlayerTask>.Instance.CurrentCharacterUnique;
 		int index = Task<PlayerTask>.Instance.GetCharIndex( current ) - 1;
 
@@ -105,7 +92,7 @@ public class CharacterTests
 		string otherNick = GameSession.NewId( "Ot" );
 		GameServer.Account other = Server.State.CreateAccount( GameSession.NewId( "other" ), "x", otherNick );
 		GameServer.Character theirs = Server.State.CreateCharacter( other, 4, 3 );
-		InVillage( 1 );
+		GameSession.InVillage( 1 );
 
 		CharacterInfo_PopUI popup = MonoSingleton<UIManager>.instance.OpenUI( UIList.CharacterInfo_PopUI ) as CharacterInfo_PopUI;
 		popup.SetInfoData( other.AccountUnique, theirs.CharacterUnique, true, false );
@@ -125,7 +112,7 @@ public class CharacterTests
 	[Fact]
 	public void ThePicker_ListsTheAccountsCharacters_AndReturnsThePickedOne()
 	{
-		InVillage( 1, 2, 3 );
+		GameSession.InVillage( 1, 2, 3 );
 		long picked = 0;
 
 		CharSelectPopUI popup = MonoSingleton<UIManager>.instance.OpenUI( UIList.CharSelectPopUI ) as CharSelectPopUI;

@@ -170,6 +170,19 @@ public static class GameSession
 		Click( "Login/Button_Login" );
 	}
 
+	// An account with characters of these classes, logged in and standing in the village.
+	public static GameServer.Account InVillage( params byte[] classes )
+	{
+		string id = NewId( "char" );
+		GameServer.Account account = Server.State.CreateAccount( id, id, NewId( "Nk" ) );
+		foreach( byte classID in classes )
+			Server.State.CreateCharacter( account, classID );
+		LogIn( id, id );
+		StepUntil( () => Application.loadedLevelName == "VillageScene" && IsShown( "LobbyCharInfo/CharTouch0" ) );
+		Step( 10 );
+		return account;
+	}
+
 	public static void Type( string path, string text )
 	{
 		Assert.True( Host.Type( path, text ), "no input at " + path );
