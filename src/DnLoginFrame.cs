@@ -13,6 +13,8 @@ public class DnLoginFrame : MonoBehaviour
 	{
 		Instance = this;
 		DnMainFrame.sceneType = DnMainFrame.SceneType.login;
+		// The panels of the scene before (the village's, after a logout) give way to the login's.
+		Singleton<UIMng>.Instance.LoadUI();
 
 		// Back at the login the game-server session of an earlier login ends.
 		if( Singleton<PmNetworkManager>.Instance.IsConnected )

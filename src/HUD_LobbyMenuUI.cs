@@ -564,6 +564,11 @@ public class HUD_LobbyMenuUI : MonoBehaviour
         MonoSingleton<UIManager>.instance.OpenUI(UIList.Craft_MainUI);
     }
 
+    void OnClickSetting()
+    {
+        SettingUI.Instance.Open();
+    }
+
     public void OnUpateNewMark()
     {
 

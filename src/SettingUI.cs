@@ -2,8 +2,9 @@ using UnityEngine;
 
 /// <summary>
 /// The settings screen: the sound volumes and the push notifications that GameSetting keeps
-/// (PlayerPrefs). Each change applies at once; closing the screen saves them. A screen of UIMng
-/// (the prefab UI/SettingUI of the table "ui"), loaded deactivated the first time it is asked for.
+/// (PlayerPrefs), and the logout. Each change applies at once; closing the screen saves them. A
+/// screen of UIMng (the prefab UI/SettingUI of the table "ui"), loaded deactivated the first time
+/// it is asked for; the lobby menu's settings button opens it.
 /// </summary>
 public class SettingUI : MonoBehaviour
 {
@@ -61,6 +62,16 @@ public class SettingUI : MonoBehaviour
 	{
 		Singleton<GameSetting>.Instance.SaveSetting();
 		DnGUITools.SetActive( gameObject, false );
+	}
+
+	/// <summary>
+	/// The logout button: the session ends on the server and the game goes back to the login scene.
+	/// </summary>
+	void OnLogout()
+	{
+		OnClose();
+		Singleton<PmNetworkManager>.Instance.SendWebPacketLogin( DnProtocol.eSubCommand_Login.LOGOUT );
+		Task<LoginTask>.Instance.OnLogoutAndGoLoginscene();
 	}
 
 	// The volume sliders (UISlider's eventReceiver/functionName) and the push checkbox.

@@ -1,6 +1,6 @@
 // Stand-in for the game server's commands on its socket: the login of the socket with the session
-// key of the web LOGIN (Login/GS_LOGIN), the keep-alive (GameServer/NONE) and LOGOUT, which ends
-// the session and the connection.
+// key of the web LOGIN (Login/GS_LOGIN, which sends the list of the GM commands first), the
+// keep-alive (GameServer/NONE) and LOGOUT, which ends the session and the connection.
 namespace GameServer
 {
 	public class GameServerCommands
@@ -43,6 +43,8 @@ namespace GameServer
 			kSession.Connection = kConnection;
 			kConnection.Session = kSession;
 
+			// The GM commands come with the login, ahead of its reply.
+			kConnection.Send( GMCommands.MakeCommandList() );
 			kResponse.m_nResult = ResultCode.SUCCESS;
 			return kResponse;
 		}

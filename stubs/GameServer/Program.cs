@@ -1,7 +1,7 @@
 // Stand-in for the game server's process: `dotnet run --project stubs/GameServer [--http-port N]
-// [--tcp-port N] [--client-version N]` (or GAME_SERVER_PORT, GAME_TCP_PORT, GAME_CLIENT_VERSION)
-// starts the server, tells each request and its answer on standard output, and runs until Ctrl+C or
-// SIGTERM.
+// [--tcp-port N] [--client-version N] [--gm ID]` (or GAME_SERVER_PORT, GAME_TCP_PORT,
+// GAME_CLIENT_VERSION, GAME_GM_IDS) starts the server, tells each request and its answer on
+// standard output, and runs until Ctrl+C or SIGTERM.
 using System;
 using System.Runtime.InteropServices;
 using System.Threading;

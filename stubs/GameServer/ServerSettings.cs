@@ -1,6 +1,6 @@
 // Stand-in for the game server's configuration: the ports it listens on, the one client version it
-// accepts, the address it names for its game-server socket, and the starting values and limits
-// that a new account gets. The defaults hold unless an environment variable or a command-line
+// accepts, the address it names for its game-server socket, the starting values and limits that a
+// new account gets, and the IDs of the accounts that are made GMs. The defaults hold unless an environment variable or a command-line
 // argument says otherwise (FromEnvironment).
 using System;
 using System.Collections.Generic;
@@ -62,8 +62,9 @@ namespace GameServer
 		public int FriendPageSize = 10;
 
 		/// <summary>
-		/// The defaults, then the environment (GAME_SERVER_PORT, GAME_TCP_PORT, GAME_CLIENT_VERSION),
-		/// then the arguments: --http-port N, --tcp-port N, --client-version N (also as --name=N).
+		/// The defaults, then the environment (GAME_SERVER_PORT, GAME_TCP_PORT, GAME_CLIENT_VERSION,
+		/// GAME_GM_IDS), then the arguments: --http-port N, --tcp-port N, --client-version N, --gm ID
+		/// (also as --name=N).
 		/// </summary>
 		public static ServerSettings FromEnvironment( string[] args )
 		{
@@ -71,6 +72,7 @@ namespace GameServer
 			kSettings.HttpPort = _ParseInt( Environment.GetEnvironmentVariable( "GAME_SERVER_PORT" ), kSettings.HttpPort, "GAME_SERVER_PORT" );
 			kSettings.TcpPort = _ParseInt( Environment.GetEnvironmentVariable( "GAME_TCP_PORT" ), kSettings.TcpPort, "GAME_TCP_PORT" );
 			kSettings.AcceptedClientVersion = _ParseInt( Environment.GetEnvironmentVariable( "GAME_CLIENT_VERSION" ), kSettings.AcceptedClientVersion, "GAME_CLIENT_VERSION" );
+			kSettings.GMAccountIDs.AddRange( ( Environment.GetEnvironmentVariable( "GAME_GM_IDS" ) ?? string.Empty ).Split( new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries ) );
 
 			if( args == null )
 				return kSettings;
@@ -102,8 +104,11 @@ namespace GameServer
 				case "--client-version":
 					kSettings.AcceptedClientVersion = _ParseInt( strValue, kSettings.AcceptedClientVersion, strName );
 					break;
+				case "--gm":
+					kSettings.GMAccountIDs.Add( strValue );
+					break;
 				default:
-					throw new ArgumentException( string.Format( "unknown argument {0} (known: --http-port N, --tcp-port N, --client-version N)", strArg ) );
+					throw new ArgumentException( string.Format( "unknown argument {0} (known: --http-port N, --tcp-port N, --client-version N, --gm ID)", strArg ) );
 				}
 			}
 			return kSettings;
@@ -119,5 +124,8 @@ namespace GameServer
 				throw new ArgumentException( string.Format( "{0}: not a number: {1}", strName, strValue ) );
 			return nValue;
 		}
+
+		// The IDs of the accounts that are made GMs (GO level GM_COMMANDER) when they are created.
+		public List<string> GMAccountIDs = new List<string>();
 	}
 }

@@ -125,6 +125,7 @@ namespace GameServer
 				kAccount.MaxBaseInventory = m_kSettings.MaxBaseInventory;
 				kAccount.MaxClearRankInventory = m_kSettings.MaxClearRankInventory;
 				kAccount.MaxFriend = m_kSettings.MaxFriend;
+				kAccount.GOLevel = m_kSettings.GMAccountIDs.Exists( s => string.Equals( s, strID, StringComparison.OrdinalIgnoreCase ) ) ? (byte)GOCommand.E_COMMANDER_LEVEL.GM_COMMANDER : (byte)0;
 				kAccount.FriendDeleteTime = NextDayStart( nNow );
 				kAccount.PartyCostExemptionUpdateDate = NextDayStart( nNow );
 

@@ -14,7 +14,7 @@ public class StartTests
 		"TutorialTask", "MissionTask", "LoadingTask", "ChatTask", "RankingTask", "SearchTask", "AiBattleTask", "SocialTask",
 		"ExchangeTask", "GachaTask", "LoginTask", "AchievementTask", "CollectionTask", "SkillTreeTask", "OperatorTask",
 		"SocketTask", "TimeCountTask", "RuneTask", "AltarOfDragonTask", "ItemStoreTask", "VipSystemTask", "CraftItemTask",
-		"EventTask", "PvPTask", "SkillTask", "DragonRoadTask",
+		"EventTask", "PvPTask", "SkillTask", "DragonRoadTask", "CashTask",
 	};
 
 	[Fact]
