@@ -2,13 +2,11 @@ using UnityEngine;
 
 /// <summary>
 /// The character page of the village's character window (CharacterUI): the character's detail
-/// (CharDetailInfo) of the character it opens on. A screen of UIMng (the prefab
-/// UI/CharacterInfoUI of the table "ui"), loaded deactivated the first time it is asked for.
+/// (CharDetailInfo) of the character it opens on. A panel of CharacterUI's view (UI/CharacterUI),
+/// made with it; the ui row "CharacterInfoUI" is CharInfoUI's, so it loads nothing of its own.
 /// </summary>
 public class CharacterInfoUI : MonoBehaviour
 {
-	public static string _MY_NAME = "CharacterInfoUI";
-
 	private static CharacterInfoUI m_Instance = null;
 
 	public static bool _IS_INSTANCED
@@ -18,13 +16,7 @@ public class CharacterInfoUI : MonoBehaviour
 
 	public static CharacterInfoUI Instance
 	{
-		get
-		{
-			if( m_Instance == null && Singleton<UIMng>.Instance != null )
-				Singleton<UIMng>.Instance.LoadDeactiveUI( _MY_NAME );
-
-			return m_Instance;
-		}
+		get { return m_Instance; }
 	}
 
 	public CharDetailInfo m_DetailInfo;

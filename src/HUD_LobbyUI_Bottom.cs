@@ -1,9 +1,10 @@
 using UnityEngine;
 
 /// <summary>
-/// The bottom part of the lobby's gauges: the menu buttons and their "new" marks (friend
-/// requests waiting, unread posts, missions done). Loaded through UIManager from the view
-/// UI/NewUI/HUD_LobbyUI_Bottom the first time it is asked for.
+/// The bottom part of the lobby's gauges: the "new" marks of the lobby's menus (friend
+/// requests waiting, unread posts, missions done). The village's UIMng.LoadUI makes it from its
+/// ui row (the view UI/NewUI/HUD_LobbyUI_Bottom); elsewhere it is loaded through UIManager the
+/// first time it is asked for.
 /// </summary>
 public class HUD_LobbyUI_Bottom : MonoBehaviour
 {

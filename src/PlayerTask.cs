@@ -109,11 +109,14 @@ public class PlayerTask : Task<PlayerTask>, IDnNetMsg, IDnNetMsgWorker
 			CurrentCharacterUnique = 0;
 	}
 
-	// Makes the actor the one the player controls: the current character.
+	// Makes the actor the one the player controls: the current character, which the character gauge
+	// (HUD_CharInfoUI) shows from the next frame.
 	public void ChangeLocalActor( DnActor kActor )
 	{
 		DnActor.s_LocalActor = kActor;
 		CurrentCharacterUnique = kActor.UniqueID;
+		if( HUD_CharInfoUI._IS_INSTANCED )
+			HUD_CharInfoUI.Instance.InvalidCharInfo();
 	}
 
 	// Puts the actors of the player's characters back on their places, in list order.

@@ -1,0 +1,154 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The village HUD: the lobby fold-out menu (D2), the side menu (D3), the quick menu and the
+/// character gauge (D6), and the currency bar's mail button (D1), each opening its screen and
+/// closing back to the village.
+/// </summary>
+public class HudTests
+{
+	static UIManager UI
+	{
+		get { return MonoSingleton<UIManager>.instance; }
+	}
+
+	static bool CharInfoShown
+	{
+		get { return GameSession.IsShown( "CharacterInfoUI/NickNameLabel" ); }
+	}
+
+	// Opens the workshop with the click given and closes it again with its close button.
+	static void OpenAndCloseTheWorkshop( string path )
+	{
+		GameSession.Click( path );
+		GameSession.Step( 10 );
+		Assert.True( UI.IsCurUI( UIList.Craft_MainUI ) );
+		GameSession.Click( "Craft_MainUI/Button_Close" );
+		GameSession.Step( 10 );
+		Assert.False( UI.IsActiveUI( UIList.Craft_MainUI ) );
+	}
+
+	[Fact]
+	public void TheLobbyMenu_FoldsOutAndIn_AndOpensTheWorkshopAndTheCharacterScreen()
+	{
+		GameSession.InVillage( 1 );
+
+		GameSession.Click( "HUD_LobbyMenuUI/OpenBtn" );
+		Assert.True( HUD_LobbyMenuUI.Instance.IsOpen );
+		GameSession.Click( "HUD_LobbyMenuUI/Btns/BackBlind" );
+		Assert.False( HUD_LobbyMenuUI.Instance.IsOpen );
+
+		GameSession.Click( "HUD_LobbyMenuUI/OpenBtn" );
+		OpenAndCloseTheWorkshop( "HUD_LobbyMenuUI/Btns/BtnObjs/Button_Workshop" );
+
+		// A lobby screen opening folds the menu in.
+		GameSession.Click( "HUD_LobbyMenuUI/Btns/BtnObjs/Button_Char" );
+		Assert.True( CharInfoShown );
+		Assert.False( HUD_LobbyMenuUI.Instance.IsOpen );
+		GameSession.Click( "CharacterInfoUI/Button_Close" );
+		Assert.False( CharInfoShown );
+	}
+
+	[Fact]
+	public void TheSideMenu_OpensTheCharacterWindowOnEachPage_AndTheCharacterScreen()
+	{
+		GameSession.InVillage( 1 );
+
+		GameSession.Click( "HUD_MainMenuUI/Button_Inventory" );
+		Assert.Equal( "0/" + Task<PlayerTask>.Instance.Inventory.MaxInventoryCount, GameSession.LabelText( "CharacterUI/InventoryPage/InvenCountLabel" ) );
+		GameSession.Click( "HUD_MainMenuUI/Button_SkillInfo" );
+		Assert.True( GameSession.IsShown( "CharacterUI/SkillPage" ) );
+		Assert.False( GameSession.IsShown( "CharacterUI/InventoryPage" ) );
+		GameSession.Click( "HUD_MainMenuUI/Button_CharacterInfo" );
+		Assert.Equal( "Lv.1", GameSession.LabelText( "CharacterUI/CharacterInfoPage/LevelLabel" ) );
+		Assert.False( GameSession.IsShown( "CharacterUI/SkillPage" ) );
+		GameSession.Click( "CharacterUI/Button_Close" );
+		Assert.False( GameSession.IsShown( "CharacterUI" ) );
+
+		GameSession.Click( "HUD_MainMenuUI/Button_Character" );
+		Assert.True( CharInfoShown );
+		GameSession.Click( "CharacterInfoUI/Button_Close" );
+		Assert.False( CharInfoShown );
+	}
+
+	[Fact]
+	public void UncheckingShowAll_ClosesTheCharacterWindow()
+	{
+		GameSession.InVillage( 1 );
+		GameSession.Click( "HUD_MainMenuUI/Button_Inventory" );
+
+		GameSession.Click( "HUD_MainMenuUI/Button_ShowAll" );
+		Assert.False( GameSession.IsShown( "HUD_MainMenuUI/AlarmRoot" ) );
+		Assert.True( GameSession.IsShown( "CharacterUI" ) );
+
+		GameSession.Click( "HUD_MainMenuUI/Button_ShowAll" );
+		Assert.True( GameSession.IsShown( "HUD_MainMenuUI/AlarmRoot" ) );
+		Assert.False( GameSession.IsShown( "CharacterUI" ) );
+	}
+
+	[Fact]
+	public void TheQuickMenu_FoldsOutFromTheLobby_AndItsButtonsOpenTheirScreens()
+	{
+		GameSession.InVillage( 1 );
+		Assert.False( GameSession.IsShown( "HUD_Quick_Menu/Buttons" ) );
+
+		GameSession.Click( "LobbyCharInfo/Button_LobbyMenu" );
+		Assert.True( HUD_Quick_Menu.Instance.IsOpen );
+		OpenAndCloseTheWorkshop( "HUD_Quick_Menu/Buttons/WorkShop" );
+		Assert.False( GameSession.IsShown( "HUD_Quick_Menu/Buttons" ) );
+
+		GameSession.Click( "HUD_Quick_Menu/QuickButton" );
+		GameSession.Click( "HUD_Quick_Menu/Buttons/Hero" );
+		Assert.True( CharInfoShown );
+		GameSession.Click( "CharacterInfoUI/Button_Close" );
+		Assert.False( CharInfoShown );
+	}
+
+	[Fact]
+	public void TheQuickMenuFoldingForAScreen_ClosesTheOtherLobbyScreens_ButNotThatOne()
+	{
+		GameSession.InVillage( 1 );
+		GameSession.Click( "HUD_MainMenuUI/Button_Character" );
+		GameSession.Click( "LobbyCharInfo/Button_LobbyMenu" );
+
+		HUD_Quick_Menu.Instance.Close_OpenBtn( CharInfoUI.Instance );
+		Assert.False( HUD_Quick_Menu.Instance.IsOpen );
+		Assert.True( CharInfoShown );
+
+		HUD_Quick_Menu.Instance.Close_OpenBtn( null );
+		GameSession.Step( 2 );
+		Assert.False( CharInfoShown );
+	}
+
+	[Fact]
+	public void TheCharacterGauge_ShowsTheCurrentCharacter_AndFollowsASwitch()
+	{
+		GameServer.Account account = GameSession.InVillage( 1, 2 );
+		Assert.Equal( account.NickName, GameSession.LabelText( "HUD_CharInfoUI/CharNameLabel" ) );
+		Assert.Equal( "Lv.1", GameSession.LabelText( "HUD_CharInfoUI/CharLevelLabel" ) );
+		int index = Task<PlayerTask>.Instance.GetCharIndex( Task<PlayerTask>.Instance.CurrentCharacterUnique );
+		Assert.Equal( index.ToString(), GameSession.LabelText( "HUD_CharInfoUI/CharNum/CharNumLabel" ) );
+
+		int other = index == 1 ? 1 : 0;
+		GameSession.Click( "LobbyCharInfo/CharTouch" + other );
+		GameSession.StepUntil( () => GameSession.LabelText( "HUD_CharInfoUI/CharNum/CharNumLabel" ) == ( other + 1 ).ToString() );
+	}
+
+	[Fact]
+	public void TheMailButton_OpensTheMailboxWithTheAccountsPosts_AndBackClosesIt()
+	{
+		GameServer.Account account = GameSession.InVillage( 1 );
+		account.Mails.Add( new GameServer.PostMail { Category = 1, SendTime = 1000 } );
+		int mark = GameSession.LogMark;
+
+		GameSession.Click( "HUD_GoldCash/Button_Mail" );
+		GameSession.StepUntil( () => GameSession.IsShown( "PostUI/CountLabel" ) && GameSession.LabelText( "PostUI/CountLabel" ) == "1/1" );
+		Assert.DoesNotContain( GameSession.LogSince( mark ), l => l.StartsWith( "Error" ) || l.StartsWith( "Exception" ) );
+
+		GameSession.Click( "PostUI/Button_Back" );
+		GameSession.Step( 15 );
+		Assert.False( UI.IsActiveUI( UIList.PostUI ) );
+	}
+}
