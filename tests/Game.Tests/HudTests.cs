@@ -137,6 +137,21 @@ public class HudTests
 	}
 
 	[Fact]
+	public void TheLobbyBottom_MarksTheUnreadPostsThatWaitAtLogin()
+	{
+		string id = GameSession.NewId( "hud" );
+		GameServer.Account account = GameSession.Server.State.CreateAccount( id, id, GameSession.NewId( "Hd" ) );
+		GameSession.Server.State.CreateCharacter( account, 1 );
+		account.Mails.Add( new GameServer.PostMail { Category = 1, SendTime = 1000 } );
+
+		GameSession.LogIn( id, id );
+		GameSession.StepUntil( () => Application.loadedLevelName == "VillageScene" && GameSession.IsShown( "LobbyCharInfo/CharTouch0" ) );
+		GameSession.Step( 10 );
+		Assert.True( GameSession.IsShown( "HUD_LobbyUI_Bottom/PostNewMark" ) );
+		Assert.False( GameSession.IsShown( "HUD_LobbyUI_Bottom/FriendNewMark" ) );
+	}
+
+	[Fact]
 	public void TheMailButton_OpensTheMailboxWithTheAccountsPosts_AndBackClosesIt()
 	{
 		GameServer.Account account = GameSession.InVillage( 1 );
