@@ -400,8 +400,11 @@ public class CharInfoUI : LobbyMenuUI {
 		// The checkbox name index is one-based: CATEGORY_TYPE_All (0) maps to "Checkbox_1" and
 		// CATEGORY_TYPE_ETC (5) to "Checkbox_6", matching OnCheckBox_1 to OnCheckBox_6.
 		UICheckbox cb = SundriesFunc.GetComponentInChildren<UICheckbox>(gameObject, string.Format( "Checkbox_{0}", ( (int)mCategoryType + 1 ) ), false );
-		if ( cb ) {
+		if ( cb && bItemsRefresh ) {
 			cb.StartCheck( true );
+		}
+		else if ( cb ) {
+			cb.InitCheck( true );
 		}
 	}
 
@@ -826,11 +829,13 @@ public class CharInfoUI : LobbyMenuUI {
 					DnItem item = null;
 
 					ItemInfoPopUI _ItemInfoPopUI = MonoSingleton<UIManager>.instance.OpenUI( UIList.ItemInfoPopUI ) as ItemInfoPopUI;
+					_ItemInfoPopUI.SetItem( kItem, item );
 				}
 				else {
 					DnItem equipItem = DnActor.s_LocalActor.PartsBody.GetParts( kItem );
 
 					ItemInfoPopUI _ItemInfoPopUI = MonoSingleton<UIManager>.instance.OpenUI( UIList.ItemInfoPopUI ) as ItemInfoPopUI;
+					_ItemInfoPopUI.SetItem( kItem, equipItem );
 				}
 			}
 			else if ( mUIType == UI_TYPE.UI_TYPE_ENCHANT ) {
@@ -925,6 +930,11 @@ public class CharInfoUI : LobbyMenuUI {
 
 	private void OnItemDeleteCallBack( MessageBoxUI.MessageBoxReturnType eReturnType, object objParam ) {
 		if ( eReturnType == MessageBoxUI.MessageBoxReturnType.OK ) {
+			foreach ( DnItem item in mDeleteList ) {
+				DnReqItemDeleteItem kPacket = new DnReqItemDeleteItem();
+				kPacket.ItemUnique = item.UniqueID;
+				Singleton<PmNetworkManager>.Instance.SendWebPacketItem( DnProtocol.eSubCommand_Item.DELETE_ITEM, kPacket );
+			}
 			// Confirming returns to the previous UI type, which ChangeUIType recorded on entering
 			// delete mode.
 			ChangeUIType( mPrevUIType );

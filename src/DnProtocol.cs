@@ -114,6 +114,10 @@ public static class DnProtocol
 		ALTAR_RESULT		= 14,
 		PVP_ADD_CHAR		= 15,
 		PVP_RESULT			= 16,
+		UNSEAL_AVATAR_LIST	= 17,
+		UNSEAL_AVATAR		= 18,
+		DISARMAMENT_AVATAR	= 19,
+		UPGRADE_AVATAR		= 20,
 	}
 
 	public enum eSubCommand_GameServer : byte
@@ -145,6 +149,7 @@ public static class DnProtocol
 		GACHA_RENEW						= 20,
 		RANDOM_ITEM_STORE_RENEW			= 21,
 		ITEM_STORE_BUY					= 22,
+		DELETE_ITEM						= 23,
 	}
 
 	public enum eSubCommand_Village : byte

@@ -563,6 +563,10 @@ public class ItemInfoUI : MonoBehaviour
 
 	private void SellItem()
 	{
+		DnReqItemSell kPacket					= new DnReqItemSell();
+		kPacket.m_nSerialID						= mSelectItem.UniqueID;
+		Singleton<PmNetworkManager>.Instance.SendWebPacketItem( DnProtocol.eSubCommand_Item.SELL_ITEM, kPacket );
+		Close();
 	}
 
 	void OnGoToGet()

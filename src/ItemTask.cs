@@ -275,6 +275,8 @@ public class ItemTask : Task<ItemTask>, IDnNetMsg, IDnNetMsgWorker
 		if( kBaseNet != null )
 			kBaseNet.ResetItemNet( kActor.GetItemNets() );
 		kActor.State.UpdateState();
+		if( CharInfoUI._IS_INSTANCED )
+			CharInfoUI.Instance.RefreshCharDetailInfo();
 
 		BroadcastRefresh( null );
 	}
@@ -431,6 +433,75 @@ public class ItemTask : Task<ItemTask>, IDnNetMsg, IDnNetMsgWorker
 		m_nCraftTableIDs = kResponse.m_nCraftTableIDs != null ? kResponse.m_nCraftTableIDs : new int[0];
 	}
 
+	[DnRPC_Item(DnProtocol.eSubCommand_Item.DELETE_ITEM)]
+	void OnResItemDeleteItem( DnResItemDeleteItem kResponse )
+	{
+		if( !CheckResult( "DELETE_ITEM", kResponse.m_nResult ) )
+			return;
+
+		Task<PlayerTask>.Instance.Inventory.RemoveItem( kResponse.ItemUnique );
+		BroadcastRefresh( null );
+	}
+
+	/// <summary>
+	/// A dye used on a character: the server keeps the colour of the part, and the dye's stack
+	/// goes down to what is left of it (the popup that used it closes).
+	/// </summary>
+	[DnRPC_Char(DnProtocol.eSubCommand_Char.CHANGE_COLOR)]
+	void OnResCharChangeColor( DnResCharChangeColor kResponse )
+	{
+		if( !CheckResult( "CHANGE_COLOR", kResponse.m_nResult ) )
+			return;
+
+		Debug.Log( string.Format( "[CHANGE_COLOR] {0} : part {1} colour {2:X8}", kResponse.m_nCharacterUnique, kResponse.m_nColorPart, kResponse.m_nChangeColor ) );
+		DnInventory kInventory = Task<PlayerTask>.Instance.Inventory;
+		DnItem kDye = kInventory.GetFindItemUniqueID( kResponse.m_nUseItemSerialID );
+		if( kDye != null && kResponse.m_nUseItemRemainCount <= 0 )
+			kInventory.RemoveItem( kResponse.m_nUseItemSerialID );
+		else if( kDye != null )
+			kDye.m_nCount = kResponse.m_nUseItemRemainCount;
+
+		if( MonoSingleton<UIManager>.instance.IsActiveUI( UIList.ItemInfoPopUI ) )
+			MonoSingleton<UIManager>.instance.CloseUI( UIList.ItemInfoPopUI );
+		BroadcastRefresh( null );
+	}
+
+	// The avatars the account has unsealed: the hero book and the equipment panel follow.
+	[DnRPC_Char(DnProtocol.eSubCommand_Char.UNSEAL_AVATAR_LIST)]
+	void OnResUnSealAvatarList( DnResUnSealAvatarList kResponse )
+	{
+		if( !CheckResult( "UNSEAL_AVATAR_LIST", kResponse.m_nResult ) )
+			return;
+
+		Dictionary<int, int> dicAvatar = Task<PlayerTask>.Instance.UnSealAvatars;
+		foreach( int nAvatarID in kResponse.UnSealAvatar )
+		{
+			if( !dicAvatar.ContainsKey( nAvatarID ) )
+				dicAvatar.Add( nAvatarID, 1 );
+		}
+		EtMessenger.Broadcast( "RefreshAvatar", MessengerMode.DONT_REQUIRE_LISTENER );
+	}
+
+	// An avatar unsealed: the reply names neither the avatar nor the materials it took, so the
+	// list and the bag are asked for again.
+	[DnRPC_Char(DnProtocol.eSubCommand_Char.UNSEAL_AVATAR)]
+	void OnResUnSealAvatar( DnResUnSealAvatar kResponse )
+	{
+		if( !CheckResult( "UNSEAL_AVATAR", kResponse.m_nResult ) )
+			return;
+
+		Task<PlayerTask>.Instance.SetHeroBookFocusInfo( kResponse.m_HeroCollectionFocus );
+		RequestAvatarList();
+		Singleton<PmNetworkManager>.Instance.SendWebPacketItem( DnProtocol.eSubCommand_Item.GET_INVENTORY, new DnReqItemGetInventory() );
+	}
+
+	public void RequestAvatarList()
+	{
+		DnReqUnSealAvatarList kRequest = new DnReqUnSealAvatarList();
+		kRequest.m_nAccountUnique = Singleton<PmNetworkManager>.Instance.AccountUnique;
+		Singleton<PmNetworkManager>.Instance.SendWebPacketChar( DnProtocol.eSubCommand_Char.UNSEAL_AVATAR_LIST, kRequest );
+	}
+
 	// An avatar put on a character from the hero book.
 	[DnRPC_Char(DnProtocol.eSubCommand_Char.EQUIP_AVATAR)]
 	void OnResEquipAvatar( DnResEquipAvatar kResponse )
@@ -438,6 +509,28 @@ public class ItemTask : Task<ItemTask>, IDnNetMsg, IDnNetMsgWorker
 		if( !CheckResult( "EQUIP_AVATAR", kResponse.m_nResult ) )
 			return;
 		Debug.Log( string.Format( "[EQUIP_AVATAR] {0} : {1}", kResponse.m_nCharacterUnique, kResponse.m_nAvatarID ) );
+		Task<PlayerTask>.Instance.SetAvatarID( kResponse.m_nCharacterUnique, kResponse.m_nAvatarID );
+		EtMessenger.Broadcast( "RefreshAvatar", MessengerMode.DONT_REQUIRE_LISTENER );
+	}
+
+	[DnRPC_Char(DnProtocol.eSubCommand_Char.DISARMAMENT_AVATAR)]
+	void OnResDisarmamentAvatar( DnResDisarmamentAvatar kResponse )
+	{
+		if( !CheckResult( "DISARMAMENT_AVATAR", kResponse.m_nResult ) )
+			return;
+		Task<PlayerTask>.Instance.SetAvatarID( kResponse.m_nCharacterUnique, 0 );
+		EtMessenger.Broadcast( "RefreshAvatar", MessengerMode.DONT_REQUIRE_LISTENER );
+	}
+
+	// An avatar a level up: the bag is asked for again for the item it took.
+	[DnRPC_Char(DnProtocol.eSubCommand_Char.UPGRADE_AVATAR)]
+	void OnResUpgradeAvatar( DnResUpgradeAvatar kResponse )
+	{
+		if( !CheckResult( "UPGRADE_AVATAR", kResponse.m_nResult ) )
+			return;
+		Task<PlayerTask>.Instance.UnSealAvatars[kResponse.m_nAvatarID] = kResponse.m_nAvatarLevel;
+		Singleton<PmNetworkManager>.Instance.SendWebPacketItem( DnProtocol.eSubCommand_Item.GET_INVENTORY, new DnReqItemGetInventory() );
+		EtMessenger.Broadcast( "RefreshAvatar", MessengerMode.DONT_REQUIRE_LISTENER );
 	}
 
 	// Whether a character shows its avatar: the equipment panel's switch follows.

@@ -48,6 +48,16 @@ public class MessageBoxUI : MessageBox
 	}
 
 	/// <summary>
+	/// Shows the message with one button of the given text, whose answer broadcasts
+	/// strButtonFunction (an EtMessenger event).
+	/// </summary>
+	public static new void ShowCustom( string strTitle, string strMessage, string strButtonText, string strButtonFunction = "" )
+	{
+		MessageBoxUI box = Instance;
+		MessageBox.ShowCustom( strTitle, strMessage, strButtonText, strButtonFunction );
+	}
+
+	/// <summary>
 	/// The callback of the answer to the box that shows.
 	/// </summary>
 	public MessageBoxUI SetCallback( OnReturnCallBack kCallBack )

@@ -14,6 +14,8 @@ public class PlayerTask : Task<PlayerTask>, IDnNetMsg, IDnNetMsgWorker
 	// The account's characters whose information has arrived, in slot order.
 	public List<DnActorBaseNet> listCharacters = new List<DnActorBaseNet>();
 	public List<int> AvatarFocusList = new List<int>();
+	// The avatars the account has unsealed, with their level (1 until an upgrade tells another).
+	public Dictionary<int, int> UnSealAvatars = new Dictionary<int, int>();
 
 	public long CurrentCharacterUnique { get; set; }
 	public string NickName { get; set; }
@@ -52,6 +54,7 @@ public class PlayerTask : Task<PlayerTask>, IDnNetMsg, IDnNetMsgWorker
 		Inventory = new DnInventory();
 		listCharacters.Clear();
 		AvatarFocusList.Clear();
+		UnSealAvatars.Clear();
 		m_nCharacterUniques = new long[0];
 		m_szCharNicks = new string[0];
 		m_nAvatarIDs = new int[0];
@@ -218,6 +221,20 @@ public class PlayerTask : Task<PlayerTask>, IDnNetMsg, IDnNetMsgWorker
 			}
 		}
 		listCharacters = list;
+	}
+
+	// The avatar the character wears (0 for none), as the login reply and the avatar replies tell.
+	public int GetAvatarID( long nCharacterUnique )
+	{
+		int nSlot = System.Array.IndexOf( m_nCharacterUniques, nCharacterUnique );
+		return nSlot >= 0 && nSlot < m_nAvatarIDs.Length ? m_nAvatarIDs[nSlot] : 0;
+	}
+
+	public void SetAvatarID( long nCharacterUnique, int nAvatarID )
+	{
+		int nSlot = System.Array.IndexOf( m_nCharacterUniques, nCharacterUnique );
+		if( nSlot >= 0 && nSlot < m_nAvatarIDs.Length )
+			m_nAvatarIDs[nSlot] = nAvatarID;
 	}
 
 	public void SetHeroBookFocusInfo( int[] nFocus )

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 /// <summary>
 /// The task of the searches (items, rankings): the screens that wait for the answers of a search
 /// mode add a function for it, and an answer (Search SEARCH) goes to every function of its mode.
+/// The ranking of an item's kind (SEARCH_ITEM_LIST) goes to the item ranking screen.
 /// </summary>
 public class SearchTask : Task<SearchTask>, IDnNetMsg, IDnNetMsgWorker
 {
@@ -53,5 +54,18 @@ public class SearchTask : Task<SearchTask>, IDnNetMsg, IDnNetMsgWorker
 
 		foreach( Callback<SearchInfo> kFunction in list.ToArray() )
 			kFunction( kInfo );
+	}
+
+	[DnRPC_Search( DnProtocol.eSubCommand_Search.SEARCH_ITEM_LIST )]
+	void OnResSearchItemList( DnResSearchSearchItemList kResponse )
+	{
+		if( kResponse.m_nResult != (int)DnProtocol.eResult.SUCCESS )
+		{
+			MessageBoxUI.Show( Singleton<UIStringMng>.Instance.GetString( 5019 ), string.Format( "ErrorCode : {0}", kResponse.m_nResult ) );
+			return;
+		}
+
+		if( ItemRankingUI.Instance != null )
+			ItemRankingUI.Instance.SetList( kResponse );
 	}
 }

@@ -137,5 +137,8 @@ namespace GameServer
 				return nCount;
 			}
 		}
+
+		// The avatars (heroes) the account has unsealed, by avatar id, with their level.
+		public Dictionary<int, int>		Avatars = new Dictionary<int, int>();
 	}
 }

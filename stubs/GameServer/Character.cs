@@ -20,5 +20,7 @@ namespace GameServer
 		public bool				Focus;
 		// The items it wears (DnActorBaseNet.m_kItemNets).
 		public List<DnItemNet>	Equipment = new List<DnItemNet>();
+		// Whether it shows its avatar (Char/CHANGE_SHOW_AVATAR).
+		public bool				ShowAvatar = true;
 	}
 }

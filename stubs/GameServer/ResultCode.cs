@@ -28,5 +28,18 @@ namespace GameServer
 		public const int NO_FREE_SLOT			= -502;			// every character slot is taken
 		public const int LAST_CHARACTER			= -503;			// the account's only character is not deleted
 		public const int NO_VILLAGE				= -600;			// no account has the village asked for
+
+		// The item commands (InventoryCommands).
+		public const int NO_ITEM				= -700;			// the item is not in the account's bag
+		public const int ITEM_EQUIPPED			= -701;			// a worn item is not sold or deleted
+		public const int CANNOT_SELL			= -702;			// the item table says it is not sold
+		public const int BAG_FULL				= -703;			// no free place in the bag
+		public const int NOT_ENOUGH_GOLD		= -704;
+		public const int NOT_EQUIPPABLE			= -705;			// not worn, or not by the character's class
+		public const int NOT_USABLE				= -706;			// not an item of that use
+		public const int NO_BIGGER_BAG			= -707;			// the bag is at its largest, or not the size named
+		public const int NO_AVATAR				= -708;			// no such avatar, not unsealed, or not worn
+		public const int NOT_ENOUGH_ITEM		= -709;			// the bag lacks the material
+		public const int AVATAR_UNSEALED		= -710;			// unsealed already, or at its top level
 	}
 }

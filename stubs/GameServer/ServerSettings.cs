@@ -37,6 +37,9 @@ namespace GameServer
 		public short MaxClearRankInventory = 30;
 		public short MaxFriend = 30;
 		public string CountryCode = "KR";
+		// The items (item table id, count) a new account finds in its bag: a sword, a helmet, dyes,
+		// random boxes and the tokens that unseal an avatar.
+		public int[,] StartItems = { { 40001, 1 }, { 40003, 1 }, { 40004, 2 }, { 40005, 2 }, { 40006, 5 } };
 
 		// The counters that refill with time (eTIME_COUNT) and their maximum; a new account has them full.
 		public Dictionary<eTIME_COUNT, short> TimeCountMax = new Dictionary<eTIME_COUNT, short>()

@@ -140,6 +140,8 @@ namespace GameServer
 
 				RenewGacha( kAccount, nNow );
 				RenewItemStore( kAccount, nNow );
+				for( int i = 0; i < m_kSettings.StartItems.GetLength( 0 ); ++i )
+					AddItem( kAccount, m_kSettings.StartItems[i, 0], (short)m_kSettings.StartItems[i, 1] );
 
 				m_listAccounts.Add( kAccount );
 				return kAccount;
@@ -443,5 +445,8 @@ namespace GameServer
 			}
 			return true;
 		}
+
+		// The game data the item commands read (the tables the client ships).
+		public readonly GameData Data = new GameData();
 	}
 }
