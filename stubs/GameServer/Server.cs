@@ -38,6 +38,7 @@ namespace GameServer
 			m_kWebCommands.Add( new VillageCommands( State ) );
 			m_kWebCommands.Add( new GMCommands( State ) );
 			m_kWebCommands.Add( new PostCommands() );
+			m_kWebCommands.Add( new InventoryCommands( State ) );
 			m_kSocketCommands.Add( new GameServerCommands( State ) );
 		}
 

@@ -54,10 +54,10 @@ public class HudTests
 	[Fact]
 	public void TheSideMenu_OpensTheCharacterWindowOnEachPage_AndTheCharacterScreen()
 	{
-		GameSession.InVillage( 1 );
+		GameServer.Account account = GameSession.InVillage( 1 );
 
 		GameSession.Click( "HUD_MainMenuUI/Button_Inventory" );
-		Assert.Equal( "0/" + Task<PlayerTask>.Instance.Inventory.MaxInventoryCount, GameSession.LabelText( "CharacterUI/InventoryPage/InvenCountLabel" ) );
+		Assert.Equal( account.Inventory.Count + "/" + Task<PlayerTask>.Instance.Inventory.MaxInventoryCount, GameSession.LabelText( "CharacterUI/InventoryPage/InvenCountLabel" ) );
 		GameSession.Click( "HUD_MainMenuUI/Button_SkillInfo" );
 		Assert.True( GameSession.IsShown( "CharacterUI/SkillPage" ) );
 		Assert.False( GameSession.IsShown( "CharacterUI/InventoryPage" ) );
