@@ -79,6 +79,7 @@ public static class DnProtocol
 		ENTER_DUNGEON			= 29,
 		DUNGEON_CLEAR_INFO		= 30,
 		DUNGEON_THEME_ITEM		= 31,
+		DUNGEON_IMMEDIATE_CLEAR	= 32,
 	}
 
 	public enum eSubCommand_Login : byte
@@ -145,6 +146,7 @@ public static class DnProtocol
 		GACHA_RENEW						= 20,
 		RANDOM_ITEM_STORE_RENEW			= 21,
 		ITEM_STORE_BUY					= 22,
+		DUNGEON_USE_ITEM				= 23,
 	}
 
 	public enum eSubCommand_Village : byte

@@ -119,6 +119,7 @@ public class DungeonStartItemUseUI : MonoBehaviour
             {
                 amount += kItem.m_nCount;
             }
+            itemSlotUI.SetItem(kGroup.First(), amount);
 
             itemSlotUI.eventReceiver = gameObject;
 
@@ -143,6 +144,24 @@ public class DungeonStartItemUseUI : MonoBehaviour
 
     void OnSelectItem(DungeonStartItemUseItem item)
     {
+        if (null == item)
+            return;
+
+        selectItem = item.item;
+        iconUp.GetComponent<DungeonStartItemUseArrow>().currentItem = item;
+        RefreshItemInfo(item);
+    }
+
+    // The use button: the chosen item is used up for the run, and the run goes on.
+    void OnUseItem()
+    {
+        if (null == selectItem)
+            return;
+
+        DnReqItemDungeonUseItem kRequest = new DnReqItemDungeonUseItem();
+        kRequest.m_nUseItemID = selectItem.m_nClassID;
+        Singleton<PmNetworkManager>.Instance.SendWebPacketItem(DnProtocol.eSubCommand_Item.DUNGEON_USE_ITEM, kRequest);
+        CloseUI();
     }
 
     void RefreshItemInfo(DungeonStartItemUseItem item)
@@ -155,6 +174,11 @@ public class DungeonStartItemUseUI : MonoBehaviour
             btnUse.gameObject.SetActiveRecursively(false);
             return;
         }
+
+        labelItemName.text = item.item.m_szItemName;
+        labelItemDescription.text = item.item.m_szItemDesc;
+        iconUp.enabled = true;
+        btnUse.gameObject.SetActiveRecursively(true);
     }
 
     UIGrid mGrid = null;

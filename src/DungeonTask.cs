@@ -831,7 +831,13 @@ public class DungeonTask : Task<DungeonTask>, IDnNetMsg, IDnNetMsgWorker
 			}
 			if( kResponse.m_nRewardIndex >= 1 && kResponse.m_nRewardIndex <= info.m_bReward.Length )
 				info.m_bReward[kResponse.m_nRewardIndex - 1] = true;
+
+			// The reward goes to the post box; the world map shows the box taken.
+			if( EnterDungeonWorldUINew._IS_INSTANCED && EnterDungeonWorldUINew.Instance.gameObject.activeSelf )
+				EnterDungeonWorldUINew.Instance.RefrashThemeGroupStarReward();
 		}
+		else
+			ShowError( kResponse.m_nResult );
 
 		EtMessenger<DnResSystemDungeonThemeItem>.Broadcast( "DUNGEON_THEME_ITEM", kResponse, MessengerMode.DONT_REQUIRE_LISTENER );
 	}
@@ -854,6 +860,75 @@ public class DungeonTask : Task<DungeonTask>, IDnNetMsg, IDnNetMsgWorker
 
 		if( kResponse.m_nStarCnt != GetTotalClearRankCount() )
 			Debug.LogWarning( string.Format( "[CHECK_STAR_COUNT] server {0} / client {1}", kResponse.m_nStarCnt, GetTotalClearRankCount() ) );
+
+		// The party screen asks as it opens: the stars it counts open its places.
+		if( EnterDungeonPartyUI._IS_INSTANCED && EnterDungeonPartyUI.Instance.m_bOpen )
+			EnterDungeonPartyUI.Instance.SetPartyCount();
+	}
+
+	/// <summary>
+	/// Clears the stage nCount times at once, without a run (the stage info's simulation button):
+	/// the server takes the keys and a clear of the day, and gives each clear's rewards.
+	/// </summary>
+	public void RequestDungeonImmediateClear( int nDungeonTableID, short nCount )
+	{
+		DnReqSystemDungeonImmediateClear kRequest = new DnReqSystemDungeonImmediateClear();
+		kRequest.m_nDungeonTableID = nDungeonTableID;
+		kRequest.m_nDungeonClearCnt = nCount;
+		Singleton<PmNetworkManager>.Instance.SendWebPacketSystem( DnProtocol.eSubCommand_System.DUNGEON_IMMEDIATE_CLEAR, kRequest );
+	}
+
+	[DnRPC_System( DnProtocol.eSubCommand_System.DUNGEON_IMMEDIATE_CLEAR )]
+	void OnResDungeonImmediateClear( DnResSystemDungeonImmediateClear kResponse )
+	{
+		if( kResponse.m_nResult != (int)DnProtocol.eResult.SUCCESS )
+		{
+			ShowError( kResponse.m_nResult );
+			return;
+		}
+
+		DnInventory kInventory = Task<PlayerTask>.Instance.Inventory;
+		kInventory.SetGold( kResponse.m_nResultGold );
+		kInventory.SetCash( kResponse.m_nResultChargeCash, kResponse.m_nResultGameCash );
+		kInventory.SetStar( kResponse.m_nResultStar );
+		Task<TimeCountTask>.Instance.SetCurrentCount( eTIME_COUNT.KEY, kResponse.m_nResultKeyCnt );
+		Task<TimeCountTask>.Instance.SetCurrentCount( eTIME_COUNT.CLEAR_INSTANCE, (short)kResponse.m_nResultDungeonClearCnt );
+		DungeonClearInfo info = GetDungeonClearInfo( DungeonTableID );
+		if( info != null )
+			info.m_nEliteDungeonClearCnt = kResponse.m_nEliteDungeonClearCnt;
+
+		// One row a clear, with what it brought into the bag.
+		SweepPopupUI kSweepUI = MonoSingleton<UIManager>.instance.OpenUI( UIList.SweepPopupUI ) as SweepPopupUI;
+		foreach( DnDungeonImmediateClearNet kClear in kResponse.m_kDungeonImmediateClearNet )
+		{
+			List<DnItem> listItem = new List<DnItem>();
+			foreach( DnItemNet kNet in kClear.m_kResultItems )
+			{
+				if( kInventory.SetItem( kNet ) )
+					listItem.Add( kInventory.GetFindItemUniqueID( kNet.SerialID ) );
+			}
+			if( kSweepUI != null )
+				kSweepUI.AddListItem( kClear.m_nTeamExp, kClear.m_nAddGold, kClear.m_nBonusVipGold + kClear.m_nBonusBuffGold, listItem );
+		}
+		if( kSweepUI != null )
+			kSweepUI.DisplayItemList();
+
+		// The bonus went to the post box.
+		if( kResponse.m_kBonusItems.Length > 0 && DungeonImmediateClearUI.Instance != null )
+		{
+			List<DnItem> listBonus = new List<DnItem>();
+			foreach( DnItemNet kNet in kResponse.m_kBonusItems )
+				listBonus.Add( DnItem.Create( kNet ) );
+			DungeonImmediateClearUI.Instance.Open( listBonus );
+		}
+
+		// A higher team level opens its own screen, which compares it with the level before.
+		Task<PlayerTask>.Instance.TeamExp = kResponse.m_nResultTeamExp;
+		if( kResponse.m_nResultTeamLevel > Task<PlayerTask>.Instance.TeamLevel )
+		{
+			DnTeamLevelSystem.CheckTeamLevelUpgrade( false, kResponse );
+			Task<PlayerTask>.Instance.TeamLevel = kResponse.m_nResultTeamLevel;
+		}
 	}
 
 	#endregion

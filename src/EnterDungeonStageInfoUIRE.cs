@@ -5,8 +5,9 @@ using UnityEngine;
 /// player's, its text, the keys it takes, and the rewards of its clear ranks (an elite stage shows
 /// its elite reward instead). The arrows step to the theme's neighbouring stages that can be
 /// entered; the next button goes on to the party screen, whose closing shows this screen again
-/// (PrevOpen). Init also makes the stage the one chosen in DungeonTask. The Instance getter loads
-/// the screen through UIManager on first access.
+/// (PrevOpen). Its simulation button sweeps a stage cleared with every star, and its record button
+/// opens the stage's challenge record (ChallengeRecordUI). Init also makes the stage the one chosen
+/// in DungeonTask. The Instance getter loads the screen through UIManager on first access.
 /// </summary>
 public class EnterDungeonStageInfoUIRE : GeneralUI
 {
@@ -45,6 +46,11 @@ public class EnterDungeonStageInfoUIRE : GeneralUI
 	public GameObject missionEliteBox;
 	public UILabel missionEliteRewardTitle;
 	public UILabel missionEliteRewardText;
+	// The simulation (sweep): the stage cleared at once, with the clears of the day it has left.
+	public UIImageButton btnSimulation;
+	public UILabel lblSimulationCount;
+	// The stage's record: the rewards of its clear ranks and what it drops.
+	public ChallengeRecordUI challengeRecord;
 
 	THdungeonset mDungeonsetItem;
 
@@ -137,6 +143,16 @@ public class EnterDungeonStageInfoUIRE : GeneralUI
 			mRewardItemArray[i].DIsp();
 		}
 
+		// A nest or a raid is not swept; a stage is, once it is cleared with every star.
+		if( btnSimulation != null )
+		{
+			THdungeonset.DUNGEON_TYPE eType = (THdungeonset.DUNGEON_TYPE)mDungeonsetItem._DungeonType;
+			btnSimulation.gameObject.SetActive( eType != THdungeonset.DUNGEON_TYPE.NEST && eType != THdungeonset.DUNGEON_TYPE.COMMUNITY );
+			btnSimulation.enabled = CanSimulation();
+		}
+		if( lblSimulationCount != null )
+			lblSimulationCount.text = string.Format( "{0}/{1}", Task<TimeCountTask>.Instance.GetCurrentCount( eTIME_COUNT.CLEAR_INSTANCE ), Task<TimeCountTask>.Instance.GetMaxCount( eTIME_COUNT.CLEAR_INSTANCE ) );
+
 		if( btnPrevStage != null )
 			btnPrevStage.SetActive( CanMoveStage( -1 ) );
 		if( btnNextStage != null )
@@ -192,5 +208,38 @@ public class EnterDungeonStageInfoUIRE : GeneralUI
 	void OnHelp()
 	{
 		Task<OperatorTask>.Instance.OnUIHelp( "DungeonInfo" );
+	}
+
+	bool CanSimulation()
+	{
+		DungeonClearInfo kClearInfo = Task<DungeonTask>.Instance.GetDungeonClearInfo( mDungeonsetItem.TableID );
+		return kClearInfo != null && kClearInfo.m_nClearRank >= DungeonTask.MAX_CLEAR_RANK;
+	}
+
+	// The simulation button: one clear of the stage at once.
+	void OnSimulation()
+	{
+		if( mDungeonsetItem == null || !CanSimulation() )
+			return;
+
+		Task<DungeonTask>.Instance.RequestDungeonImmediateClear( mDungeonsetItem.TableID, 1 );
+	}
+
+	// The record button: the stage's challenge record over the information.
+	void OnChallengeRecord()
+	{
+		if( mDungeonsetItem == null || challengeRecord == null )
+			return;
+
+		challengeRecord.Open( true );
+		challengeRecord.SetFloorInfo( mDungeonsetItem.TableID );
+	}
+
+	// Back from a screen over it (the sweep's result): the keys and clears left have changed.
+	public override void StackOpen()
+	{
+		base.StackOpen();
+		if( mDungeonsetItem != null )
+			RefreshDisp();
 	}
 }

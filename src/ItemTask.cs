@@ -212,6 +212,17 @@ public class ItemTask : Task<ItemTask>, IDnNetMsg, IDnNetMsgWorker
 
 	#region Response
 
+	// An item used as a dungeon run starts (DungeonStartItemUseUI) leaves the bag.
+	[DnRPC_Item( DnProtocol.eSubCommand_Item.DUNGEON_USE_ITEM )]
+	private void OnResDungeonUseItem( DnResItemDungeonUseItem kResponse )
+	{
+		if( !CheckResult( "DUNGEON_USE_ITEM", kResponse.m_nResult ) )
+			return;
+
+		ApplyUsedItems( kResponse.m_kUseItem );
+		BroadcastRefresh( null );
+	}
+
 	[DnRPC_Item(DnProtocol.eSubCommand_Item.GET_INVENTORY)]
 	void OnResItemGetInventory( DnResItemGetInventory kResponse )
 	{

@@ -279,6 +279,9 @@ public class PlayerTask : Task<PlayerTask>, IDnNetMsg, IDnNetMsgWorker
 		DnActorBaseNet kActor = kPacketHelper.GetPacket<DnActorBaseNet>();
 		SetMyCharacterInfo( kActor );
 		EtMessenger<DnActorBaseNet>.Broadcast( "CHAR_INFO", kActor, MessengerMode.DONT_REQUIRE_LISTENER );
+		// The dungeon party's screens (the party and its character picker) listen while they are
+		// shown: the character they asked for joins the party or is shown.
+		EtMessenger<DnActorBaseNet>.Broadcast( "Add Party Member", kActor, MessengerMode.DONT_REQUIRE_LISTENER );
 	}
 
 	[DnRPC_Char( DnProtocol.eSubCommand_Char.CHANGE_CURRENT_CHAR )]

@@ -137,5 +137,14 @@ namespace GameServer
 				return nCount;
 			}
 		}
+
+		// The dungeon made for the account's party (System/MAKE_DUNGEON, 0: none waits to be
+		// entered) with its stage and the friends in its party, and the last one entered
+		// (ENTER_DUNGEON), whose result the run sends.
+		public int			MadeDungeonUnique;
+		public int			MadeDungeonTableID;
+		public List<long>	MadeDungeonFriends = new List<long>();
+		public int			EnteredDungeonUnique;
+		public int			EnteredDungeonTableID;
 	}
 }

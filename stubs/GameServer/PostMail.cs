@@ -8,5 +8,7 @@ namespace GameServer
 		public byte		Category;
 		public int		SendTime;		// DnDate seconds
 		public bool		Read;
+		// What the letter holds, as the post box shows it (its kind, what comes with it).
+		public DnPost	Post = new DnPost();
 	}
 }
