@@ -42,4 +42,5 @@ public enum UIList
 	CharacterInfo_PopUI,
 	CharSelectPopUI,
 	HeroBookInfoUI,
+	SweepPopupUI,
 }

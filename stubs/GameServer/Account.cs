@@ -140,5 +140,13 @@ namespace GameServer
 
 		// The avatars (heroes) the account has unsealed, by avatar id, with their level.
 		public Dictionary<int, int>		Avatars = new Dictionary<int, int>();
+		// The dungeon made for the account's party (System/MAKE_DUNGEON, 0: none waits to be
+		// entered) with its stage and the friends in its party, and the last one entered
+		// (ENTER_DUNGEON), whose result the run sends.
+		public int			MadeDungeonUnique;
+		public int			MadeDungeonTableID;
+		public List<long>	MadeDungeonFriends = new List<long>();
+		public int			EnteredDungeonUnique;
+		public int			EnteredDungeonTableID;
 	}
 }
