@@ -3,7 +3,9 @@ using System.Collections.Generic;
 /// <summary>
 /// The task of the achievements (missions): the achievements done and not yet rewarded, as the
 /// server tells them (READ_ACHIEVEMENT), the counts the client reports as the player acts
-/// (ACHIEVEMENT_COMPLETE), and the screens an achievement's move leads to.
+/// (ACHIEVEMENT_COMPLETE), taking the reward of one (RESULT_ACHIEVEMENT_ONE: the wealth, items and
+/// team experience it gives; AchievementClearUI tells of it, and a new team level opens
+/// TeamLvUpPopUI), and the screens an achievement's move leads to.
 /// </summary>
 public class AchievementTask : Task<AchievementTask>, IDnNetMsg, IDnNetMsgWorker
 {
@@ -61,6 +63,17 @@ public class AchievementTask : Task<AchievementTask>, IDnNetMsg, IDnNetMsgWorker
 	}
 
 	/// <summary>
+	/// Takes the reward of a done achievement.
+	/// </summary>
+	public void RequestResultAchievementOne( DnAchievement.ePERIOD ePeriod, int nTableID )
+	{
+		DnReqSystemResultAchievementOne req = new DnReqSystemResultAchievementOne();
+		req.m_nPeriod = (byte)ePeriod;
+		req.m_nTableID = nTableID;
+		Singleton<PmNetworkManager>.Instance.SendWebPacketSystem( DnProtocol.eSubCommand_System.RESULT_ACHIEVEMENT_ONE, req );
+	}
+
+	/// <summary>
 	/// Opens the screen where the player does what the achievement asks: a shop tab or the
 	/// workshop.
 	/// </summary>
@@ -100,6 +113,42 @@ public class AchievementTask : Task<AchievementTask>, IDnNetMsg, IDnNetMsgWorker
 		m_listComplete.Clear();
 		m_listComplete.AddRange( kResponse.m_kAchievement );
 		GameUIGuide.sMissionCount = m_listComplete.Count;
+	}
+
+	[DnRPC_System( DnProtocol.eSubCommand_System.RESULT_ACHIEVEMENT_ONE )]
+	private void OnResResultAchievementOne( DnResSystemResultAchievementOne kResponse )
+	{
+		if( kResponse.m_nResult != (int)DnProtocol.eResult.SUCCESS )
+		{
+			MessageBoxUI.Show( Singleton<UIStringMng>.Instance.GetString( 5019 ), string.Format( "ErrorCode : {0}", kResponse.m_nResult ) );
+			return;
+		}
+
+		// The totals after the reward; the keys of a new team level are added below, as the
+		// level-up gives them.
+		DnInventory kInventory = Task<PlayerTask>.Instance.Inventory;
+		kInventory.SetGold( kResponse.m_nResultGold );
+		kInventory.SetCash( kResponse.m_nResultChargeCash, kResponse.m_nResultGameCash );
+		kInventory.SetStar( kResponse.m_nResultStar );
+		Task<TimeCountTask>.Instance.SetCurrentCount( eTIME_COUNT.KEY, kResponse.m_nResultKey );
+		foreach( DnItemNet kItem in kResponse.m_kRewardItems )
+			kInventory.SetItem( kItem );
+
+		m_listComplete.RemoveAll( delegate( DnAchievementNet a ) { return a.m_nTableID == kResponse.m_nTableIDs; } );
+		GameUIGuide.sMissionCount = m_listComplete.Count;
+
+		DnAchievementNet kAchievement = new DnAchievementNet();
+		kAchievement.m_nTableID = kResponse.m_nTableIDs;
+		if( AchievementClearUI.Instance != null )
+		{
+			AchievementClearUI.Instance.SetAchievementData( kAchievement );
+			AchievementClearUI.Instance.Open( true );
+		}
+
+		if( kResponse.m_bIsTeamLevelUp )
+			DnTeamLevelSystem.CheckTeamLevelUpgrade( false, kResponse );
+		Task<PlayerTask>.Instance.TeamLevel = kResponse.m_nTeamLevel;
+		Task<PlayerTask>.Instance.TeamExp = kResponse.m_nTeamExp;
 	}
 
 	[DnRPC_System( DnProtocol.eSubCommand_System.ACHIEVEMENT_COMPLETE )]

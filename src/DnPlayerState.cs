@@ -61,7 +61,8 @@ public class DnPlayerState : DnActorState
 		return Mathf.Clamp01( (float)( Experience - kCurrent._Experience ) / ( kNext._Experience - kCurrent._Experience ) );
 	}
 
-	// Adds experience; with bLevelUp the level rises past every threshold that it reaches.
+	// Adds experience; with bLevelUp the level rises past every threshold that it reaches, which
+	// the level-up notice tells for the player's own character.
 	public void UpdateExp( int nAddExp, bool bLevelUp )
 	{
 		Experience += nAddExp;
@@ -75,6 +76,10 @@ public class DnPlayerState : DnActorState
 			return;
 		Level = nLevel;
 		UpdateState();
+
+		// The player's own character tells of its new level.
+		if( GetComponent<DnActor>() == DnActor.s_LocalActor && LevelUPAlarmUI.Instance != null )
+			LevelUPAlarmUI.Instance.Open( Level );
 	}
 
 	public override void UpdateState()

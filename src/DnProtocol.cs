@@ -79,6 +79,7 @@ public static class DnProtocol
 		ENTER_DUNGEON			= 29,
 		DUNGEON_CLEAR_INFO		= 30,
 		DUNGEON_THEME_ITEM		= 31,
+		RESULT_ACHIEVEMENT_ONE	= 38,
 	}
 
 	public enum eSubCommand_Login : byte

@@ -1,10 +1,18 @@
+using System;
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+
+using LitJson;
 
 /// <summary>
 /// The left part of the lobby's gauges: the player's team level, VIP grade and level, and the
 /// alarm of unread text notices (TextNoticeUI reads the notices from m_dicTextNoticeInfo). Loaded through UIManager
-/// from the view UI/NewUI/HUD_LobbyUI_Left the first time it is asked for.
+/// from the view UI/NewUI/HUD_LobbyUI_Left the first time it is asked for; in the village the
+/// "ui" table's row of that view shows it. The notices are the web server's list
+/// (notice?type=text beside default.aspx, a JSON array of TextNoticeInfo), read each time the
+/// lobby shows; its buttons open the notices (TextNoticeUI), the image notice (NoticeUI) and the
+/// team's information (TeamLvInfoPopUI).
 /// </summary>
 public class HUD_LobbyUI_Left : MonoBehaviour
 {
@@ -61,6 +69,63 @@ public class HUD_LobbyUI_Left : MonoBehaviour
 	void OnDestroy()
 	{
 		m_Instance = null;
+	}
+
+	void OnEnable()
+	{
+		PlayerTask kPlayer = Task<PlayerTask>.Instance;
+		SetTeamLevel( kPlayer.TeamLevel );
+		Update_VIPGradeLabel( DnVipSystem.GetVipResource( kPlayer.VIPGrade ) );
+		SetVIPLevel( kPlayer.VIPGrade );
+	}
+
+	void Start()
+	{
+		StartCoroutine( LoadTextNotice() );
+	}
+
+	/// <summary>
+	/// Reads the notices anew; the alarm shows while one of them runs.
+	/// </summary>
+	IEnumerator LoadTextNotice()
+	{
+		WWW kWWW = new WWW( "http://" + GameDefine.Server.game_web_url + "/notice?type=text" );
+		yield return kWWW;
+
+		if( !string.IsNullOrEmpty( kWWW.error ) )
+		{
+			Debug.LogWarning( "HUD_LobbyUI_Left : no notices (" + kWWW.error + ")" );
+			yield break;
+		}
+
+		m_dicTextNoticeInfo.Clear();
+		bool bAlarm = false;
+		foreach( TextNoticeInfo kInfo in JsonMapper.ToObject<List<TextNoticeInfo>>( kWWW.text ) )
+		{
+			m_dicTextNoticeInfo[Convert.ToInt64( kInfo.strNumber )] = kInfo;
+			bAlarm |= TextNoticeBaseRoot.IsValidNotice( kInfo );
+		}
+
+		if( m_NoticeAlarm != null )
+			NGUITools.SetActive( m_NoticeAlarm, bAlarm );
+	}
+
+	void OnClickNotice()
+	{
+		if( TextNoticeUI.Instance != null )
+			TextNoticeUI.Instance.Open();
+	}
+
+	// The image notice shows or hides.
+	void OnClickImageNotice()
+	{
+		if( NoticeUI.Instance != null )
+			NoticeUI.Instance.OpenUI( !NoticeUI.Instance.gameObject.activeSelf );
+	}
+
+	void OnClickTeamLevel()
+	{
+		MonoSingleton<UIManager>.instance.OpenUI( UIList.TeamLvInfoPopUI );
 	}
 
 	/// <summary>

@@ -30,7 +30,7 @@ public class NoticeUI : MonoBehaviour
 
 	void Start ()
 	{
-		string szURL = "http://thumb.photos.example/notice?type=m3&authtoken=YOUR_AUTH_TOKEN";
+		string szURL = "http://" + GameDefine.Server.game_web_url + "/notice?type=m3&authtoken=YOUR_AUTH_TOKEN";
 
 		LoadURL(szURL);
 	}

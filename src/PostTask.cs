@@ -2,8 +2,8 @@ using System.Collections.Generic;
 
 /// <summary>
 /// The task of the player's mail: how many unread posts wait, the posts read so far (a page at
-/// a time, dicPost by post id, totalPostCount on the server), taking what a post holds and
-/// deleting posts. The mail screen (PostUI) is refreshed as the replies come in.
+/// a time, dicPost by post id, totalPostCount on the server), taking what a post holds (a wealth
+/// is told by WealthGetMessageBoxUI) and deleting posts. The mail screen (PostUI) is refreshed as the replies come in.
 /// </summary>
 public class PostTask : Task<PostTask>, IDnNetMsg, IDnNetMsgWorker
 {
@@ -242,15 +242,19 @@ public class PostTask : Task<PostTask>, IDnNetMsg, IDnNetMsgWorker
 			{
 			case DnPost.eINCLUDE_TYPE.CASH:
 				player.Inventory.SetCash( kResponse.m_nResultChargeCash, kResponse.m_nResultGameCash );
+				_ShowWealth( WealthType.Cash, kPost.m_nCash );
 				break;
 			case DnPost.eINCLUDE_TYPE.GOLD:
 				player.Inventory.SetGold( kResponse.m_nResultGold );
+				_ShowWealth( WealthType.Gold, kPost.m_nGold );
 				break;
 			case DnPost.eINCLUDE_TYPE.STAR:
 				player.Inventory.SetStar( (short)kResponse.m_nResultStar );
+				_ShowWealth( WealthType.Star, kPost.m_nStar );
 				break;
 			case DnPost.eINCLUDE_TYPE.KEY:
 				Task<TimeCountTask>.Instance.SetCurrentCount( eTIME_COUNT.KEY, (short)kResponse.m_nResultKey );
+				_ShowWealth( WealthType.Key, kPost.m_nKey );
 				break;
 			case DnPost.eINCLUDE_TYPE.ITEM:
 				player.Inventory.SetItem( kResponse.m_kItemNet );
@@ -264,6 +268,13 @@ public class PostTask : Task<PostTask>, IDnNetMsg, IDnNetMsgWorker
 
 		_RefreshUI();
 		_NextAutoGet();
+	}
+
+	// The wealth a post held, told as it comes (one after another when several come at once).
+	private static void _ShowWealth( WealthType eType, long nValue )
+	{
+		if( WealthGetMessageBoxUI.Instance != null )
+			WealthGetMessageBoxUI.Instance.OpenUI( eType, nValue );
 	}
 
 	[DnRPC_System( DnProtocol.eSubCommand_System.POST_DELETE )]

@@ -41,4 +41,7 @@ public enum UIList
 	EnterNestSelectUIRE,
 	CharacterInfo_PopUI,
 	CharSelectPopUI,
+	TeamLvInfoPopUI,
+	GetInfoPopUI,
+	ContentsOpenUI,
 }

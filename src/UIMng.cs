@@ -290,6 +290,8 @@ public class UIMng : Singleton<UIMng>
 			_BeginDisable( szPath , child ); 
 		}
 
+		_ButtonOperatorHelper( child.name, child );
+
 		return child;
 	}
 	void DestroyManaged()

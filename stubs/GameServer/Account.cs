@@ -137,5 +137,9 @@ namespace GameServer
 				return nCount;
 			}
 		}
+
+		// The achievements done ("achievement" table ids), each true once its reward is taken
+		// (System/RESULT_ACHIEVEMENT_ONE).
+		public Dictionary<int, bool> AchievementsDone = new Dictionary<int, bool>();
 	}
 }

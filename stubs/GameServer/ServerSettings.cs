@@ -61,6 +61,10 @@ namespace GameServer
 		public int InventoryPageSize = 100;
 		public int FriendPageSize = 10;
 
+		// The lobby's text notices a new server has (title, contents), and how many days they show.
+		public string[][] TextNotices = new string[][] { new string[] { "Welcome", "The village is open. Come and see what is new." } };
+		public int TextNoticeDays = 30;
+
 		/// <summary>
 		/// The defaults, then the environment (GAME_SERVER_PORT, GAME_TCP_PORT, GAME_CLIENT_VERSION),
 		/// then the arguments: --http-port N, --tcp-port N, --client-version N (also as --name=N).

@@ -443,5 +443,50 @@ namespace GameServer
 			}
 			return true;
 		}
+
+		//================================================================================//
+		//	Notices																		  //
+		//================================================================================//
+
+		// The lobby's text notices (GET /notice?type=text), numbered from 1 in the order they are
+		// posted; the settings' notices are posted first.
+		private List<HUD_LobbyUI_Left.TextNoticeInfo> m_listTextNotices;
+
+		/// <summary>
+		/// Posts a notice that shows from nStart to nEnd; its dates are written as the client reads
+		/// them (DateTime.Parse, local time).
+		/// </summary>
+		public HUD_LobbyUI_Left.TextNoticeInfo AddTextNotice( string strTitle, string strContents, DateTime kStart, DateTime kEnd )
+		{
+			lock( SyncRoot )
+			{
+				List<HUD_LobbyUI_Left.TextNoticeInfo> listNotices = TextNotices;
+				HUD_LobbyUI_Left.TextNoticeInfo kNotice = new HUD_LobbyUI_Left.TextNoticeInfo();
+				kNotice.strNumber = ( listNotices.Count + 1 ).ToString();
+				kNotice.strTitle = strTitle;
+				kNotice.strContents = strContents;
+				kNotice.strStartDate = kStart.ToString( "yyyy-MM-dd HH:mm" );
+				kNotice.strEndDate = kEnd.ToString( "yyyy-MM-dd HH:mm" );
+				listNotices.Add( kNotice );
+				return kNotice;
+			}
+		}
+
+		public List<HUD_LobbyUI_Left.TextNoticeInfo> TextNotices
+		{
+			get
+			{
+				lock( SyncRoot )
+				{
+					if( m_listTextNotices == null )
+					{
+						m_listTextNotices = new List<HUD_LobbyUI_Left.TextNoticeInfo>();
+						foreach( string[] strNotice in m_kSettings.TextNotices )
+							AddTextNotice( strNotice[0], strNotice[1], DateTime.Now, DateTime.Now.AddDays( m_kSettings.TextNoticeDays ) );
+					}
+					return m_listTextNotices;
+				}
+			}
+		}
 	}
 }

@@ -4,6 +4,8 @@
 //   packet, [PacketHeader][payload] (PmNetworkManager.NetMsgOperator reads it), with the request's
 //   main and sub command; a command that is not handled gets the header alone.
 // - GET /PatchDown/{platform}/Resources.xml is the small file that the network check downloads.
+// - GET /notice?type=text is the lobby's list of text notices (JSON, as HUD_LobbyUI_Left reads
+//   it); GET /notice of another type is the image notice, blank (art is not to be had).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -19,6 +21,7 @@ namespace GameServer
 		private const string COMMAND_PAGE = "/default.aspx";
 		private const string PATCH_FOLDER = "/PatchDown/";
 		private const string PATCH_FILE = "/Resources.xml";
+		private const string NOTICE_PAGE = "/notice";
 
 		private HttpListener m_kListener;
 		private Thread m_kThread;
@@ -121,6 +124,13 @@ namespace GameServer
 					string strXml = string.Format( "<?xml version=\"1.0\" encoding=\"utf-8\"?>\n<Resources platform=\"{0}\" version=\"{1}\" />\n",
 						System.Security.SecurityElement.Escape( strPlatform ), m_kState.Settings.AcceptedClientVersion );
 					_Write( kResponse, 200, "text/xml", Encoding.UTF8.GetBytes( strXml ) );
+				}
+				else if( kContext.Request.HttpMethod == "GET" && string.Equals( strPath, NOTICE_PAGE, StringComparison.OrdinalIgnoreCase ) )
+				{
+					if( kContext.Request.QueryString["type"] == "text" )
+						_Write( kResponse, 200, "application/json", Encoding.UTF8.GetBytes( LitJson.JsonMapper.ToJson( m_kState.TextNotices ) ) );
+					else
+						_Write( kResponse, 200, "image/png", new byte[0] );
 				}
 				else
 				{

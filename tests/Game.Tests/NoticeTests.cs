@@ -1,0 +1,190 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The lobby's notices and toasts (HUD_LobbyUI_Left, the text and image notices, the guide alarm,
+/// the level-up, achievement, wealth and new-content toasts), the team level-up, the star guide
+/// and where an item is had.
+/// </summary>
+public class NoticeTests
+{
+	static GameServer.Server Server
+	{
+		get { return GameSession.Server; }
+	}
+
+	[Fact]
+	public void TheLobby_ShowsItsNotices_WithTheAlarm_UntilTheyAreRead()
+	{
+		string title = GameSession.NewId( "Sale" );
+		Server.State.AddTextNotice( title, "Half price today.", DateTime.Now.AddDays( -1 ), DateTime.Now.AddDays( 1 ) );
+		Server.State.AddTextNotice( "Old", "Gone.", DateTime.Now.AddDays( -9 ), DateTime.Now.AddDays( -1 ) );
+		GameSession.InVillage( 1 );
+		GameSession.StepUntil( () => GameSession.IsShown( "HUD_LobbyUI_Left/Btn_Notice/NoticeAlarm" ) );
+
+		// The guide calls for the button (the operator row of HUD_LobbyUI_Left's Btn_Notice) until it is pressed.
+		InduceAlarmUI alarm = GameHost.Find( "HUD_LobbyUI_Left/Btn_Notice" ).GetComponent<InduceAlarmUI>();
+		Assert.True( alarm != null && alarm.enabled );
+
+		GameSession.Click( "HUD_LobbyUI_Left/Btn_Notice" );
+		GameSession.StepUntil( () => GameSession.IsShown( "TextNoticeUI/BasePanel/Button_OK" ) );
+		Assert.False( alarm.enabled );
+		string[] rows = Server.State.TextNotices.Where( TextNoticeBaseRoot.IsValidNotice ).Select( n => n.strNumber ).ToArray();
+		Assert.Equal( rows.Length, GameHost.Find( "TextNoticeUI/BasePanel/DraggablePanel/UIGrid" ).transform.childCount );
+		Assert.False( GameSession.IsShown( "UIGrid/" + Server.State.TextNotices.Single( n => n.strTitle == "Old" ).strNumber ) );
+
+		string number = Server.State.TextNotices.Single( n => n.strTitle == title ).strNumber;
+		GameSession.Click( "UIGrid/" + number );
+		Assert.Equal( title, GameSession.LabelText( "TextNoticeUI/BasePanel/Title" ) );
+		Assert.Equal( "Half price today.", GameSession.LabelText( "TextNoticeUI/BasePanel/Message" ) );
+		Assert.True( GameSession.IsShown( "UIGrid/" + number + "/SelectBack02" ) );
+
+		GameSession.Click( "TextNoticeUI/BasePanel/Button_OK" );
+		GameSession.StepUntil( () => !GameSession.IsShown( "TextNoticeUI/BasePanel" ) );
+		Assert.False( GameSession.IsShown( "HUD_LobbyUI_Left/Btn_Notice/NoticeAlarm" ) );
+	}
+
+	[Fact]
+	public void AnNpcTalk_ShowsTheContentItOpens_AndGoesOnWhenTheBannerCloses()
+	{
+		GameSession.InVillage( 1 );
+		// The island's NPC starts the talk of operator 20011 (20012 tells of the altar opening).
+		NpcTalkUI2 talk = MonoSingleton<UIManager>.instance.OpenUI( UIList.NpcTalkUI2 ) as NpcTalkUI2;
+		talk.SetTalk( 20011 );
+		GameSession.Step( 10 );
+		Assert.Equal( "Rosa", GameSession.LabelText( "NpcTalkUI2/Label_Name" ) );
+
+		GameSession.Click( "NpcTalkUI2/Button_Next" );
+		Assert.True( GameSession.IsShown( "ContentsOpenUI/Content" ) );
+		Assert.Equal( "Altar of the Dragon", GameSession.LabelText( "ContentsOpenUI/Content/Title" ) );
+
+		GameSession.Step( 80 );
+		GameSession.Click( "ContentsOpenUI" );
+		GameSession.StepUntil( () => !GameSession.IsShown( "ContentsOpenUI" ) );
+		Assert.Equal( "Good luck!", GameSession.LabelText( "NpcTalkUI2/Label_Text" ) );
+
+		GameSession.Click( "NpcTalkUI2/Button_Next" );
+		GameSession.StepUntil( () => !GameSession.IsShown( "NpcTalkUI2" ) );
+	}
+
+	// The achievements done by the account, their rewards not yet taken.
+	static void Done( GameServer.Account account, params int[] achievements )
+	{
+		lock( Server.State.SyncRoot )
+		{
+			foreach( int id in achievements )
+				account.AchievementsDone[id] = false;
+		}
+	}
+
+	[Fact]
+	public void AnAchievementsReward_IsToldByItsToast_AndTakenOnce()
+	{
+		GameServer.Account account = GameSession.InVillage( 1 );
+		Done( account, 20102 );
+
+		// The mission list's reward button asks for it.
+		Task<AchievementTask>.Instance.RequestResultAchievementOne( DnAchievement.ePERIOD.DAY, 20102 );
+		GameSession.StepUntil( () => GameSession.IsShown( "AchievementClear_UI/Text_Message" ) );
+		Assert.Equal( "Daily Visit", GameSession.LabelText( "AchievementClear_UI/Text_Message" ) );
+		Assert.Equal( "500", GameSession.LabelText( "AchievementClear_UI/Text_ResultCount" ) );
+		Assert.Equal( 10500, account.Gold );
+		GameSession.StepUntil( () => GameSession.LabelText( "HUD_GoldCash/Button_Gold/Label_Gold" ) == "10,500" );
+		GameSession.Click( "AchievementClear_UI/Button_Close" );
+		Assert.False( GameSession.IsShown( "AchievementClear_UI/Text_Message" ) );
+
+		// Taken already, or not done: the server refuses and nothing is given.
+		foreach( int id in new int[] { 20102, 20101 } )
+		{
+			Task<AchievementTask>.Instance.RequestResultAchievementOne( DnAchievement.ePERIOD.DAY, id );
+			GameSession.StepUntil( () => GameSession.IsShown( "MessageBoxUI/Panel" ) );
+			GameSession.DismissBoxes();
+		}
+		Assert.Equal( 10500, account.Gold );
+		Assert.Equal( 10500, Task<PlayerTask>.Instance.Inventory.Gold );
+	}
+
+	[Fact]
+	public void TeamExperienceFromAReply_RaisesTheTeamLevel_AndThePopUpShowsWhatItUnlocks()
+	{
+		GameServer.Account account = GameSession.InVillage( 1 );
+		Done( account, 20101 );
+
+		// 300 team experience reaches level 3 (teamlevel: 100, 300), which opens PvP and a third party slot.
+		Task<AchievementTask>.Instance.RequestResultAchievementOne( DnAchievement.ePERIOD.INFINITY, 20101 );
+		GameSession.StepUntil( () => GameSession.IsShown( "TeamLvUpPopUI/Panel/Button_OK" ) );
+		GameSession.Step( 10 );
+		Assert.Equal( "Lv.3", GameSession.LabelText( "TeamLvUpPopUI/Panel/TeamLevel" ) );
+		string[] rows = GameSession.Host.Show().Where( l => l.Contains( "TeamLvUpPopUI/Panel/Grid/" ) ).ToArray();
+		Assert.Contains( rows, l => l.EndsWith( "Group_LvUP/AfterLv = Lv.3" ) );
+		Assert.Contains( rows, l => l.EndsWith( "Group_Key/Title = 6 keys" ) );
+		Assert.Contains( rows, l => l.EndsWith( "Group_PVP/Title = The arena is open." ) );
+		Assert.Contains( rows, l => l.EndsWith( "Group_PartySlot/AfterSlot = Lv.3" ) );
+		Assert.DoesNotContain( rows, l => l.Contains( "Group_DragonAltar" ) );
+
+		Assert.Equal( "3", GameSession.LabelText( "HUD_LobbyUI_Left/Btn_TeamLevel/TeamLevelLabel" ) );
+		Assert.Equal( 3, Task<PlayerTask>.Instance.TeamLevel );
+		Assert.True( Task<PlayerTask>.Instance.IsOpenPVP );
+		Assert.Equal( 3, account.TeamLevel );
+		Assert.Equal( 300, account.TeamExp );
+		Assert.Equal( 16, Task<TimeCountTask>.Instance.GetCurrentCount( eTIME_COUNT.KEY ) );
+		Assert.Equal( 16, account.TimeCounts.Single( c => c.m_nType == (byte)eTIME_COUNT.KEY ).m_nCurrentCount );
+
+		GameSession.Click( "TeamLvUpPopUI/Panel/Button_OK" );
+		GameSession.Click( "AchievementClear_UI/Button_Close" );
+		GameSession.StepUntil( () => !GameSession.IsShown( "TeamLvUpPopUI/Panel" ) );
+
+		// The lobby's team level opens the team's information.
+		GameSession.Click( "HUD_LobbyUI_Left/Btn_TeamLevel" );
+		GameSession.StepUntil( () => GameSession.IsShown( "TeamLvInfoPopUI/Button_Close" ) );
+		Assert.Equal( "Lv.3", GameSession.LabelText( "TeamLvInfoPopUI/TeamLevel" ) );
+		Assert.Equal( "300 / 600", GameSession.LabelText( "TeamLvInfoPopUI/TeamExp" ) );
+		GameSession.Click( "TeamLvInfoPopUI/Button_Close" );
+		GameSession.StepUntil( () => !GameSession.IsShown( "TeamLvInfoPopUI/Button_Close" ) );
+	}
+
+	[Fact]
+	public void ACharacterReachingANewLevel_ShowsTheLevelUpNotice()
+	{
+		GameSession.InVillage( 1 );
+		// The dungeon's result screen adds the run's experience so (playerlevel: level 2 at 100).
+		( DnActor.s_LocalActor.State as DnPlayerState ).UpdateExp( 150, true );
+		Assert.True( GameSession.IsShown( "Level UP/Level" ) );
+		Assert.Equal( "2", GameSession.LabelText( "Level UP/Level" ) );
+
+		GameSession.Click( "Level UP" );
+		Assert.False( GameSession.IsShown( "Level UP/Level" ) );
+	}
+
+	// A reply of the mail's main command, handed to PostTask as the network hands it on.
+	static void PostReply( DnProtocol.eSubCommand_System sub, object reply )
+	{
+		byte[] packet = GameServer.CommandTable.MakePacket( (byte)DnProtocol.eMainCommand.System, (byte)sub, reply );
+		PacketHelper helper = new PacketHelper();
+		helper.ReSet( packet, 0, new PacketHeader( packet, 0 ) );
+		Task<PostTask>.Instance.NetMsgOperator.InvokeBoth( helper );
+	}
+
+	[Fact]
+	public void WealthTakenFromPosts_IsToldOneAfterAnother()
+	{
+		GameSession.InVillage( 1 );
+		// Two posts of the box (as POST_READ brings them), and what taking each brings (POST_GET_ITEM).
+		DnPost gold = new DnPost { m_nPostID = 901, m_nIncludeType = (byte)DnPost.eINCLUDE_TYPE.GOLD, m_nGold = 2000 };
+		DnPost star = new DnPost { m_nPostID = 902, m_nIncludeType = (byte)DnPost.eINCLUDE_TYPE.STAR, m_nStar = 5 };
+		Task<PostTask>.Instance.dicPost[901] = gold;
+		Task<PostTask>.Instance.dicPost[902] = star;
+		PostReply( DnProtocol.eSubCommand_System.POST_GET_ITEM, new DnResSystemPostGetItem { m_nResult = (int)DnProtocol.eResult.SUCCESS, m_nPostID = 901, m_nResultGold = 12000 } );
+		PostReply( DnProtocol.eSubCommand_System.POST_GET_ITEM, new DnResSystemPostGetItem { m_nResult = (int)DnProtocol.eResult.SUCCESS, m_nPostID = 902, m_nResultStar = 5 } );
+		GameSession.Step( 2 );
+
+		Assert.Equal( "2,000", GameSession.LabelText( "WealthGetMessageBoxUI/Value" ) );
+		GameSession.Click( "WealthGetMessageBoxUI/Button_OK" );
+		Assert.Equal( "5", GameSession.LabelText( "WealthGetMessageBoxUI/Value" ) );
+		GameSession.Click( "WealthGetMessageBoxUI/Button_OK" );
+		Assert.False( GameSession.IsShown( "WealthGetMessageBoxUI/Value" ) );
+		Assert.Equal( 12000, Task<PlayerTask>.Instance.Inventory.Gold );
+	}
+}
