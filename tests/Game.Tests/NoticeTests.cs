@@ -187,4 +187,105 @@ public class NoticeTests
 		Assert.False( GameSession.IsShown( "WealthGetMessageBoxUI/Value" ) );
 		Assert.Equal( 12000, Task<PlayerTask>.Instance.Inventory.Gold );
 	}
+
+	// An account with a warrior, set up on the server before it logs in, standing in the village.
+	static GameServer.Account InVillageWith( Action<GameServer.Account> setUp )
+	{
+		string id = GameSession.NewId( "note" );
+		GameServer.Account account = Server.State.CreateAccount( id, id, GameSession.NewId( "Nt" ) );
+		Server.State.CreateCharacter( account, 1 );
+		setUp( account );
+		GameSession.LogIn( id, id );
+		GameSession.StepUntil( () => Application.loadedLevelName == "VillageScene" && GameSession.IsShown( "LobbyCharInfo/CharTouch0" ) );
+		GameSession.Step( 10 );
+		return account;
+	}
+
+	[Fact]
+	public void TheStarGuide_ListsTheStepsOfTheStars_AndAReachedStepLeadsWhereItsTypeSays()
+	{
+		// Three stars of stage 1001: the two steps of 2 stars are reached, the one of 9 is not.
+		InVillageWith( a => a.DungeonClears.Add( new DungeonClearInfo { m_nDungeonTableID = 1001, m_nClearRank = 3 } ) );
+
+		GameSession.Click( "HUD_GoldCash/Button_StageStar" );
+		GameSession.StepUntil( () => GameSession.IsShown( "StarGuideUI/TitleLabel" ) );
+		Assert.Equal( "Star steps reached 2/3", GameSession.LabelText( "StarGuideUI/TitleLabel" ) );
+		string[] titles = GameSession.Host.Show().Where( l => l.Contains( "StarGuideUI/DraggablePanel/Grid/" ) && l.Contains( "/TitleLabel = " ) ).ToArray();
+		Assert.Equal( 3, titles.Length );
+		Assert.DoesNotContain( titles, l => l.EndsWith( "A step no longer given " ) );
+		Assert.Contains( titles, l => l.EndsWith( "More keys 2" ) );
+
+		// The keys' step has no button; the rune slot's is not reached and takes no press.
+		Assert.False( GameSession.IsShown( "Btn_ShortCut_2" ) );
+		Assert.False( GameHost.Find( "Btn_ShortCut_3" ).GetComponent<BoxCollider>().enabled );
+
+		// The altar's step (type AltarOfDragonOpen) closes the guide and opens the altar.
+		GameSession.Click( "Btn_ShortCut_1" );
+		Assert.False( GameSession.IsShown( "StarGuideUI/TitleLabel" ) );
+		Assert.True( GameSession.IsShown( "EnterAltarOfDragonUI/Button_Start" ) );
+		GameSession.Click( "EnterAltarOfDragonUI/Button_Close" );
+	}
+
+	// The entries GetInfoPopUI shows, in order.
+	static GetInfoButton[] Ways()
+	{
+		return GameHost.Find( "GetInfoPopUI/Grid" ).GetComponentsInChildren<GetInfoButton>();
+	}
+
+	static void ClickWay( GetInfoButton way )
+	{
+		Assert.True( UICamera.Click( way.gameObject ) );
+		GameSession.Step( 3 );
+	}
+
+	[Fact]
+	public void WhereToGet_ListsTheWaysAnItemIsHad_AndEachGoesWhereItLeads()
+	{
+		GameSession.InVillage( 1 );
+		// The item's screen asks where the blue gem is had: it drops in the jungle and is crafted.
+		GetInfoPopUI popup = MonoSingleton<UIManager>.instance.OpenUI( UIList.GetInfoPopUI ) as GetInfoPopUI;
+		popup.SetItem( Singleton<DnTableMng>.Instance.GetItem<THitem>( 20301 ) );
+		GameSession.Step( 5 );
+		Assert.Equal( "Blue Gem", GameSession.LabelText( "GetInfoPopUI/ItemName" ) );
+		Assert.Equal( new[] { GetInfoButton.ButtonType.GREENJUNGLE, GetInfoButton.ButtonType.MAKE_GEM }, Ways().Select( w => w.buttonTtype ) );
+
+		// The region lists its stages after a way back; a stage the team cannot enter yet says so.
+		ClickWay( Ways()[0] );
+		Assert.Equal( new[] { GetInfoButton.ButtonType.GREENJUNGLE_ONBACK, GetInfoButton.ButtonType.DUNGEON_DROP_DISABLE }, Ways().Select( w => w.buttonTtype ) );
+		Assert.Equal( "Green Jungle 50", Ways()[1].m_lblName.text );
+		ClickWay( Ways()[1] );
+		Assert.Equal( "You cannot enter this stage yet.", GameSession.LabelText( "MessageBoxUI/Panel/Message" ) );
+		GameSession.DismissBoxes();
+		ClickWay( Ways()[0] );
+		Assert.Equal( 2, Ways().Length );
+
+		// The craft goes where AchievementTask.GoToMoveType sends MAKE_GEM: the workshop is asked for.
+		int mark = GameSession.LogMark;
+		ClickWay( Ways()[1] );
+		Assert.True( MonoSingleton<UIManager>.instance.IsCurUI( UIList.Craft_MainUI ) || GameSession.LogSince( mark ).Any( l => l.Contains( "Craft_MainUI" ) ) );
+		while( MonoSingleton<UIManager>.instance.OpenCount() > 0 )
+		{
+			MonoSingleton<UIManager>.instance.CloseUI();
+			GameSession.Step( 10 );
+		}
+	}
+
+	[Fact]
+	public void TheTeamLevel_RisesAtEachLevelsExperience_AndALevelUnlocksOnlyWhatItsRowsName()
+	{
+		GameHost host = GameSession.Host;
+		// teamlevel: 100, 300, 600, 1000, 1500 reach the next level; the last row is the top.
+		int[,] cases = { { 0, 1 }, { 99, 1 }, { 100, 2 }, { 599, 3 }, { 1000, 5 }, { 99999, 5 } };
+		for( int i = 0; i < cases.GetLength( 0 ); ++i )
+			Assert.Equal( cases[i, 1], DnTeamLevelSystem.GetTeamLevel( cases[i, 0] ) );
+		Assert.True( DnTeamLevelSystem.IsTeamLevelUp( 250, 300 ) );
+		Assert.False( DnTeamLevelSystem.IsTeamLevelUp( 100, 299 ) );
+
+		// teamunlock: party size 2 from level 1, 3 from level 3.
+		Assert.Equal( 3, DnTeamLevelSystem.GetValue( 3, DnTeamLevelSystem.E_TYPE.E_PARTY_CNT ) );
+		Assert.Equal( 0, DnTeamLevelSystem.GetValue( 2, DnTeamLevelSystem.E_TYPE.E_PARTY_CNT ) );
+		Assert.Equal( 2, DnTeamLevelSystem.GetlowboundValue( 2, DnTeamLevelSystem.E_TYPE.E_PARTY_CNT ) );
+		Assert.False( DnTeamLevelSystem.CanEnterPVPAndAlterDungeon( 2, DnTeamLevelSystem.E_TYPE.E_PVP_TAG_MATCH_OPEN ) );
+		Assert.True( DnTeamLevelSystem.CanEnterPVPAndAlterDungeon( 3, DnTeamLevelSystem.E_TYPE.E_PVP_TAG_MATCH_OPEN ) );
+	}
 }
