@@ -3,7 +3,8 @@ using System.Collections.Generic;
 /// <summary>
 /// The task of the player's mail: how many unread posts wait, the posts read so far (a page at
 /// a time, dicPost by post id, totalPostCount on the server), taking what a post holds (a wealth
-/// is told by WealthGetMessageBoxUI) and deleting posts. The mail screen (PostUI) is refreshed as the replies come in.
+/// is told by WealthGetMessageBoxUI) and deleting posts. The mail screen (PostUI) is refreshed as
+/// the replies come in.
 /// </summary>
 public class PostTask : Task<PostTask>, IDnNetMsg, IDnNetMsgWorker
 {

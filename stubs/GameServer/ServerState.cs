@@ -453,7 +453,7 @@ namespace GameServer
 		private List<HUD_LobbyUI_Left.TextNoticeInfo> m_listTextNotices;
 
 		/// <summary>
-		/// Posts a notice that shows from nStart to nEnd; its dates are written as the client reads
+		/// Posts a notice that shows from kStart to kEnd; its dates are written as the client reads
 		/// them (DateTime.Parse, local time).
 		/// </summary>
 		public HUD_LobbyUI_Left.TextNoticeInfo AddTextNotice( string strTitle, string strContents, DateTime kStart, DateTime kEnd )

@@ -44,6 +44,12 @@ public class NoticeTests
 		GameSession.Click( "TextNoticeUI/BasePanel/Button_OK" );
 		GameSession.StepUntil( () => !GameSession.IsShown( "TextNoticeUI/BasePanel" ) );
 		Assert.False( GameSession.IsShown( "HUD_LobbyUI_Left/Btn_Notice/NoticeAlarm" ) );
+
+		// The image notice comes from the web server too (a blank picture), and goes again.
+		GameSession.Click( "HUD_LobbyUI_Left/Btn_ImageNotice" );
+		GameSession.StepUntil( () => GameSession.IsShown( "NoticeUI/WebTexture" ) && GameHost.Find( "NoticeUI/WebTexture" ).GetComponent<UITexture>().mainTexture != null );
+		GameSession.Click( "HUD_LobbyUI_Left/Btn_ImageNotice" );
+		Assert.False( GameSession.IsShown( "NoticeUI/WebTexture" ) );
 	}
 
 	[Fact]
@@ -212,7 +218,7 @@ public class NoticeTests
 		Assert.Equal( "Star steps reached 2/3", GameSession.LabelText( "StarGuideUI/TitleLabel" ) );
 		string[] titles = GameSession.Host.Show().Where( l => l.Contains( "StarGuideUI/DraggablePanel/Grid/" ) && l.Contains( "/TitleLabel = " ) ).ToArray();
 		Assert.Equal( 3, titles.Length );
-		Assert.DoesNotContain( titles, l => l.EndsWith( "A step no longer given " ) );
+		Assert.DoesNotContain( titles, l => l.Contains( "20201" ) );
 		Assert.Contains( titles, l => l.EndsWith( "More keys 2" ) );
 
 		// The keys' step has no button; the rune slot's is not reached and takes no press.
