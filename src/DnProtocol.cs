@@ -80,6 +80,7 @@ public static class DnProtocol
 		DUNGEON_CLEAR_INFO		= 30,
 		DUNGEON_THEME_ITEM		= 31,
 		DUNGEON_IMMEDIATE_CLEAR	= 32,
+		RESULT_ACHIEVEMENT_ONE	= 38,
 	}
 
 	public enum eSubCommand_Login : byte

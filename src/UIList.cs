@@ -43,4 +43,7 @@ public enum UIList
 	CharSelectPopUI,
 	HeroBookInfoUI,
 	SweepPopupUI,
+	TeamLvInfoPopUI,
+	GetInfoPopUI,
+	ContentsOpenUI,
 }

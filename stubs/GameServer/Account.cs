@@ -148,5 +148,8 @@ namespace GameServer
 		public List<long>	MadeDungeonFriends = new List<long>();
 		public int			EnteredDungeonUnique;
 		public int			EnteredDungeonTableID;
+		// The achievements done ("achievement" table ids), each true once its reward is taken
+		// (System/RESULT_ACHIEVEMENT_ONE).
+		public Dictionary<int, bool> AchievementsDone = new Dictionary<int, bool>();
 	}
 }
