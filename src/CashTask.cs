@@ -3,10 +3,12 @@ using System.Collections.Generic;
 /// <summary>
 /// The task of the house shop: the decorations and paints of the "cashshop" table that a house
 /// can be dressed in, each with its price in cash and gold. The list is read from the table on
-/// first use.
+/// first use. What is tried on a house is bought through it (Village/BUY_DECO).
 /// </summary>
-public class CashTask : Task<CashTask>
+public class CashTask : Task<CashTask>, IDnNetMsg, IDnNetMsgWorker
 {
+	public DnNetMsgOperator NetMsgOperator { get; private set; }
+
 	/// <summary>
 	/// One entry of the shop.
 	/// </summary>
@@ -37,12 +39,47 @@ public class CashTask : Task<CashTask>
 
 	public CashTask()
 	{
+		NetMsgOperator = new DnNetMsgOperator( this );
 		Instance = this;
 	}
 
 	public override void Destroy()
 	{
 		m_listCashItem = null;
+		Singleton<PmNetworkManager>.Instance.RemoveNetMsgWorker( this );
+	}
+
+	/// <summary>
+	/// Asks to buy what is tried on the house: it then owns the decorations of its slots and the
+	/// paints as they look now.
+	/// </summary>
+	public void RequestBuyDeco( DnHouseBase house )
+	{
+		DnReqVillageBuyDeco kPacket = new DnReqVillageBuyDeco();
+		kPacket.m_nStructureUnique = house.Unique;
+		for( int i = 0; i < house.DecoList.Count && i < kPacket.m_nPartID.Length; ++i )
+			kPacket.m_nPartID[i] = house.DecoList[i].CurrentDecoID;
+		kPacket.m_nColorID = house.GetPaintIDs();
+		Singleton<PmNetworkManager>.Instance.SendWebPacketVillage( DnProtocol.eSubCommand_Village.BUY_DECO, kPacket );
+	}
+
+	[DnRPC_Village( DnProtocol.eSubCommand_Village.BUY_DECO )]
+	private void OnResBuyDeco( DnResVillageBuyDeco kResponse )
+	{
+		if( kResponse.m_nResult != (int)DnProtocol.eResult.SUCCESS )
+			return;
+
+		DnInventory kInventory = Task<PlayerTask>.Instance.Inventory;
+		kInventory.SetGold( kResponse.m_nResultGold );
+		kInventory.SetCash( kResponse.m_nResultChargeCash, kResponse.m_nResultGameCash );
+
+		DnHouseBase house = DnStructureBase.Find( (int)kResponse.m_kStructure.m_nStructureUnique ) as DnHouseBase;
+		if( house != null )
+			house.Setup( kResponse.m_kStructure );
+		if( HouseDecoButtonUI.Instance != null && HouseDecoButtonUI.Instance.IsActive() )
+			HouseDecoButtonUI.Instance.UpdatePreviewPrice();
+		if( FarmBaseUI.Instance != null && FarmBaseUI.Instance.gameObject.activeSelf )
+			FarmBaseUI.Instance.Refresh( FarmBaseUI.Instance.CurrentFocusTab );
 	}
 
 	private List<CashItemInfo> CashItems

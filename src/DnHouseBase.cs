@@ -286,6 +286,15 @@ public class DnHouseBase : DnStructureBase
 		ApplyPaint();
 	}
 
+	// The paint of each slot as the house looks now: the one tried on, else the one it owns.
+	public int[] GetPaintIDs()
+	{
+		int[] arrColorID = (int[])m_arrColorID.Clone();
+		if( nPreviewPaintColorTableID != 0 )
+			arrColorID[m_nPreviewPaintSlot] = nPreviewPaintColorTableID;
+		return arrColorID;
+	}
+
 	/// <summary>
 	/// Throws away what is tried on the house and not bought: the paint and the decorations.
 	/// </summary>

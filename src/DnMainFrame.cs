@@ -420,6 +420,7 @@ public class DnMainFrame : MonoBehaviour
 		Singleton<TaskManager>.Instance.AddTask( new PvPTask() );
 		Singleton<TaskManager>.Instance.AddTask( new SkillTask() );
 		Singleton<TaskManager>.Instance.AddTask( new DragonRoadTask() );
+		Singleton<TaskManager>.Instance.AddTask( new CashTask() );
 		Singleton<NotificationMng>.Instance.Initialize();
 		Singleton<LevelDifference>.Instance.Initialize();
 

@@ -136,9 +136,68 @@ public class DnNourishBase : DnStructureBase
 			return;
 		}
 
-		// The protocol has no request that starts a work; the work status of the village is all
-		// the server tells of it.
-		Debug.LogWarning( string.Format( "DnNourishBase.RequestGrow : no grow request in the protocol (element {0})", nElementID ) );
+		DnReqVillageGrow kPacket = new DnReqVillageGrow();
+		kPacket.m_nStructureUnique = Unique;
+		kPacket.m_nElementID = nElementID;
+		Singleton<PmNetworkManager>.Instance.SendWebPacketVillage( DnProtocol.eSubCommand_Village.GROW, kPacket );
+	}
+
+	// Whether what grows here is ripe: its time is up and it waits to be harvested.
+	public bool IsRipe
+	{
+		get { return state == FSM.GROW && DnDate.CurrentDiffSeconds() >= m_kGrowElement.EndTime; }
+	}
+
+	// Asks to take what has grown here into the inventory.
+	public void RequestHarvest()
+	{
+		if( !IsRipe )
+			return;
+
+		DnReqVillageHarvest kPacket = new DnReqVillageHarvest();
+		kPacket.m_nStructureUnique = Unique;
+		Singleton<PmNetworkManager>.Instance.SendWebPacketVillage( DnProtocol.eSubCommand_Village.HARVEST, kPacket );
+	}
+
+	/// <summary>
+	/// A touch on the nourish: what is ripe is harvested, an idle one opens its farm panel.
+	/// </summary>
+	protected override void OnClick()
+	{
+		if( IsRipe )
+			RequestHarvest();
+		else if( state == FSM.IDLE && 0 < level )
+			OpenFarmBaseUI();
+	}
+
+	/// <summary>
+	/// The rows of the farm panel's grow tab: a GrowItem for each element that the house's level
+	/// lets grow ("houseexp" _UseFarm), each dropped on the nourish structures of the house.
+	/// </summary>
+	public void FillGrowList( UIGrid grid )
+	{
+		GameObject goPrefab = SundriesFunc.RefreshGridPanel( grid, "UI/GrowItem" );
+		THhouseexp thExp = ParentHouse != null ? DnHouseBase.GetHouseExp( ParentHouse.houseType, ParentHouse.level ) : null;
+		if( goPrefab == null || thExp == null )
+			return;
+
+		foreach( string szID in thExp._UseFarm.Split( ';' ) )
+		{
+			int nElementID;
+			THfarmelement thElement = int.TryParse( szID, out nElementID ) ? Singleton<DnTableMng>.Instance.GetItem<THfarmelement>( nElementID, false ) : null;
+			if( thElement == null )
+				continue;
+
+			GameObject goItem = NGUITools.AddChild( grid.gameObject, goPrefab );
+			goItem.name = szID;
+			goItem.GetComponent<UIDragPanelContents>().draggablePanel = grid.transform.parent.GetComponent<UIDraggablePanel>();
+			goItem.GetComponent<GrowItem>().farmElementID = nElementID;
+			SundriesFunc.GetComponentInChildren<UILabel>( goItem, "Label_Name", true ).text = Singleton<UIStringMng>.Instance.GetString( thElement._Name );
+			SundriesFunc.GetComponentInChildren<UILabel>( goItem, "Label_Price", true ).text = thElement._CostGold.ToString();
+			GrowDragDrop kDrag = goItem.GetComponent<GrowDragDrop>();
+			foreach( DnNourishBase nourish in ParentHouse.NourishChild )
+				kDrag.AddResponeStructure( nourish );
+		}
 	}
 
 	/// <summary>

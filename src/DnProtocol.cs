@@ -154,6 +154,9 @@ public static class DnProtocol
 		WORK_STATUS			= 3,
 		ADD_WORKER_NPC		= 4,
 		REMOVE_WORKER_NPC	= 5,
+		GROW				= 6,	// a worker grows an element on a nourish (DnNourishBase.RequestGrow)
+		HARVEST				= 7,	// what a nourish has grown comes into the inventory
+		BUY_DECO			= 8,	// the decorations and paint tried on a house are bought (CashTask)
 	}
 
 	// The GM commands: GOCommandManager names each command after its member here.
@@ -204,6 +207,8 @@ public static class DnProtocol
 		REGISTER		= 1,
 		SEARCH			= 2,
 		REGISTER_LIST	= 3,
+		BUY				= 4,
+		REGISTER_CANCEL	= 5,
 	}
 
 	public enum eSubCommand_Collection : byte

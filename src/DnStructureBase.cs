@@ -171,6 +171,16 @@ public class DnStructureBase : MonoBehaviour, IDnNetMsg
 	}
 
 	/// <summary>
+	/// A touch on the structure (its collider): a built house opens the farm panel on its function
+	/// tabs.
+	/// </summary>
+	protected virtual void OnClick()
+	{
+		if( FarmBaseUI.Instance != null && 0 < level && Type == StructureType.House )
+			FarmBaseUI.Instance.OpenUI( this );
+	}
+
+	/// <summary>
 	/// The house this structure is or belongs to: the house itself, or the house of a nourish.
 	/// </summary>
 	public virtual DnHouseBase GetBaseHouse()

@@ -48,6 +48,8 @@ public class DnVillageFrame : MonoBehaviour
 		}
 
 		Singleton<UIMng>.Instance.LoadUI();
+		// The village is seen through the farm camera (the building menu stays open only under it).
+		DnCamera.SetActive<DnFarmCamera>( DnCamera.ActiveCameraEffect.MovePosition );
 		// The lobby menu shows only the buttons marked visible; every content of the menu is open.
 		if( HUD_LobbyMenuUI._IS_INSTANCED )
 			HUD_LobbyMenuUI.Instance.ForceActivateAllButtons( true );

@@ -53,6 +53,17 @@ public class ExchangeDetailInfoUI : MonoBehaviour
 	//-----------------------------------------------------[ UI OPEN & CLOSE ] 
 	public void OpenUI(DnProduct productItem, bool onSale = false )
 	{
+		mProductItem = productItem;
+		onSaleItem = onSale;
+		if( mItem != null )
+			Object.DestroyImmediate( mItem.gameObject );
+		mItem = DnItem.Create( productItem.m_nItemID, productItem.m_nSeed, productItem.m_nCount, productItem.m_nEnchant );
+
+		gameObject.SetActiveRecursively( true );
+		lblPrice.text = string.Format( "{0:#,0}", productItem.m_nSellPrice );
+		sellerName.text = NetworkUtility.CharToString( productItem.m_szSellerNickName );
+		btnName.text = Singleton< UIStringMng >.Instance.GetString( onSale ? 80902 : 80901 );
+		RefreshTime();
 	}
 
 	void OnDisable()
@@ -124,6 +135,10 @@ public class ExchangeDetailInfoUI : MonoBehaviour
 
 	void OnExchangeAction()
 	{
+		if( onSaleItem )
+			Task<ExchangeTask>.Instance.RequestRegisterCancel( mProductItem.m_nProductID, "OnRecvExchangeRegisterCancel" );
+		else
+			Task<ExchangeTask>.Instance.RequestBuy( mProductItem.m_nProductID, "OnRecvExchangeBuy" );
 	}
 	
 	//--------------------------------------[ 거래 요청 결과 ]--

@@ -20,6 +20,9 @@ public class ExchangeItem : MonoBehaviour
 	//-----------------------------------------------------
 	public void SetInfo( DnProduct productItem, bool onSale )
 	{
+		product = productItem;
+		onSaleItem = onSale;
+		sellPrice.text = string.Format( "{0:#,0}", productItem.m_nSellPrice );
 	}
 
 	void OnSelectItem( bool bChecked )

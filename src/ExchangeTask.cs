@@ -17,6 +17,8 @@ public class ExchangeTask : Task<ExchangeTask>, IDnNetMsg, IDnNetMsgWorker
 	private string m_szRegisterCallBack = string.Empty;
 	private string m_szSearchCallBack = string.Empty;
 	private string m_szRegisterListCallBack = string.Empty;
+	private string m_szBuyCallBack = string.Empty;
+	private string m_szRegisterCancelCallBack = string.Empty;
 
 	public ExchangeTask()
 	{
@@ -57,6 +59,26 @@ public class ExchangeTask : Task<ExchangeTask>, IDnNetMsg, IDnNetMsgWorker
 		Singleton<PmNetworkManager>.Instance.SendWebPacketExchange( DnProtocol.eSubCommand_Exchange.REGISTER_LIST, new DnReqExchangeRegisterList() );
 	}
 
+	// Buys another player's product: its price in gold is paid, and the item comes by mail.
+	public void RequestBuy( long nProductID, string szCallBack )
+	{
+		m_szBuyCallBack = szCallBack;
+
+		DnReqExchangeBuy kPacket = new DnReqExchangeBuy();
+		kPacket.m_nProductID = nProductID;
+		Singleton<PmNetworkManager>.Instance.SendWebPacketExchange( DnProtocol.eSubCommand_Exchange.BUY, kPacket );
+	}
+
+	// Takes one of the player's products off sale; the item comes back by mail.
+	public void RequestRegisterCancel( long nProductID, string szCallBack )
+	{
+		m_szRegisterCancelCallBack = szCallBack;
+
+		DnReqExchangeRegisterCancel kPacket = new DnReqExchangeRegisterCancel();
+		kPacket.m_nProductID = nProductID;
+		Singleton<PmNetworkManager>.Instance.SendWebPacketExchange( DnProtocol.eSubCommand_Exchange.REGISTER_CANCEL, kPacket );
+	}
+
 	[DnRPC_Exchange( DnProtocol.eSubCommand_Exchange.REGISTER )]
 	private void OnResRegister( DnResExchangeRegister kResponse )
 	{
@@ -94,5 +116,33 @@ public class ExchangeTask : Task<ExchangeTask>, IDnNetMsg, IDnNetMsgWorker
 
 		if( !string.IsNullOrEmpty( m_szRegisterListCallBack ) )
 			EtMessenger<DnResExchangeRegisterList>.Broadcast( m_szRegisterListCallBack, kResponse, MessengerMode.DONT_REQUIRE_LISTENER );
+	}
+
+	// m_nResultCash is the gold the buyer has left (the exchange is paid in gold); the item is in
+	// the mail, which is counted again.
+	[DnRPC_Exchange( DnProtocol.eSubCommand_Exchange.BUY )]
+	private void OnResBuy( DnResExchangeBuy kResponse )
+	{
+		if( kResponse.m_nResult == (int)DnProtocol.eResult.SUCCESS )
+		{
+			Task<PlayerTask>.Instance.Inventory.SetGold( kResponse.m_nResultCash );
+			Task<PostTask>.Instance.CheckRequestPost();
+		}
+
+		if( !string.IsNullOrEmpty( m_szBuyCallBack ) )
+			EtMessenger<DnResExchangeBuy>.Broadcast( m_szBuyCallBack, kResponse, MessengerMode.DONT_REQUIRE_LISTENER );
+	}
+
+	[DnRPC_Exchange( DnProtocol.eSubCommand_Exchange.REGISTER_CANCEL )]
+	private void OnResRegisterCancel( DnResExchangeRegisterCancel kResponse )
+	{
+		if( kResponse.m_nResult == (int)DnProtocol.eResult.SUCCESS )
+		{
+			registerCount = System.Math.Max( 0, registerCount - 1 );
+			Task<PostTask>.Instance.CheckRequestPost();
+		}
+
+		if( !string.IsNullOrEmpty( m_szRegisterCancelCallBack ) )
+			EtMessenger<DnResExchangeRegisterCancel>.Broadcast( m_szRegisterCancelCallBack, kResponse, MessengerMode.DONT_REQUIRE_LISTENER );
 	}
 }

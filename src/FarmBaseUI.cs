@@ -170,7 +170,9 @@ public class FarmBaseUI : MonoBehaviour
 		}
 		
         // When no tab list was read (a missing Nourish row or an unhandled group type), the old
-        // tab buttons stay in place.
+        // tab buttons stay in place. The panel is shown first: the tabs look up their parts
+        // among active objects only.
+        NGUITools.SetActive(gameObject, true);
         if (szFarmTabIndexs != null)
         {
             CreateTapBtnData(szFarmTabIndexs);
@@ -238,6 +240,7 @@ public class FarmBaseUI : MonoBehaviour
 			case DnStructureBase.TabGroupType.Function: 	{ szFarmTabIndexs = thHouse._FarmFunctionTabType.Split(';'); } break;
 		}
 		
+        NGUITools.SetActive(gameObject, true);
         if (szFarmTabIndexs != null)
         {
             CreateTapBtnData(szFarmTabIndexs);
@@ -894,10 +897,14 @@ public class FarmBaseUI : MonoBehaviour
             return;
         }
 
-        // Nourish structures keep what is already in the grid. Other structures get an empty grid.
+        // Nourish structures fill the grid with what they grow. Other structures get an empty grid.
         if (mStructure.Type != DnStructureBase.StructureType.Nourish)
         {
             SundriesFunc.RefreshGridPanel(rootGrid, string.Empty);
+        }
+        else
+        {
+            ((DnNourishBase)mStructure).FillGrowList(rootGrid);
         }
 
         rootGrid.Reposition();

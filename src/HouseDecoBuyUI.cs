@@ -65,9 +65,8 @@ public class HouseDecoBuyUI : MonoBehaviour
 
 	void OnOK()
 	{
-		// The protocol has no request that buys decorations or paint; what is tried on stays tried
-		// on.
-		Debug.LogWarning( "HouseDecoBuyUI : no deco purchase request in the protocol" );
+		if( null != mdnHouseBase )
+			Task<CashTask>.Instance.RequestBuyDeco( mdnHouseBase );
 		Open( false );
 	}
 

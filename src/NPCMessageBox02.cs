@@ -37,7 +37,7 @@ public class NPCMessageBox02 : MonoBehaviour
 		DnWorkerNpcMng mng = Singleton<DnWorkerNpcMng>.Instance;
 		bool bFull = mng.nCurrWorkerNpcCount + mng.SystemWorkerNpcCount >= mng.nWorkerNpcMaxCount;
 		if( null != mBtnOK )
-			mBtnOK.enabled = ( null != mWorkerItem ) && !bFull;
+			mBtnOK.isEnabled = ( null != mWorkerItem ) && !bFull;
 	}
 
 	// The first item of the inventory that employs a worker.

@@ -85,6 +85,10 @@ public class VillageTask : Task<VillageTask>, IDnNetMsg, IDnNetMsgWorker
 			}
 		}
 
+		// Another's village shows its owner's card in place of the building menu.
+		if( HUD_OtherVillage_PlayerInfoUI.Instance != null )
+			HUD_OtherVillage_PlayerInfoUI.Instance.Open( !IsMyVillage );
+
 		RequestVillageInfo( CurrentVillageAccountUnique );
 	}
 
@@ -203,7 +207,10 @@ public class VillageTask : Task<VillageTask>, IDnNetMsg, IDnNetMsgWorker
 			Task<ExchangeTask>.Instance.MAX_EXCHANGE_REGISTER_COUNT = nMaxExchange;
 
 		if( HUD_VillageMenuUI.Instance != null )
+		{
 			HUD_VillageMenuUI.Instance.OnUpdateButtonHidden();
+			HUD_VillageMenuUI.Instance.SetActiveMenu( IsMyVillage );
+		}
 	}
 
 	[DnRPC_Village( DnProtocol.eSubCommand_Village.WORKER_NPC_INFO )]
@@ -235,17 +242,48 @@ public class VillageTask : Task<VillageTask>, IDnNetMsg, IDnNetMsgWorker
 		}
 
 		foreach( DnResVillageWorkStatus.WorkStatusNet kNet in kResponse.m_nWorkStatus )
-		{
-			if( kNet == null )
-				continue;
-			DnNourishBase nourish = DnStructureBase.Find( (int)kNet.m_nStructureUnique ) as DnNourishBase;
-			if( nourish == null )
-				continue;
+			SetWork( kNet );
+		RefreshNpcList();
+	}
 
-			Grow_Element kElement = new Grow_Element( nourish, kNet.m_nElementID, kNet.m_nWorkerNpcUnique, kNet.m_nTime );
-			nourish.SetGrowElement( kElement );
-			Singleton<DnWorkerNpcMng>.Instance.SetWork( kNet.m_nWorkerNpcUnique, kElement );
-		}
+	// A worker grows an element on a nourish.
+	private void SetWork( DnResVillageWorkStatus.WorkStatusNet kNet )
+	{
+		DnNourishBase nourish = kNet != null ? DnStructureBase.Find( (int)kNet.m_nStructureUnique ) as DnNourishBase : null;
+		if( nourish == null )
+			return;
+
+		Grow_Element kElement = new Grow_Element( nourish, kNet.m_nElementID, kNet.m_nWorkerNpcUnique, kNet.m_nTime );
+		nourish.SetGrowElement( kElement );
+		Singleton<DnWorkerNpcMng>.Instance.SetWork( kNet.m_nWorkerNpcUnique, kElement );
+	}
+
+	[DnRPC_Village( DnProtocol.eSubCommand_Village.GROW )]
+	private void OnResGrow( DnResVillageGrow kResponse )
+	{
+		if( kResponse.m_nResult != (int)DnProtocol.eResult.SUCCESS )
+			return;
+
+		Task<PlayerTask>.Instance.Inventory.SetGold( kResponse.m_nResultGold );
+		SetWork( kResponse.m_kWork );
+		RefreshNpcList();
+	}
+
+	// The harvest comes into the inventory; the nourish and its worker are idle again.
+	[DnRPC_Village( DnProtocol.eSubCommand_Village.HARVEST )]
+	private void OnResHarvest( DnResVillageHarvest kResponse )
+	{
+		if( kResponse.m_nResult != (int)DnProtocol.eResult.SUCCESS )
+			return;
+
+		Task<PlayerTask>.Instance.Inventory.SetItem( kResponse.m_kItem );
+		DnNourishBase nourish = DnStructureBase.Find( (int)kResponse.m_nStructureUnique ) as DnNourishBase;
+		if( nourish == null )
+			return;
+
+		Singleton<DnWorkerNpcMng>.Instance.SetWork( nourish.PossibleGrowElement.WorkerNpcUnique, Grow_Element.NONE );
+		nourish.SetGrowElement( Grow_Element.NONE );
+		RefreshNpcList();
 	}
 
 	[DnRPC_Village( DnProtocol.eSubCommand_Village.ADD_WORKER_NPC )]

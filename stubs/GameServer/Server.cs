@@ -36,6 +36,8 @@ namespace GameServer
 			m_kWebCommands.Add( new CollectionCommands() );
 			m_kWebCommands.Add( new SystemCommands() );
 			m_kWebCommands.Add( new VillageCommands( State ) );
+			m_kWebCommands.Add( new FarmCommands( State ) );
+			m_kWebCommands.Add( new ExchangeCommands( State ) );
 			m_kSocketCommands.Add( new GameServerCommands( State ) );
 		}
 

@@ -119,5 +119,8 @@ namespace GameServer
 				throw new ArgumentException( string.Format( "{0}: not a number: {1}", strName, strValue ) );
 			return nValue;
 		}
+
+		// The villages: what a new one holds, what grows and what the decorations cost.
+		public FarmSettings Farm = new FarmSettings();
 	}
 }

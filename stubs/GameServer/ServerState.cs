@@ -140,6 +140,7 @@ namespace GameServer
 
 				RenewGacha( kAccount, nNow );
 				RenewItemStore( kAccount, nNow );
+				_BuildStartVillage( kAccount );
 
 				m_listAccounts.Add( kAccount );
 				return kAccount;
@@ -268,8 +269,7 @@ namespace GameServer
 		//	Villages																	  //
 		//================================================================================//
 
-		// A new account's village is empty: the client's table list has no "house" or "nourish"
-		// table, so it would know no structure it were given. These put state in, for a test.
+		// A new account's village is the settings' start village (FarmSettings). These put more in.
 
 		/// <summary>
 		/// A new structure of the account's village: nClassID a row of the "house" or the "nourish"
@@ -443,5 +443,24 @@ namespace GameServer
 			}
 			return true;
 		}
+	
+		//================================================================================//
+		//	The start village and the exchange											  //
+		//================================================================================//
+
+		// A new account's village (the settings' FarmSettings): its structures, workers and items.
+		private void _BuildStartVillage( Account kAccount )
+		{
+			foreach( KeyValuePair<int, byte> kPair in m_kSettings.Farm.StartStructures )
+				AddStructure( kAccount, kPair.Key, kPair.Value );
+			foreach( int nClassID in m_kSettings.Farm.StartWorkers )
+				AddWorkerNpc( kAccount, nClassID, WorkerNpcNet.eBORN_TYPE.SYSTEM );
+			foreach( int nItemID in m_kSettings.Farm.StartItems )
+				AddItem( kAccount, nItemID );
+		}
+
+		// The products on the exchange, every account's, and the id the next one gets.
+		public List<ExchangeListing> ExchangeListings = new List<ExchangeListing>();
+		public long NextProductID = 1;
 	}
 }
