@@ -20,6 +20,7 @@ public class GameHost
 		{ "NetworkFailedScene", typeof(DnNetworkCheckFrame) },
 		{ "CharCreateScene", typeof(DnCharCreateFrame) },
 		{ "VillageScene", typeof(DnVillageFrame) },
+		{ "IslandScene", typeof(DnIslandFrame) },
 	};
 
 	public bool HasQuit

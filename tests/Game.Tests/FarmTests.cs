@@ -161,6 +161,60 @@ public class FarmTests
 		Assert.Empty( account.Village.Works );
 	}
 
+	[Fact]
+	public void V2_AFullFarmOpensNoField_AndAnUnripeFieldIsNotHarvested()
+	{
+		string id = GameSession.NewId( "full" );
+		GameServer.Account account = Server.State.CreateAccount( id, id, GameSession.NewId( "Fu" ) );
+		Server.State.CreateCharacter( account, 1 );
+		Server.State.AddWorkerNpc( account, 80301, WorkerNpcNet.eBORN_TYPE.BUY );
+		Server.State.AddWorkerNpc( account, 80301, WorkerNpcNet.eBORN_TYPE.BUY );
+		LogInVillage( account, id );
+		Farm.Crops[80203].Seconds = 600;
+
+		for( int i = 1; i <= 3; ++i )
+		{
+			Plant( 80203 );
+			GameSession.StepUntil( () => account.Village.Works.Count == i && Structure<DnStructureBase>( DnStructureBase.HouseType.Farm ).NourishChild.Count( n => n.state == DnNourishBase.FSM.GROW ) == i );
+		}
+		Assert.Equal( 9400, account.Gold );
+
+		// Every field grows: the farm button opens none.
+		GameSession.Click( "HUD_VillageMenuUI/root/Table/Farm" );
+		GameSession.Step( 10 );
+		Assert.False( FarmBaseUI.Instance.gameObject.activeSelf );
+
+		// A touch on a field whose time is not up takes nothing in.
+		DnNourishBase field = Structure<DnStructureBase>( DnStructureBase.HouseType.Farm ).NourishChild[0];
+		GameSession.Click( field.gameObject.name );
+		GameSession.Step( 30 );
+		Assert.Equal( DnNourishBase.FSM.GROW, field.state );
+		Assert.Equal( 0, Task<PlayerTask>.Instance.Inventory.GetItemCount( 80404 ) );
+		Assert.Equal( 3, account.Village.Works.Count );
+	}
+
+	[Fact]
+	public void V2_ACropDearerThanTheGoldHeld_IsNotPlanted()
+	{
+		string id = GameSession.NewId( "poor" );
+		GameServer.Account account = Server.State.CreateAccount( id, id, GameSession.NewId( "Pf" ) );
+		Server.State.CreateCharacter( account, 1 );
+		account.Gold = 250;
+		LogInVillage( account, id );
+
+		GameSession.Click( "HUD_VillageMenuUI/root/Table/Farm" );
+		WaitTab( FarmTabType.TabType.GrowMineral );
+		GameSession.Click( "UIGrid_big/80202" );
+		GameSession.Click( "ElementInfoUI/Button_Grow" );
+		GameSession.Step( 20 );
+
+		Assert.Equal( "You do not have enough gold.", GameSession.LabelText( "MessageBoxUI/Panel/Message" ) );
+		Assert.Equal( 250, account.Gold );
+		Assert.Empty( account.Village.Works );
+		GameSession.DismissBoxes();
+		CloseFarmPanel();
+	}
+
 	// The row of the grid whose component is T and that matches.
 	static GameObject Row<T>( System.Func<T, bool> match ) where T : Component
 	{
@@ -225,6 +279,36 @@ public class FarmTests
 	}
 
 	[Fact]
+	public void V3_AFullVillageEmploysNoMore_AndAWorkingWorkerIsNotDismissed()
+	{
+		string id = GameSession.NewId( "crew" );
+		GameServer.Account account = Server.State.CreateAccount( id, id, GameSession.NewId( "Cw" ) );
+		Server.State.CreateCharacter( account, 1 );
+		Server.State.AddWorkerNpc( account, 80301, WorkerNpcNet.eBORN_TYPE.BUY );
+		Server.State.AddWorkerNpc( account, 80301, WorkerNpcNet.eBORN_TYPE.BUY );
+		LogInVillage( account, id );
+		Farm.Crops[80202].Seconds = 600;
+		Plant( 80202 );
+		GameSession.StepUntil( () => account.Village.Works.Count == 1 );
+
+		GameSession.Click( "House_80002" );
+		WaitTab( FarmTabType.TabType.NpcList );
+		Assert.Equal( "3/3", GameSession.LabelText( "FarmBaseUI/Panel_Base/SlotGauge/Slot Number" ) );
+		GameSession.Click( "FarmBaseUI/Panel_Base/Btn_AddExtension" );
+		Assert.False( GameSession.Host.Click( "NPCMessageBox02/Button_OK" ) );
+		GameSession.Click( "NPCMessageBox02/Button_Cancel" );
+
+		long working = account.Village.Works[0].m_nWorkerNpcUnique;
+		ClickRow( Row<NpcItem>( n => n.npc.UniqueID == working ) );
+		GameSession.Click( "FarmBaseUI/Panel_Base/Item_Del" );
+		GameSession.Step( 10 );
+		Assert.False( GameSession.IsShown( "MessageBoxUI/Panel" ) );
+		Assert.Equal( 3, account.Village.Workers.Count );
+		Assert.Contains( account.Inventory, i => i.ItemID == 80401 );
+		CloseFarmPanel();
+	}
+
+	[Fact]
 	public void V4_ADecorationAndAPaint_AreTriedOnTheHouse_BoughtAndOwned()
 	{
 		GameServer.Account account = InFarmVillage();
@@ -258,12 +342,17 @@ public class FarmTests
 	}
 
 	[Fact]
-	public void G10_ADecorationForMoreCashThanThePlayerHas_ShowsTheNotEnoughBox_AndIsNotBought()
+	public void G10_NothingTriedOnIsNotBought_NorADecorationForMoreCashThanThePlayerHas()
 	{
 		GameServer.Account account = InFarmVillage();
 
 		GameSession.Click( "HUD_VillageMenuUI/root/Table/Deco" );
 		WaitTab( FarmTabType.TabType.Market );
+		// Nothing tried on: nothing to buy.
+		GameSession.Click( "HouseDecoButtonUI/Button_Buy" );
+		Assert.Equal( "Try something on the house first.", GameSession.LabelText( "MessageBoxUI/Panel/Message" ) );
+		GameSession.DismissBoxes();
+
 		GameSession.Click( "UIGrid_big/Statue" );
 		GameSession.Click( "UIGrid_big/Statue/Btn_Make" );
 		Assert.Equal( "30", GameSession.LabelText( "HouseDecoButtonUI/Cash_Price" ) );
@@ -388,5 +477,45 @@ public class FarmTests
 		Assert.Contains( seller.Mails, m => m.Item != null && m.Item.ItemID == 80404 && m.Item.Count == 4 );
 		GameSession.Click( "ExchangeCompleteBuyCancelUI/Button_OK" );
 		GameSession.Click( "ExchangeUI/Button_Close" );
+	}
+
+	[Fact]
+	public void V6_TheSkyIsland_ShowsItsMapAndTheCharacterStrip_AfterItsCameraAnimation_AndBackAsksToQuit()
+	{
+		GameSession.InVillage( 1, 3 );
+		long second = Task<PlayerTask>.Instance.listCharacters[1].CharacterUnique;
+
+		// Where the dungeon state machine's "ISLAND" (DungeonClearResultUI.OnGoIsland) leads.
+		Application.LoadLevel( "IslandScene" );
+		GameSession.StepUntil( () => DnIslandFrame.Instance != null && DnMainFrame.sceneType == DnMainFrame.SceneType.Island );
+
+		// While the camera animation runs, back does nothing.
+		Assert.True( DnIslandFrame.Instance.AniCam.activeSelf );
+		GameSession.Host.Key( "Escape" );
+		GameSession.Step( 2 );
+		Assert.False( GameSession.IsShown( "MessageBoxUI/Panel" ) );
+
+		GameSession.StepUntil( () => MonoSingleton<UIManager>.instance.IsCurUI( UIList.SkyIslandUI_MapView ) );
+		Assert.False( DnIslandFrame.Instance.AniCam.activeSelf );
+		GameSession.Step( 2 );
+		GameSession.Click( "Common_CharSelect_UI/DragPanel/Grid/2" );
+		Assert.Equal( second, DnActor.s_CurSeletActor.UniqueID );
+
+		// Over the map view back asks to quit; closed, with nothing open, so does it.
+		GameSession.Host.Key( "Escape" );
+		GameSession.Step( 2 );
+		Assert.Equal( "Quit", GameSession.LabelText( "MessageBoxUI/Panel/Title" ) );
+		GameSession.Click( "MessageBoxUI/Panel/Button_Cancel" );
+		GameSession.Step( 10 );
+		GameSession.Click( "SkyIslandUI_MapView/Close" );
+		GameSession.Step( 15 );
+		Assert.Equal( 0, MonoSingleton<UIManager>.instance.OpenCount() );
+		GameSession.Host.Key( "Escape" );
+		GameSession.Step( 2 );
+		Assert.True( GameSession.IsShown( "MessageBoxUI/Panel" ) );
+		GameSession.Click( "MessageBoxUI/Panel/Button_Cancel" );
+		GameSession.Step( 10 );
+		GameSession.ToLoginScreen();
+		Assert.False( GameSession.IsShown( "Common_CharSelect_UI" ) );
 	}
 }
