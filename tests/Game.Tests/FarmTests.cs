@@ -98,9 +98,14 @@ public class FarmTests
 	[Fact]
 	public void D6_AnotherVillage_ShowsItsOwnersCard_InPlaceOfTheBuildingMenu()
 	{
+		// An account the player knows: it has asked to be the player's friend.
 		GameServer.Account other = Server.State.CreateAccount( GameSession.NewId( "host" ), "x", GameSession.NewId( "Ho" ) );
 		Server.State.CreateCharacter( other, 2 );
-		GameServer.Account mine = InFarmVillage();
+		string id = GameSession.NewId( "visit" );
+		GameServer.Account mine = Server.State.CreateAccount( id, id, GameSession.NewId( "Vi" ) );
+		Server.State.CreateCharacter( mine, 1 );
+		mine.Followers.Add( other.AccountUnique );
+		LogInVillage( mine, id );
 
 		Task<VillageTask>.Instance.MoveVillage( other.AccountUnique );
 		GameSession.StepUntil( () => Task<VillageTask>.Instance.CurrentVillageAccountUnique == other.AccountUnique && GameSession.IsShown( "HUD_OtherVillage_PlayerInfoUI" ) );
@@ -108,6 +113,8 @@ public class FarmTests
 
 		Assert.False( ButtonShown( "HUD_VillageMenuUI/root/Table/Farm" ) );
 		Assert.False( ButtonShown( "HUD_FriendMenuUI/Button_Mail/Background" ) );
+		GameSession.StepUntil( () => GameSession.LabelText( "HUD_OtherVillage_PlayerInfoUI/Label_Name" ) == other.NickName );
+		Assert.Equal( "Archer", GameSession.LabelText( "HUD_OtherVillage_PlayerInfoUI/Label_Job" ) );
 
 		Task<VillageTask>.Instance.MoveVillage( mine.AccountUnique );
 		GameSession.StepUntil( () => Task<VillageTask>.Instance.IsMyVillage && GameSession.IsShown( "HUD_VillageMenuUI/root/Table/Farm" ) );
