@@ -208,7 +208,8 @@ public class DnNourishBase : DnStructureBase
 		if( m_kGrowElement == Grow_Element.NONE )
 			return;
 
-		// As for RequestGrow, the protocol has no request for it.
+		// The protocol has no request for it: a work ends with its harvest. The farm panel asks it
+		// only for a working worker, whom it does not offer to dismiss.
 		Debug.LogWarning( string.Format( "DnNourishBase.RequestGrowCancel : no grow cancel request in the protocol (element {0})", m_kGrowElement.ElementID ) );
 	}
 }
