@@ -41,6 +41,8 @@ namespace GameServer
 			m_kWebCommands.Add( new InventoryCommands( State ) );
 			m_kWebCommands.Add( new DungeonCommands( State ) );
 			m_kWebCommands.Add( new TeamLevelCommands( State ) );
+			m_kWebCommands.Add( new FarmCommands( State ) );
+			m_kWebCommands.Add( new ExchangeCommands( State ) );
 			m_kSocketCommands.Add( new GameServerCommands( State ) );
 		}
 

@@ -38,8 +38,8 @@ namespace GameServer
 		public short MaxFriend = 30;
 		public string CountryCode = "KR";
 		// The items (item table id, count) a new account finds in its bag: a sword, a helmet, dyes,
-		// random boxes and the tokens that unseal an avatar.
-		public int[,] StartItems = { { 40001, 1 }, { 40003, 1 }, { 40004, 2 }, { 40005, 2 }, { 40006, 5 } };
+		// random boxes, the tokens that unseal an avatar and a worker contract.
+		public int[,] StartItems = { { 40001, 1 }, { 40003, 1 }, { 40004, 2 }, { 40005, 2 }, { 40006, 5 }, { 80401, 1 } };
 
 		// The counters that refill with time (eTIME_COUNT) and their maximum; a new account has them full.
 		public Dictionary<eTIME_COUNT, short> TimeCountMax = new Dictionary<eTIME_COUNT, short>()
@@ -134,5 +134,7 @@ namespace GameServer
 
 		// The IDs of the accounts that are made GMs (GO level GM_COMMANDER) when they are created.
 		public List<string> GMAccountIDs = new List<string>();
+		// The villages: what a new one holds, what grows and what the decorations cost.
+		public FarmSettings Farm = new FarmSettings();
 	}
 }

@@ -143,6 +143,7 @@ namespace GameServer
 				RenewItemStore( kAccount, nNow );
 				for( int i = 0; i < m_kSettings.StartItems.GetLength( 0 ); ++i )
 					AddItem( kAccount, m_kSettings.StartItems[i, 0], (short)m_kSettings.StartItems[i, 1] );
+				_BuildStartVillage( kAccount );
 
 				m_listAccounts.Add( kAccount );
 				return kAccount;
@@ -271,8 +272,7 @@ namespace GameServer
 		//	Villages																	  //
 		//================================================================================//
 
-		// A new account's village is empty: the client's table list has no "house" or "nourish"
-		// table, so it would know no structure it were given. These put state in, for a test.
+		// A new account's village is the settings' start village (FarmSettings). These put more in.
 
 		/// <summary>
 		/// A new structure of the account's village: nClassID a row of the "house" or the "nourish"
@@ -493,5 +493,22 @@ namespace GameServer
 				}
 			}
 		}
+	
+		//================================================================================//
+		//	The start village and the exchange											  //
+		//================================================================================//
+
+		// A new account's village (the settings' FarmSettings): its structures and workers.
+		private void _BuildStartVillage( Account kAccount )
+		{
+			foreach( KeyValuePair<int, byte> kPair in m_kSettings.Farm.StartStructures )
+				AddStructure( kAccount, kPair.Key, kPair.Value );
+			foreach( int nClassID in m_kSettings.Farm.StartWorkers )
+				AddWorkerNpc( kAccount, nClassID, WorkerNpcNet.eBORN_TYPE.SYSTEM );
+		}
+
+		// The products on the exchange, every account's, and the id the next one gets.
+		public List<ExchangeListing> ExchangeListings = new List<ExchangeListing>();
+		public long NextProductID = 1;
 	}
 }

@@ -7,11 +7,11 @@ using Xunit;
 /// taking off, the item popup and item screen, selling, deleting, a bigger bag, random boxes, dyes,
 /// the item ranking and the avatars, against the items the stand-in keeps. A new account's bag holds
 /// a Bronze Sword (40001), a Leather Helmet (40003), 2 Red Hair Dyes (40004), 2 Old Chests (40005)
-/// and 5 Hero Tokens (40006).
+/// 5 Hero Tokens (40006) and a Worker Contract (80401).
 /// </summary>
 public class InventoryTests
 {
-	const int SWORD = 40001, STEEL_SWORD = 40002, HELMET = 40003, DYE = 40004, CHEST = 40005, TOKEN = 40006;
+	const int SWORD = 40001, STEEL_SWORD = 40002, HELMET = 40003, DYE = 40004, CHEST = 40005, TOKEN = 40006, CONTRACT = 80401;
 
 	static GameServer.Server Server
 	{
@@ -96,15 +96,15 @@ public class InventoryTests
 	{
 		GameServer.Account account = OpenCharInfo();
 
-		Assert.Equal( "5/90", GameSession.LabelText( "CharacterInfoUI/InvenCountLabel" ) );
-		Assert.Equal( new[] { SWORD, HELMET, DYE, CHEST, TOKEN }, Listed().Select( i => i.m_nClassID ).OrderBy( i => i ) );
+		Assert.Equal( "6/90", GameSession.LabelText( "CharacterInfoUI/InvenCountLabel" ) );
+		Assert.Equal( new[] { SWORD, HELMET, DYE, CHEST, TOKEN, CONTRACT }, Listed().Select( i => i.m_nClassID ).OrderBy( i => i ) );
 
 		GameSession.Click( "CharacterInfoUI/Checkboxes/Checkbox_2" );
 		GameSession.StepUntil( () => Listed().Length == 2 );
 		Assert.Equal( new[] { SWORD, HELMET }, Listed().Select( i => i.m_nClassID ).OrderBy( i => i ) );
 
 		GameSession.Click( "CharacterInfoUI/Checkboxes/Checkbox_1" );
-		GameSession.StepUntil( () => Listed().Length == 5 );
+		GameSession.StepUntil( () => Listed().Length == 6 );
 		GameSession.Click( "CharacterInfoUI/Button_SortItems" );
 		Assert.Equal( "Grade", GameSession.LabelText( "CharacterInfoUI/Button_SortItems/SortLabel" ) );
 		CloseAll();
@@ -120,7 +120,7 @@ public class InventoryTests
 		OpenItemScreen( HELMET );
 		Assert.Equal( "Equip", GameSession.LabelText( "ItemInfoUI/BaseButtonGroup/EquipBtn/Label" ) );
 		GameSession.Click( "ItemInfoUI/BaseButtonGroup/EquipBtn" );
-		WaitGrid( 4 );
+		WaitGrid( 5 );
 
 		Assert.Contains( character.Equipment, i => i.ItemID == HELMET );
 		Assert.DoesNotContain( account.Inventory, i => i.ItemID == HELMET );
@@ -130,7 +130,7 @@ public class InventoryTests
 		GameSession.Click( "_EquipInfo/ItemSlot_Helmet" );
 		Assert.Equal( "Take Off", GameSession.LabelText( "ItemInfoUI/BaseButtonGroup/EquipBtn/Label" ) );
 		GameSession.Click( "ItemInfoUI/BaseButtonGroup/EquipBtn" );
-		WaitGrid( 5 );
+		WaitGrid( 6 );
 
 		Assert.Empty( character.Equipment );
 		Assert.Null( DnActor.s_LocalActor.PartsBody.GetParts( DnItem.ItemSubType._Helmet ) );
@@ -176,7 +176,7 @@ public class InventoryTests
 		GameSession.Click( "ItemInfoUI/BaseButtonGroup/SellBtn" );
 		Assert.Equal( "Sell Leather Helmet x1 for 80 gold?", GameSession.LabelText( "MessageBoxUI/Panel/Message" ) );
 		GameSession.Click( "MessageBoxUI/Panel/Button_OK" );
-		WaitGrid( 4 );
+		WaitGrid( 5 );
 
 		Assert.DoesNotContain( account.Inventory, i => i.ItemID == HELMET );
 		Assert.Equal( 10080, account.Gold );
@@ -198,10 +198,10 @@ public class InventoryTests
 		GameSession.Click( "CharacterInfoUI/Button_ItemDeleteMode" );
 		Assert.Equal( "Delete 2 items?", GameSession.LabelText( "MessageBoxUI/Panel/Message" ) );
 		GameSession.Click( "MessageBoxUI/Panel/Button_OK" );
-		WaitGrid( 3 );
+		WaitGrid( 4 );
 
 		Assert.DoesNotContain( account.Inventory, i => i.ItemID == SWORD || i.ItemID == DYE );
-		Assert.Equal( new[] { HELMET, CHEST, TOKEN }, Listed().Select( i => i.m_nClassID ).OrderBy( i => i ) );
+		Assert.Equal( new[] { HELMET, CHEST, TOKEN, CONTRACT }, Listed().Select( i => i.m_nClassID ).OrderBy( i => i ) );
 		CloseAll();
 	}
 
@@ -213,7 +213,7 @@ public class InventoryTests
 		GameSession.Click( "CharacterInfoUI/Button_InvenAddPlus" );
 		Assert.Equal( "Pay 3000 gold for a bag of 70 slots?", GameSession.LabelText( "MessageBoxUI/Panel/Message" ) );
 		GameSession.Click( "MessageBoxUI/Panel/Button_OK" );
-		GameSession.StepUntil( () => GameSession.LabelText( "CharacterInfoUI/InvenCountLabel" ) == "5/100" );
+		GameSession.StepUntil( () => GameSession.LabelText( "CharacterInfoUI/InvenCountLabel" ) == "6/100" );
 		Assert.Equal( 70, account.MaxBaseInventory );
 		Assert.Equal( 7000, account.Gold );
 		GameSession.StepUntil( () => Gold() == "7,000" );
@@ -243,7 +243,7 @@ public class InventoryTests
 		Assert.Equal( 2, account.Inventory.Count( i => i.ItemID == HELMET ) );
 		bool sword = account.Inventory.Any( i => i.ItemID == STEEL_SWORD );
 		Assert.Equal( sword ? gold : gold + 500, account.Gold );
-		WaitGrid( sword ? 7 : 6 );
+		WaitGrid( sword ? 8 : 7 );
 		Assert.Equal( 1, Listed().Single( i => i.m_nClassID == CHEST ).m_nCount );
 		CloseAll();
 	}
@@ -349,7 +349,7 @@ public class InventoryTests
 		GameSession.Click( "HUD_LobbyMenuUI/OpenBtn" );
 		GameSession.Step( 20 );
 		GameSession.Click( "HUD_LobbyMenuUI/Btns/BtnObjs/Button_Char" );
-		WaitGrid( 4 );
+		WaitGrid( 5 );
 		int mark = GameSession.LogMark;
 		Tap( CHEST );
 		Assert.Equal( "The bag is full.", GameSession.LabelText( "MessageBoxUI/Panel/Message" ) );
