@@ -28,5 +28,11 @@ namespace GameServer
 		public const int NO_FREE_SLOT			= -502;			// every character slot is taken
 		public const int LAST_CHARACTER			= -503;			// the account's only character is not deleted
 		public const int NO_VILLAGE				= -600;			// no account has the village asked for
+		public const int NOT_COLLECTED			= -700;			// the collection (or the skill, the card) is not the account's
+		public const int NOT_MASTERED			= -701;			// the collection's level is not mastered (the mission not done)
+		public const int ALREADY_TAKEN			= -702;			// the reward was taken already
+		public const int NOT_ENOUGH_GOLD		= -703;			// too little gold (or items) for it
+		public const int LEVEL_LIMIT			= -704;			// the character's level is too low for it
+		public const int SLOT_LOCKED			= -705;			// the slot is not open (or not one)
 	}
 }
