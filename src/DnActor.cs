@@ -503,22 +503,28 @@ public class DnActor : MonoBehaviour, IDnNetMsg
 		Singleton<PmNetworkManager>.Instance.SendWebPacketItem( DnProtocol.eSubCommand_Item.CHANGE_ITEM, kRequest );
 	}
 
-	// Puts the learnt skill into a slot (0 the default attack, 1 the tumble, 2 to 4 the skills).
+	// Puts the learnt skill into a slot (0 the default attack, 1 the tumble, 2 to 4 the skills): the
+	// server keeps the slots (Char/ATTACH_SKILL), and its reply puts it there (SkillTreeTask).
 	public void CmdAttachSkill( int nSkillID, int nSlotIndex )
 	{
-		if( SkillUser == null || !SkillUser.AttachSkill( nSkillID, nSlotIndex ) )
-			return;
-		EtMessenger.Broadcast( "OnResChar_AddSkill_Success", MessengerMode.DONT_REQUIRE_LISTENER );
+		DnReqCharAttachSkill kRequest = new DnReqCharAttachSkill();
+		kRequest.m_nCharacterUnique = UniqueID;
+		kRequest.m_nSkillID = nSkillID;
+		kRequest.m_nSlotIndex = (byte)nSlotIndex;
+		Singleton<PmNetworkManager>.Instance.SendWebPacketChar( DnProtocol.eSubCommand_Char.ATTACH_SKILL, kRequest );
 	}
 
 	// Learns the skill, or raises it one level when it is known (bReset starts it again from level
-	// 1). nNeedItemUnique names the item that the level asks for; no packet of the game carries
-	// skills, so the actor learns it at once.
+	// 1), paying the level's gold and the item nNeedItemUnique: the server keeps the skills
+	// (Char/ADD_SKILL), and its reply gives the skill its level (SkillTreeTask).
 	public void CmdAddSkill( int nSkillID, bool bReset, long nNeedItemUnique )
 	{
-		if( SkillUser == null || !SkillUser.AddSkill( nSkillID, bReset ) )
-			return;
-		EtMessenger.Broadcast( "OnResChar_AddSkill_Success", MessengerMode.DONT_REQUIRE_LISTENER );
+		DnReqCharAddSkill kRequest = new DnReqCharAddSkill();
+		kRequest.m_nCharacterUnique = UniqueID;
+		kRequest.m_nSkillID = nSkillID;
+		kRequest.m_bReset = bReset;
+		kRequest.m_nNeedItemSerialID = nNeedItemUnique;
+		Singleton<PmNetworkManager>.Instance.SendWebPacketChar( DnProtocol.eSubCommand_Char.ADD_SKILL, kRequest );
 	}
 
 	// Puts the card in the deck slot (DnCard.eDECK_SLOT) and shows the deck again.

@@ -1,7 +1,8 @@
 /// <summary>
 /// A character as the server sends it, the body of the Char/CHAR_INFO reply: whose it is (the
 /// account's nickname), its unique id, class (DnActorState.ActorType), level and experience, and
-/// the items it wears.
+/// the items it wears, and the skills it has learnt beyond its class's first ones (with their
+/// slots).
 /// </summary>
 public class DnActorBaseNet
 {
@@ -11,6 +12,7 @@ public class DnActorBaseNet
 	public int			EXP;
 	public char[]		m_szAccountNickname = new char[20];
 	public DnItemNet[]	m_kItemNets = new DnItemNet[0];
+	public DnSkillNet[]	m_kSkillNets = new DnSkillNet[0];
 
 	public string AccountNickname
 	{
@@ -53,6 +55,8 @@ public class DnActorBaseNet
 			kActor.gameObject.AddComponent<MAAiReceiver>();
 		}
 		kActor.Initialize();
+		foreach( DnSkillNet kSkillNet in m_kSkillNets )
+			kActor.SkillUser.SetSkill( kSkillNet );
 		if( bUIModel )
 			SundriesFunc.ChangeLayer( kActor.gameObject, "gui" );
 		return kActor;
@@ -62,5 +66,14 @@ public class DnActorBaseNet
 	public void ResetItemNet( DnItemNet[] kItemNets )
 	{
 		m_kItemNets = kItemNets != null ? kItemNets : new DnItemNet[0];
+	}
+
+	// A skill of the character as the server keeps it now.
+	public void ResetSkillNet( DnSkillNet kSkillNet )
+	{
+		System.Collections.Generic.List<DnSkillNet> list = new System.Collections.Generic.List<DnSkillNet>( m_kSkillNets );
+		list.RemoveAll( s => s.m_nSkillID == kSkillNet.m_nSkillID );
+		list.Add( kSkillNet );
+		m_kSkillNets = list.ToArray();
 	}
 }

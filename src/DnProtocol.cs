@@ -114,6 +114,9 @@ public static class DnProtocol
 		ALTAR_RESULT		= 14,
 		PVP_ADD_CHAR		= 15,
 		PVP_RESULT			= 16,
+		ADD_SKILL			= 17,
+		ATTACH_SKILL		= 18,
+		EQUIP_CARD			= 19,
 	}
 
 	public enum eSubCommand_GameServer : byte

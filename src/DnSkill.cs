@@ -9,12 +9,13 @@ using UnityEngine;
 /// </summary>
 public class DnSkill : MonoBehaviour
 {
-	// The kinds of skill (THskill._Type): the default attack, and the default attack that needs no
-	// mana.
+	// The kinds of skill (THskill._Type): a skill the player uses, the default attack (2, as
+	// SkillTreeItem.IsDefaultSkill reads it), and the default attack that needs no mana.
 	public enum Type
 	{
-		Default			= 0,
-		Default_NoMana	= 1,
+		Active			= 0,
+		Default			= 2,
+		Default_NoMana	= 3,
 	}
 
 	public int ID;

@@ -47,8 +47,8 @@ public class DnSkillMasterMng : Singleton<DnSkillMasterMng>
 		DnActor kActor = DnActor.s_LocalActor;
 		if( kActor == null || kInfo == null || kInfo.skill == null )
 			return;
+		// The list is shown again when the server has raised it (SkillTreeTask).
 		kActor.CmdAddSkill( kInfo.skill.TableID, false, 0L );
-		EtMessenger.Broadcast( "Refresh LevelUp List", MessengerMode.DONT_REQUIRE_LISTENER );
 	}
 
 	private List<SkillUpInfo> GetAllSkillUp()

@@ -83,19 +83,16 @@ public class MASkillUser : MonoBehaviour
 		return kSkill;
 	}
 
-	// Learns the skill at level 1, or raises a learnt one a level (bReset: back to level 1); false
-	// when the skill has no row for that level.
-	public bool AddSkill( int nSkillID, bool bReset )
+	// The skill as the server keeps it: learnt at its level, and in its slot when it has one.
+	public void SetSkill( DnSkillNet kNet )
 	{
-		DnSkill kSkill = GetSkill( nSkillID, true );
-		int nLevel = kSkill == null || bReset ? 1 : kSkill.GetLevel() + 1;
-		if( DnSkill.FindLevelTable( nSkillID, nLevel ) == null && Singleton<DnTableMng>.Instance.GetItem<THskill>( nSkillID, false ) == null )
-			return false;
+		DnSkill kSkill = GetSkill( kNet.m_nSkillID, true );
 		if( kSkill == null )
-			Learn( nSkillID, nLevel );
+			Learn( kNet.m_nSkillID, kNet.m_nLevel );
 		else
-			kSkill.SetLevel( nLevel );
-		return true;
+			kSkill.SetLevel( kNet.m_nLevel );
+		if( kNet.m_nSlotIndex >= 0 )
+			AttachSkill( kNet.m_nSkillID, kNet.m_nSlotIndex );
 	}
 
 	// Puts a learnt skill in the slot; it leaves the slot it was in.

@@ -164,6 +164,7 @@ namespace GameServer
 			kActor.EXP = kCharacter.Exp;
 			NetworkUtility.StringToChar( kOwner.NickName, kActor.m_szAccountNickname );
 			kActor.m_kItemNets = kCharacter.Equipment.ToArray();
+			kActor.m_kSkillNets = kCharacter.Skills.ToArray();
 			return kActor;
 		}
 	}

@@ -1,5 +1,6 @@
 // Stand-in for a character as the game server keeps it: its unique id, class (DnActorState.ActorType),
-// level, experience, nickname, avatar, the colours it was created with and the items it wears. The
+// level, experience, nickname, avatar, the colours it was created with, the items it wears and its
+// skills. The
 // Char/CHAR_INFO reply (DnActorBaseNet) and the character slots of the LOGIN reply are made from it.
 using System.Collections.Generic;
 
@@ -20,5 +21,8 @@ namespace GameServer
 		public bool				Focus;
 		// The items it wears (DnActorBaseNet.m_kItemNets).
 		public List<DnItemNet>	Equipment = new List<DnItemNet>();
+		// The skills learnt or raised beyond the class's first ones ("basicskill"), and the slots of
+		// those put in one (DnActorBaseNet.m_kSkillNets).
+		public List<DnSkillNet>	Skills = new List<DnSkillNet>();
 	}
 }

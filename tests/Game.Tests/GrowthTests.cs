@@ -111,4 +111,73 @@ public class GrowthTests
 		GameSession.DismissBoxes();
 		Assert.Equal( 10500, account.Gold );
 	}
+
+	[Fact]
+	public void SkillTree_LearnsRaisesAndSlotsASkill_PayingItsGold()
+	{
+		GameServer.Account account = InVillage( null, 1 );
+		GameServer.Character warrior = account.Characters[0];
+
+		OpenLobbyMenu( "Button_Skill" );
+		GameSession.StepUntil( () => GameSession.IsShown( "SkillTreeItemView/SkillTreeItem01/SkillName" ) );
+		Assert.Equal( "Whirlwind", GameSession.LabelText( "SkillTreeItemView/SkillTreeItem01/SkillName" ) );
+
+		GameSession.Click( "SkillTreeItemView/SkillTreeItem01" );
+		Assert.Equal( "Learn", GameSession.LabelText( "SkillTreeSkillGetUI/btn_action/ButtonText" ) );
+		GameSession.Click( "SkillTreeSkillGetUI/btn_action" );
+		GameSession.StepUntil( () => GameSession.LabelText( "SkillTreeItemView/SkillTreeItem01/SkillLevel" ) == "Lv.1" );
+		Assert.Equal( 9900, account.Gold );
+		GameSession.Click( "SkillTreeSkillGetUI/Button_Close" );
+
+		GameSession.Click( "SkillTreeItemView/SkillTreeItem01" );
+		GameSession.Click( "SkillTreeSkillLevelUI/btn_action" );
+		GameSession.StepUntil( () => GameSession.LabelText( "SkillTreeItemView/SkillTreeItem01/SkillLevel" ) == "Lv.2" );
+		Assert.Equal( 9600, Task<PlayerTask>.Instance.Inventory.Gold );
+
+		// Into the first skill slot; the third is locked below level 20 and takes nothing.
+		GameSession.Click( "SkillTreeSkillLevelUI/btn_action3" );
+		GameSession.Click( "Controller/Slot4" );
+		GameSession.Click( "Controller/Slot2" );
+		GameSession.StepUntil( () => DnActor.s_LocalActor.SkillUser.GetSlotIndex( 1010 ) == 2 );
+		Assert.Equal( 2, warrior.Skills.Single( s => s.m_nSkillID == 1010 ).m_nSlotIndex );
+		Assert.Equal( 2, warrior.Skills.Single( s => s.m_nSkillID == 1010 ).m_nLevel );
+		Assert.True( GameSession.IsShown( "SkillTreeItemView/SkillTreeItem01/SkillEquip" ) );
+
+		GameSession.Click( "SkillTreeUI/Button_Close" );
+	}
+
+	// Sends what the screens send, and waits for the server's refusal.
+	static void Refused( Action command )
+	{
+		command();
+		GameSession.StepUntil( () => GameSession.IsShown( "MessageBoxUI/Panel" ) );
+		GameSession.DismissBoxes();
+	}
+
+	[Fact]
+	public void Skills_StayForTheNextLogin_AndTheServerRefusesALevelTooHighOrTooDearOrALockedSlot()
+	{
+		GameServer.Account account = InVillage( a =>
+		{
+			a.Characters[0].Level = 3;
+			DnSkillNet whirlwind = new DnSkillNet();
+			whirlwind.m_nSkillID = 1010;
+			whirlwind.m_nLevel = 2;
+			whirlwind.m_nSlotIndex = 3;
+			a.Characters[0].Skills.Add( whirlwind );
+		}, 1 );
+		DnActor warrior = DnActor.s_LocalActor;
+		Assert.Equal( 2, warrior.SkillUser.GetSkill( 1010, true ).GetLevel() );
+		Assert.Equal( 3, warrior.SkillUser.GetSlotIndex( 1010 ) );
+		Assert.Equal( 0, warrior.SkillUser.GetSlotIndex( 1001 ) );
+
+		Refused( () => warrior.CmdAddSkill( 1010, false, 0L ) );		// level 3 costs 20,000 gold
+		Refused( () => warrior.CmdAddSkill( 1030, false, 0L ) );		// level 10 and up
+		Refused( () => warrior.CmdAddSkill( 1001, false, 0L ) );		// no second level
+		Refused( () => warrior.CmdAttachSkill( 1010, 4 ) );			// level 20 and up
+		Refused( () => warrior.CmdAttachSkill( 1020, 2 ) );			// not learnt
+		Assert.Equal( 10000, account.Gold );
+		Assert.Equal( 3, account.Characters[0].Skills.Single().m_nSlotIndex );
+		Assert.Equal( 2, warrior.SkillUser.GetSkill( 1010, true ).GetLevel() );
+	}
 }
