@@ -6,7 +6,7 @@ public class SkillPointItem : MonoBehaviour
 
     private void OnOpenLevelUpUI()
     {
-        
+        openLevelUp = true;
     }
 
     void Update()

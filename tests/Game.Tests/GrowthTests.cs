@@ -180,4 +180,49 @@ public class GrowthTests
 		Assert.Equal( 3, account.Characters[0].Skills.Single().m_nSlotIndex );
 		Assert.Equal( 2, warrior.SkillUser.GetSkill( 1010, true ).GetLevel() );
 	}
+
+	[Fact]
+	public void SkillLevelUpList_OffersWhatTheLevelAllows_AndRaisesThePickedSkill()
+	{
+		GameServer.Account account = InVillage( a =>
+		{
+			DnSkillNet whirlwind = new DnSkillNet();
+			whirlwind.m_nSkillID = 1010;
+			whirlwind.m_nLevel = 2;
+			a.Characters[0].Skills.Add( whirlwind );
+		}, 1 );
+
+		// SkillLevelUpUI.Open swaps it for the character window (w-hud's CharacterUI), whose skill
+		// page's SkillPointItem opens it; here it is shown and filled as Open does.
+		GameObject list = SkillLevelUpUI.Instance.gameObject;
+		list.SetActive( true );
+		EtMessenger.Broadcast( "Refresh LevelUp List", MessengerMode.DONT_REQUIRE_LISTENER );
+		GameSession.Step( 2 );
+
+		// Whirlwind's third level needs level 3: only Charge, which needs Whirlwind, is offered.
+		Assert.Equal( "Charge", GameSession.LabelText( "SkillLevelUpUI/Panel/UIGrid/SkillLevelUpItem(Clone)/SkillName" ) );
+		GameSession.Click( "SkillLevelUpUI/Panel/UIGrid/SkillLevelUpItem(Clone)" );
+		GameSession.StepUntil( () => DnActor.s_LocalActor.SkillUser.GetSkill( 1020, true ) != null );
+		GameSession.Step( 2 );
+		Assert.Equal( 9800, account.Gold );
+		Assert.False( GameSession.IsShown( "SkillLevelUpUI/Panel/UIGrid/SkillLevelUpItem(Clone)" ) );
+		list.SetActive( false );
+	}
+
+	[Fact]
+	public void TemporaryClassSkillPick_LearnsTheSkillOfTheButtonPicked()
+	{
+		GameServer.Account account = InVillage( null, 1 );
+
+		// No screen of src shows SelectClassTempUI: its prefab's buttons send these.
+		GameObject pick = new GameObject( "SelectClassTempUI" );
+		pick.AddComponent<SelectClassTempUI>();
+		pick.SendMessage( "OnOK" );
+		pick.SendMessage( "OnSkill01" );
+		pick.SendMessage( "OnOK" );
+		GameSession.StepUntil( () => DnActor.s_LocalActor.SkillUser.GetSkill( 1010, true ) != null );
+		Assert.Equal( 1010, account.Characters[0].Skills.Single().m_nSkillID );
+		Assert.Equal( 9900, account.Gold );
+		UnityEngine.Object.Destroy( pick );
+	}
 }
