@@ -527,24 +527,28 @@ public class DnActor : MonoBehaviour, IDnNetMsg
 		Singleton<PmNetworkManager>.Instance.SendWebPacketChar( DnProtocol.eSubCommand_Char.ADD_SKILL, kRequest );
 	}
 
-	// Puts the card in the deck slot (DnCard.eDECK_SLOT) and shows the deck again.
+	// Puts the card in the deck slot (DnCard.eDECK_SLOT), or takes it out of the deck: the server
+	// keeps the deck (Char/EQUIP_CARD), and its reply shows it again (SkillTreeTask).
 	public void CmdEquipCard( DnCard.eDECK_SLOT eSlot, DnCard kCard )
 	{
-		DnPlayerActor kPlayer = this as DnPlayerActor;
-		if( kPlayer == null || !kPlayer.EquipCard( (int)eSlot, kCard ) )
+		if( kCard == null )
 			return;
-		if( SkillCardUI.Instance != null )
-			SkillCardUI.Instance.RefreshList( kCard );
+		DnReqCharEquipCard kRequest = new DnReqCharEquipCard();
+		kRequest.m_nCharacterUnique = UniqueID;
+		kRequest.m_nCardUniqueID = kCard.uniqueID;
+		kRequest.m_nSlot = (sbyte)eSlot;
+		Singleton<PmNetworkManager>.Instance.SendWebPacketChar( DnProtocol.eSubCommand_Char.EQUIP_CARD, kRequest );
 	}
 
 	public void CmdUnEquipCard( DnCard kCard )
 	{
-		DnPlayerActor kPlayer = this as DnPlayerActor;
-		if( kPlayer == null || kCard == null )
+		if( kCard == null )
 			return;
-		if( SkillCardUI.Instance != null )
-			SkillCardUI.Instance.UnEquipCardSlot( kCard );
-		kPlayer.RemoveCardSlot( kCard );
+		DnReqCharEquipCard kRequest = new DnReqCharEquipCard();
+		kRequest.m_nCharacterUnique = UniqueID;
+		kRequest.m_nCardUniqueID = kCard.uniqueID;
+		kRequest.m_nSlot = -1;
+		Singleton<PmNetworkManager>.Instance.SendWebPacketChar( DnProtocol.eSubCommand_Char.EQUIP_CARD, kRequest );
 	}
 
 	// Sells the card (an item of the inventory, Item/SELL_ITEM); it leaves the deck first.

@@ -1,8 +1,8 @@
 /// <summary>
 /// A character as the server sends it, the body of the Char/CHAR_INFO reply: whose it is (the
 /// account's nickname), its unique id, class (DnActorState.ActorType), level and experience, and
-/// the items it wears, and the skills it has learnt beyond its class's first ones (with their
-/// slots).
+/// the items it wears, the skills it has learnt beyond its class's first ones (with their slots)
+/// and its card deck (the card of each slot, 0 for none).
 /// </summary>
 public class DnActorBaseNet
 {
@@ -13,6 +13,7 @@ public class DnActorBaseNet
 	public char[]		m_szAccountNickname = new char[20];
 	public DnItemNet[]	m_kItemNets = new DnItemNet[0];
 	public DnSkillNet[]	m_kSkillNets = new DnSkillNet[0];
+	public long[]		m_nCardDeck = new long[(int)DnCard.eDECK_SLOT.MAX];
 
 	public string AccountNickname
 	{
@@ -57,6 +58,8 @@ public class DnActorBaseNet
 		kActor.Initialize();
 		foreach( DnSkillNet kSkillNet in m_kSkillNets )
 			kActor.SkillUser.SetSkill( kSkillNet );
+		if( kActor is DnPlayerActor )
+			( (DnPlayerActor)kActor ).SetDeck( m_nCardDeck );
 		if( bUIModel )
 			SundriesFunc.ChangeLayer( kActor.gameObject, "gui" );
 		return kActor;

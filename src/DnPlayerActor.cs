@@ -15,6 +15,7 @@ public class DnPlayerActor : DnActor
 	public bool pushVirtualButton;
 
 	private DnCard[] m_kDeck = new DnCard[(int)DnCard.eDECK_SLOT.MAX];
+	private long[] m_nDeckCardID = new long[(int)DnCard.eDECK_SLOT.MAX];
 
 	// The AI values of the actor's class (the "playerai" row of its ClassID, else the first row).
 	public THplayerai AITableData
@@ -71,29 +72,34 @@ public class DnPlayerActor : DnActor
 		return string.Format( "{0:00}", nSlot );
 	}
 
+	// The card of the deck slot: the inventory's card that the server put there.
 	public DnCard GetSlotCard( DnCard.eDECK_SLOT eSlot )
 	{
 		int nSlot = (int)eSlot;
 		if( nSlot < 0 || nSlot >= m_kDeck.Length )
 			return null;
+		if( m_kDeck[nSlot] == null && m_nDeckCardID[nSlot] != 0 )
+		{
+			// The inventory may come after the character: its card is found when it is asked for.
+			m_kDeck[nSlot] = Task<PlayerTask>.Instance.Inventory.GetSkillCardList().Find( c => c.uniqueID == m_nDeckCardID[nSlot] );
+			if( m_kDeck[nSlot] != null )
+				m_kDeck[nSlot].bEquip = true;
+		}
 		return m_kDeck[nSlot];
 	}
 
-	// Puts the card in the deck slot; a card of the same skill group leaves its slot.
-	internal bool EquipCard( int nSlot, DnCard kCard )
+	// The deck as the server keeps it: the card (its inventory unique ID) of each slot, 0 for none.
+	public void SetDeck( long[] nCardIDs )
 	{
-		if( kCard == null || nSlot < 0 || nSlot >= m_kDeck.Length )
-			return false;
 		for( int i = 0; i < m_kDeck.Length; ++i )
 		{
-			if( m_kDeck[i] != null && ( m_kDeck[i] == kCard || m_kDeck[i].skillGroupID == kCard.skillGroupID ) )
-				RemoveCardSlot( m_kDeck[i] );
+			if( m_kDeck[i] != null )
+				m_kDeck[i].bEquip = false;
+			m_kDeck[i] = null;
+			m_nDeckCardID[i] = nCardIDs != null && i < nCardIDs.Length ? nCardIDs[i] : 0;
 		}
-		if( m_kDeck[nSlot] != null )
-			RemoveCardSlot( m_kDeck[nSlot] );
-		m_kDeck[nSlot] = kCard;
-		kCard.bEquip = true;
-		return true;
+		for( int i = 0; i < m_kDeck.Length; ++i )
+			GetSlotCard( (DnCard.eDECK_SLOT)i );
 	}
 
 	// Takes the card out of the deck.

@@ -43,3 +43,22 @@ public class DnResCharAttachSkill
 	public int		m_nSkillID;
 	public byte		m_nSlotIndex;
 }
+
+// Puts a skill card (an item of the inventory) in a slot of the character's deck (DnCard.eDECK_SLOT),
+// or takes it out of the deck (m_nSlot -1): DnActor.CmdEquipCard, CmdUnEquipCard. The reply holds
+// the deck after it, the card of each slot (0: none).
+public class DnReqCharEquipCard
+{
+	public long		m_nCharacterUnique;
+	public long		m_nCardUniqueID;
+	public sbyte	m_nSlot;
+}
+
+public class DnResCharEquipCard
+{
+	public int		m_nResult;
+	public long		m_nCharacterUnique;
+	public long		m_nCardUniqueID;
+	public sbyte	m_nSlot;
+	public long[]	m_nDeck = new long[(int)DnCard.eDECK_SLOT.MAX];
+}

@@ -1,7 +1,8 @@
 /// <summary>
 /// The task of the skill tree: which of the skill slots the local character's level has opened,
 /// and the server's replies to learning a skill and putting one in a slot (DnActor.CmdAddSkill,
-/// CmdAttachSkill), which it gives the character's actor. The slots are those of
+/// CmdAttachSkill) and to putting a skill card in the deck (CmdEquipCard, CmdUnEquipCard), which
+/// it gives the character's actor. The slots are those of
 /// SkillTreeController, in order: the default attack, the tumble and the three skills.
 /// </summary>
 public class SkillTreeTask : Task<SkillTreeTask>, IDnNetMsg, IDnNetMsgWorker
@@ -96,5 +97,24 @@ public class SkillTreeTask : Task<SkillTreeTask>, IDnNetMsg, IDnNetMsgWorker
 			}
 		}
 		EtMessenger.Broadcast( "OnResChar_AddSkill_Success", MessengerMode.DONT_REQUIRE_LISTENER );
+	}
+
+	[DnRPC_Char( DnProtocol.eSubCommand_Char.EQUIP_CARD )]
+	void OnResCharEquipCard( DnResCharEquipCard kResponse )
+	{
+		if( !CheckResult( "EQUIP_CARD", kResponse.m_nResult ) )
+			return;
+
+		DnActorBaseNet kBase = Task<PlayerTask>.Instance.GetActorBaseNet( kResponse.m_nCharacterUnique );
+		if( kBase != null )
+			kBase.m_nCardDeck = kResponse.m_nDeck;
+		DnPlayerActor kPlayer = FindActor( kResponse.m_nCharacterUnique ) as DnPlayerActor;
+		if( kPlayer == null )
+			return;
+		kPlayer.SetDeck( kResponse.m_nDeck );
+
+		DnCard kCard = Task<PlayerTask>.Instance.Inventory.GetSkillCardList().Find( c => c.uniqueID == kResponse.m_nCardUniqueID );
+		if( kCard != null && SkillCardUI.Instance != null && DnGUITools.IsActive( SkillCardUI.Instance.gameObject ) )
+			SkillCardUI.Instance.RefreshList( kCard );
 	}
 }

@@ -165,6 +165,7 @@ namespace GameServer
 			NetworkUtility.StringToChar( kOwner.NickName, kActor.m_szAccountNickname );
 			kActor.m_kItemNets = kCharacter.Equipment.ToArray();
 			kActor.m_kSkillNets = kCharacter.Skills.ToArray();
+			kActor.m_nCardDeck = (long[])kCharacter.CardDeck.Clone();
 			return kActor;
 		}
 	}

@@ -1,6 +1,6 @@
 // Stand-in for a character as the game server keeps it: its unique id, class (DnActorState.ActorType),
-// level, experience, nickname, avatar, the colours it was created with, the items it wears and its
-// skills. The
+// level, experience, nickname, avatar, the colours it was created with, the items it wears, its
+// skills and its card deck. The
 // Char/CHAR_INFO reply (DnActorBaseNet) and the character slots of the LOGIN reply are made from it.
 using System.Collections.Generic;
 
@@ -24,5 +24,7 @@ namespace GameServer
 		// The skills learnt or raised beyond the class's first ones ("basicskill"), and the slots of
 		// those put in one (DnActorBaseNet.m_kSkillNets).
 		public List<DnSkillNet>	Skills = new List<DnSkillNet>();
+		// The skill card (an inventory item's serial id) in each slot of its deck, 0 for none.
+		public long[]			CardDeck = new long[(int)DnCard.eDECK_SLOT.MAX];
 	}
 }

@@ -1,5 +1,6 @@
 // Stand-in for the game server's commands of a player's growth: the monster collection's rewards
-// (Collection/MONSTER_REWARD), a character's skills and their slots (Char/ADD_SKILL, ATTACH_SKILL).
+// (Collection/MONSTER_REWARD), a character's skills and their slots (Char/ADD_SKILL, ATTACH_SKILL)
+// and its skill card deck (Char/EQUIP_CARD).
 // The rules come from the game's own tables, read from the client's
 // Resources/Table files (GameTable). Each needs a session.
 using System.Collections.Generic;
@@ -200,6 +201,67 @@ namespace GameServer
 			kNet.m_nSlotIndex = (sbyte)kPacket.m_nSlotIndex;
 
 			kResponse.m_nResult = ResultCode.SUCCESS;
+			return kResponse;
+		}
+	
+		/// <summary>
+		/// Puts a skill card of the inventory in a slot of the character's deck, or takes it out
+		/// (m_nSlot -1). A slot takes cards of its kind (three slots each: active, passive,
+		/// exploration), of the character's class or of none, whose skill level the character has;
+		/// the card leaves the slot it was in, and a card of the same skill group leaves the deck.
+		/// </summary>
+		[DnRPC_Char( DnProtocol.eSubCommand_Char.EQUIP_CARD )]
+		private object OnEquipCard( GameRequest kRequest, DnReqCharEquipCard kPacket )
+		{
+			DnResCharEquipCard kResponse = new DnResCharEquipCard();
+			kResponse.m_nCharacterUnique = kPacket.m_nCharacterUnique;
+			kResponse.m_nCardUniqueID = kPacket.m_nCardUniqueID;
+			kResponse.m_nSlot = kPacket.m_nSlot;
+			if( kRequest.Session == null )
+			{
+				kResponse.m_nResult = ResultCode.NO_SESSION;
+				return kResponse;
+			}
+
+			Account kAccount = kRequest.Session.Account;
+			Character kCharacter = kAccount.FindCharacter( kPacket.m_nCharacterUnique );
+			DnItemNet kItem = kAccount.Inventory.Find( i => i.SerialID == kPacket.m_nCardUniqueID );
+			THskillcard kCard = kItem != null ? GameTable.Get<THskillcard>( kItem.ItemID ) : null;
+			THskill kSkill = kCard != null ? GameTable.Get<THskill>( kCard._SkillID ) : null;
+			if( kCharacter == null || kSkill == null )
+			{
+				kResponse.m_nResult = ResultCode.NOT_COLLECTED;
+				return kResponse;
+			}
+			kResponse.m_nDeck = (long[])kCharacter.CardDeck.Clone();
+
+			int nSlot = kPacket.m_nSlot;
+			if( nSlot >= kCharacter.CardDeck.Length || ( nSlot >= 0 && kCard._Type != nSlot / 3 + 1 ) )
+			{
+				kResponse.m_nResult = ResultCode.SLOT_LOCKED;
+				return kResponse;
+			}
+			int nCardLevel = System.Math.Max( 1, (int)kItem.Enchant );
+			THskilllevel kLevel = GameTable.Find<THskilllevel>( l => l._SkillID == kSkill.TableID && l._SkillLevel == nCardLevel );
+			if( nSlot >= 0 && ( ( kSkill._NeedJobClass != 0 && kSkill._NeedJobClass != kCharacter.ClassID ) || ( kLevel != null && kLevel._LevelLimit > kCharacter.Level ) ) )
+			{
+				kResponse.m_nResult = ResultCode.LEVEL_LIMIT;
+				return kResponse;
+			}
+
+			for( int i = 0; i < kCharacter.CardDeck.Length; ++i )
+			{
+				DnItemNet kOther = kAccount.Inventory.Find( it => it.SerialID == kCharacter.CardDeck[i] );
+				THskillcard kOtherCard = kOther != null ? GameTable.Get<THskillcard>( kOther.ItemID ) : null;
+				THskill kOtherSkill = kOtherCard != null ? GameTable.Get<THskill>( kOtherCard._SkillID ) : null;
+				if( kCharacter.CardDeck[i] == kItem.SerialID || ( nSlot >= 0 && kOtherSkill != null && kOtherSkill._SkillGroupID == kSkill._SkillGroupID ) )
+					kCharacter.CardDeck[i] = 0;
+			}
+			if( nSlot >= 0 )
+				kCharacter.CardDeck[nSlot] = kItem.SerialID;
+
+			kResponse.m_nResult = ResultCode.SUCCESS;
+			kResponse.m_nDeck = (long[])kCharacter.CardDeck.Clone();
 			return kResponse;
 		}
 	}

@@ -225,4 +225,63 @@ public class GrowthTests
 		Assert.Equal( 9900, account.Gold );
 		UnityEngine.Object.Destroy( pick );
 	}
+
+	[Fact]
+	public void SkillCardDeck_PutsACardInASlot_AndTakesItOut()
+	{
+		long whirlwind = 0;
+		GameServer.Account account = InVillage( a =>
+		{
+			whirlwind = Server.State.AddItem( a, 60001 ).SerialID;
+			Server.State.AddItem( a, 60003 );
+		}, 1 );
+		long[] deck = account.Characters[0].CardDeck;
+
+		// What HUD_MainMenuUI.OnSkillCard (w-hud's panel) calls.
+		SkillCardUI.Instance.Open();
+		GameSession.Step( 2 );
+		GameSession.Click( "UITable/CardSlot(Clone)" );
+		Assert.Equal( "Whirlwind Card", GameSession.LabelText( "SkillCardInfoUI/Label_CardName" ) );
+		GameSession.Click( "SkillCardInfoUI/Button_Equip" );
+		Assert.True( GameSession.IsShown( "Deck/Slot1/Arrow" ) );
+		GameSession.Click( "Deck/Slot1" );
+		GameSession.StepUntil( () => deck[1] == whirlwind && GameSession.IsShown( "Deck/Slot1/Level" ) );
+		Assert.Equal( "Lv. 1", GameSession.LabelText( "Deck/Slot1/Level" ) );
+
+		GameSession.Click( "UITable/CardSlot(Clone)" );
+		GameSession.Click( "SkillCardInfoUI/Button_Equip" );
+		GameSession.StepUntil( () => !GameSession.IsShown( "Deck/Slot1/Level" ) );
+		Assert.Equal( 0, deck[1] );
+
+		// Iron Skin needs level 10: the page refuses it.
+		GameSession.Click( "SkillCardUI/Tabs/Tab_Passive" );
+		GameSession.Click( "UITable/CardSlot(Clone)" );
+		GameSession.Click( "SkillCardInfoUI/Button_Equip" );
+		Assert.Equal( "This card cannot be equipped yet.", GameSession.LabelText( "MessageBoxUI/Panel/Message" ) );
+		GameSession.DismissBoxes();
+		GameSession.Click( "SkillCardInfoUI/Button_Close" );
+		GameSession.Click( "SkillCardUI/Button_Close" );
+		Assert.All( deck, card => Assert.Equal( 0, card ) );
+	}
+
+	[Fact]
+	public void SkillCardDeck_ComesWithTheCharacter_AndTheServerRefusesAWrongSlotOrATooHighCard()
+	{
+		long whirlwind = 0, ironSkin = 0;
+		GameServer.Account account = InVillage( a =>
+		{
+			whirlwind = Server.State.AddItem( a, 60001 ).SerialID;
+			ironSkin = Server.State.AddItem( a, 60003 ).SerialID;
+			a.Characters[0].CardDeck[2] = whirlwind;
+		}, 1 );
+		DnPlayerActor warrior = (DnPlayerActor)DnActor.s_LocalActor;
+		DnCard card = warrior.GetSlotCard( (DnCard.eDECK_SLOT)2 );
+		Assert.Equal( whirlwind, card.uniqueID );
+		Assert.True( card.bEquip );
+
+		DnCard passive = Task<PlayerTask>.Instance.Inventory.GetSkillCardList().Single( c => c.uniqueID == ironSkin );
+		Refused( () => warrior.CmdEquipCard( DnCard.eDECK_SLOT.PASSIVE_1, card ) );		// an active card
+		Refused( () => warrior.CmdEquipCard( DnCard.eDECK_SLOT.PASSIVE_1, passive ) );	// level 10 and up
+		Assert.Equal( new long[] { 0, 0, whirlwind, 0, 0, 0, 0, 0, 0 }, account.Characters[0].CardDeck );
+	}
 }
