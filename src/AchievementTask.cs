@@ -3,13 +3,19 @@ using System.Collections.Generic;
 /// <summary>
 /// The task of the achievements (missions): the achievements done and not yet rewarded, as the
 /// server tells them (READ_ACHIEVEMENT), the counts the client reports as the player acts
-/// (ACHIEVEMENT_COMPLETE), and the screens an achievement's move leads to.
+/// (ACHIEVEMENT_COMPLETE), each period's achievements with how far they are (MAKE_ACHIEVEMENT,
+/// which MissionListUI shows), taking an achievement's reward (RESULT_ACHIEVEMENT_ONE), and the
+/// screens an achievement's move leads to. An achievement newly done is shown by AchievementClearUI.
 /// </summary>
 public class AchievementTask : Task<AchievementTask>, IDnNetMsg, IDnNetMsgWorker
 {
 	public DnNetMsgOperator NetMsgOperator { get; private set; }
 
 	private List<DnAchievementNet> m_listComplete = new List<DnAchievementNet>();
+	// Each period's achievements as the server made them, and when the set runs out (DnDate seconds).
+	private Dictionary<DnAchievement.ePERIOD, DnResSystemMakeAchievement> m_dicMake = new Dictionary<DnAchievement.ePERIOD, DnResSystemMakeAchievement>();
+	// Whether the next read follows a count, whose newly done achievements are shown.
+	private bool m_bShowNew = false;
 
 	public AchievementTask()
 	{
@@ -20,6 +26,8 @@ public class AchievementTask : Task<AchievementTask>, IDnNetMsg, IDnNetMsgWorker
 	public override void Initialize()
 	{
 		m_listComplete.Clear();
+		m_dicMake.Clear();
+		m_bShowNew = false;
 		GameUIGuide.sMissionCount = 0;
 	}
 
@@ -29,6 +37,38 @@ public class AchievementTask : Task<AchievementTask>, IDnNetMsg, IDnNetMsgWorker
 	public void RequestReadAchievement()
 	{
 		Singleton<PmNetworkManager>.Instance.SendWebPacketSystem( DnProtocol.eSubCommand_System.READ_ACHIEVEMENT );
+	}
+
+	/// <summary>
+	/// Asks the server for the period's achievements, a new set when the last one has run out.
+	/// </summary>
+	public void RequestMakeAchievement( DnAchievement.ePERIOD ePeriod )
+	{
+		DnResSystemMakeAchievement kLast;
+		DnReqSystemMakeAchievement req = new DnReqSystemMakeAchievement();
+		req.m_nPeriod = (byte)ePeriod;
+		req.m_bExpire = m_dicMake.TryGetValue( ePeriod, out kLast ) && kLast.m_bExpire && kLast.m_nExpireDate <= Singleton<PmNetworkManager>.Instance.NowDiffSeconds();
+		Singleton<PmNetworkManager>.Instance.SendWebPacketSystem( DnProtocol.eSubCommand_System.MAKE_ACHIEVEMENT, req );
+	}
+
+	/// <summary>
+	/// The period's achievements, as the server made them last; empty before it has.
+	/// </summary>
+	public DnAchievementNet[] GetAchievementList( DnAchievement.ePERIOD ePeriod )
+	{
+		DnResSystemMakeAchievement kMake;
+		return m_dicMake.TryGetValue( ePeriod, out kMake ) ? kMake.m_kAchievement : new DnAchievementNet[0];
+	}
+
+	/// <summary>
+	/// Takes the reward of a done achievement.
+	/// </summary>
+	public void RequestReward( DnAchievement.ePERIOD ePeriod, int nTableID )
+	{
+		DnReqSystemResultAchievementOne req = new DnReqSystemResultAchievementOne();
+		req.m_nPeriod = (byte)ePeriod;
+		req.m_nTableID = nTableID;
+		Singleton<PmNetworkManager>.Instance.SendWebPacketSystem( DnProtocol.eSubCommand_System.RESULT_ACHIEVEMENT_ONE, req );
 	}
 
 	/// <summary>
@@ -97,14 +137,82 @@ public class AchievementTask : Task<AchievementTask>, IDnNetMsg, IDnNetMsgWorker
 		if( kResponse.m_nResult != (int)DnProtocol.eResult.SUCCESS )
 			return;
 
+		// After a count, what it has done is shown.
+		bool bShowNew = m_bShowNew;
+		m_bShowNew = false;
+		List<DnAchievementNet> listOld = new List<DnAchievementNet>( m_listComplete );
 		m_listComplete.Clear();
 		m_listComplete.AddRange( kResponse.m_kAchievement );
 		GameUIGuide.sMissionCount = m_listComplete.Count;
+
+		foreach( DnAchievementNet kNet in m_listComplete )
+		{
+			if( !bShowNew || listOld.Exists( k => k.m_nTableID == kNet.m_nTableID ) || kNet.RESOURCE == null || AchievementClearUI.Instance == null )
+				continue;
+			AchievementClearUI.Instance.SetAchievementData( kNet );
+			AchievementClearUI.Instance.Open( true );
+		}
 	}
 
+	// A count was taken: the achievements it has done are read anew.
 	[DnRPC_System( DnProtocol.eSubCommand_System.ACHIEVEMENT_COMPLETE )]
 	private void OnResAchievementComplete( DnResSystemAchievementComplete kResponse )
 	{
-		// What the count completed shows the next time the achievements are read.
+		if( kResponse.m_nResult != (int)DnProtocol.eResult.SUCCESS )
+			return;
+		m_bShowNew = true;
+		RequestReadAchievement();
+	}
+
+	[DnRPC_System( DnProtocol.eSubCommand_System.MAKE_ACHIEVEMENT )]
+	private void OnResMakeAchievement( DnResSystemMakeAchievement kResponse )
+	{
+		if( kResponse.m_nResult != (int)DnProtocol.eResult.SUCCESS )
+			return;
+
+		m_dicMake[(DnAchievement.ePERIOD)kResponse.m_nPeriod] = kResponse;
+		EtMessenger.Broadcast( "Refresh Mission List", MessengerMode.DONT_REQUIRE_LISTENER );
+	}
+
+	// The reward of a done achievement: the wealth after it, the items it gave, the team level.
+	[DnRPC_System( DnProtocol.eSubCommand_System.RESULT_ACHIEVEMENT_ONE )]
+	private void OnResResultAchievementOne( DnResSystemResultAchievementOne kResponse )
+	{
+		if( kResponse.m_nResult != (int)DnProtocol.eResult.SUCCESS )
+		{
+			MessageBoxUI.Show( Singleton<UIStringMng>.Instance.GetString( 5019 ), string.Format( "ErrorCode : {0}", kResponse.m_nResult ) );
+			return;
+		}
+
+		PlayerTask kPlayer = Task<PlayerTask>.Instance;
+		kPlayer.Inventory.SetGold( kResponse.m_nResultGold );
+		kPlayer.Inventory.SetCash( kResponse.m_nResultChargeCash, kResponse.m_nResultGameCash );
+		kPlayer.Inventory.SetStar( kResponse.m_nResultStar );
+		Task<TimeCountTask>.Instance.SetCurrentCount( eTIME_COUNT.KEY, kResponse.m_nResultKey );
+		kPlayer.TeamLevel = kResponse.m_nTeamLevel;
+		kPlayer.TeamExp = kResponse.m_nTeamExp;
+		kPlayer.VIPPoint = kResponse.m_nVipPoint;
+		kPlayer.VIPGrade = kResponse.m_nVipGrade;
+
+		List<DnItem> listItem = new List<DnItem>();
+		foreach( DnItemNet kNet in kResponse.m_kRewardItems )
+		{
+			if( kPlayer.Inventory.SetItem( kNet ) )
+				listItem.Add( kPlayer.Inventory.GetFindItemUniqueID( kNet.SerialID ) );
+		}
+		if( listItem.Count > 0 )
+		{
+			GetItemUI kGetItem = MonoSingleton<UIManager>.instance.OpenUI( UIList.GetItemUI ) as GetItemUI;
+			if( kGetItem != null )
+				kGetItem.Set( listItem );
+		}
+
+		foreach( DnAchievementNet kNet in GetAchievementList( (DnAchievement.ePERIOD)kResponse.m_nPeriod ) )
+		{
+			if( kNet.m_nTableID == kResponse.m_nTableIDs )
+				kNet.m_bReward = true;
+		}
+		RequestReadAchievement();
+		EtMessenger.Broadcast( "Refresh Mission List", MessengerMode.DONT_REQUIRE_LISTENER );
 	}
 }

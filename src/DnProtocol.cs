@@ -79,6 +79,8 @@ public static class DnProtocol
 		ENTER_DUNGEON			= 29,
 		DUNGEON_CLEAR_INFO		= 30,
 		DUNGEON_THEME_ITEM		= 31,
+		MAKE_ACHIEVEMENT		= 32,
+		RESULT_ACHIEVEMENT_ONE	= 33,
 	}
 
 	public enum eSubCommand_Login : byte

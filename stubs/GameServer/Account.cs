@@ -72,6 +72,10 @@ namespace GameServer
 		public List<DungeonThemeRewardInfo>	ThemeRewards = new List<DungeonThemeRewardInfo>();
 		// Its village: structures, workers and their work (the Village commands).
 		public Village					Village = new Village();
+		// How far it has come in each mission (achievement) and whether the reward was taken; the
+		// day's missions start again at DayAchievementExpire (DnDate seconds).
+		public List<DnAchievementNet>	Achievements = new List<DnAchievementNet>();
+		public int						DayAchievementExpire;
 
 		// The characters in slot order, empty slots left out.
 		public List<Character> Characters

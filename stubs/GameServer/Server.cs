@@ -37,6 +37,7 @@ namespace GameServer
 			m_kWebCommands.Add( new SystemCommands() );
 			m_kWebCommands.Add( new VillageCommands( State ) );
 			m_kWebCommands.Add( new GrowthCommands( State ) );
+			m_kWebCommands.Add( new MissionCommands( State ) );
 			m_kSocketCommands.Add( new GameServerCommands( State ) );
 		}
 

@@ -124,9 +124,12 @@ public class GrowthTests
 
 		GameSession.Click( "SkillTreeItemView/SkillTreeItem01" );
 		Assert.Equal( "Learn", GameSession.LabelText( "SkillTreeSkillGetUI/btn_action/ButtonText" ) );
+		Assert.True( GameSession.IsShown( "SkillTreeItemView/SkillTreeItem01/Lock" ) );
 		GameSession.Click( "SkillTreeSkillGetUI/btn_action" );
-		GameSession.StepUntil( () => GameSession.LabelText( "SkillTreeItemView/SkillTreeItem01/SkillLevel" ) == "Lv.1" );
-		Assert.Equal( 9900, account.Gold );
+		GameSession.StepUntil( () => Task<PlayerTask>.Instance.Inventory.Gold == 9900 );
+		GameSession.Step( 2 );
+		Assert.False( GameSession.IsShown( "SkillTreeItemView/SkillTreeItem01/Lock" ) );
+		Assert.Equal( "Lv.1", GameSession.LabelText( "SkillTreeItemView/SkillTreeItem01/SkillLevel" ) );
 		GameSession.Click( "SkillTreeSkillGetUI/Button_Close" );
 
 		GameSession.Click( "SkillTreeItemView/SkillTreeItem01" );
@@ -283,5 +286,62 @@ public class GrowthTests
 		Refused( () => warrior.CmdEquipCard( DnCard.eDECK_SLOT.PASSIVE_1, card ) );		// an active card
 		Refused( () => warrior.CmdEquipCard( DnCard.eDECK_SLOT.PASSIVE_1, passive ) );	// level 10 and up
 		Assert.Equal( new long[] { 0, 0, whirlwind, 0, 0, 0, 0, 0, 0 }, account.Characters[0].CardDeck );
+	}
+
+	[Fact]
+	public void Missions_CountWhatThePlayerDoes_AndGiveTheirRewardOnce()
+	{
+		GameServer.Account account = InVillage( null, 1 );
+
+		// What GachaStoreUI (w-shop's) counts after a draw.
+		Task<AchievementTask>.Instance.AddCount( DnAchievement.eTYPE.GACHA, 1 );
+		GameSession.StepUntil( () => GameUIGuide.sMissionCount == 1 );
+
+		OpenLobbyMenu( "Button_Mission" );
+		GameSession.StepUntil( () => GameSession.IsShown( "MissionGrid/Mission_60002/Progress" ) && GameSession.LabelText( "MissionGrid/Mission_60002/Progress" ) == "1/3" );
+		Assert.Equal( "Try the gacha once", GameSession.LabelText( "MissionGrid/Mission_60001/Name" ) );
+		Assert.Equal( "1/1", GameSession.LabelText( "MissionGrid/Mission_60001/Progress" ) );
+		Assert.Equal( "Gold x500", GameSession.LabelText( "MissionGrid/Mission_60001/Reward" ) );
+
+		GameSession.Click( "MissionGrid/Mission_60001/Button_Reward" );
+		GameSession.StepUntil( () => GameSession.LabelText( "MissionGrid/Mission_60001/Progress" ) == "Done" );
+		Assert.Equal( 10500, Task<PlayerTask>.Instance.Inventory.Gold );
+		GameSession.StepUntil( () => GameUIGuide.sMissionCount == 0 );
+
+		// Taken already; the lasting mission is not done.
+		Refused( () => GameSession.Click( "MissionGrid/Mission_60001/Button_Reward" ) );
+		GameSession.Click( "MissionListUI/Tabs/Tab_Infinity" );
+		GameSession.StepUntil( () => GameSession.IsShown( "MissionGrid/Mission_60003/Progress" ) && GameSession.LabelText( "MissionGrid/Mission_60003/Progress" ) == "0/1" );
+		Refused( () => GameSession.Click( "MissionGrid/Mission_60003/Button_Reward" ) );
+		Assert.Equal( 10500, account.Gold );
+		GameSession.Click( "MissionListUI/Button_Close" );
+	}
+
+	static DnAchievementNet Mission( int tableID, short count, bool rewarded )
+	{
+		DnAchievementNet net = new DnAchievementNet();
+		net.m_nTableID = tableID;
+		net.m_nCount = count;
+		net.m_bReward = rewarded;
+		return net;
+	}
+
+	[Fact]
+	public void Missions_OfTheDayStartAgainTheNextDay_TheLastingOnesKeepTheirCount()
+	{
+		InVillage( a =>
+		{
+			a.Achievements.Add( Mission( 60001, 1, true ) );
+			a.Achievements.Add( Mission( 60003, 1, false ) );
+			a.DayAchievementExpire = GameServer.ServerState.Now - 1;
+		}, 1 );
+
+		// What the mission list asks for each period it shows.
+		AchievementTask missions = Task<AchievementTask>.Instance;
+		missions.RequestMakeAchievement( DnAchievement.ePERIOD.DAY );
+		missions.RequestMakeAchievement( DnAchievement.ePERIOD.INFINITY );
+		// The lists of the last account stay until the replies come.
+		GameSession.StepUntil( () => missions.GetAchievementList( DnAchievement.ePERIOD.DAY ).Any( m => m.m_nTableID == 60001 && m.m_nCount == 0 && !m.m_bReward ) );
+		GameSession.StepUntil( () => missions.GetAchievementList( DnAchievement.ePERIOD.INFINITY ).Single().m_nCount == 1 );
 	}
 }
