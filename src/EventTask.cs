@@ -2,7 +2,9 @@ using System;
 
 /// <summary>
 /// The task of the events: the daily attendance calendar as the server sends it (attInfo: the
-/// reward of each day, and the days checked so far, one check a day in order).
+/// reward of each day, and the days checked so far, one check a day in order). Asking for it
+/// (the lobby's event button) checks today, once a day, and shows the calendar (EventUI), with
+/// today's reward when the check is new.
 /// </summary>
 public class EventTask : Task<EventTask>, IDnNetMsg, IDnNetMsgWorker
 {
@@ -59,12 +61,31 @@ public class EventTask : Task<EventTask>, IDnNetMsg, IDnNetMsgWorker
 		return false;
 	}
 
+	private int LastCheckDate()
+	{
+		if( attInfo == null || attInfo.m_kAttendanceCheckInfo.Length == 0 )
+			return 0;
+		return attInfo.m_kAttendanceCheckInfo[attInfo.m_kAttendanceCheckInfo.Length - 1].m_nAttendanceCheckDate;
+	}
+
+	public void RequestAttendanceInfo()
+	{
+		Singleton<PmNetworkManager>.Instance.SendWebPacketEvent( DnProtocol.eSubCommand_Event.ATTENDANCE_INFO );
+	}
+
 	[DnRPC_Event( DnProtocol.eSubCommand_Event.ATTENDANCE_INFO )]
 	private void OnResAttendanceInfo( DnResAttendanceInfo kResponse )
 	{
 		if( kResponse.m_nResult != (int)DnProtocol.eResult.SUCCESS )
 			return;
 
+		// A check that this client has not seen yet (today's, taken now) shows its reward too.
+		int nLastCheck = LastCheckDate();
 		attInfo = kResponse;
+		bool bFirstCheck = LastCheckDate() != nLastCheck;
+
+		EventUI kEventUI = MonoSingleton<UIManager>.instance.OpenUI( UIList.EventUI ) as EventUI;
+		if( kEventUI != null )
+			kEventUI.Show( EventUI.eEvent.Attendance, bFirstCheck );
 	}
 }

@@ -81,4 +81,10 @@ public class HUD_LobbyUI_Left : MonoBehaviour
 	{
 		m_lblVIPLevel.text = Singleton<UIStringMng>.Instance.GetStringFormat( 5439, nLevel );
 	}
+
+	// The event button: the attendance calendar (EventUI) opens with the server's answer.
+	void OnClickEvent()
+	{
+		Task<EventTask>.Instance.RequestAttendanceInfo();
+	}
 }

@@ -41,4 +41,5 @@ public enum UIList
 	EnterNestSelectUIRE,
 	CharacterInfo_PopUI,
 	CharSelectPopUI,
+	EventUI,
 }

@@ -76,6 +76,8 @@ namespace GameServer
 		// day's missions start again at DayAchievementExpire (DnDate seconds).
 		public List<DnAchievementNet>	Achievements = new List<DnAchievementNet>();
 		public int						DayAchievementExpire;
+		// The days of the attendance calendar taken, one a day in order (EventTask).
+		public List<DnAttendanceCheckInfo>	AttendanceChecks = new List<DnAttendanceCheckInfo>();
 
 		// The characters in slot order, empty slots left out.
 		public List<Character> Characters

@@ -38,6 +38,7 @@ namespace GameServer
 			m_kWebCommands.Add( new VillageCommands( State ) );
 			m_kWebCommands.Add( new GrowthCommands( State ) );
 			m_kWebCommands.Add( new MissionCommands( State ) );
+			m_kWebCommands.Add( new EventCommands( State ) );
 			m_kSocketCommands.Add( new GameServerCommands( State ) );
 		}
 

@@ -61,6 +61,17 @@ namespace GameServer
 		public int InventoryPageSize = 100;
 		public int FriendPageSize = 10;
 
+		// The attendance calendar: a day's reward (eAttendanceReward, the item, how many) and the VIP
+		// grade (m_nRewardVip) that also gets its VIP reward. Once every day is taken it starts again.
+		public List<DnAttendanceRewardInfo> AttendanceRewards = new List<DnAttendanceRewardInfo>()
+		{
+			new DnAttendanceRewardInfo { m_nDay = 1, m_nRewardType = (byte)eAttendanceReward.GOLD, nRewardValue = 1000 },
+			new DnAttendanceRewardInfo { m_nDay = 2, m_nRewardType = (byte)eAttendanceReward.KEY, nRewardValue = 2 },
+			new DnAttendanceRewardInfo { m_nDay = 3, m_nRewardType = (byte)eAttendanceReward.CASH, nRewardValue = 10, m_nRewardVip = 1, m_nVipRewardType = (byte)eAttendanceReward.CASH, m_nVipRewarValue = 10 },
+			new DnAttendanceRewardInfo { m_nDay = 4, m_nRewardType = (byte)eAttendanceReward.HEART, nRewardValue = 1 },
+			new DnAttendanceRewardInfo { m_nDay = 5, m_nRewardType = (byte)eAttendanceReward.GOLD, nRewardValue = 5000 },
+		};
+
 		/// <summary>
 		/// The defaults, then the environment (GAME_SERVER_PORT, GAME_TCP_PORT, GAME_CLIENT_VERSION),
 		/// then the arguments: --http-port N, --tcp-port N, --client-version N (also as --name=N).

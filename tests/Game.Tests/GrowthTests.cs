@@ -344,4 +344,41 @@ public class GrowthTests
 		GameSession.StepUntil( () => missions.GetAchievementList( DnAchievement.ePERIOD.DAY ).Any( m => m.m_nTableID == 60001 && m.m_nCount == 0 && !m.m_bReward ) );
 		GameSession.StepUntil( () => missions.GetAchievementList( DnAchievement.ePERIOD.INFINITY ).Single().m_nCount == 1 );
 	}
+
+	[Fact]
+	public void Attendance_TakesTodayOnce_AndShowsTheCalendarWithTodaysReward()
+	{
+		GameServer.Account account = InVillage( a =>
+		{
+			DnAttendanceCheckInfo yesterday = new DnAttendanceCheckInfo();
+			yesterday.m_nAttendanceCheckDate = GameServer.ServerState.Now - GameServer.ServerState.DAY_SECONDS;
+			a.AttendanceChecks.Add( yesterday );
+		}, 1 );
+		short keys = account.TimeCounts.Single( t => t.m_nType == (byte)eTIME_COUNT.KEY ).m_nCurrentCount;
+
+		// What the lobby's event button (HUD_LobbyUI_Left.OnClickEvent, on w-notices' view) calls.
+		Task<EventTask>.Instance.RequestAttendanceInfo();
+		GameSession.StepUntil( () => GameSession.IsShown( "Event_RewardPopUI/OneItem/Item0/Value" ) );
+		Assert.Equal( "Key", GameSession.LabelText( "Event_RewardPopUI/OneItem/Item0/Name" ) );
+		Assert.Equal( "x2", GameSession.LabelText( "Event_RewardPopUI/OneItem/Item0/Value" ) );
+		Assert.Equal( 2, account.AttendanceChecks.Count );
+		Assert.Equal( keys + 2, account.TimeCounts.Single( t => t.m_nType == (byte)eTIME_COUNT.KEY ).m_nCurrentCount );
+
+		GameSession.Click( "Event_RewardPopUI/Button_Close" );
+		GameSession.Step( 15 );
+		Assert.True( GameHost.Find( "Grid/EventObject_Add2/Check" ).GetComponent<UISprite>().enabled );
+		Assert.False( GameHost.Find( "Grid/EventObject_Add3/Check" ).GetComponent<UISprite>().enabled );
+		Assert.Equal( "+10", GameSession.LabelText( "Grid/EventObject_Add3/RewardCnt" ) );
+
+		// Today is taken: asking again changes nothing.
+		Task<EventTask>.Instance.RequestAttendanceInfo();
+		GameSession.Step( 20 );
+		Assert.Equal( 2, account.AttendanceChecks.Count );
+		Assert.False( GameSession.IsShown( "Event_RewardPopUI/OneItem" ) );
+
+		GameSession.Click( "EventUI/Tabs/Btn_Ongoing" );
+		Assert.False( GameSession.IsShown( "Grid/EventObject_Add1" ) );
+		GameSession.Click( "EventUI/Button_Close" );
+		GameSession.Step( 15 );
+	}
 }
