@@ -227,6 +227,7 @@ namespace GameServer
 			kResponse.m_nTagMatchCharacterIndex = (byte[])kAccount.TagMatchCharacterIndex.Clone();
 			kResponse.m_nTeamLevel = kAccount.TeamLevel;
 			kResponse.m_nTeamExp = kAccount.TeamExp;
+			TimeCountCommands.Refill( kAccount, m_kSettings );
 			kResponse.m_kTimeCounts = kAccount.TimeCounts.ToArray();
 			kResponse.m_kWealthInfos = kAccount.WealthInfos.ToArray();
 			kResponse.m_kTreasureBoxInfos = kAccount.TreasureBoxes.ToArray();

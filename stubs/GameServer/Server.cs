@@ -39,6 +39,7 @@ namespace GameServer
 			m_kWebCommands.Add( new GrowthCommands( State ) );
 			m_kWebCommands.Add( new MissionCommands( State ) );
 			m_kWebCommands.Add( new EventCommands( State ) );
+			m_kWebCommands.Add( new TimeCountCommands( State ) );
 			m_kSocketCommands.Add( new GameServerCommands( State ) );
 		}
 

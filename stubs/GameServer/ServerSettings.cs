@@ -50,6 +50,18 @@ namespace GameServer
 			{ eTIME_COUNT.NEST,				3 },
 		};
 
+		// The seconds after which a counter below its maximum gets a point back.
+		public Dictionary<eTIME_COUNT, int> TimeCountRefillSeconds = new Dictionary<eTIME_COUNT, int>()
+		{
+			{ eTIME_COUNT.KEY,				300 },
+			{ eTIME_COUNT.PVP,				600 },
+			{ eTIME_COUNT.CLEAR_INSTANCE,	3600 },
+			{ eTIME_COUNT.ALTAR_DRAGON,		3600 },
+			{ eTIME_COUNT.TREASURE_BOX,		3600 },
+			{ eTIME_COUNT.RAID,				3600 },
+			{ eTIME_COUNT.NEST,				3600 },
+		};
+
 		// The character classes that may be created (DnActorState.ActorType: Warrior .. Sorceress).
 		public byte MinCharacterClass = 1;
 		public byte MaxCharacterClass = 4;

@@ -381,4 +381,43 @@ public class GrowthTests
 		GameSession.Click( "EventUI/Button_Close" );
 		GameSession.Step( 15 );
 	}
+
+	[Fact]
+	public void Keys_ASpentKeyComesBackAfterItsTime_AndTheHudCountsDownToIt()
+	{
+		GameServer.Account account = InVillage( a =>
+		{
+			TimeCount key = a.TimeCounts.Single( t => t.m_nType == (byte)eTIME_COUNT.KEY );
+			key.m_nCurrentCount = 8;
+			key.m_nUpdateSeconds = GameServer.ServerState.Now + 2;
+		}, 1 );
+		TimeCountTask counts = Task<TimeCountTask>.Instance;
+		Assert.Equal( 8, counts.GetCurrentCount( eTIME_COUNT.KEY ) );
+		Assert.Matches( "^0:0[0-2]$", GameSession.LabelText( "HUD_GoldCash/Button_Key/Time" ) );
+
+		GameSession.StepUntil( () => counts.GetCurrentCount( eTIME_COUNT.KEY ) == 9, 20000 );
+		GameSession.Step( 2 );
+		Assert.Equal( 9, account.TimeCounts.Single( t => t.m_nType == (byte)eTIME_COUNT.KEY ).m_nCurrentCount );
+		Assert.Matches( "^(5:00|4:5[0-9])$", GameSession.LabelText( "HUD_GoldCash/Button_Key/Time" ) );
+	}
+
+	[Fact]
+	public void Counters_RefilledWhileAway_AreCountedAtLogin_UpToTheirMaximum()
+	{
+		InVillage( a =>
+		{
+			TimeCount key = a.TimeCounts.Single( t => t.m_nType == (byte)eTIME_COUNT.KEY );
+			key.m_nCurrentCount = 5;
+			key.m_nUpdateSeconds = GameServer.ServerState.Now - 700;		// three points of 300 seconds due
+			TimeCount ticket = a.TimeCounts.Single( t => t.m_nType == (byte)eTIME_COUNT.PVP );
+			ticket.m_nCurrentCount = 1;
+			ticket.m_nUpdateSeconds = GameServer.ServerState.Now - 100000;
+		}, 1 );
+		TimeCountTask counts = Task<TimeCountTask>.Instance;
+
+		Assert.Equal( 8, counts.GetCurrentCount( eTIME_COUNT.KEY ) );
+		Assert.InRange( counts.GetRemainUpdteSeconds( eTIME_COUNT.KEY ), 190, 200 );
+		Assert.Equal( 5, counts.GetCurrentCount( eTIME_COUNT.PVP ) );
+		Assert.True( counts.IsFullCount( eTIME_COUNT.PVP ) );
+	}
 }
