@@ -168,20 +168,24 @@ public class GrowthTests
 			whirlwind.m_nLevel = 2;
 			whirlwind.m_nSlotIndex = 3;
 			a.Characters[0].Skills.Add( whirlwind );
+			DnSkillNet charge = new DnSkillNet();
+			charge.m_nSkillID = 1020;
+			charge.m_nLevel = 1;
+			a.Characters[0].Skills.Add( charge );
 		}, 1 );
 		DnActor warrior = DnActor.s_LocalActor;
 		Assert.Equal( 2, warrior.SkillUser.GetSkill( 1010, true ).GetLevel() );
 		Assert.Equal( 3, warrior.SkillUser.GetSlotIndex( 1010 ) );
 		Assert.Equal( 0, warrior.SkillUser.GetSlotIndex( 1001 ) );
 
-		Refused( () => warrior.CmdAddSkill( 1010, false, 0L ) );		// level 3 costs 20,000 gold
+		Refused( () => warrior.CmdAddSkill( 1020, false, 0L ) );		// level 2 costs 20,000 gold
 		Refused( () => warrior.CmdAddSkill( 1030, false, 0L ) );		// level 10 and up
 		Refused( () => warrior.CmdAddSkill( 1001, false, 0L ) );		// no second level
 		Refused( () => warrior.CmdAttachSkill( 1010, 4 ) );			// level 20 and up
-		Refused( () => warrior.CmdAttachSkill( 1020, 2 ) );			// not learnt
+		Refused( () => warrior.CmdAttachSkill( 1030, 2 ) );			// not learnt
 		Assert.Equal( 10000, account.Gold );
-		Assert.Equal( 3, account.Characters[0].Skills.Single().m_nSlotIndex );
-		Assert.Equal( 2, warrior.SkillUser.GetSkill( 1010, true ).GetLevel() );
+		Assert.Equal( 3, account.Characters[0].Skills.Single( s => s.m_nSkillID == 1010 ).m_nSlotIndex );
+		Assert.Equal( 1, warrior.SkillUser.GetSkill( 1020, true ).GetLevel() );
 	}
 
 	[Fact]
@@ -208,7 +212,7 @@ public class GrowthTests
 		GameSession.StepUntil( () => DnActor.s_LocalActor.SkillUser.GetSkill( 1020, true ) != null );
 		GameSession.Step( 2 );
 		Assert.Equal( 9800, account.Gold );
-		Assert.False( GameSession.IsShown( "SkillLevelUpUI/Panel/UIGrid/SkillLevelUpItem(Clone)" ) );
+		Assert.Equal( "Lv.2", GameSession.LabelText( "SkillLevelUpUI/Panel/UIGrid/SkillLevelUpItem(Clone)/SkillLevel" ) );
 		list.SetActive( false );
 	}
 
@@ -419,5 +423,29 @@ public class GrowthTests
 		Assert.InRange( counts.GetRemainUpdteSeconds( eTIME_COUNT.KEY ), 190, 200 );
 		Assert.Equal( 5, counts.GetCurrentCount( eTIME_COUNT.PVP ) );
 		Assert.True( counts.IsFullCount( eTIME_COUNT.PVP ) );
+	}
+
+	[Fact]
+	public void TreasureBoxes_WhoseDayIsOver_StartAgainAtLogin_AndTheMonthlyGoodsComeWithIt()
+	{
+		GameServer.Account account = InVillage( a =>
+		{
+			DnTreasureBoxNet box = new DnTreasureBoxNet();
+			box.m_nType = 1;
+			box.m_nBuyCnt = 3;
+			box.m_nBuyExpireDate = GameServer.ServerState.Now - 60;
+			a.TreasureBoxes.Add( box );
+			DnMonthlyGoodsNet goods = new DnMonthlyGoodsNet();
+			goods.m_nMonthlyType = (byte)eMONTHLY_GOODS.MONTHLY_DAY_30;
+			goods.m_nEndDate = GameServer.ServerState.Now + 10 * GameServer.ServerState.DAY_SECONDS;
+			a.MonthlyGoods.Add( goods );
+		}, 1 );
+
+		DnTreasureBoxNet kept = account.TreasureBoxes.Single();
+		Assert.Equal( 0, kept.m_nBuyCnt );
+		Assert.Equal( GameServer.ServerState.NextDayStart( GameServer.ServerState.Now ), kept.m_nBuyExpireDate );
+		GameSession.StepUntil( () => Task<ItemTask>.Instance.m_dicTreasureNet[GameModifire.REGULAR_TREASURE_BOX_TABLE_ID].m_nBuyCnt == 0 );
+		Assert.Equal( kept.m_nBuyExpireDate, Task<ItemTask>.Instance.m_dicTreasureNet[GameModifire.REGULAR_TREASURE_BOX_TABLE_ID].m_nBuyExpireDate );
+		Assert.Equal( (byte)eMONTHLY_GOODS.MONTHLY_DAY_30, Task<ItemTask>.Instance.m_arrMonthlyGoodsNet.Single().m_nMonthlyType );
 	}
 }
