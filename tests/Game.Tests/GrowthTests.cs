@@ -448,4 +448,55 @@ public class GrowthTests
 		Assert.Equal( kept.m_nBuyExpireDate, Task<ItemTask>.Instance.m_dicTreasureNet[GameModifire.REGULAR_TREASURE_BOX_TABLE_ID].m_nBuyExpireDate );
 		Assert.Equal( (byte)eMONTHLY_GOODS.MONTHLY_DAY_30, Task<ItemTask>.Instance.m_arrMonthlyGoodsNet.Single().m_nMonthlyType );
 	}
+
+	[Fact]
+	public void SkillDrag_OntoASkillButton_PutsTheSkillInItsSlot()
+	{
+		GameServer.Account account = InVillage( a =>
+		{
+			DnSkillNet whirlwind = new DnSkillNet();
+			whirlwind.m_nSkillID = 1010;
+			whirlwind.m_nLevel = 1;
+			a.Characters[0].Skills.Add( whirlwind );
+		}, 1 );
+		Camera camera = Singleton<UIMng>.Instance.UICamera;
+
+		// The battle controller's skill buttons (the dungeon's, not in the village) and a skill of
+		// the character window's skill page (w-hud's SkillItem view), as SkillUI fills it.
+		GameObject attack = new GameObject( "AttackController" );
+		attack.transform.parent = camera.transform;
+		attack.transform.localPosition = Vector3.zero;
+		attack.transform.localRotation = Quaternion.identity;
+		AxisSkillController axis = attack.AddComponent<AxisSkillController>();
+		for( int i = 0; i < 4; ++i )
+		{
+			GameObject button = new GameObject( "SkillButton" + i );
+			button.transform.parent = attack.transform;
+			button.transform.localPosition = new Vector3( i * 0.2f - 0.3f, 0f, 1f );
+			button.transform.localScale = new Vector3( 0.1f, 0.1f, 0.1f );
+			button.AddComponent<BoxCollider>();
+			axis.m_SkillButton[i] = button.transform;
+		}
+		Controller.AttackController = attack;
+		GameObject item = new GameObject( "SkillItem" );
+		item.transform.parent = camera.transform;
+		item.AddComponent<SkillItem>().mSkill = DnActor.s_LocalActor.SkillUser.GetSkill( 1010, true );
+		GameObject icon = new GameObject( "SkillIcon" );
+		icon.AddComponent<UISprite>();
+		icon.transform.parent = item.transform;
+		SkillDragDrop drag = item.AddComponent<SkillDragDrop>();
+		drag.DragIcon = icon;
+		GameSession.Step( 1 );
+
+		// Dropped on the second skill button (m_SkillButton[1]): slot 2.
+		Input.SetMouse( camera.WorldToScreenPoint( axis.m_SkillButton[1].position ), 0, false );
+		drag.Drag( Vector2.zero );
+		drag.Drop();
+		GameSession.StepUntil( () => DnActor.s_LocalActor.SkillUser.GetSlotIndex( 1010 ) == 2 );
+		Assert.Equal( 2, account.Characters[0].Skills.Single().m_nSlotIndex );
+
+		Controller.AttackController = null;
+		UnityEngine.Object.Destroy( item );
+		UnityEngine.Object.Destroy( attack );
+	}
 }
