@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 /// <summary>
 /// A character as the server sends it, the body of the Char/CHAR_INFO reply: whose it is (the
 /// account's nickname), its unique id, class (DnActorState.ActorType), level and experience, and
@@ -74,7 +76,7 @@ public class DnActorBaseNet
 	// A skill of the character as the server keeps it now.
 	public void ResetSkillNet( DnSkillNet kSkillNet )
 	{
-		System.Collections.Generic.List<DnSkillNet> list = new System.Collections.Generic.List<DnSkillNet>( m_kSkillNets );
+		List<DnSkillNet> list = new List<DnSkillNet>( m_kSkillNets );
 		list.RemoveAll( s => s.m_nSkillID == kSkillNet.m_nSkillID );
 		list.Add( kSkillNet );
 		m_kSkillNets = list.ToArray();
