@@ -90,11 +90,12 @@ public class GrowthTests
 		{
 			a.Collections.Add( Collected( 60001, 6001, 5 ) );
 			a.Collections.Add( Collected( 60003, 6004, 1 ) );
+			CollectionNet taken = Collected( 60002, 6003, 3 );
+			taken.m_bGetReward = true;
+			a.Collections.Add( taken );
 		}, 1 );
 
-		AskMonsterReward( 60003, 6004 );
-		GameSession.StepUntil( () => GameSession.IsShown( "MessageBoxUI/Panel" ) );
-		GameSession.DismissBoxes();
+		Refused( () => AskMonsterReward( 60003, 6004 ), GameServer.ResultCode.NOT_MASTERED );
 		Assert.Equal( 10000, account.Gold );
 
 		// The goblin's first level: its 500 gold, then the second level from a count of 0 with the
@@ -106,10 +107,8 @@ public class GrowthTests
 		Assert.Equal( 0, goblin.m_nCount );
 		Assert.Contains( Task<CollectionTask>.Instance.GetMonsterCollectionBuffResource(), b => b.TableID == 6001 );
 
-		AskMonsterReward( 60001, 6001 );
-		GameSession.StepUntil( () => GameSession.IsShown( "MessageBoxUI/Panel" ) );
-		GameSession.DismissBoxes();
-		Assert.Equal( 10500, account.Gold );
+		Refused( () => AskMonsterReward( 60002, 6003 ), GameServer.ResultCode.ALREADY_TAKEN );
+		Assert.Equal( 0, account.GameCash );
 	}
 
 	[Fact]
@@ -149,11 +148,13 @@ public class GrowthTests
 		GameSession.Click( "SkillTreeUI/Button_Close" );
 	}
 
-	// Sends what the screens send, and waits for the server's refusal.
-	static void Refused( Action command )
+	// Sends what the screens send, and waits for the server's refusal (its result code, as the
+	// stand-in numbers them) in the box that the client shows.
+	static void Refused( Action command, int code )
 	{
 		command();
-		GameSession.StepUntil( () => GameSession.IsShown( "MessageBoxUI/Panel" ) );
+		GameSession.StepUntil( () => GameSession.IsShown( "MessageBoxUI/Panel/Message" ) );
+		Assert.Equal( "ErrorCode : " + code, GameSession.LabelText( "MessageBoxUI/Panel/Message" ) );
 		GameSession.DismissBoxes();
 	}
 
@@ -178,11 +179,11 @@ public class GrowthTests
 		Assert.Equal( 3, warrior.SkillUser.GetSlotIndex( 1010 ) );
 		Assert.Equal( 0, warrior.SkillUser.GetSlotIndex( 1001 ) );
 
-		Refused( () => warrior.CmdAddSkill( 1020, false, 0L ) );		// level 2 costs 20,000 gold
-		Refused( () => warrior.CmdAddSkill( 1030, false, 0L ) );		// level 10 and up
-		Refused( () => warrior.CmdAddSkill( 1001, false, 0L ) );		// no second level
-		Refused( () => warrior.CmdAttachSkill( 1010, 4 ) );			// level 20 and up
-		Refused( () => warrior.CmdAttachSkill( 1030, 2 ) );			// not learnt
+		Refused( () => warrior.CmdAddSkill( 1020, false, 0L ), GameServer.ResultCode.NOT_ENOUGH_GOLD );	// level 2 costs 20,000
+		Refused( () => warrior.CmdAddSkill( 1030, false, 0L ), GameServer.ResultCode.LEVEL_LIMIT );		// level 10 and up
+		Refused( () => warrior.CmdAddSkill( 1001, false, 0L ), GameServer.ResultCode.LEVEL_LIMIT );		// no second level
+		Refused( () => warrior.CmdAttachSkill( 1010, 4 ), GameServer.ResultCode.SLOT_LOCKED );			// level 20 and up
+		Refused( () => warrior.CmdAttachSkill( 1030, 2 ), GameServer.ResultCode.NOT_COLLECTED );		// not learnt
 		Assert.Equal( 10000, account.Gold );
 		Assert.Equal( 3, account.Characters[0].Skills.Single( s => s.m_nSkillID == 1010 ).m_nSlotIndex );
 		Assert.Equal( 1, warrior.SkillUser.GetSkill( 1020, true ).GetLevel() );
@@ -287,8 +288,8 @@ public class GrowthTests
 		Assert.True( card.bEquip );
 
 		DnCard passive = Task<PlayerTask>.Instance.Inventory.GetSkillCardList().Single( c => c.uniqueID == ironSkin );
-		Refused( () => warrior.CmdEquipCard( DnCard.eDECK_SLOT.PASSIVE_1, card ) );		// an active card
-		Refused( () => warrior.CmdEquipCard( DnCard.eDECK_SLOT.PASSIVE_1, passive ) );	// level 10 and up
+		Refused( () => warrior.CmdEquipCard( DnCard.eDECK_SLOT.PASSIVE_1, card ), GameServer.ResultCode.SLOT_LOCKED );		// an active card
+		Refused( () => warrior.CmdEquipCard( DnCard.eDECK_SLOT.PASSIVE_1, passive ), GameServer.ResultCode.LEVEL_LIMIT );	// level 10 and up
 		Assert.Equal( new long[] { 0, 0, whirlwind, 0, 0, 0, 0, 0, 0 }, account.Characters[0].CardDeck );
 	}
 
@@ -313,10 +314,10 @@ public class GrowthTests
 		GameSession.StepUntil( () => GameUIGuide.sMissionCount == 0 );
 
 		// Taken already; the lasting mission is not done.
-		Refused( () => GameSession.Click( "MissionGrid/Mission_60001/Button_Reward" ) );
+		Refused( () => GameSession.Click( "MissionGrid/Mission_60001/Button_Reward" ), GameServer.ResultCode.ALREADY_TAKEN );
 		GameSession.Click( "MissionListUI/Tabs/Tab_Infinity" );
 		GameSession.StepUntil( () => GameSession.IsShown( "MissionGrid/Mission_60003/Progress" ) && GameSession.LabelText( "MissionGrid/Mission_60003/Progress" ) == "0/1" );
-		Refused( () => GameSession.Click( "MissionGrid/Mission_60003/Button_Reward" ) );
+		Refused( () => GameSession.Click( "MissionGrid/Mission_60003/Button_Reward" ), GameServer.ResultCode.NOT_MASTERED );
 		Assert.Equal( 10500, account.Gold );
 		GameSession.Click( "MissionListUI/Button_Close" );
 	}
