@@ -1,7 +1,10 @@
+using System.Collections.Generic;
+
 /// <summary>
 /// A character as the server sends it, the body of the Char/CHAR_INFO reply: whose it is (the
 /// account's nickname), its unique id, class (DnActorState.ActorType), level and experience, and
-/// the items it wears.
+/// the items it wears, the skills it has learnt beyond its class's first ones (with their slots)
+/// and its card deck (the card of each slot, 0 for none).
 /// </summary>
 public class DnActorBaseNet
 {
@@ -11,6 +14,8 @@ public class DnActorBaseNet
 	public int			EXP;
 	public char[]		m_szAccountNickname = new char[20];
 	public DnItemNet[]	m_kItemNets = new DnItemNet[0];
+	public DnSkillNet[]	m_kSkillNets = new DnSkillNet[0];
+	public long[]		m_nCardDeck = new long[(int)DnCard.eDECK_SLOT.MAX];
 
 	public string AccountNickname
 	{
@@ -53,6 +58,10 @@ public class DnActorBaseNet
 			kActor.gameObject.AddComponent<MAAiReceiver>();
 		}
 		kActor.Initialize();
+		foreach( DnSkillNet kSkillNet in m_kSkillNets )
+			kActor.SkillUser.SetSkill( kSkillNet );
+		if( kActor is DnPlayerActor )
+			( (DnPlayerActor)kActor ).SetDeck( m_nCardDeck );
 		if( bUIModel )
 			SundriesFunc.ChangeLayer( kActor.gameObject, "gui" );
 		return kActor;
@@ -62,5 +71,14 @@ public class DnActorBaseNet
 	public void ResetItemNet( DnItemNet[] kItemNets )
 	{
 		m_kItemNets = kItemNets != null ? kItemNets : new DnItemNet[0];
+	}
+
+	// A skill of the character as the server keeps it now.
+	public void ResetSkillNet( DnSkillNet kSkillNet )
+	{
+		List<DnSkillNet> list = new List<DnSkillNet>( m_kSkillNets );
+		list.RemoveAll( s => s.m_nSkillID == kSkillNet.m_nSkillID );
+		list.Add( kSkillNet );
+		m_kSkillNets = list.ToArray();
 	}
 }

@@ -81,6 +81,7 @@ public static class DnProtocol
 		DUNGEON_THEME_ITEM		= 31,
 		DUNGEON_IMMEDIATE_CLEAR	= 32,
 		RESULT_ACHIEVEMENT_ONE	= 38,
+		MAKE_ACHIEVEMENT		= 33,
 	}
 
 	public enum eSubCommand_Login : byte
@@ -120,6 +121,9 @@ public static class DnProtocol
 		UNSEAL_AVATAR		= 18,
 		DISARMAMENT_AVATAR	= 19,
 		UPGRADE_AVATAR		= 20,
+		ADD_SKILL			= 21,
+		ATTACH_SKILL		= 22,
+		EQUIP_CARD			= 23,
 	}
 
 	public enum eSubCommand_GameServer : byte

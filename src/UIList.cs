@@ -46,4 +46,5 @@ public enum UIList
 	TeamLvInfoPopUI,
 	GetInfoPopUI,
 	ContentsOpenUI,
+	EventUI,
 }

@@ -72,6 +72,12 @@ namespace GameServer
 		public List<DungeonThemeRewardInfo>	ThemeRewards = new List<DungeonThemeRewardInfo>();
 		// Its village: structures, workers and their work (the Village commands).
 		public Village					Village = new Village();
+		// How far it has come in each mission (achievement) and whether the reward was taken; the
+		// day's missions start again at DayAchievementExpire (DnDate seconds).
+		public List<DnAchievementNet>	Achievements = new List<DnAchievementNet>();
+		public int						DayAchievementExpire;
+		// The days of the attendance calendar taken, one a day in order (EventTask).
+		public List<DnAttendanceCheckInfo>	AttendanceChecks = new List<DnAttendanceCheckInfo>();
 
 		// The characters in slot order, empty slots left out.
 		public List<Character> Characters
@@ -148,8 +154,5 @@ namespace GameServer
 		public List<long>	MadeDungeonFriends = new List<long>();
 		public int			EnteredDungeonUnique;
 		public int			EnteredDungeonTableID;
-		// The achievements done ("achievement" table ids), each true once its reward is taken
-		// (System/RESULT_ACHIEVEMENT_ONE).
-		public Dictionary<int, bool> AchievementsDone = new Dictionary<int, bool>();
 	}
 }

@@ -164,6 +164,8 @@ namespace GameServer
 			kActor.EXP = kCharacter.Exp;
 			NetworkUtility.StringToChar( kOwner.NickName, kActor.m_szAccountNickname );
 			kActor.m_kItemNets = kCharacter.Equipment.ToArray();
+			kActor.m_kSkillNets = kCharacter.Skills.ToArray();
+			kActor.m_nCardDeck = (long[])kCharacter.CardDeck.Clone();
 			return kActor;
 		}
 	}

@@ -41,5 +41,13 @@ namespace GameServer
 		public const int NO_AVATAR				= -708;			// no such avatar, not unsealed, or not worn
 		public const int NOT_ENOUGH_ITEM		= -709;			// the bag lacks the material
 		public const int AVATAR_UNSEALED		= -710;			// unsealed already, or at its top level
+
+		// The growth commands (collection, skills, cards, missions); too little gold (or items) is
+		// NOT_ENOUGH_GOLD above.
+		public const int NOT_COLLECTED			= -730;			// the collection (or the skill, the card) is not the account's
+		public const int NOT_MASTERED			= -731;			// the collection's level is not mastered (the mission not done)
+		public const int ALREADY_TAKEN			= -732;			// the reward was taken already
+		public const int LEVEL_LIMIT			= -734;			// the character's level is too low for it
+		public const int SLOT_LOCKED			= -735;			// the slot is not open (or not one)
 	}
 }

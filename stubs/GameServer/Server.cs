@@ -40,9 +40,12 @@ namespace GameServer
 			m_kWebCommands.Add( new PostCommands() );
 			m_kWebCommands.Add( new InventoryCommands( State ) );
 			m_kWebCommands.Add( new DungeonCommands( State ) );
-			m_kWebCommands.Add( new TeamLevelCommands( State ) );
 			m_kWebCommands.Add( new FarmCommands( State ) );
 			m_kWebCommands.Add( new ExchangeCommands( State ) );
+			m_kWebCommands.Add( new GrowthCommands( State ) );
+			m_kWebCommands.Add( new MissionCommands( State ) );
+			m_kWebCommands.Add( new EventCommands( State ) );
+			m_kWebCommands.Add( new TimeCountCommands( State ) );
 			m_kSocketCommands.Add( new GameServerCommands( State ) );
 		}
 

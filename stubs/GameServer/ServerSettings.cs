@@ -53,6 +53,18 @@ namespace GameServer
 			{ eTIME_COUNT.NEST,				3 },
 		};
 
+		// The seconds after which a counter below its maximum gets a point back.
+		public Dictionary<eTIME_COUNT, int> TimeCountRefillSeconds = new Dictionary<eTIME_COUNT, int>()
+		{
+			{ eTIME_COUNT.KEY,				300 },
+			{ eTIME_COUNT.PVP,				600 },
+			{ eTIME_COUNT.CLEAR_INSTANCE,	3600 },
+			{ eTIME_COUNT.ALTAR_DRAGON,		3600 },
+			{ eTIME_COUNT.TREASURE_BOX,		3600 },
+			{ eTIME_COUNT.RAID,				3600 },
+			{ eTIME_COUNT.NEST,				3600 },
+		};
+
 		// The character classes that may be created (DnActorState.ActorType: Warrior .. Sorceress).
 		public byte MinCharacterClass = 1;
 		public byte MaxCharacterClass = 4;
@@ -67,6 +79,16 @@ namespace GameServer
 		// The lobby's text notices a new server has (title, contents), and how many days they show.
 		public string[][] TextNotices = new string[][] { new string[] { "Welcome", "The village is open. Come and see what is new." } };
 		public int TextNoticeDays = 30;
+		// The attendance calendar: a day's reward (eAttendanceReward, the item, how many) and the VIP
+		// grade (m_nRewardVip) that also gets its VIP reward. Once every day is taken it starts again.
+		public List<DnAttendanceRewardInfo> AttendanceRewards = new List<DnAttendanceRewardInfo>()
+		{
+			new DnAttendanceRewardInfo { m_nDay = 1, m_nRewardType = (byte)eAttendanceReward.GOLD, nRewardValue = 1000 },
+			new DnAttendanceRewardInfo { m_nDay = 2, m_nRewardType = (byte)eAttendanceReward.KEY, nRewardValue = 2 },
+			new DnAttendanceRewardInfo { m_nDay = 3, m_nRewardType = (byte)eAttendanceReward.CASH, nRewardValue = 10, m_nRewardVip = 1, m_nVipRewardType = (byte)eAttendanceReward.CASH, m_nVipRewarValue = 10 },
+			new DnAttendanceRewardInfo { m_nDay = 4, m_nRewardType = (byte)eAttendanceReward.HEART, nRewardValue = 1 },
+			new DnAttendanceRewardInfo { m_nDay = 5, m_nRewardType = (byte)eAttendanceReward.GOLD, nRewardValue = 5000 },
+		};
 
 		/// <summary>
 		/// The defaults, then the environment (GAME_SERVER_PORT, GAME_TCP_PORT, GAME_CLIENT_VERSION,

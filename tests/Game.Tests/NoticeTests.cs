@@ -80,8 +80,10 @@ public class NoticeTests
 	{
 		lock( Server.State.SyncRoot )
 		{
+			// The day's set is made, and each achievement's count is at its target.
+			account.DayAchievementExpire = GameServer.ServerState.NextDayStart( GameServer.ServerState.Now );
 			foreach( int id in achievements )
-				account.AchievementsDone[id] = false;
+				account.Achievements.Add( new DnAchievementNet { m_nTableID = id, m_nCount = (short)Singleton<DnTableMng>.Instance.GetItem<THachievement>( id, false )._TargetCount } );
 		}
 	}
 

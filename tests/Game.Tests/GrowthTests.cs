@@ -1,0 +1,503 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// A player's growth: the monster book and its rewards, the skill tree, the skill level-up list,
+/// the skill slots and the card deck, the missions, the attendance and events, and the counters
+/// that refill with time.
+/// </summary>
+public class GrowthTests
+{
+	static GameServer.Server Server
+	{
+		get { return GameSession.Server; }
+	}
+
+	// An account with characters of these classes, readied on the server by setup before it logs
+	// in, standing in the village.
+	static GameServer.Account InVillage( Action<GameServer.Account> setup, params byte[] classes )
+	{
+		string id = GameSession.NewId( "grow" );
+		GameServer.Account account = Server.State.CreateAccount( id, id, GameSession.NewId( "Gr" ) );
+		foreach( byte classID in classes )
+			Server.State.CreateCharacter( account, classID );
+		if( setup != null )
+			setup( account );
+		GameSession.LogIn( id, id );
+		GameSession.StepUntil( () => Application.loadedLevelName == "VillageScene" && GameSession.IsShown( "LobbyCharInfo/CharTouch0" ) );
+		GameSession.Step( 10 );
+		return account;
+	}
+
+	static CollectionNet Collected( int monsterID, short bookID, short count )
+	{
+		CollectionNet net = new CollectionNet();
+		net.m_nMonsterID = monsterID;
+		net.m_nCollectionID = bookID;
+		net.m_nCount = count;
+		return net;
+	}
+
+	static void OpenLobbyMenu( string button )
+	{
+		GameSession.Click( "HUD_LobbyMenuUI/OpenBtn" );
+		GameSession.Step( 20 );
+		GameSession.Click( "HUD_LobbyMenuUI/Btns/BtnObjs/" + button );
+	}
+
+	[Fact]
+	public void MonsterBook_ShowsTheCollection_AndTakesAMasteredRewardOnce()
+	{
+		GameServer.Account account = InVillage( a =>
+		{
+			a.Collections.Add( Collected( 60001, 6001, 2 ) );
+			a.Collections.Add( Collected( 60002, 6003, 3 ) );
+		}, 1 );
+
+		OpenLobbyMenu( "Button_MonsterCollection" );
+		GameSession.StepUntil( () => GameSession.IsShown( "CollectionTable/MonsterCollection_00_001" ) );
+		Assert.Equal( "+5", GameSession.LabelText( "MonsterCollection_00_000/EffectLabel01" ) );
+
+		// The wolf's three kills master its level: its reward (10 dragon stones) is taken once.
+		GameSession.Click( "CollectionTable/MonsterCollection_00_001" );
+		GameSession.StepUntil( () => GameSession.IsShown( "MonsterCollectionInfoUI/MonsterName" ) );
+		Assert.Equal( "Wolf", GameSession.LabelText( "MonsterCollectionInfoUI/MonsterName" ) );
+		Assert.Equal( "Mastery (3/3)", GameSession.LabelText( "MonsterCollectionInfoUI/Mastery" ) );
+		GameSession.Click( "MonsterCollectionInfoUI/RewardButton" );
+		GameSession.StepUntil( () => Task<PlayerTask>.Instance.Inventory.Cash == 10 );
+		Assert.True( account.Collections.Single( c => c.m_nMonsterID == 60002 ).m_bGetReward );
+		Assert.False( GameSession.IsShown( "MonsterCollectionInfoUI/RewardButton" ) );
+
+		GameSession.Click( "MonsterCollectionInfoUI/Button_Close" );
+		GameSession.Click( "MonsterCollectionUI/Button_Close" );
+	}
+
+	// What the client's reward button asks, sent as it sends it.
+	static void AskMonsterReward( int monsterID, int bookID )
+	{
+		DnReqCollectionMonsterReward req = new DnReqCollectionMonsterReward();
+		req.m_nMonsterID = monsterID;
+		req.m_nCollectionID = bookID;
+		Singleton<PmNetworkManager>.Instance.SendWebPacketCollection( DnProtocol.eSubCommand_Collection.MONSTER_REWARD, req );
+	}
+
+	[Fact]
+	public void MonsterBook_TheServerRefusesARewardNotMasteredOrTakenAlready_AndAMasteredLevelLeadsToTheNext()
+	{
+		GameServer.Account account = InVillage( a =>
+		{
+			a.Collections.Add( Collected( 60001, 6001, 5 ) );
+			a.Collections.Add( Collected( 60003, 6004, 1 ) );
+			CollectionNet taken = Collected( 60002, 6003, 3 );
+			taken.m_bGetReward = true;
+			a.Collections.Add( taken );
+		}, 1 );
+
+		Refused( () => AskMonsterReward( 60003, 6004 ), GameServer.ResultCode.NOT_MASTERED );
+		Assert.Equal( 10000, account.Gold );
+
+		// The goblin's first level: its 500 gold, then the second level from a count of 0 with the
+		// first level's buff kept.
+		AskMonsterReward( 60001, 6001 );
+		GameSession.StepUntil( () => Task<PlayerTask>.Instance.Inventory.Gold == 10500 );
+		CollectionTask.MonsterCollection goblin = Task<CollectionTask>.Instance.GetMonsterCollections( 60001 );
+		Assert.Equal( 2, goblin.RESOURCE._Level );
+		Assert.Equal( 0, goblin.m_nCount );
+		Assert.Contains( Task<CollectionTask>.Instance.GetMonsterCollectionBuffResource(), b => b.TableID == 6001 );
+
+		Refused( () => AskMonsterReward( 60002, 6003 ), GameServer.ResultCode.ALREADY_TAKEN );
+		Assert.Equal( 0, account.GameCash );
+	}
+
+	[Fact]
+	public void SkillTree_LearnsRaisesAndSlotsASkill_PayingItsGold()
+	{
+		GameServer.Account account = InVillage( null, 1 );
+		GameServer.Character warrior = account.Characters[0];
+
+		OpenLobbyMenu( "Button_Skill" );
+		GameSession.StepUntil( () => GameSession.IsShown( "SkillTreeItemView/SkillTreeItem01/SkillName" ) );
+		Assert.Equal( "Whirlwind", GameSession.LabelText( "SkillTreeItemView/SkillTreeItem01/SkillName" ) );
+
+		GameSession.Click( "SkillTreeItemView/SkillTreeItem01" );
+		Assert.Equal( "Learn", GameSession.LabelText( "SkillTreeSkillGetUI/btn_action/ButtonText" ) );
+		Assert.True( GameSession.IsShown( "SkillTreeItemView/SkillTreeItem01/Lock" ) );
+		GameSession.Click( "SkillTreeSkillGetUI/btn_action" );
+		GameSession.StepUntil( () => Task<PlayerTask>.Instance.Inventory.Gold == 9900 );
+		GameSession.Step( 2 );
+		Assert.False( GameSession.IsShown( "SkillTreeItemView/SkillTreeItem01/Lock" ) );
+		Assert.Equal( "Lv.1", GameSession.LabelText( "SkillTreeItemView/SkillTreeItem01/SkillLevel" ) );
+		GameSession.Click( "SkillTreeSkillGetUI/Button_Close" );
+
+		GameSession.Click( "SkillTreeItemView/SkillTreeItem01" );
+		GameSession.Click( "SkillTreeSkillLevelUI/btn_action" );
+		GameSession.StepUntil( () => GameSession.LabelText( "SkillTreeItemView/SkillTreeItem01/SkillLevel" ) == "Lv.2" );
+		Assert.Equal( 9600, Task<PlayerTask>.Instance.Inventory.Gold );
+
+		// Into the first skill slot; the third is locked below level 20 and takes nothing.
+		GameSession.Click( "SkillTreeSkillLevelUI/btn_action3" );
+		GameSession.Click( "Controller/Slot4" );
+		GameSession.Click( "Controller/Slot2" );
+		GameSession.StepUntil( () => DnActor.s_LocalActor.SkillUser.GetSlotIndex( 1010 ) == 2 );
+		Assert.Equal( 2, warrior.Skills.Single( s => s.m_nSkillID == 1010 ).m_nSlotIndex );
+		Assert.Equal( 2, warrior.Skills.Single( s => s.m_nSkillID == 1010 ).m_nLevel );
+		Assert.True( GameSession.IsShown( "SkillTreeItemView/SkillTreeItem01/SkillEquip" ) );
+
+		GameSession.Click( "SkillTreeUI/Button_Close" );
+	}
+
+	// Sends what the screens send, and waits for the server's refusal (its result code, as the
+	// stand-in numbers them) in the box that the client shows.
+	static void Refused( Action command, int code )
+	{
+		command();
+		GameSession.StepUntil( () => GameSession.IsShown( "MessageBoxUI/Panel/Message" ) );
+		Assert.Equal( "ErrorCode : " + code, GameSession.LabelText( "MessageBoxUI/Panel/Message" ) );
+		GameSession.DismissBoxes();
+	}
+
+	[Fact]
+	public void Skills_StayForTheNextLogin_AndTheServerRefusesALevelTooHighOrTooDearOrALockedSlot()
+	{
+		GameServer.Account account = InVillage( a =>
+		{
+			a.Characters[0].Level = 3;
+			DnSkillNet whirlwind = new DnSkillNet();
+			whirlwind.m_nSkillID = 1010;
+			whirlwind.m_nLevel = 2;
+			whirlwind.m_nSlotIndex = 3;
+			a.Characters[0].Skills.Add( whirlwind );
+			DnSkillNet charge = new DnSkillNet();
+			charge.m_nSkillID = 1020;
+			charge.m_nLevel = 1;
+			a.Characters[0].Skills.Add( charge );
+		}, 1 );
+		DnActor warrior = DnActor.s_LocalActor;
+		Assert.Equal( 2, warrior.SkillUser.GetSkill( 1010, true ).GetLevel() );
+		Assert.Equal( 3, warrior.SkillUser.GetSlotIndex( 1010 ) );
+		Assert.Equal( 0, warrior.SkillUser.GetSlotIndex( 1001 ) );
+
+		Refused( () => warrior.CmdAddSkill( 1020, false, 0L ), GameServer.ResultCode.NOT_ENOUGH_GOLD );	// level 2 costs 20,000
+		Refused( () => warrior.CmdAddSkill( 1030, false, 0L ), GameServer.ResultCode.LEVEL_LIMIT );		// level 10 and up
+		Refused( () => warrior.CmdAddSkill( 1001, false, 0L ), GameServer.ResultCode.LEVEL_LIMIT );		// no second level
+		Refused( () => warrior.CmdAttachSkill( 1010, 4 ), GameServer.ResultCode.SLOT_LOCKED );			// level 20 and up
+		Refused( () => warrior.CmdAttachSkill( 1030, 2 ), GameServer.ResultCode.NOT_COLLECTED );		// not learnt
+		Assert.Equal( 10000, account.Gold );
+		Assert.Equal( 3, account.Characters[0].Skills.Single( s => s.m_nSkillID == 1010 ).m_nSlotIndex );
+		Assert.Equal( 1, warrior.SkillUser.GetSkill( 1020, true ).GetLevel() );
+	}
+
+	[Fact]
+	public void SkillLevelUpList_OffersWhatTheLevelAllows_AndRaisesThePickedSkill()
+	{
+		GameServer.Account account = InVillage( a =>
+		{
+			DnSkillNet whirlwind = new DnSkillNet();
+			whirlwind.m_nSkillID = 1010;
+			whirlwind.m_nLevel = 2;
+			a.Characters[0].Skills.Add( whirlwind );
+		}, 1 );
+
+		// SkillLevelUpUI.Open swaps it for the character window (w-hud's CharacterUI), whose skill
+		// page's SkillPointItem opens it; here it is shown and filled as Open does.
+		GameObject list = SkillLevelUpUI.Instance.gameObject;
+		list.SetActive( true );
+		EtMessenger.Broadcast( "Refresh LevelUp List", MessengerMode.DONT_REQUIRE_LISTENER );
+		GameSession.Step( 2 );
+
+		// Whirlwind's third level needs level 3: only Charge, which needs Whirlwind, is offered.
+		Assert.Equal( "Charge", GameSession.LabelText( "SkillLevelUpUI/Panel/UIGrid/SkillLevelUpItem(Clone)/SkillName" ) );
+		GameSession.Click( "SkillLevelUpUI/Panel/UIGrid/SkillLevelUpItem(Clone)" );
+		GameSession.StepUntil( () => DnActor.s_LocalActor.SkillUser.GetSkill( 1020, true ) != null );
+		GameSession.Step( 2 );
+		Assert.Equal( 9800, account.Gold );
+		Assert.Equal( "Lv.2", GameSession.LabelText( "SkillLevelUpUI/Panel/UIGrid/SkillLevelUpItem(Clone)/SkillLevel" ) );
+		list.SetActive( false );
+	}
+
+	[Fact]
+	public void TemporaryClassSkillPick_LearnsTheSkillOfTheButtonPicked()
+	{
+		GameServer.Account account = InVillage( null, 1 );
+
+		// No screen of src shows SelectClassTempUI: its prefab's buttons send these.
+		GameObject pick = new GameObject( "SelectClassTempUI" );
+		pick.AddComponent<SelectClassTempUI>();
+		pick.SendMessage( "OnOK" );
+		pick.SendMessage( "OnSkill01" );
+		pick.SendMessage( "OnOK" );
+		GameSession.StepUntil( () => DnActor.s_LocalActor.SkillUser.GetSkill( 1010, true ) != null );
+		Assert.Equal( 1010, account.Characters[0].Skills.Single().m_nSkillID );
+		Assert.Equal( 9900, account.Gold );
+		UnityEngine.Object.Destroy( pick );
+	}
+
+	[Fact]
+	public void SkillCardDeck_PutsACardInASlot_AndTakesItOut()
+	{
+		long whirlwind = 0;
+		GameServer.Account account = InVillage( a =>
+		{
+			whirlwind = Server.State.AddItem( a, 60001 ).SerialID;
+			Server.State.AddItem( a, 60003 );
+		}, 1 );
+		long[] deck = account.Characters[0].CardDeck;
+
+		// What HUD_MainMenuUI.OnSkillCard (w-hud's panel) calls.
+		SkillCardUI.Instance.Open();
+		GameSession.Step( 2 );
+		GameSession.Click( "UITable/CardSlot(Clone)" );
+		Assert.Equal( "Whirlwind Card", GameSession.LabelText( "SkillCardInfoUI/Label_CardName" ) );
+		GameSession.Click( "SkillCardInfoUI/Button_Equip" );
+		Assert.True( GameSession.IsShown( "Deck/Slot1/Arrow" ) );
+		GameSession.Click( "Deck/Slot1" );
+		GameSession.StepUntil( () => deck[1] == whirlwind && GameSession.IsShown( "Deck/Slot1/Level" ) );
+		Assert.Equal( "Lv. 1", GameSession.LabelText( "Deck/Slot1/Level" ) );
+
+		GameSession.Click( "UITable/CardSlot(Clone)" );
+		GameSession.Click( "SkillCardInfoUI/Button_Equip" );
+		GameSession.StepUntil( () => !GameSession.IsShown( "Deck/Slot1/Level" ) );
+		Assert.Equal( 0, deck[1] );
+
+		// Iron Skin needs level 10: the page refuses it.
+		GameSession.Click( "SkillCardUI/Tabs/Tab_Passive" );
+		GameSession.Click( "UITable/CardSlot(Clone)" );
+		GameSession.Click( "SkillCardInfoUI/Button_Equip" );
+		Assert.Equal( "This card cannot be equipped yet.", GameSession.LabelText( "MessageBoxUI/Panel/Message" ) );
+		GameSession.DismissBoxes();
+		GameSession.Click( "SkillCardInfoUI/Button_Close" );
+		GameSession.Click( "SkillCardUI/Button_Close" );
+		Assert.All( deck, card => Assert.Equal( 0, card ) );
+	}
+
+	[Fact]
+	public void SkillCardDeck_ComesWithTheCharacter_AndTheServerRefusesAWrongSlotOrATooHighCard()
+	{
+		long whirlwind = 0, ironSkin = 0;
+		GameServer.Account account = InVillage( a =>
+		{
+			whirlwind = Server.State.AddItem( a, 60001 ).SerialID;
+			ironSkin = Server.State.AddItem( a, 60003 ).SerialID;
+			a.Characters[0].CardDeck[2] = whirlwind;
+		}, 1 );
+		DnPlayerActor warrior = (DnPlayerActor)DnActor.s_LocalActor;
+		DnCard card = warrior.GetSlotCard( (DnCard.eDECK_SLOT)2 );
+		Assert.Equal( whirlwind, card.uniqueID );
+		Assert.True( card.bEquip );
+
+		DnCard passive = Task<PlayerTask>.Instance.Inventory.GetSkillCardList().Single( c => c.uniqueID == ironSkin );
+		Refused( () => warrior.CmdEquipCard( DnCard.eDECK_SLOT.PASSIVE_1, card ), GameServer.ResultCode.SLOT_LOCKED );		// an active card
+		Refused( () => warrior.CmdEquipCard( DnCard.eDECK_SLOT.PASSIVE_1, passive ), GameServer.ResultCode.LEVEL_LIMIT );	// level 10 and up
+		Assert.Equal( new long[] { 0, 0, whirlwind, 0, 0, 0, 0, 0, 0 }, account.Characters[0].CardDeck );
+	}
+
+	[Fact]
+	public void Missions_CountWhatThePlayerDoes_AndGiveTheirRewardOnce()
+	{
+		GameServer.Account account = InVillage( null, 1 );
+
+		// What GachaStoreUI (w-shop's) counts after a draw.
+		Task<AchievementTask>.Instance.AddCount( DnAchievement.eTYPE.GACHA, 1 );
+		GameSession.StepUntil( () => GameUIGuide.sMissionCount == 1 );
+
+		OpenLobbyMenu( "Button_Mission" );
+		GameSession.StepUntil( () => GameSession.IsShown( "MissionGrid/Mission_60002/Progress" ) && GameSession.LabelText( "MissionGrid/Mission_60002/Progress" ) == "1/3" );
+		Assert.Equal( "Try the gacha once", GameSession.LabelText( "MissionGrid/Mission_60001/Name" ) );
+		Assert.Equal( "1/1", GameSession.LabelText( "MissionGrid/Mission_60001/Progress" ) );
+		Assert.Equal( "Gold x500", GameSession.LabelText( "MissionGrid/Mission_60001/Reward" ) );
+
+		GameSession.Click( "MissionGrid/Mission_60001/Button_Reward" );
+		GameSession.StepUntil( () => GameSession.LabelText( "MissionGrid/Mission_60001/Progress" ) == "Done" );
+		Assert.Equal( 10500, Task<PlayerTask>.Instance.Inventory.Gold );
+		GameSession.StepUntil( () => GameUIGuide.sMissionCount == 0 );
+
+		// Taken already; the lasting mission is not done.
+		Refused( () => GameSession.Click( "MissionGrid/Mission_60001/Button_Reward" ), GameServer.ResultCode.ALREADY_TAKEN );
+		GameSession.Click( "MissionListUI/Tabs/Tab_Infinity" );
+		GameSession.StepUntil( () => GameSession.IsShown( "MissionGrid/Mission_60003/Progress" ) && GameSession.LabelText( "MissionGrid/Mission_60003/Progress" ) == "0/1" );
+		Refused( () => GameSession.Click( "MissionGrid/Mission_60003/Button_Reward" ), GameServer.ResultCode.NOT_MASTERED );
+		Assert.Equal( 10500, account.Gold );
+		GameSession.Click( "MissionListUI/Button_Close" );
+	}
+
+	static DnAchievementNet Mission( int tableID, short count, bool rewarded )
+	{
+		DnAchievementNet net = new DnAchievementNet();
+		net.m_nTableID = tableID;
+		net.m_nCount = count;
+		net.m_bReward = rewarded;
+		return net;
+	}
+
+	[Fact]
+	public void Missions_OfTheDayStartAgainTheNextDay_TheLastingOnesKeepTheirCount()
+	{
+		InVillage( a =>
+		{
+			a.Achievements.Add( Mission( 60001, 1, true ) );
+			a.Achievements.Add( Mission( 60003, 1, false ) );
+			a.DayAchievementExpire = GameServer.ServerState.Now - 1;
+		}, 1 );
+
+		// What the mission list asks for each period it shows.
+		AchievementTask missions = Task<AchievementTask>.Instance;
+		missions.RequestMakeAchievement( DnAchievement.ePERIOD.DAY );
+		missions.RequestMakeAchievement( DnAchievement.ePERIOD.INFINITY );
+		// The lists of the last account stay until the replies come.
+		GameSession.StepUntil( () => missions.GetAchievementList( DnAchievement.ePERIOD.DAY ).Any( m => m.m_nTableID == 60001 && m.m_nCount == 0 && !m.m_bReward ) );
+		GameSession.StepUntil( () => missions.GetAchievementList( DnAchievement.ePERIOD.INFINITY ).Single( m => m.m_nTableID == 60003 ).m_nCount == 1 );
+	}
+
+	[Fact]
+	public void Attendance_TakesTodayOnce_AndShowsTheCalendarWithTodaysReward()
+	{
+		GameServer.Account account = InVillage( a =>
+		{
+			DnAttendanceCheckInfo yesterday = new DnAttendanceCheckInfo();
+			yesterday.m_nAttendanceCheckDate = GameServer.ServerState.Now - GameServer.ServerState.DAY_SECONDS;
+			a.AttendanceChecks.Add( yesterday );
+		}, 1 );
+		short keys = account.TimeCounts.Single( t => t.m_nType == (byte)eTIME_COUNT.KEY ).m_nCurrentCount;
+
+		// What the lobby's event button (HUD_LobbyUI_Left.OnClickEvent, on w-notices' view) calls.
+		Task<EventTask>.Instance.RequestAttendanceInfo();
+		GameSession.StepUntil( () => GameSession.IsShown( "Event_RewardPopUI/OneItem/Item0/Value" ) );
+		Assert.Equal( "Key", GameSession.LabelText( "Event_RewardPopUI/OneItem/Item0/Name" ) );
+		Assert.Equal( "x2", GameSession.LabelText( "Event_RewardPopUI/OneItem/Item0/Value" ) );
+		Assert.Equal( 2, account.AttendanceChecks.Count );
+		Assert.Equal( keys + 2, account.TimeCounts.Single( t => t.m_nType == (byte)eTIME_COUNT.KEY ).m_nCurrentCount );
+
+		GameSession.Click( "Event_RewardPopUI/Button_Close" );
+		GameSession.Step( 15 );
+		Assert.True( GameHost.Find( "Grid/EventObject_Add2/Check" ).GetComponent<UISprite>().enabled );
+		Assert.False( GameHost.Find( "Grid/EventObject_Add3/Check" ).GetComponent<UISprite>().enabled );
+		Assert.Equal( "+10", GameSession.LabelText( "Grid/EventObject_Add3/RewardCnt" ) );
+
+		// Today is taken: asking again changes nothing.
+		Task<EventTask>.Instance.RequestAttendanceInfo();
+		GameSession.Step( 20 );
+		Assert.Equal( 2, account.AttendanceChecks.Count );
+		Assert.False( GameSession.IsShown( "Event_RewardPopUI/OneItem" ) );
+
+		GameSession.Click( "EventUI/Tabs/Btn_Ongoing" );
+		Assert.False( GameSession.IsShown( "Grid/EventObject_Add1" ) );
+		GameSession.Click( "EventUI/Button_Close" );
+		GameSession.Step( 15 );
+	}
+
+	[Fact]
+	public void Keys_ASpentKeyComesBackAfterItsTime_AndTheHudCountsDownToIt()
+	{
+		GameServer.Account account = InVillage( a =>
+		{
+			TimeCount key = a.TimeCounts.Single( t => t.m_nType == (byte)eTIME_COUNT.KEY );
+			key.m_nCurrentCount = 8;
+			key.m_nUpdateSeconds = GameServer.ServerState.Now + 2;
+		}, 1 );
+		TimeCountTask counts = Task<TimeCountTask>.Instance;
+		Assert.Equal( 8, counts.GetCurrentCount( eTIME_COUNT.KEY ) );
+		Assert.Matches( "^0:0[0-2]$", GameSession.LabelText( "HUD_GoldCash/Button_Key/Time" ) );
+
+		GameSession.StepUntil( () => counts.GetCurrentCount( eTIME_COUNT.KEY ) == 9, 20000 );
+		GameSession.Step( 2 );
+		Assert.Equal( 9, account.TimeCounts.Single( t => t.m_nType == (byte)eTIME_COUNT.KEY ).m_nCurrentCount );
+		Assert.Matches( "^(5:00|4:5[0-9])$", GameSession.LabelText( "HUD_GoldCash/Button_Key/Time" ) );
+	}
+
+	[Fact]
+	public void Counters_RefilledWhileAway_AreCountedAtLogin_UpToTheirMaximum()
+	{
+		InVillage( a =>
+		{
+			TimeCount key = a.TimeCounts.Single( t => t.m_nType == (byte)eTIME_COUNT.KEY );
+			key.m_nCurrentCount = 5;
+			key.m_nUpdateSeconds = GameServer.ServerState.Now - 700;		// three points of 300 seconds due
+			TimeCount ticket = a.TimeCounts.Single( t => t.m_nType == (byte)eTIME_COUNT.PVP );
+			ticket.m_nCurrentCount = 1;
+			ticket.m_nUpdateSeconds = GameServer.ServerState.Now - 100000;
+		}, 1 );
+		TimeCountTask counts = Task<TimeCountTask>.Instance;
+
+		Assert.Equal( 8, counts.GetCurrentCount( eTIME_COUNT.KEY ) );
+		Assert.InRange( counts.GetRemainUpdteSeconds( eTIME_COUNT.KEY ), 190, 200 );
+		Assert.Equal( 5, counts.GetCurrentCount( eTIME_COUNT.PVP ) );
+		Assert.True( counts.IsFullCount( eTIME_COUNT.PVP ) );
+	}
+
+	[Fact]
+	public void TreasureBoxes_WhoseDayIsOver_StartAgainAtLogin_AndTheMonthlyGoodsComeWithIt()
+	{
+		GameServer.Account account = InVillage( a =>
+		{
+			DnTreasureBoxNet box = new DnTreasureBoxNet();
+			box.m_nType = 1;
+			box.m_nBuyCnt = 3;
+			box.m_nBuyExpireDate = GameServer.ServerState.Now - 60;
+			a.TreasureBoxes.Add( box );
+			DnMonthlyGoodsNet goods = new DnMonthlyGoodsNet();
+			goods.m_nMonthlyType = (byte)eMONTHLY_GOODS.MONTHLY_DAY_30;
+			goods.m_nEndDate = GameServer.ServerState.Now + 10 * GameServer.ServerState.DAY_SECONDS;
+			a.MonthlyGoods.Add( goods );
+		}, 1 );
+
+		DnTreasureBoxNet kept = account.TreasureBoxes.Single();
+		Assert.Equal( 0, kept.m_nBuyCnt );
+		Assert.Equal( GameServer.ServerState.NextDayStart( GameServer.ServerState.Now ), kept.m_nBuyExpireDate );
+		GameSession.StepUntil( () => Task<ItemTask>.Instance.m_dicTreasureNet[GameModifire.REGULAR_TREASURE_BOX_TABLE_ID].m_nBuyCnt == 0 );
+		Assert.Equal( kept.m_nBuyExpireDate, Task<ItemTask>.Instance.m_dicTreasureNet[GameModifire.REGULAR_TREASURE_BOX_TABLE_ID].m_nBuyExpireDate );
+		Assert.Equal( (byte)eMONTHLY_GOODS.MONTHLY_DAY_30, Task<ItemTask>.Instance.m_arrMonthlyGoodsNet.Single().m_nMonthlyType );
+	}
+
+	[Fact]
+	public void SkillDrag_OntoASkillButton_PutsTheSkillInItsSlot()
+	{
+		GameServer.Account account = InVillage( a =>
+		{
+			DnSkillNet whirlwind = new DnSkillNet();
+			whirlwind.m_nSkillID = 1010;
+			whirlwind.m_nLevel = 1;
+			a.Characters[0].Skills.Add( whirlwind );
+		}, 1 );
+		Camera camera = Singleton<UIMng>.Instance.UICamera;
+
+		// The battle controller's skill buttons (the dungeon's, not in the village) and a skill of
+		// the character window's skill page (w-hud's SkillItem view), as SkillUI fills it.
+		GameObject attack = new GameObject( "AttackController" );
+		attack.transform.parent = camera.transform;
+		attack.transform.localPosition = Vector3.zero;
+		attack.transform.localRotation = Quaternion.identity;
+		AxisSkillController axis = attack.AddComponent<AxisSkillController>();
+		for( int i = 0; i < 4; ++i )
+		{
+			GameObject button = new GameObject( "SkillButton" + i );
+			button.transform.parent = attack.transform;
+			button.transform.localPosition = new Vector3( i * 0.2f - 0.3f, 0f, 1f );
+			button.transform.localScale = new Vector3( 0.1f, 0.1f, 0.1f );
+			button.AddComponent<BoxCollider>();
+			axis.m_SkillButton[i] = button.transform;
+		}
+		Controller.AttackController = attack;
+		GameObject item = new GameObject( "SkillItem" );
+		item.transform.parent = camera.transform;
+		item.AddComponent<SkillItem>().mSkill = DnActor.s_LocalActor.SkillUser.GetSkill( 1010, true );
+		GameObject icon = new GameObject( "SkillIcon" );
+		icon.AddComponent<UISprite>();
+		icon.transform.parent = item.transform;
+		SkillDragDrop drag = item.AddComponent<SkillDragDrop>();
+		drag.DragIcon = icon;
+		GameSession.Step( 1 );
+
+		// Dropped on the second skill button (m_SkillButton[1]): slot 2.
+		Input.SetMouse( camera.WorldToScreenPoint( axis.m_SkillButton[1].position ), 0, false );
+		drag.Drag( Vector2.zero );
+		drag.Drop();
+		GameSession.StepUntil( () => DnActor.s_LocalActor.SkillUser.GetSlotIndex( 1010 ) == 2 );
+		Assert.Equal( 2, account.Characters[0].Skills.Single().m_nSlotIndex );
+
+		Controller.AttackController = null;
+		UnityEngine.Object.Destroy( item );
+		UnityEngine.Object.Destroy( attack );
+	}
+}
