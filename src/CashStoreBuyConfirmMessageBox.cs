@@ -140,9 +140,12 @@ public class CashStoreBuyConfirmMessageBox : MonoBehaviour
                 Task<ItemTask>.Instance.RequestCashBuy(itemInfo.TableID, null);
                 break;
             case PurchaseType.DragonStone:
-                // Stone purchases are only recorded on the store UI, which handles the request
-                // itself.
+                // Stone purchases are recorded on the store UI, whose reply shows what was bought,
+                // and exchanged by the server (System/WEALTH_EXCHANGE).
                 CashStoreUI.Instance.requestPurchaseTableID = itemInfo.TableID;
+                DnReqSystemWealthExchange kRequest = new DnReqSystemWealthExchange();
+                kRequest.m_nTableID = itemInfo.TableID;
+                Singleton<PmNetworkManager>.Instance.SendWebPacketSystem(DnProtocol.eSubCommand_System.WEALTH_EXCHANGE, kRequest);
                 break;
         }
     }

@@ -106,34 +106,53 @@ public class GachaTask : Task<GachaTask>, IDnNetMsg, IDnNetMsgWorker
 			ShopUI.Instance.GetShopGacha().OnRefreshExpectancyItems( true );
 	}
 
-	// The prices of the gacha result table: a draw's by the goods it is paid in, a renewal's gold.
 	private void RefreshCost()
 	{
-		needCash = 0;
-		needStar = 0;
-		needForceResetGold = 0;
+		int nCash, nStar, nResetGold;
+		GetCost( Singleton<DnTableMng>.Instance.GetTable( "gacharesult" ), out nCash, out nStar, out nResetGold );
+		needCash = nCash;
+		needStar = nStar;
+		needForceResetGold = nResetGold;
+	}
 
-		EtTable table = Singleton<DnTableMng>.Instance.GetTable( "gacharesult" );
+	/// <summary>
+	/// The prices of the gacha result table: a draw's by the goods it is paid in (dragon stones or
+	/// stars), a forced renewal's gold. The server charges the same.
+	/// </summary>
+	public static void GetCost( EtTable table, out int nCash, out int nStar, out int nResetGold )
+	{
+		nCash = 0;
+		nStar = 0;
+		nResetGold = 0;
 		if( table == null )
 			return;
 
 		foreach( THgacharesult row in table.GetItemList() )
 		{
-			if( needForceResetGold == 0 )
-				needForceResetGold = row._ResetNeedGoldValue;
-			if( row._NeedGoodsType == (int)WealthType.Cash && needCash == 0 )
-				needCash = row._NeedGoodsValue;
-			else if( row._NeedGoodsType == (int)WealthType.Star && needStar == 0 )
-				needStar = row._NeedGoodsValue;
+			if( nResetGold == 0 )
+				nResetGold = row._ResetNeedGoldValue;
+			if( row._NeedGoodsType == (int)WealthType.Cash && nCash == 0 )
+				nCash = row._NeedGoodsValue;
+			else if( row._NeedGoodsType == (int)WealthType.Star && nStar == 0 )
+				nStar = row._NeedGoodsValue;
 		}
 	}
 
 	private DnItemNet MakeExpectancyItem( int nGroup, int nSlot )
 	{
+		return MakeExpectancyItem( m_nSeed, nGroup, nSlot, Singleton<DnTableMng>.Instance.GetTable );
+	}
+
+	/// <summary>
+	/// What the slot of the group gives on the board of the seed, by the tables that getTable
+	/// names (gacha, treasureclass, item). The server gives what it draws from the same board.
+	/// </summary>
+	public static DnItemNet MakeExpectancyItem( int nSeed, int nGroup, int nSlot, System.Func<string, EtTable> getTable )
+	{
 		DnItemNet kNet = new DnItemNet();
 
 		THgacha kSlot = null;
-		EtTable table = Singleton<DnTableMng>.Instance.GetTable( "gacha" );
+		EtTable table = getTable( "gacha" );
 		if( table != null )
 		{
 			foreach( THgacha row in table.GetItemList() )
@@ -148,7 +167,7 @@ public class GachaTask : Task<GachaTask>, IDnNetMsg, IDnNetMsgWorker
 		if( kSlot == null )
 			return kNet;
 
-		System.Random kRandom = new System.Random( m_nSeed * 31 + nGroup * SLOT_COUNT + nSlot );
+		System.Random kRandom = new System.Random( nSeed * 31 + nGroup * SLOT_COUNT + nSlot );
 
 		// A wealth: no item, the wealth kind (GameCommon.eADDITION_TYPE) as the seed and the amount
 		// as the serial.
@@ -159,7 +178,7 @@ public class GachaTask : Task<GachaTask>, IDnNetMsg, IDnNetMsgWorker
 			return kNet;
 		}
 
-		THitem kItem = PickTreasureItem( kSlot._TreasureClassID, kRandom );
+		THitem kItem = PickTreasureItem( kSlot._TreasureClassID, kRandom, getTable );
 		if( kItem == null )
 			return kNet;
 
@@ -170,14 +189,15 @@ public class GachaTask : Task<GachaTask>, IDnNetMsg, IDnNetMsgWorker
 	}
 
 	// An item of the treasure class: one of its rows, then an item of the row's kinds and levels.
-	private static THitem PickTreasureItem( int nTreasureClassID, System.Random kRandom )
+	private static THitem PickTreasureItem( int nTreasureClassID, System.Random kRandom, System.Func<string, EtTable> getTable )
 	{
-		List<ITableHeader> listClass = Singleton<DnTableMng>.Instance.Value2ItemList<int>( "treasureclass", "_TreasureClassID", nTreasureClassID, false, false );
+		EtTable tableClass = getTable( "treasureclass" );
+		List<ITableHeader> listClass = tableClass != null ? tableClass.Value2ItemList<int>( "_TreasureClassID", nTreasureClassID, false, false ) : new List<ITableHeader>();
 		if( listClass.Count == 0 )
 			return null;
 		THtreasureclass kClass = (THtreasureclass)listClass[kRandom.Next( listClass.Count )];
 
-		EtTable table = Singleton<DnTableMng>.Instance.GetTable( "item" );
+		EtTable table = getTable( "item" );
 		if( table == null )
 			return null;
 
@@ -246,7 +266,14 @@ public class GachaTask : Task<GachaTask>, IDnNetMsg, IDnNetMsgWorker
 	{
 		Debug.Log( string.Format( "[GACHA] RESULT : {0} {1}/{2}", kResponse.m_nResult, kResponse.m_nGroupID, kResponse.m_nSlotID ) );
 
-		// The screen that drew takes the items and wealth when its draw has played.
+		// The wallet holds the totals after the draw (its price paid, a wealth won) at once; the
+		// screen that drew takes the item when its draw has played.
+		if( kResponse.m_nResult == (int)DnProtocol.eResult.SUCCESS )
+		{
+			Task<PlayerTask>.Instance.Inventory.SetWealth( kResponse.m_nResultGold, kResponse.m_nResultChargeCash, kResponse.m_nResultGameCash, kResponse.m_nResultStar );
+			Task<TimeCountTask>.Instance.SetTimeCount( eTIME_COUNT.KEY, kResponse.m_nResultKey, -1 );
+		}
+
 		if( !string.IsNullOrEmpty( m_szGachaCallback ) )
 			EtMessenger<DnResItemGacha>.Broadcast( m_szGachaCallback, kResponse, MessengerMode.DONT_REQUIRE_LISTENER );
 	}

@@ -4,7 +4,8 @@ using UnityEngine;
 /// <summary>
 /// The task of the item store: the random market offer (renewed by itself at its time), the
 /// limits on buying each wealth, buying an item of a store (Item/ITEM_STORE_BUY) and buying a wealth
-/// with cash (System/WEALTH_EXCHANGE_2), with their replies.
+/// with cash (System/WEALTH_EXCHANGE_2, and WEALTH_EXCHANGE for a row of the cash store), with
+/// their replies.
 /// </summary>
 public class ItemStoreTask : Task<ItemStoreTask>, IDnNetMsg, IDnNetMsgWorker
 {
@@ -162,6 +163,8 @@ public class ItemStoreTask : Task<ItemStoreTask>, IDnNetMsg, IDnNetMsgWorker
 		kInventory.SetGold( kResponse.m_nResultGold );
 		if( (WealthType)kResponse.m_nWealthType == WealthType.Key )
 			Task<TimeCountTask>.Instance.SetCurrentCount( eTIME_COUNT.KEY, kResponse.m_nResultTimeCount );
+		else if( (WealthType)kResponse.m_nWealthType == WealthType.Ticket )
+			Task<TimeCountTask>.Instance.SetCurrentCount( eTIME_COUNT.PVP, kResponse.m_nResultTimeCount );
 
 		foreach( DnWealthInfoNet kInfo in kResponse.m_kWealthInfos )
 		{
@@ -174,6 +177,34 @@ public class ItemStoreTask : Task<ItemStoreTask>, IDnNetMsg, IDnNetMsgWorker
 			GoldBuyUI kBuy = MonoSingleton<UIManager>.instance.GetUIComponent<GoldBuyUI>( UIList.GoldBuyUI );
 			if( kBuy != null )
 				kBuy.Disp( m_DicWealthInfo[kResponse.m_nWealthType] );
+		}
+
+		// What was bought, with its multiplier.
+		CashStoreBuyCompleteMessageBox.Instance.OpenUI( kResponse.m_nWealthType, kResponse.m_nResultAmount, kResponse.m_nResultMagnification );
+	}
+
+	/// <summary>
+	/// A row of the cash store bought with dragon stones (CashStoreBuyConfirmMessageBox): the
+	/// totals after it and the gold buying limit; the store shows what was bought.
+	/// </summary>
+	[DnRPC_System(DnProtocol.eSubCommand_System.WEALTH_EXCHANGE)]
+	void OnResSystemWealthExchange( DnResSystemWealthExchange kResponse )
+	{
+		if( !CheckResult( "WEALTH_EXCHANGE", kResponse.m_nResult ) )
+			return;
+
+		DnInventory kInventory = Task<PlayerTask>.Instance.Inventory;
+		kInventory.SetCash( kResponse.m_nResultChargeCash, kResponse.m_nResultGameCash );
+		kInventory.SetGold( kResponse.m_nGoldResult );
+		Task<TimeCountTask>.Instance.SetCurrentCount( eTIME_COUNT.KEY, kResponse.m_nKeyResult );
+		Task<TimeCountTask>.Instance.SetCurrentCount( eTIME_COUNT.PVP, kResponse.m_nTicketResult );
+		if( m_DicWealthInfo.ContainsKey( (byte)WealthType.Gold ) )
+			m_DicWealthInfo[(byte)WealthType.Gold].m_nBuyLimitCnt = kResponse.m_nGoldBuyLimitCnt;
+
+		if( CashStoreUI._IS_INSTANCED && CashStoreUI.Instance.gameObject.activeInHierarchy )
+		{
+			CashStoreUI.Instance.SendMessage( "OnResWealthExchange", kResponse );
+			CashStoreUI.Instance.Refresh();
 		}
 	}
 }

@@ -478,9 +478,21 @@ public class ItemTask : Task<ItemTask>, IDnNetMsg, IDnNetMsgWorker
 		PlayerTask kPlayer = Task<PlayerTask>.Instance;
 		kPlayer.Inventory.SetCash( kResponse.m_nResultChargeCash, kResponse.m_nResultGameCash );
 		kPlayer.VIPPoint = kResponse.m_nVipPoint;
+
+		// A grade that the points now reach is asked for (System/VIP_GRADE_UP; VipSystemTask takes
+		// the reply and sets the grade) and shown, as VipSystemTask does after its test points.
 		int nGrade = 0;
 		DnVipSystem.GetVipGrade( kPlayer.VIPPoint, ref nGrade );
-		kPlayer.VIPGrade = nGrade;
+		if( nGrade > kPlayer.VIPGrade )
+		{
+			DnReqVipGradeUp kGradeUp = new DnReqVipGradeUp();
+			kGradeUp.m_nVipGrade = nGrade;
+			Singleton<PmNetworkManager>.Instance.SendWebPacketSystem( DnProtocol.eSubCommand_System.VIP_GRADE_UP, kGradeUp );
+
+			VIPGradeUI kGradeUI = MonoSingleton<UIManager>.instance.OpenUI( UIList.VIPGradeUI ) as VIPGradeUI;
+			if( kGradeUI )
+				kGradeUI.Open( DnVipSystem.GetVipResource( nGrade ) );
+		}
 
 		if( kResponse.m_kMonthlyGoodsInfo != null && kResponse.m_kMonthlyGoodsInfo.m_nMonthlyType != 0 )
 		{

@@ -64,13 +64,21 @@ public class RandomItemStore
 		Singleton<PmNetworkManager>.Instance.SendWebPacketItem( DnProtocol.eSubCommand_Item.RANDOM_ITEM_STORE_RENEW, kRequest );
 	}
 
-	// Draws a row for each slot by the rates, no row twice.
 	private void MakeList()
 	{
-		m_lstRandomItemStore.Clear();
+		int nSlotCount = m_bBuys.Length > 0 ? m_bBuys.Length : 8;
+		m_lstRandomItemStore = Draw( m_nRandomItemSeed, nSlotCount, Singleton<DnTableMng>.Instance.GetTable( "itemstore" ) );
+	}
+
+	/// <summary>
+	/// The offer of the seed: a row of the item store table that has a rate for each slot, drawn by
+	/// the rates, no row twice. The server draws the offer it sells from the same seed so.
+	/// </summary>
+	public static List<THitemstore> Draw( int nSeed, int nSlotCount, EtTable table )
+	{
+		List<THitemstore> listOffer = new List<THitemstore>();
 
 		List<THitemstore> listCandidate = new List<THitemstore>();
-		EtTable table = Singleton<DnTableMng>.Instance.GetTable( "itemstore" );
 		if( table != null )
 		{
 			foreach( THitemstore row in table.GetItemList() )
@@ -80,8 +88,7 @@ public class RandomItemStore
 			}
 		}
 
-		System.Random kRandom = new System.Random( m_nRandomItemSeed );
-		int nSlotCount = m_bBuys.Length > 0 ? m_bBuys.Length : 8;
+		System.Random kRandom = new System.Random( nSeed );
 		for( int i = 0; i < nSlotCount && listCandidate.Count > 0; ++i )
 		{
 			int nTotal = 0;
@@ -96,8 +103,9 @@ public class RandomItemStore
 				if( nRoll < 0 )
 					break;
 			}
-			m_lstRandomItemStore.Add( listCandidate[nPick] );
+			listOffer.Add( listCandidate[nPick] );
 			listCandidate.RemoveAt( nPick );
 		}
+		return listOffer;
 	}
 }

@@ -77,11 +77,10 @@ public class ShopMainTab : MonoBehaviour
         {
             component2.radioButtonRoot = base.transform;
             // Only the tab whose position matches the shop's current main category starts checked
-            // and active.
+            // and active: the checkbox announces it to OnActivateTab as it starts.
             if (ShopMainTab.m_nTabCount == (int)ShopUI.Instance.m_eMainCategoryType)
             {
                 component2.StartCheck(true);
-                component.OnActivateTab(true);
             }
         }
         ShopMainTab.m_nTabCount++;

@@ -19,6 +19,7 @@ public class ShopUI : MonoBehaviour
 
     ShopMainTab mShopMainTab;
     ShopSubTab mShopSubTab;
+    ShopGacha mShopGacha;
 
     bool mInitShopUI;
     bool mInitGachaUI;
@@ -75,6 +76,7 @@ public class ShopUI : MonoBehaviour
         mShopMainTab = SundriesFunc.GetComponentInChildren<ShopMainTab>(gameObject, "ShopMainTab", false);
         mShopSubTab = SundriesFunc.GetComponentInChildren<ShopSubTab>(gameObject, "ShopSubTab", false);
         mSubTabLabel = SundriesFunc.GetComponentInChildren<UILabel>(gameObject, "ShopSubTabLabel", false);
+        mShopGacha = SundriesFunc.GetComponentInChildren<ShopGacha>(gameObject, "ShopGacha", true);
     }
 
     // 용혈석 탭 활성화/비활성화.
@@ -125,6 +127,9 @@ public class ShopUI : MonoBehaviour
         mShopSubTab.Close();
         mShopMainTab.Close();
         CashStoreUI.Instance.Term();
+        // The gacha shows only while asked for (TurnOnInitGachaUI), so the shop reopens on its tabs.
+        if (mShopGacha != null)
+            DnGUITools.SetActive(mShopGacha.gameObject, false);
         DnGUITools.SetActive(gameObject, false);
         mIsOpen = false;
     }
@@ -145,6 +150,12 @@ public class ShopUI : MonoBehaviour
             InitShopUI();
             mInitShopUI = false;
             return;
+        }
+
+        if (mInitGachaUI == true)
+        {
+            InitGachaUI();
+            mInitGachaUI = false;
         }
     }
     public void TurnOnInitShopUI()
@@ -173,6 +184,16 @@ public class ShopUI : MonoBehaviour
             Singleton<EtResMng>.Instance.Load<GameObject>("UI/ShopTabItem"));
     }
 
+    // The shop's gacha: shown over the tabs, its board and prices set up.
+    void InitGachaUI()
+    {
+        if (mShopGacha == null)
+            return;
+
+        DnGUITools.SetActive(mShopGacha.gameObject, true);
+        mShopGacha.Init();
+    }
+
     void OpenInventory()
     {
         Debug.Log("OpenInventory");
@@ -180,7 +201,7 @@ public class ShopUI : MonoBehaviour
     
     public ShopGacha GetShopGacha()
     {
-        return null;
+        return mShopGacha;
     }
 
     public bool IsShopGachaVisible()

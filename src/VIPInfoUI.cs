@@ -30,6 +30,11 @@ public class VIPInfoUI : GeneralUI
 	public GameObject[] m_goReceived;
 
 	/// <summary>
+	/// The button that takes each grade's reward, by grade.
+	/// </summary>
+	public GameObject[] m_goRewardBtn;
+
+	/// <summary>
 	/// The player's VIP grade, where the view shows it.
 	/// </summary>
 	public UILabel m_lblGrade;
@@ -58,5 +63,21 @@ public class VIPInfoUI : GeneralUI
 		int nFlag = Task<VipSystemTask>.Instance.m_nVipRewardItemFlag;
 		for( int i = 0; i < m_goReceived.Length; ++i )
 			NGUITools.SetActive( m_goReceived[i], ( nFlag & ( 1 << i ) ) != 0 );
+	}
+
+	/// <summary>
+	/// A grade's reward button: asks for the grade's reward (Item/VIP_REWARD_ITEM), which the
+	/// server sends to the post box if the grade is reached and the reward not taken yet;
+	/// VipSystemTask takes the reply.
+	/// </summary>
+	void OnClickReward( GameObject goButton )
+	{
+		int nGrade = System.Array.IndexOf( m_goRewardBtn, goButton );
+		if( nGrade < 0 )
+			return;
+
+		DnReqRewardVipItem kRequest = new DnReqRewardVipItem();
+		kRequest.m_nVipTableID = nGrade;
+		Singleton<PmNetworkManager>.Instance.SendWebPacketItem( DnProtocol.eSubCommand_Item.VIP_REWARD_ITEM, kRequest );
 	}
 }

@@ -72,6 +72,8 @@ namespace GameServer
 		public List<DungeonThemeRewardInfo>	ThemeRewards = new List<DungeonThemeRewardInfo>();
 		// Its village: structures, workers and their work (the Village commands).
 		public Village					Village = new Village();
+		// The store orders of the real-money purchases credited, so a receipt counts once.
+		public List<string>				CashBuyOrders = new List<string>();
 
 		// The characters in slot order, empty slots left out.
 		public List<Character> Characters

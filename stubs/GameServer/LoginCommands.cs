@@ -169,6 +169,7 @@ namespace GameServer
 			int nNow = kSession.LoginTime;
 			m_kState.RenewGacha( kAccount, nNow );
 			m_kState.RenewItemStore( kAccount, nNow );
+			m_kState.RenewWealthInfos( kAccount, nNow );
 			if( nNow >= kAccount.PartyCostExemptionUpdateDate )
 			{
 				kAccount.PartyCostExemptionCnt = 0;

@@ -36,6 +36,7 @@ namespace GameServer
 			m_kWebCommands.Add( new CollectionCommands() );
 			m_kWebCommands.Add( new SystemCommands() );
 			m_kWebCommands.Add( new VillageCommands( State ) );
+			m_kWebCommands.Add( new ShopCommands( State ) );
 			m_kSocketCommands.Add( new GameServerCommands( State ) );
 		}
 

@@ -61,6 +61,9 @@ namespace GameServer
 		public int InventoryPageSize = 100;
 		public int FriendPageSize = 10;
 
+		// How many times a day each wealth can be bought with cash (System/WEALTH_EXCHANGE_2).
+		public byte WealthBuyLimit = 10;
+
 		/// <summary>
 		/// The defaults, then the environment (GAME_SERVER_PORT, GAME_TCP_PORT, GAME_CLIENT_VERSION),
 		/// then the arguments: --http-port N, --tcp-port N, --client-version N (also as --name=N).

@@ -443,5 +443,43 @@ namespace GameServer
 			}
 			return true;
 		}
+
+		//================================================================================//
+		//	Shop																		  //
+		//================================================================================//
+
+		// The game data the shop sells and draws from.
+		public readonly GameTables Tables = new GameTables();
+
+		/// <summary>
+		/// The account's limits on buying each wealth with cash, one for each wealth of the money buy
+		/// table: a day's buys start again (none made, the settings' number left) once its day is over.
+		/// </summary>
+		public void RenewWealthInfos( Account kAccount, int nNow )
+		{
+			lock( SyncRoot )
+			{
+				EtTable kTable = Tables.Get( "moneybuy" );
+				if( kTable == null )
+					return;
+
+				foreach( THmoneybuy kRow in kTable.GetItemList() )
+				{
+					DnWealthInfoNet kInfo = kAccount.WealthInfos.Find( w => w.m_nWealthType == kRow._BuyType );
+					if( kInfo == null )
+					{
+						kInfo = new DnWealthInfoNet();
+						kInfo.m_nWealthType = (byte)kRow._BuyType;
+						kAccount.WealthInfos.Add( kInfo );
+					}
+					if( nNow < kInfo.m_nBuyLimitExpireDate )
+						continue;
+
+					kInfo.m_nRepeatCnt = 0;
+					kInfo.m_nBuyLimitCnt = m_kSettings.WealthBuyLimit;
+					kInfo.m_nBuyLimitExpireDate = NextDayStart( nNow );
+				}
+			}
+		}
 	}
 }
