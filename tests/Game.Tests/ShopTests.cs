@@ -31,6 +31,12 @@ public class ShopTests
 
 	const string GRID = "CashStoreUI/Panel/UIGrid/";
 
+	static void Dump()
+	{
+		foreach( string l in GameSession.Host.Show() ) if( !l.Contains( "LobbyCharInfo" ) && !l.Contains( "HUD_LobbyMenuUI" ) ) Console.WriteLine( l );
+		foreach( string l in GameSession.Log.Where( l => l.Contains( "Exception" ) ) ) Console.WriteLine( l );
+	}
+
 	static string Text( string path )
 	{
 		return GameSession.LabelText( path );
@@ -90,9 +96,264 @@ public class ShopTests
 		CloseShop();
 	}
 
-	static void Dump()
+
+	// What ItemInfoUI.OnBuyBtn does for the good picked in the market (the item's info screen, with
+	// its buy button, is the inventory helper's view): the wallet is checked, then it is bought.
+	static void BuyPickedGood( int tableID )
 	{
-		foreach( string l in GameSession.Host.Show() ) if( !l.Contains( "LobbyCharInfo" ) && !l.Contains( "HUD_LobbyMenuUI" ) ) Console.WriteLine( l );
-		foreach( string l in GameSession.Log.Where( l => l.Contains( "Exception" ) ) ) Console.WriteLine( l );
+		if( CashStoreUI.Instance.m_kSelectMarketStoreItem.BuyStateCheck() )
+			Task<ItemStoreTask>.Instance.MakeItem( CashStoreUI.Instance.mStoreType, tableID, null );
+	}
+
+	// Takes the got items' popup away (its close button asks the mailbox, another helper's view, to
+	// refresh).
+	static void DropGetItemUI()
+	{
+		MonoSingleton<UIManager>.instance.StackClearAndDestoryUI( UIList.GetItemUI );
+	}
+
+	[Fact]
+	public void G2_TheRandomMarket_SellsItsOffer_AndTheResetDrawsANewOne()
+	{
+		GameServer.Account account = InVillageWith( 100, 100000 );
+		GameSession.Click( "HUD_GoldCash/Button_Star" );
+		WaitShown( "ShopUI/ShopMainTab/ShopTabItem(Clone)2" );
+		GameSession.Click( "ShopUI/ShopMainTab/ShopTabItem(Clone)2" );
+		WaitShown( "ShopUI/ShopSubTab/BlackMarket/Button_Renewal" );
+		Assert.Equal( "Black Market", Text( "ShopUI/ShopSubTabLabel" ) );
+		Assert.Equal( "10", Text( "ShopUI/ShopSubTab/BlackMarket/LabelResetValue" ) );
+
+		System.Collections.Generic.List<THitemstore> offer = Task<ItemStoreTask>.Instance.RandomItem.m_lstRandomItemStore;
+		Assert.Equal( 8, offer.Count );
+		THitemstore row = offer.First( r => r._PriceType == (int)WealthType.Gold );
+		string good = GRID + "ShopMarketStoreItem(Clone)" + row.TableID;
+		Assert.Equal( row._PriceAmount.ToString(), Text( good + "/Price" ) );
+
+		GameSession.Click( good );
+		Assert.Same( GameHost.Find( good ).GetComponent<ShopMarketStoreItem>(), CashStoreUI.Instance.m_kSelectMarketStoreItem );
+		BuyPickedGood( row.TableID );
+		GameSession.StepUntil( () => account.Inventory.Any( i => i.ItemID == row._ItemID ) && GameSession.IsShown( good + "/SoldOut" ) );
+
+		Assert.Equal( 100000 - row._PriceAmount, account.Gold );
+		GameSession.StepUntil( () => Task<PlayerTask>.Instance.Inventory.Gold == account.Gold );
+		Assert.Equal( Math.Max( 1, row._Amount ), Task<PlayerTask>.Instance.Inventory.GetItemCount( row._ItemID ) );
+		Assert.True( MonoSingleton<UIManager>.instance.IsActiveUI( UIList.GetItemUI ) );
+		DropGetItemUI();
+
+		// The reset: a new offer for ten dragon stones, nothing of it sold.
+		int seed = account.ItemStoreRandomSeed;
+		GameSession.Click( "ShopUI/ShopSubTab/BlackMarket/Button_Renewal" );
+		GameSession.StepUntil( () => Task<ItemStoreTask>.Instance.RandomItem.m_nRandomItemSeed == account.ItemStoreRandomSeed && account.ItemStoreRandomSeed != seed );
+		Assert.Equal( 90, account.ChargeCash );
+		GameSession.StepUntil( () => Task<PlayerTask>.Instance.Inventory.Cash == 90 );
+		Assert.DoesNotContain( true, account.ItemStoreBuys );
+		Assert.NotEqual( offer.Select( r => r.TableID ), Task<ItemStoreTask>.Instance.RandomItem.m_lstRandomItemStore.Select( r => r.TableID ) );
+		GameSession.Step( 100 );
+		Assert.False( GameSession.IsShown( GRID + "ShopMarketStoreItem(Clone)" + Task<ItemStoreTask>.Instance.RandomItem.m_lstRandomItemStore[0].TableID + "/SoldOut" ) );
+		CloseShop();
+	}
+
+	// A store's receipt of a paid purchase of the product, as a store plugin would hand it over.
+	static System.Collections.Generic.Dictionary<string, object> Receipt( string product, string order )
+	{
+		return new System.Collections.Generic.Dictionary<string, object>
+		{
+			{ "packageName", "game.client" }, { "orderId", order }, { "productId", product },
+			{ "developerPayload", "" }, { "type", "inapp" }, { "purchaseTime", 1700000000000L },
+			{ "purchaseState", (byte)0 }, { "purchaseToken", "token-" + order }, { "signature", "sig-" + order },
+			{ "originalJson", "{\"orderId\":\"" + order + "\"}" },
+		};
+	}
+
+	[Fact]
+	public void G3_ARealMoneyPurchase_StaysUnpaidFromTheStore_AndAReceiptCreditsItsStones()
+	{
+		GameServer.Account account = InVillageWith( 0 );
+		GameSession.Click( "HUD_GoldCash/Button_Cash" );
+		WaitShown( GRID + "CashStoreItem(Clone)50002" );
+
+		GameSession.Click( GRID + "CashStoreItem(Clone)50002" );
+		Assert.Equal( "0.99", Text( "GoldCash_addUI_01/PurchasePrice" ) );
+		Assert.Equal( "100", Text( "GoldCash_addUI_01/Value" ) );
+		int mark = GameSession.LogMark;
+		GameSession.Click( "GoldCash_addUI_01/Button_OK" );
+		Assert.False( GameSession.IsShown( "GoldCash_addUI_01/Button_OK" ) );
+		Assert.True( GameSession.IsShown( "MessageBoxUI/Panel" ) );
+		Assert.Contains( GameSession.LogSince( mark ), l => l.Contains( "[CASH_BUY] 50002 : no store, not paid" ) );
+		GameSession.DismissBoxes();
+		GameSession.Step( 30 );
+		Assert.Equal( 0, account.ChargeCash );
+		Assert.Empty( account.CashBuyOrders );
+		CloseShop();
+
+		// A paid purchase's receipt, handed in by the test: the server credits the stones once.
+		Task<ItemTask>.Instance.RequestCashBuy( 50002, Receipt( "dragonstone_100", "order-" + account.AccountUnique ) );
+		GameSession.StepUntil( () => Task<PlayerTask>.Instance.Inventory.Cash == 100 );
+		Assert.Equal( 100, account.ChargeCash );
+		Assert.Equal( 100, account.VIPPoint );
+		Assert.Equal( 100, Task<PlayerTask>.Instance.VIPPoint );
+
+		Task<ItemTask>.Instance.RequestCashBuy( 50002, Receipt( "dragonstone_100", "order-" + account.AccountUnique ) );
+		GameSession.StepUntil( () => GameSession.IsShown( "MessageBoxUI/Panel" ) );
+		Assert.Contains( "-711", Text( "MessageBoxUI/Panel/Message" ) );
+		GameSession.DismissBoxes();
+		Assert.Equal( 100, account.ChargeCash );
+		MonoSingleton<UIManager>.instance.CloseUI( UIList.VIPGradeUI );
+	}
+
+	[Fact]
+	public void G4_TheGoldAndKeyButtons_BuyThemWithDragonStones_AsDoesTheCashStoresGoldPack()
+	{
+		GameServer.Account account = InVillageWith( 100, 10000 );
+		short keys = Task<TimeCountTask>.Instance.GetCurrentCount( eTIME_COUNT.KEY );
+
+		GameSession.Click( "HUD_GoldCash/Button_Gold" );
+		Assert.Equal( "Gold", Text( "GoldBuyUI/Title" ) );
+		Assert.Equal( "10", Text( "GoldBuyUI/Price" ) );
+		Assert.Equal( "10,000", Text( "GoldBuyUI/Amount" ) );
+		Assert.Equal( "10", Text( "GoldBuyUI/BuyCount" ) );
+		GameSession.Click( "GoldBuyUI/Button_Buy" );
+		GameSession.StepUntil( () => Task<PlayerTask>.Instance.Inventory.Cash == 90 );
+		Assert.Equal( 90, account.ChargeCash );
+		Assert.Contains( account.Gold, new long[] { 20000, 30000 } );
+		Assert.Equal( account.Gold, Task<PlayerTask>.Instance.Inventory.Gold );
+		Assert.Equal( string.Format( "{0:#,0}", account.Gold - 10000 ), Text( "GoldCash_addUI_02/Value" ) );
+		Assert.Equal( "Gold bought", Text( "GoldCash_addUI_02/Title" ) );
+		GameSession.Click( "GoldCash_addUI_02/Button_OK" );
+		// The next buy of the day costs more, and one buy fewer is left.
+		Assert.Equal( "20", Text( "GoldBuyUI/Price" ) );
+		Assert.Equal( "9", Text( "GoldBuyUI/BuyCount" ) );
+		GameSession.Click( "GoldBuyUI/Button_Cancel" );
+		GameSession.Step( 10 );
+
+		GameSession.Click( "HUD_GoldCash/Button_Key" );
+		Assert.Equal( "Key", Text( "GoldBuyUI/Title" ) );
+		GameSession.Click( "GoldBuyUI/Button_Buy" );
+		GameSession.StepUntil( () => Task<PlayerTask>.Instance.Inventory.Cash == 85 );
+		Assert.Equal( keys + 5, Task<TimeCountTask>.Instance.GetCurrentCount( eTIME_COUNT.KEY ) );
+		Assert.Equal( keys + 5, account.TimeCounts.Single( c => c.m_nType == (byte)eTIME_COUNT.KEY ).m_nCurrentCount );
+		GameSession.Click( "GoldCash_addUI_02/Button_OK" );
+		GameSession.Click( "GoldBuyUI/Button_Cancel" );
+		GameSession.Step( 10 );
+
+		// The cash store's gold pack: 20 dragon stones for 20,000 gold (System/WEALTH_EXCHANGE).
+		long gold = account.Gold;
+		GameSession.Click( "HUD_GoldCash/Button_Cash" );
+		WaitShown( GRID + "CashStoreItem(Clone)50001" );
+		GameSession.Click( GRID + "CashStoreItem(Clone)50001" );
+		Assert.Equal( "20", Text( "GoldCash_addUI_01/PurchasePrice" ) );
+		GameSession.Click( "GoldCash_addUI_01/Button_OK" );
+		GameSession.StepUntil( () => GameSession.IsShown( "GoldCash_addUI_02/Value" ) );
+		Assert.Equal( "20,000", Text( "GoldCash_addUI_02/Value" ) );
+		Assert.Equal( 65, account.ChargeCash );
+		Assert.Equal( gold + 20000, account.Gold );
+		Assert.Equal( account.Gold, Task<PlayerTask>.Instance.Inventory.Gold );
+		Assert.Equal( 65, Task<PlayerTask>.Instance.Inventory.Cash );
+		GameSession.Click( "GoldCash_addUI_02/Button_OK" );
+		CloseShop();
+	}
+
+	[Fact]
+	public void G5_PointsRaiseTheVipGrade_WhoseRewardIsTakenOnce_FromTheVipScreen()
+	{
+		GameServer.Account account = InVillageWith( 0 );
+
+		// Bought stones bring VIP points; the grade they reach is asked for and shown.
+		Task<ItemTask>.Instance.RequestCashBuy( 50003, Receipt( "dragonstone_550", "vip-" + account.AccountUnique ) );
+		GameSession.StepUntil( () => Task<PlayerTask>.Instance.VIPGrade == 2 );
+		Assert.Equal( 2, account.VipGrade );
+		Assert.Equal( "2", Text( "VIPGradeUI/GradeLabel" ) );
+		// Grade 2 gives two more dungeon auto-clears and one more altar ticket than grade 0.
+		Assert.Equal( account.TimeCounts.Single( c => c.m_nType == (byte)eTIME_COUNT.CLEAR_INSTANCE ).m_nMaxCount, Task<TimeCountTask>.Instance.GetMaxCount( eTIME_COUNT.CLEAR_INSTANCE ) );
+		Assert.Equal( 5, Task<TimeCountTask>.Instance.GetMaxCount( eTIME_COUNT.CLEAR_INSTANCE ) );
+		Assert.Equal( 4, Task<TimeCountTask>.Instance.GetMaxCount( eTIME_COUNT.ALTAR_DRAGON ) );
+		GameSession.Click( "VIPGradeUI/Close" );
+
+		// The VIP screen, from the cash store's VIP bar: the grade 1 reward is taken once.
+		GameSession.Click( "HUD_GoldCash/Button_Cash" );
+		WaitShown( "CashStoreUI/VipInfo/Button_VIP" );
+		Assert.Equal( "2", Text( "CashStoreUI/VipInfo/VipCurLabel" ) );
+		GameSession.Click( "CashStoreUI/VipInfo/Button_VIP" );
+		Assert.False( GameSession.IsShown( "ShopUI/ShopMainTab" ) );
+		Assert.Equal( "2", Text( "VIPInfoUI/GradeLabel" ) );
+		Assert.False( GameSession.IsShown( "VIPInfoUI/Reward1/Received" ) );
+		GameSession.Click( "VIPInfoUI/Reward1/Button_Get" );
+		GameSession.StepUntil( () => GameSession.IsShown( "VIPInfoUI/Reward1/Received" ) );
+		Assert.Equal( 1 << 1, account.VipRewardItemFlag );
+		Assert.Single( account.Mails, m => m.Category == (byte)DnPost.ePOST_TYPE.VIP_REWARD );
+
+		// A grade not reached gives nothing.
+		GameSession.Click( "VIPInfoUI/Reward3/Button_Get" );
+		GameSession.StepUntil( () => GameSession.IsShown( "MessageBoxUI/Panel" ) );
+		Assert.StartsWith( "Could not receive the VIP reward.", Text( "MessageBoxUI/Panel/Message" ) );
+		GameSession.DismissBoxes();
+		Assert.Equal( 1 << 1, account.VipRewardItemFlag );
+		GameSession.Click( "VIPInfoUI/Close" );
+		GameSession.Step( 10 );
+
+		// The party cost exemptions used today, asked for again when their day is over: a new day
+		// starts with none used.
+		account.PartyCostExemptionCnt = 2;
+		Task<VipSystemTask>.Instance.VIP_PartyCostExemptionDate = 0;
+		GameSession.StepUntil( () => Task<VipSystemTask>.Instance.VIP_PartyCostCount == 2 );
+		account.PartyCostExemptionUpdateDate = 0;
+		Task<VipSystemTask>.Instance.VIP_PartyCostExemptionDate = 0;
+		GameSession.StepUntil( () => Task<VipSystemTask>.Instance.VIP_PartyCostCount == 0 );
+		Assert.Equal( account.PartyCostExemptionUpdateDate, Task<VipSystemTask>.Instance.VIP_PartyCostExemptionDate );
+
+		// Auto combat, as the dungeon asks for it.
+		Singleton<PmNetworkManager>.Instance.SendWebPacketSystem( DnProtocol.eSubCommand_System.AUTO_COMBAT );
+		GameSession.StepUntil( () => Task<VipSystemTask>.Instance.AutoSkillEnable == 1 );
+	}
+
+	const string BOARD = "GachaStoreUI/Main_Root/Board/UIGrid/";
+
+	[Fact]
+	public void G6_TheGachaStore_DrawsFromItsBoard_AndARenewalDrawsANewBoard()
+	{
+		GameServer.Account account = InVillageWith( 100, 10000 );
+		int items = account.Inventory.Count;
+
+		// What the village menu's gacha button (HUD_VillageMenuUI.OnClickGacha) calls.
+		GachaStoreUI.Instance.OpenUI( true );
+		WaitShown( BOARD + "GachaExpectancyItem(Clone)3_2" );
+		Assert.Equal( "[FFFFFF]30[-]", Text( "GachaStoreUI/Main_Root/LabelCost" ) );
+		Assert.Equal( "1,000", Text( "GachaStoreUI/Main_Root/LabelResetValue" ) );
+		// Group 1's first slot is 500 gold (the gacha table's first row).
+		Assert.Equal( "500", Text( BOARD + "GachaExpectancyItem(Clone)0_0/Count" ) );
+
+		DnItemNet[] board = Enumerable.Range( 0, 12 ).Select( i => Task<GachaTask>.Instance.GetExpectancyItem( i / 4, i % 4 ) ).ToArray();
+		GameSession.Click( "GachaStoreUI/Main_Root/Button_Start" );
+		Assert.Equal( GachaStoreUI.GachaEffectPhase.SelectGroup, GachaStoreUI.Instance.phase );
+		GameSession.StepUntil( () => GachaStoreUI.Instance.phase == GachaStoreUI.GachaEffectPhase.None );
+
+		// The price left the wallet on both sides, and what was won is a place of the board.
+		Assert.Equal( 70, account.ChargeCash );
+		Assert.Equal( account.ChargeCash + account.GameCash, Task<PlayerTask>.Instance.Inventory.Cash );
+		Assert.Equal( account.Gold, Task<PlayerTask>.Instance.Inventory.Gold );
+		Assert.Equal( account.Star, Task<PlayerTask>.Instance.Inventory.Star );
+		if( account.Inventory.Count > items )
+		{
+			DnItemNet won = account.Inventory.Last();
+			Assert.Contains( board, b => b.ItemID == won.ItemID );
+			Assert.NotNull( Task<PlayerTask>.Instance.Inventory.GetFindItemUniqueID( won.SerialID ) );
+			Assert.True( MonoSingleton<UIManager>.instance.IsActiveUI( UIList.GetItemUI ) );
+			DropGetItemUI();
+		}
+		else
+			Assert.Contains( board, b => b.ItemID == 0 && ( b.SerialID == account.Gold - 10000 || b.SerialID == account.GameCash || b.SerialID == account.Star || b.SerialID == Task<TimeCountTask>.Instance.GetCurrentCount( eTIME_COUNT.KEY ) - 10 ) );
+
+		// A renewal for 1,000 gold: a new board from a new seed.
+		int seed = account.GachaRandomSeed;
+		long gold = account.Gold;
+		GameSession.Click( "GachaStoreUI/Main_Root/Button_Renew" );
+		GameSession.StepUntil( () => Task<GachaTask>.Instance.GetSeed() != seed );
+		Assert.Equal( account.GachaRandomSeed, Task<GachaTask>.Instance.GetSeed() );
+		Assert.Equal( gold - 1000, account.Gold );
+		Assert.Equal( account.Gold, Task<PlayerTask>.Instance.Inventory.Gold );
+		GameSession.StepUntil( () => GachaStoreUI.Instance.phase == GachaStoreUI.GachaEffectPhase.None );
+
+		GameSession.Click( "GachaStoreUI/Main_Root/Close" );
+		GameSession.StepUntil( () => !GameSession.IsShown( "GachaStoreUI/Main_Root" ) );
 	}
 }
