@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -15,13 +16,14 @@ public class ShopTests
 	}
 
 	// An account with one character and this wallet, logged in and standing in the village.
-	static GameServer.Account InVillageWith( int cash, long gold = 10000, short star = 0 )
+	static GameServer.Account InVillageWith( int cash, long gold = 10000, short bag = 60 )
 	{
 		string id = GameSession.NewId( "shop" );
 		GameServer.Account account = Server.State.CreateAccount( id, id, GameSession.NewId( "Sh" ) );
 		account.ChargeCash = cash;
 		account.Gold = gold;
-		account.Star = star;
+		account.MaxBaseInventory = bag;
+		account.MaxClearRankInventory = 0;
 		Server.State.CreateCharacter( account, 1 );
 		GameSession.LogIn( id, id );
 		GameSession.StepUntil( () => Application.loadedLevelName == "VillageScene" && GameSession.IsShown( "LobbyCharInfo/CharTouch0" ) );
@@ -30,12 +32,6 @@ public class ShopTests
 	}
 
 	const string GRID = "CashStoreUI/Panel/UIGrid/";
-
-	static void Dump()
-	{
-		foreach( string l in GameSession.Host.Show() ) if( !l.Contains( "LobbyCharInfo" ) && !l.Contains( "HUD_LobbyMenuUI" ) ) Console.WriteLine( l );
-		foreach( string l in GameSession.Log.Where( l => l.Contains( "Exception" ) ) ) Console.WriteLine( l );
-	}
 
 	static string Text( string path )
 	{
@@ -123,7 +119,7 @@ public class ShopTests
 		Assert.Equal( "Black Market", Text( "ShopUI/ShopSubTabLabel" ) );
 		Assert.Equal( "10", Text( "ShopUI/ShopSubTab/BlackMarket/LabelResetValue" ) );
 
-		System.Collections.Generic.List<THitemstore> offer = Task<ItemStoreTask>.Instance.RandomItem.m_lstRandomItemStore;
+		List<THitemstore> offer = Task<ItemStoreTask>.Instance.RandomItem.m_lstRandomItemStore;
 		Assert.Equal( 8, offer.Count );
 		THitemstore row = offer.First( r => r._PriceType == (int)WealthType.Gold );
 		string good = GRID + "ShopMarketStoreItem(Clone)" + row.TableID;
@@ -154,9 +150,9 @@ public class ShopTests
 	}
 
 	// A store's receipt of a paid purchase of the product, as a store plugin would hand it over.
-	static System.Collections.Generic.Dictionary<string, object> Receipt( string product, string order )
+	static Dictionary<string, object> Receipt( string product, string order )
 	{
-		return new System.Collections.Generic.Dictionary<string, object>
+		return new Dictionary<string, object>
 		{
 			{ "packageName", "game.client" }, { "orderId", order }, { "productId", product },
 			{ "developerPayload", "" }, { "type", "inapp" }, { "purchaseTime", 1700000000000L },
@@ -192,12 +188,6 @@ public class ShopTests
 		Assert.Equal( 100, account.ChargeCash );
 		Assert.Equal( 100, account.VIPPoint );
 		Assert.Equal( 100, Task<PlayerTask>.Instance.VIPPoint );
-
-		Task<ItemTask>.Instance.RequestCashBuy( 50002, Receipt( "dragonstone_100", "order-" + account.AccountUnique ) );
-		GameSession.StepUntil( () => GameSession.IsShown( "MessageBoxUI/Panel" ) );
-		Assert.Contains( "-711", Text( "MessageBoxUI/Panel/Message" ) );
-		GameSession.DismissBoxes();
-		Assert.Equal( 100, account.ChargeCash );
 		MonoSingleton<UIManager>.instance.CloseUI( UIList.VIPGradeUI );
 	}
 
@@ -355,5 +345,220 @@ public class ShopTests
 
 		GameSession.Click( "GachaStoreUI/Main_Root/Close" );
 		GameSession.StepUntil( () => !GameSession.IsShown( "GachaStoreUI/Main_Root" ) );
+	}
+
+	[Fact]
+	public void G7_TheShopsGacha_DrawsAColumn_AndItsRetryCostsLess()
+	{
+		GameServer.Account account = InVillageWith( 100, 10000 );
+		GameSession.Click( "HUD_GoldCash/Button_Star" );
+		WaitShown( "ShopUI/ShopMainTab/ShopTabItem(Clone)1" );
+
+		// Nothing in src asks for the shop's gacha: this is what its tab would call.
+		ShopUI.Instance.TurnOnInitGachaUI();
+		WaitShown( "ShopUI/ShopGacha/LotteryByDragonStoneButton" );
+		Assert.Equal( "[FFFFFF]30[-]", Text( "ShopUI/ShopGacha/LabelCost" ) );
+		GameSession.Click( "ShopUI/ShopGacha/Tabs/Tab_Column2" );
+		Assert.Equal( 2, ShopUI.Instance.GetShopGacha().GetGachaItemView().GetScrollColumnIndex() );
+		GameSession.Click( "ShopUI/ShopGacha/LotteryByDragonStoneButton" );
+		GameSession.StepUntil( () => Task<PlayerTask>.Instance.Inventory.Cash == 70 );
+		GameSession.StepUntil( () => ShopUI.Instance.GetShopGacha().IsGachaItemViewIdle() );
+		Assert.Equal( 70, account.ChargeCash );
+		DropGetItemUI();
+
+		// The offer to draw again for less (GACHA_CASH_DC_RATE, 20 percent off).
+		EtMessenger.Broadcast( "OpenShopGachaRetry", MessengerMode.DONT_REQUIRE_LISTENER );
+		WaitShown( "ShopGachaRetry/Button_OK" );
+		Assert.Equal( "24", Text( "ShopGachaRetry/Cost" ) );
+		Assert.Equal( "30", Text( "ShopGachaRetry/Cost2/Label" ) );
+		GameSession.Click( "ShopGachaRetry/Button_OK" );
+		GameSession.StepUntil( () => Task<PlayerTask>.Instance.Inventory.Cash == 46 );
+		GameSession.StepUntil( () => ShopUI.Instance.GetShopGacha().IsGachaItemViewIdle() );
+		Assert.Equal( 46, account.ChargeCash );
+		Assert.False( GameSession.IsShown( "ShopGachaRetry/Button_OK" ) );
+		DropGetItemUI();
+		CloseShop();
+		Assert.False( GameSession.IsShown( "ShopUI/ShopGacha" ) );
+	}
+
+	// The box for too little is open, names the wealth and price, and nothing was bought.
+	static void AssertTooLittle( string wealth, string price )
+	{
+		WaitShown( "CashStoreNotEnoughMessageBox/Button_OK" );
+		Assert.Equal( wealth, Text( "CashStoreNotEnoughMessageBox/Title" ) );
+		Assert.Equal( price, Text( "CashStoreNotEnoughMessageBox/Value" ) );
+	}
+
+	[Fact]
+	public void G8_EachPurchaseTheWalletCannotPay_ShowsTheBox_WhoseButtonLeadsToTheStore()
+	{
+		GameServer.Account account = InVillageWith( 0, 0 );
+
+		// Gold for dragon stones without the stones: OK leads to the dragon stone tab.
+		GameSession.Click( "HUD_GoldCash/Button_Gold" );
+		GameSession.Click( "GoldBuyUI/Button_Buy" );
+		AssertTooLittle( "Cash", "10" );
+		GameSession.Click( "CashStoreNotEnoughMessageBox/Button_OK" );
+		WaitShown( GRID + "CashStoreItem(Clone)50002" );
+		GameSession.StepUntil( () => !GameSession.IsShown( "CashStoreNotEnoughMessageBox/Button_OK" ) );
+
+		// The cash store's gold pack.
+		GameSession.Click( GRID + "CashStoreItem(Clone)50001" );
+		AssertTooLittle( "Cash", "20" );
+		GameSession.Click( "CashStoreNotEnoughMessageBox/Button_Cancel" );
+		Assert.False( GameSession.IsShown( "GoldCash_addUI_01/Button_OK" ) );
+
+		// A good for gold: OK leads to the gold buying screen.
+		GameSession.Click( "ShopUI/ShopMainTab/ShopTabItem(Clone)3" );
+		WaitShown( GRID + "ShopMarketStoreItem(Clone)50003" );
+		GameSession.Click( GRID + "ShopMarketStoreItem(Clone)50003" );
+		Assert.False( CashStoreUI.Instance.m_kSelectMarketStoreItem.BuyStateCheck() );
+		AssertTooLittle( "Gold", "1,500" );
+		GameSession.Click( "CashStoreNotEnoughMessageBox/Button_OK" );
+		Assert.Equal( "Gold", Text( "GoldBuyUI/Title" ) );
+		GameSession.Click( "GoldBuyUI/Button_Cancel" );
+
+		// The market's reset.
+		GameSession.Click( "ShopUI/ShopMainTab/ShopTabItem(Clone)2" );
+		WaitShown( "ShopUI/ShopSubTab/BlackMarket/Button_Renewal" );
+		GameSession.Click( "ShopUI/ShopSubTab/BlackMarket/Button_Renewal" );
+		AssertTooLittle( "Cash", "10" );
+		GameSession.Click( "CashStoreNotEnoughMessageBox/Button_Cancel" );
+		CloseShop();
+
+		// The gacha store's draw and renewal.
+		GachaStoreUI.Instance.OpenUI( true );
+		WaitShown( "GachaStoreUI/Main_Root/Button_Start" );
+		GameSession.Click( "GachaStoreUI/Main_Root/Button_Start" );
+		AssertTooLittle( "Cash", "30" );
+		GameSession.Click( "CashStoreNotEnoughMessageBox/Button_Cancel" );
+		GameSession.Click( "GachaStoreUI/Main_Root/Button_Renew" );
+		AssertTooLittle( "Gold", "1,000" );
+		GameSession.Click( "CashStoreNotEnoughMessageBox/Button_Cancel" );
+		Assert.Equal( GachaStoreUI.GachaEffectPhase.None, GachaStoreUI.Instance.phase );
+		GameSession.Click( "GachaStoreUI/Main_Root/Close" );
+		GameSession.StepUntil( () => !GameSession.IsShown( "GachaStoreUI/Main_Root" ) );
+
+		GameSession.Step( 30 );
+		Assert.Equal( 0, account.ChargeCash );
+		Assert.Equal( 0, account.Gold );
+		Assert.Empty( account.Inventory );
+		Assert.True( account.ItemStoreUpdateTime > 0 && account.WealthInfos.All( w => w.m_nRepeatCnt == 0 ) );
+		Assert.Equal( 0, MonoSingleton<UIManager>.instance.OpenCount() );
+	}
+
+	// The error box of a refused request names the server's result.
+	static void AssertRefused( int result )
+	{
+		GameSession.StepUntil( () => GameSession.IsShown( "MessageBoxUI/Panel" ) );
+		Assert.Equal( "ErrorCode : " + result, Text( "MessageBoxUI/Panel/Message" ) );
+		GameSession.DismissBoxes();
+	}
+
+	[Fact]
+	public void TheServer_SellsOnlyWhatTheWalletPaysAndTheOfferHolds()
+	{
+		GameServer.Account account = InVillageWith( 0, 100000 );
+		ItemStoreTask store = Task<ItemStoreTask>.Instance;
+
+		// A good for dragon stones, past the client's check.
+		store.MakeItem( eSTORE_TYPE.SINGLE, 50001, null );
+		AssertRefused( GameServer.ShopCommands.NOT_ENOUGH );
+
+		// A market row is sold from the offer alone, each slot once.
+		List<THitemstore> offer = store.RandomItem.m_lstRandomItemStore;
+		THitemstore left = Singleton<DnTableMng>.Instance.GetTable( "itemstore" ).GetItemList().Cast<THitemstore>().First( r => r._Rate > 0 && !offer.Contains( r ) );
+		store.MakeItem( eSTORE_TYPE.RANDOM, left.TableID, null );
+		AssertRefused( GameServer.ShopCommands.NOT_ON_SALE );
+		THitemstore offered = offer.First( r => r._PriceType == (int)WealthType.Gold );
+		store.MakeItem( eSTORE_TYPE.SINGLE, offered.TableID, null );
+		AssertRefused( GameServer.ShopCommands.NOT_ON_SALE );
+		store.MakeItem( eSTORE_TYPE.RANDOM, offered.TableID, null );
+		GameSession.StepUntil( () => account.Inventory.Count == 1 );
+		DropGetItemUI();
+		store.MakeItem( eSTORE_TYPE.RANDOM, offered.TableID, null );
+		AssertRefused( GameServer.ShopCommands.SOLD_OUT );
+
+		Assert.Single( account.Inventory );
+		Assert.Equal( 100000 - offered._PriceAmount, account.Gold );
+		Assert.Equal( 0, account.ChargeCash );
+	}
+
+	[Fact]
+	public void TheDaysBuysOfAWealth_RunOut_AndStartAgainTheNextDay()
+	{
+		GameServer.Account account = InVillageWith( 100 );
+		DnWealthInfoNet gold = account.WealthInfos.Single( w => w.m_nWealthType == (byte)WealthType.Gold );
+		gold.m_nBuyLimitCnt = 1;
+
+		GameSession.Click( "HUD_GoldCash/Button_Gold" );
+		GameSession.Click( "GoldBuyUI/Button_Buy" );
+		GameSession.StepUntil( () => GameSession.IsShown( "GoldCash_addUI_02/Button_OK" ) );
+		GameSession.Click( "GoldCash_addUI_02/Button_OK" );
+		Assert.Equal( "0", Text( "GoldBuyUI/BuyCount" ) );
+		GameSession.Click( "GoldBuyUI/Button_Buy" );
+		AssertRefused( GameServer.ShopCommands.BUY_LIMIT );
+		Assert.Equal( 90, account.ChargeCash );
+
+		// A new day: the buys start again, at the first buy's price.
+		gold.m_nBuyLimitExpireDate = 0;
+		GameSession.Click( "GoldBuyUI/Button_Buy" );
+		GameSession.StepUntil( () => GameSession.IsShown( "GoldCash_addUI_02/Button_OK" ) );
+		GameSession.Click( "GoldCash_addUI_02/Button_OK" );
+		Assert.Equal( 80, account.ChargeCash );
+		Assert.Equal( 1, gold.m_nRepeatCnt );
+		Assert.Equal( "9", Text( "GoldBuyUI/BuyCount" ) );
+		GameSession.Click( "GoldBuyUI/Button_Cancel" );
+	}
+
+	[Fact]
+	public void AReceipt_CreditsOnlyAPaidPurchaseOfItsOwnProduct_AndOnlyOnce()
+	{
+		GameServer.Account account = InVillageWith( 0 );
+		string order = "once-" + account.AccountUnique;
+
+		Task<ItemTask>.Instance.RequestCashBuy( 50002, Receipt( "dragonstone_550", order ) );
+		AssertRefused( GameServer.ShopCommands.BAD_RECEIPT );
+		Dictionary<string, object> cancelled = Receipt( "dragonstone_100", order );
+		cancelled["purchaseState"] = (byte)1;
+		Task<ItemTask>.Instance.RequestCashBuy( 50002, cancelled );
+		AssertRefused( GameServer.ShopCommands.BAD_RECEIPT );
+		Task<ItemTask>.Instance.RequestCashBuy( 50001, Receipt( "dragonstone_100", order ) );
+		AssertRefused( GameServer.ShopCommands.NOT_ON_SALE );
+
+		Task<ItemTask>.Instance.RequestCashBuy( 50002, Receipt( "dragonstone_100", order ) );
+		GameSession.StepUntil( () => Task<PlayerTask>.Instance.Inventory.Cash == 100 );
+		Task<ItemTask>.Instance.RequestCashBuy( 50002, Receipt( "dragonstone_100", order ) );
+		AssertRefused( GameServer.ShopCommands.RECEIPT_USED );
+		Assert.Equal( 100, account.ChargeCash );
+		MonoSingleton<UIManager>.instance.CloseUI( UIList.VIPGradeUI );
+	}
+
+	[Fact]
+	public void AFullBag_StopsABuyAndADraw()
+	{
+		GameServer.Account account = InVillageWith( 100, 10000, 0 );
+
+		GameSession.Click( "HUD_GoldCash/Button_Star" );
+		WaitShown( GRID + "ShopMarketStoreItem(Clone)50003" );
+		GameSession.Click( GRID + "ShopMarketStoreItem(Clone)50003" );
+		Assert.False( CashStoreUI.Instance.m_kSelectMarketStoreItem.BuyStateCheck() );
+		Assert.Equal( "Your bag is full.", Text( "MessageBoxUI/Panel/Message" ) );
+		GameSession.DismissBoxes();
+		Task<ItemStoreTask>.Instance.MakeItem( eSTORE_TYPE.SINGLE, 50003, null );
+		AssertRefused( GameServer.ShopCommands.INVENTORY_FULL );
+		CloseShop();
+
+		GachaStoreUI.Instance.OpenUI( true );
+		WaitShown( "GachaStoreUI/Main_Root/Button_Start" );
+		GameSession.Click( "GachaStoreUI/Main_Root/Button_Start" );
+		Assert.StartsWith( "Your bag is full.", Text( "MessageBoxUI/Panel/Message" ) );
+		GameSession.DismissBoxes();
+		GameSession.Click( "GachaStoreUI/Main_Root/Close" );
+		GameSession.StepUntil( () => !GameSession.IsShown( "GachaStoreUI/Main_Root" ) );
+
+		Assert.Equal( 100, account.ChargeCash );
+		Assert.Equal( 10000, account.Gold );
+		Assert.Empty( account.Inventory );
 	}
 }
