@@ -65,8 +65,9 @@ namespace GameServer
 		public byte WealthBuyLimit = 10;
 
 		/// <summary>
-		/// The defaults, then the environment (GAME_SERVER_PORT, GAME_TCP_PORT, GAME_CLIENT_VERSION),
-		/// then the arguments: --http-port N, --tcp-port N, --client-version N (also as --name=N).
+		/// The defaults, then the environment (GAME_SERVER_PORT, GAME_TCP_PORT, GAME_CLIENT_VERSION,
+		/// GAME_START_CASH), then the arguments: --http-port N, --tcp-port N, --client-version N (also
+		/// as --name=N).
 		/// </summary>
 		public static ServerSettings FromEnvironment( string[] args )
 		{
@@ -74,6 +75,8 @@ namespace GameServer
 			kSettings.HttpPort = _ParseInt( Environment.GetEnvironmentVariable( "GAME_SERVER_PORT" ), kSettings.HttpPort, "GAME_SERVER_PORT" );
 			kSettings.TcpPort = _ParseInt( Environment.GetEnvironmentVariable( "GAME_TCP_PORT" ), kSettings.TcpPort, "GAME_TCP_PORT" );
 			kSettings.AcceptedClientVersion = _ParseInt( Environment.GetEnvironmentVariable( "GAME_CLIENT_VERSION" ), kSettings.AcceptedClientVersion, "GAME_CLIENT_VERSION" );
+			// The dragon stones a new account is given (earned cash), for a run that buys with them.
+			kSettings.StartGameCash = _ParseInt( Environment.GetEnvironmentVariable( "GAME_START_CASH" ), kSettings.StartGameCash, "GAME_START_CASH" );
 
 			if( args == null )
 				return kSettings;
