@@ -347,6 +347,19 @@ public class ShopTests
 		GameSession.StepUntil( () => !GameSession.IsShown( "GachaStoreUI/Main_Root" ) );
 	}
 
+	// A draw of the shop's gacha, by its button, has played: its price left the wallet on both sides (a draw may
+	// win five dragon stones back).
+	static void DrawFor( GameServer.Account account, int price, string button )
+	{
+		int before = Task<PlayerTask>.Instance.Inventory.Cash;
+		GameSession.Click( button );
+		GameSession.StepUntil( () => Task<PlayerTask>.Instance.Inventory.Cash != before );
+		GameSession.StepUntil( () => ShopUI.Instance.GetShopGacha().IsGachaItemViewIdle() );
+		Assert.Equal( account.ChargeCash + account.GameCash, Task<PlayerTask>.Instance.Inventory.Cash );
+		Assert.Contains( Task<PlayerTask>.Instance.Inventory.Cash - before, new[] { -price, 5 - price } );
+		DropGetItemUI();
+	}
+
 	[Fact]
 	public void G7_TheShopsGacha_DrawsAColumn_AndItsRetryCostsLess()
 	{
@@ -360,23 +373,15 @@ public class ShopTests
 		Assert.Equal( "[FFFFFF]30[-]", Text( "ShopUI/ShopGacha/LabelCost" ) );
 		GameSession.Click( "ShopUI/ShopGacha/Tabs/Tab_Column2" );
 		Assert.Equal( 2, ShopUI.Instance.GetShopGacha().GetGachaItemView().GetScrollColumnIndex() );
-		GameSession.Click( "ShopUI/ShopGacha/LotteryByDragonStoneButton" );
-		GameSession.StepUntil( () => Task<PlayerTask>.Instance.Inventory.Cash == 70 );
-		GameSession.StepUntil( () => ShopUI.Instance.GetShopGacha().IsGachaItemViewIdle() );
-		Assert.Equal( 70, account.ChargeCash );
-		DropGetItemUI();
+		DrawFor( account, 30, "ShopUI/ShopGacha/LotteryByDragonStoneButton" );
 
 		// The offer to draw again for less (GACHA_CASH_DC_RATE, 20 percent off).
 		EtMessenger.Broadcast( "OpenShopGachaRetry", MessengerMode.DONT_REQUIRE_LISTENER );
 		WaitShown( "ShopGachaRetry/Button_OK" );
 		Assert.Equal( "24", Text( "ShopGachaRetry/Cost" ) );
 		Assert.Equal( "30", Text( "ShopGachaRetry/Cost2/Label" ) );
-		GameSession.Click( "ShopGachaRetry/Button_OK" );
-		GameSession.StepUntil( () => Task<PlayerTask>.Instance.Inventory.Cash == 46 );
-		GameSession.StepUntil( () => ShopUI.Instance.GetShopGacha().IsGachaItemViewIdle() );
-		Assert.Equal( 46, account.ChargeCash );
+		DrawFor( account, 24, "ShopGachaRetry/Button_OK" );
 		Assert.False( GameSession.IsShown( "ShopGachaRetry/Button_OK" ) );
-		DropGetItemUI();
 		CloseShop();
 		Assert.False( GameSession.IsShown( "ShopUI/ShopGacha" ) );
 	}
