@@ -79,7 +79,7 @@ public static class DnProtocol
 		ENTER_DUNGEON			= 29,
 		DUNGEON_CLEAR_INFO		= 30,
 		DUNGEON_THEME_ITEM		= 31,
-		WEALTH_EXCHANGE			= 32,
+		WEALTH_EXCHANGE			= 39,
 	}
 
 	public enum eSubCommand_Login : byte
