@@ -82,6 +82,7 @@ public static class DnProtocol
 		DUNGEON_IMMEDIATE_CLEAR	= 32,
 		RESULT_ACHIEVEMENT_ONE	= 38,
 		MAKE_ACHIEVEMENT		= 33,
+		WEALTH_EXCHANGE			= 39,
 	}
 
 	public enum eSubCommand_Login : byte

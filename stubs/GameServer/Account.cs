@@ -78,6 +78,8 @@ namespace GameServer
 		public int						DayAchievementExpire;
 		// The days of the attendance calendar taken, one a day in order (EventTask).
 		public List<DnAttendanceCheckInfo>	AttendanceChecks = new List<DnAttendanceCheckInfo>();
+		// The store orders of the real-money purchases credited, so a receipt counts once.
+		public List<string>				CashBuyOrders = new List<string>();
 
 		// The characters in slot order, empty slots left out.
 		public List<Character> Characters

@@ -46,6 +46,7 @@ namespace GameServer
 			m_kWebCommands.Add( new MissionCommands( State ) );
 			m_kWebCommands.Add( new EventCommands( State ) );
 			m_kWebCommands.Add( new TimeCountCommands( State ) );
+			m_kWebCommands.Add( new ShopCommands( State ) );
 			m_kSocketCommands.Add( new GameServerCommands( State ) );
 		}
 

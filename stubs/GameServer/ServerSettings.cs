@@ -94,6 +94,13 @@ namespace GameServer
 		/// The defaults, then the environment (GAME_SERVER_PORT, GAME_TCP_PORT, GAME_CLIENT_VERSION,
 		/// GAME_GM_IDS), then the arguments: --http-port N, --tcp-port N, --client-version N, --gm ID
 		/// (also as --name=N).
+		// How many times a day each wealth can be bought with cash (System/WEALTH_EXCHANGE_2).
+		public byte WealthBuyLimit = 10;
+
+		/// <summary>
+		/// The defaults, then the environment (GAME_SERVER_PORT, GAME_TCP_PORT, GAME_CLIENT_VERSION,
+		/// GAME_START_CASH), then the arguments: --http-port N, --tcp-port N, --client-version N (also
+		/// as --name=N).
 		/// </summary>
 		public static ServerSettings FromEnvironment( string[] args )
 		{
@@ -102,6 +109,8 @@ namespace GameServer
 			kSettings.TcpPort = _ParseInt( Environment.GetEnvironmentVariable( "GAME_TCP_PORT" ), kSettings.TcpPort, "GAME_TCP_PORT" );
 			kSettings.AcceptedClientVersion = _ParseInt( Environment.GetEnvironmentVariable( "GAME_CLIENT_VERSION" ), kSettings.AcceptedClientVersion, "GAME_CLIENT_VERSION" );
 			kSettings.GMAccountIDs.AddRange( ( Environment.GetEnvironmentVariable( "GAME_GM_IDS" ) ?? string.Empty ).Split( new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries ) );
+			// The dragon stones a new account is given (earned cash), for a run that buys with them.
+			kSettings.StartGameCash = _ParseInt( Environment.GetEnvironmentVariable( "GAME_START_CASH" ), kSettings.StartGameCash, "GAME_START_CASH" );
 
 			if( args == null )
 				return kSettings;

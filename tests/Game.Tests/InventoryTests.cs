@@ -218,14 +218,13 @@ public class InventoryTests
 		Assert.Equal( 7000, account.Gold );
 		GameSession.StepUntil( () => Gold() == "7,000" );
 
-		// The next size costs 50000: the not-enough box is asked for (its view is another
-		// screen's) and nothing is sent.
+		// The next size costs 50000: the not-enough box shows and nothing is sent.
 		int mark = GameSession.LogMark;
 		GameSession.Click( "CharacterInfoUI/Button_InvenAddPlus" );
 		GameSession.Click( "MessageBoxUI/Panel/Button_OK" );
-		GameSession.Step( 20 );
-		Assert.Contains( GameSession.LogSince( mark ), l => l.Contains( "UIManager.OpenUI : " ) && l.Contains( "CashStoreNotEnoughMessageBox" ) );
+		GameSession.StepUntil( () => GameSession.IsShown( "CashStoreNotEnoughMessageBox" ) );
 		Assert.DoesNotContain( GameSession.LogSince( mark ), l => l.Contains( "INVENTORY_UPGRADE" ) );
+		GameSession.Click( "CashStoreNotEnoughMessageBox/Button_Cancel" );
 		Assert.Equal( 70, account.MaxBaseInventory );
 		CloseAll();
 	}
