@@ -119,6 +119,11 @@ public static class DnProtocol
 	public enum eSubCommand_GameServer : byte
 	{
 		NONE				= 0,
+		CHAT				= 1,
+		WHISPER				= 2,
+		SEND_WHISPER		= 3,
+		MOVE_CHAT_CHANNEL	= 4,
+		CHAT_BLOCK			= 5,
 	}
 
 	public enum eSubCommand_Item : byte
@@ -190,6 +195,7 @@ public static class DnProtocol
 		PROFILE_CHANGE			= 11,
 		GOLD_TREE_INFO			= 12,
 		GOLD_TREE_TAKE			= 13,
+		GOLD_TREE_HELP			= 14,
 	}
 
 	public enum eSubCommand_Search : byte

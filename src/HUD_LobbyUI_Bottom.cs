@@ -2,9 +2,9 @@ using UnityEngine;
 
 /// <summary>
 /// The bottom part of the lobby's gauges: the "new" marks of the lobby's menus (friend
-/// requests waiting, unread posts, missions done). The village's UIMng.LoadUI makes it from its
-/// ui row (the view UI/NewUI/HUD_LobbyUI_Bottom); elsewhere it is loaded through UIManager the
-/// first time it is asked for.
+/// requests waiting, unread posts, missions done) and the friend button. The village's
+/// UIMng.LoadUI makes it from its ui row (the view UI/NewUI/HUD_LobbyUI_Bottom); elsewhere it is
+/// loaded through UIManager the first time it is asked for.
 /// </summary>
 public class HUD_LobbyUI_Bottom : MonoBehaviour
 {
@@ -48,6 +48,12 @@ public class HUD_LobbyUI_Bottom : MonoBehaviour
 	void OnEnable()
 	{
 		UpdateNewMark();
+	}
+
+	// The friend button: the friend screen (it updates the marks as it closes).
+	void OnClickFriend()
+	{
+		FriendListUI.Instance.OpenUI( true );
 	}
 
 	/// <summary>

@@ -48,6 +48,16 @@ public class MessageBoxUI : MessageBox
 	}
 
 	/// <summary>
+	/// Shows the box with one button of its own text, which broadcasts strButtonFunction.
+	/// </summary>
+	public static new void ShowCustom( string strTitle, string strMessage, string strButtonText, string strButtonFunction = "" )
+	{
+		// Instance makes this box MessageBox's too, so MessageBox.ShowCustom shows this one.
+		MessageBoxUI box = Instance;
+		MessageBox.ShowCustom( strTitle, strMessage, strButtonText, strButtonFunction );
+	}
+
+	/// <summary>
 	/// The callback of the answer to the box that shows.
 	/// </summary>
 	public MessageBoxUI SetCallback( OnReturnCallBack kCallBack )

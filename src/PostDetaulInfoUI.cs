@@ -308,7 +308,10 @@ internal class PostDetaulInfoUI : MonoBehaviour
 
 	private void OnClose()
 	{
-		FarmBaseUI.Instance.PostBoxUnSelect();
+		if (FarmBaseUI.Instance != null)
+			FarmBaseUI.Instance.PostBoxUnSelect();
+		else if (PostUI._IS_INSTANCED)
+			PostUI.Instance.PostBoxUnSelect();
 	}
 
 	private void OnAnswer()

@@ -262,7 +262,8 @@ public class PostTask : Task<PostTask>, IDnNetMsg, IDnNetMsgWorker
 		if( bDelete )
 			RequestPostDelete( kResponse.m_nPostID, false );
 
-		_RefreshUI();
+		// The rows show a post taken by themselves (PostReadItem), with their detail left open.
+		GameUIGuide.sPostCount = newPostCount;
 		_NextAutoGet();
 	}
 

@@ -3,9 +3,10 @@ using UnityEngine;
 /// <summary>
 /// The mailbox of the newer UI generation (UIManager's PostUI): the posts read so far, the
 /// newest first, a row each (the view UI/PostBoxItem, PostReadItem), which open their detail
-/// when chosen. Opening asks for the first page; dragging the list to its end asks for the next;
-/// RefreshCurTap shows the list again as PostTask holds it (after a reply, a post taken or
-/// deleted). The button of all posts takes what every post holds.
+/// when chosen (PostBoxUnSelect closes it again). Opening asks for the first page; dragging the
+/// list to its end asks for the next; RefreshCurTap shows the list again as PostTask holds it
+/// (after a page or a deletion; a row shows a post taken by itself). The button of all posts takes
+/// what every post holds.
 /// </summary>
 public class PostUI : GeneralUI
 {
@@ -107,6 +108,21 @@ public class PostUI : GeneralUI
 			m_lblCount.text = string.Format( "{0}/{1}", Task<PostTask>.Instance.dicPost.Count, Task<PostTask>.Instance.totalPostCount );
 		if( m_lblEmpty != null )
 			m_lblEmpty.enabled = posts.Length == 0;
+	}
+
+	/// <summary>
+	/// Unchecks the chosen row, which closes its detail.
+	/// </summary>
+	public void PostBoxUnSelect()
+	{
+		if( m_grid == null )
+			return;
+
+		foreach( DragPanelCheckBox check in m_grid.GetComponentsInChildren<DragPanelCheckBox>() )
+		{
+			if( check.isChecked )
+				check.isChecked = false;
+		}
 	}
 
 	// The button of all posts.

@@ -88,6 +88,8 @@ public class SocialTask : Task<SocialTask>, IDnNetMsg, IDnNetMsgWorker
 	/// </summary>
 	public List<long> m_lstGoldTree = new List<long>();
 	private int m_nGoldTreeVillageLevel = 0;
+	// The village whose gold tree the player helped last.
+	private long m_nGoldTreeHelpVillage = 0;
 
 	private Dictionary<long, AccountInfo> m_dicAccount = new Dictionary<long, AccountInfo>();
 	private Dictionary<SocialType, List<AccountInfo>> m_dicList = new Dictionary<SocialType, List<AccountInfo>>();
@@ -410,6 +412,18 @@ public class SocialTask : Task<SocialTask>, IDnNetMsg, IDnNetMsgWorker
 		Singleton<PmNetworkManager>.Instance.SendWebPacketSocial( DnProtocol.eSubCommand_Social.GOLD_TREE_TAKE );
 	}
 
+	/// <summary>
+	/// Helps the gold tree of a friend's village (its owner and its level as the player sees it).
+	/// </summary>
+	public void RequestGoldTreeHelp( long nVillageAccountUnique, byte nVillageLevel )
+	{
+		DnReqSocialGoldTreeHelp req = new DnReqSocialGoldTreeHelp();
+		req.m_nVillageAccountUnique = nVillageAccountUnique;
+		req.m_nCurrentVillageLevel = nVillageLevel;
+		m_nGoldTreeHelpVillage = nVillageAccountUnique;
+		Singleton<PmNetworkManager>.Instance.SendWebPacketSocial( DnProtocol.eSubCommand_Social.GOLD_TREE_HELP, req );
+	}
+
 	// ---------------------------------------------------------------------------------------
 	// Gold tree
 
@@ -512,8 +526,9 @@ public class SocialTask : Task<SocialTask>, IDnNetMsg, IDnNetMsgWorker
 		AccountInfo info = AddAccountInfo( kResponse.m_nAddAccountUnique, NetworkUtility.CharToString( kResponse.m_szNickName ).TrimEnd( '\0' ) );
 
 		// A request of an account that had asked first makes them friends at once.
-		if( _RemoveFromList( SocialType.Follower, kResponse.m_nAddAccountUnique ) )
+		if( _RemoveFromList( SocialType.Follower, kResponse.m_nAddAccountUnique ) | kResponse.m_nFriendStste == (byte)eSocialState.Friend )
 		{
+			m_setRequested.Remove( kResponse.m_nAddAccountUnique );
 			_AddToList( SocialType.Following, info );
 			info.socialState = eSocialState.Friend;
 		}
@@ -575,6 +590,26 @@ public class SocialTask : Task<SocialTask>, IDnNetMsg, IDnNetMsgWorker
 		m_nGoldTreeVillageLevel = kResponse.m_nVillageLevel;
 		m_lstGoldTree.Clear();
 		m_lstGoldTree.AddRange( kResponse.m_nHelper );
+
+		if( MushroomUI.Instance != null && DnGUITools.IsActive( MushroomUI.Instance.gameObject ) )
+			MushroomUI.Instance.RefreshFriendList();
+	}
+
+	// The player has a slot of the friend's tree now (the tree is asked for again), and the
+	// wallet as the server tells it.
+	[DnRPC_Social( DnProtocol.eSubCommand_Social.GOLD_TREE_HELP )]
+	private void OnResGoldTreeHelp( DnResSocialGoldTreeHelp kResponse )
+	{
+		if( kResponse.m_nResult != (int)DnProtocol.eResult.SUCCESS )
+		{
+			MessageBoxUI.Show( Singleton<UIStringMng>.Instance.GetStringFormat( 90008, kResponse.m_nResult ) );
+			return;
+		}
+
+		PlayerTask player = Task<PlayerTask>.Instance;
+		player.Inventory.SetGold( kResponse.m_nResultGold );
+		player.Inventory.SetCash( player.Inventory.ChargeCash, kResponse.m_nResultCash );
+		RequestGoldTreeInfo( m_nGoldTreeHelpVillage );
 	}
 
 	[DnRPC_Social( DnProtocol.eSubCommand_Social.GOLD_TREE_TAKE )]

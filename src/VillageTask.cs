@@ -9,7 +9,7 @@ using UnityEngine;
 ///
 /// EnterVillage, which the village frame calls once its scene is in, shows the village reserved
 /// for this entry (ReservationAccountUnique: MoveVillage, or a party member's after a dungeon) or
-/// else the current one, and asks the server for it.
+/// else the current one, and asks the server for it (and for its gold tree).
 /// </summary>
 public class VillageTask : Task<VillageTask>, IDnNetMsg, IDnNetMsgWorker
 {
@@ -86,6 +86,7 @@ public class VillageTask : Task<VillageTask>, IDnNetMsg, IDnNetMsgWorker
 		}
 
 		RequestVillageInfo( CurrentVillageAccountUnique );
+		Task<SocialTask>.Instance.RequestGoldTreeInfo( CurrentVillageAccountUnique );
 	}
 
 	/// <summary>
@@ -106,7 +107,8 @@ public class VillageTask : Task<VillageTask>, IDnNetMsg, IDnNetMsgWorker
 
 	/// <summary>
 	/// A friendly PvP against a friend's character that the AI plays (nCharacterUnique -1 when the
-	/// friend has no current one): the village state machine goes on to the PvP ("PVP").
+	/// friend has no current one): the village state machine goes on to the PvP ("PVP"), which
+	/// loads the PvP scene.
 	/// </summary>
 	public void EnterAIPvP( long nAccountUnique, string szNickName, long nCharacterUnique )
 	{

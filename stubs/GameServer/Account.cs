@@ -137,5 +137,15 @@ namespace GameServer
 				return nCount;
 			}
 		}
+
+		// The account's friends (both sides list each other), the friends it has deleted
+		// (DELETE_FRIEND_LIST), its profile picture (a JPEG, PROFILE_CHANGE), the friends that have
+		// helped its gold tree since it was last reaped, and the accounts whose chat it blocks, each
+		// until when (DnDate seconds).
+		public List<long>				Friends = new List<long>();
+		public List<long>				DeletedFriends = new List<long>();
+		public byte[]					ProfilePicture = new byte[0];
+		public List<long>				GoldTreeHelpers = new List<long>();
+		public Dictionary<long, int>	ChatBlocks = new Dictionary<long, int>();
 	}
 }

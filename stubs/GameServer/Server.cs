@@ -37,8 +37,9 @@ namespace GameServer
 			m_kWebCommands.Add( new SystemCommands() );
 			m_kWebCommands.Add( new VillageCommands( State ) );
 			m_kWebCommands.Add( new GMCommands( State ) );
-			m_kWebCommands.Add( new PostCommands() );
+			m_kWebCommands.Add( new PostCommands( State ) );
 			m_kSocketCommands.Add( new GameServerCommands( State ) );
+			m_kSocketCommands.Add( new ChatCommands( State ) );
 		}
 
 		// Where each request and its answer are told (null: nowhere).

@@ -127,5 +127,18 @@ namespace GameServer
 
 		// The IDs of the accounts that are made GMs (GO level GM_COMMANDER) when they are created.
 		public List<string> GMAccountIDs = new List<string>();
+
+		// The gold tree of a village: the friends it takes (the "goldmushroom" row's _SlotCount), the
+		// gold its owner reaps (_OwnReward) and each helper's share (_OtherReward).
+		public int GoldTreeSlotCount = 2;
+		public long GoldTreeOwnReward = 3000;
+		public long GoldTreeOtherReward = 500;
+
+		// The largest profile picture kept.
+		public int MaxProfilePictureBytes = 24000;
+
+		// The chat channels (1 to this; a player starts in 1) and how many players one holds.
+		public int ChatChannelCount = 10;
+		public int ChatChannelCapacity = 100;
 	}
 }

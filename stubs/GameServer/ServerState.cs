@@ -444,5 +444,38 @@ namespace GameServer
 			}
 			return true;
 		}
+
+		//================================================================================//
+		//	Post																		  //
+		//================================================================================//
+
+		private long m_nNextPostID = 1;
+
+		// Puts the letter in the account's post box with a number of its own, sent now unless it
+		// says when.
+		public PostMail SendMail( Account kReceiver, PostMail kMail )
+		{
+			lock( SyncRoot )
+			{
+				kMail.PostID = m_nNextPostID++;
+				if( kMail.SendTime == 0 )
+					kMail.SendTime = Now;
+				kReceiver.Mails.Add( kMail );
+				return kMail;
+			}
+		}
+
+		// Gives a number to each letter of the box that came without one.
+		public void NumberMails( Account kAccount )
+		{
+			lock( SyncRoot )
+			{
+				foreach( PostMail kMail in kAccount.Mails )
+				{
+					if( kMail.PostID == 0 )
+						kMail.PostID = m_nNextPostID++;
+				}
+			}
+		}
 	}
 }

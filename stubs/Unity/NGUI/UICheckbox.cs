@@ -1,6 +1,7 @@
 // Replacement for NGUI's UICheckbox (NGUI 2.x API, with this game's additions StartCheck, InitCheck
-// and CheckGroup): a checkbox or radio button toggled by clicks. A change sets the static current,
-// calls onStateChange and sends functionName with the new state to eventReceiver (its own object
+// and CheckGroup): a checkbox or radio button toggled by clicks. A change sets the static current
+// (which stays the last box announced, as the game's screens read it after the click), calls
+// onStateChange and sends functionName with the new state to eventReceiver (its own object
 // when that is null). Checking a box of a radio group (radioButtonRoot) unchecks the other boxes
 // under the root; a checked radio box cannot be unchecked by itself unless optionCanBeNone. A box
 // takes its starting state (startsChecked) quietly.
@@ -10,7 +11,7 @@ public class UICheckbox : MonoBehaviour
 {
 	public delegate void OnStateChange(bool state);
 
-	/// <summary>The checkbox whose change is being announced, while its receivers run.</summary>
+	/// <summary>The checkbox whose change was announced last.</summary>
 	public static UICheckbox current;
 
 	public UISprite checkSprite;
@@ -121,14 +122,12 @@ public class UICheckbox : MonoBehaviour
 		mChecked = state;
 		ShowState();
 
-		UICheckbox previous = current;
 		current = this;
 		if (onStateChange != null)
 			onStateChange(state);
 		GameObject receiver = eventReceiver != null ? eventReceiver : gameObject;
 		if (!string.IsNullOrEmpty(functionName))
 			receiver.SendMessage(functionName, state, SendMessageOptions.DontRequireReceiver);
-		current = previous;
 	}
 
 	void ShowState()

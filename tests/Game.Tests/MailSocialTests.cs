@@ -1,0 +1,630 @@
+using System;
+using System.Collections.Generic;
+using System.Net.Http;
+using System.Net.Sockets;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Mail (H1 read, take and delete; H2 answer), friends (I1 lists, requests, removal; I2 search;
+/// I3 friendship PvP), the gold mushroom (I4), the profile picture (I5), the hired party row (I6)
+/// and the chat (I7). The other player is a raw client of the stand-in (RawClient), made of the
+/// game's own packet classes and converter, since the game runs once per process.
+/// </summary>
+public class MailSocialTests
+{
+	const int SUCCESS = (int)DnProtocol.eResult.SUCCESS;
+
+	static GameServer.ServerState State
+	{
+		get { return GameSession.Server.State; }
+	}
+
+	/// <summary>
+	/// The other player: logs in on the stand-in's web (LOGIN) and, for the chat, on its socket
+	/// (GS_LOGIN), sends requests and keeps what the socket brings.
+	/// </summary>
+	sealed class RawClient : IDisposable
+	{
+		static readonly HttpClient s_Http = new HttpClient();
+
+		public GameServer.Account Account;
+		byte[] m_Key = new byte[GameServer.Session.KEY_SIZE];
+		TcpClient m_kTcp;
+		readonly List<PacketHelper> m_listReceived = new List<PacketHelper>();
+
+		public static RawClient LogIn( GameServer.Account account, bool bSocket = false )
+		{
+			RawClient client = new RawClient();
+			client.Account = account;
+			DnReqLoginLogin req = new DnReqLoginLogin( account.ID, account.Password, 1 );
+			req.m_nGameVersion = GameDefine.GetVersionCode();
+			DnResLoginLogin login = client.Web<DnResLoginLogin>( DnProtocol.eMainCommand.Login, (byte)DnProtocol.eSubCommand_Login.LOGIN, req );
+			Assert.Equal( SUCCESS, login.m_nResult );
+			Array.Copy( login.m_bytSessionKey, client.m_Key, client.m_Key.Length );
+			if( bSocket )
+				client.Connect( login.m_nGSPort );
+			return client;
+		}
+
+		// A web request and its reply.
+		public T Web<T>( DnProtocol.eMainCommand eMain, byte nSub, params object[] body )
+		{
+			byte[] payload = body.Length > 0 ? Singleton<PmPacketConverter>.Instance.PacketToBytes( body ) : new byte[0];
+			byte[] datas = new byte[m_Key.Length + payload.Length];
+			m_Key.CopyTo( datas, 0 );
+			payload.CopyTo( datas, m_Key.Length );
+			FormUrlEncodedContent form = new FormUrlEncodedContent( new Dictionary<string, string>
+			{
+				{ "MainCmd", ( (byte)eMain ).ToString() },
+				{ "SubCmd", nSub.ToString() },
+				{ "Datas", HexConverter.BytesToString( datas ) },
+			} );
+			byte[] bytes = s_Http.PostAsync( "http://" + GameSession.Server.WebUrl + "/default.aspx", form ).Result.Content.ReadAsByteArrayAsync().Result;
+			PacketHelper helper = new PacketHelper();
+			helper.ReSet( bytes, 0, new PacketHeader( bytes, 0 ) );
+			return helper.GetPacket<T>();
+		}
+
+		public T Social<T>( DnProtocol.eSubCommand_Social eSub, params object[] body )
+		{
+			return Web<T>( DnProtocol.eMainCommand.Social, (byte)eSub, body );
+		}
+
+		void Connect( int nPort )
+		{
+			m_kTcp = new TcpClient( "127.0.0.1", nPort );
+			Thread reader = new Thread( _Read );
+			reader.IsBackground = true;
+			reader.Start();
+
+			DnReqLoginGS_Login req = new DnReqLoginGS_Login();
+			req.m_nAccountUnique = Account.AccountUnique;
+			req.m_bytSessionKey = m_Key;
+			Send( DnProtocol.eMainCommand.Login, (byte)DnProtocol.eSubCommand_Login.GS_LOGIN, req );
+			Assert.Equal( SUCCESS, WaitFor<DnResLoginGS_Login>( DnProtocol.eMainCommand.Login, (byte)DnProtocol.eSubCommand_Login.GS_LOGIN ).m_nResult );
+		}
+
+		public void Send( DnProtocol.eMainCommand eMain, byte nSub, params object[] body )
+		{
+			byte[] packet = GameServer.CommandTable.MakePacket( (byte)eMain, nSub, body );
+			m_kTcp.GetStream().Write( packet, 0, packet.Length );
+		}
+
+		public void SendGameServer( DnProtocol.eSubCommand_GameServer eSub, params object[] body )
+		{
+			Send( DnProtocol.eMainCommand.GameServer, (byte)eSub, body );
+		}
+
+		// The first packet of that command that came on the socket and is not taken yet (the game
+		// runs meanwhile); it is taken.
+		public T WaitFor<T>( DnProtocol.eMainCommand eMain, byte nSub )
+		{
+			PacketHelper found = null;
+			GameSession.StepUntil( () => ( found = _Take( eMain, nSub ) ) != null, 600 );
+			return found.GetPacket<T>();
+		}
+
+		// The packets of that command that came and are not taken yet.
+		public int Count( DnProtocol.eMainCommand eMain, byte nSub )
+		{
+			lock( m_listReceived )
+				return m_listReceived.FindAll( p => p.m_packetHeader.m_nMainCommand == (byte)eMain && p.m_packetHeader.m_nSubCommand == nSub ).Count;
+		}
+
+		PacketHelper _Take( DnProtocol.eMainCommand eMain, byte nSub )
+		{
+			lock( m_listReceived )
+			{
+				PacketHelper found = m_listReceived.Find( p => p.m_packetHeader.m_nMainCommand == (byte)eMain && p.m_packetHeader.m_nSubCommand == nSub );
+				m_listReceived.Remove( found );
+				return found;
+			}
+		}
+
+		void _Read()
+		{
+			try
+			{
+				NetworkStream stream = m_kTcp.GetStream();
+				while( true )
+				{
+					byte[] size = _ReadExactly( stream, 2 );
+					byte[] packet = new byte[BitConverter.ToInt16( size, 0 )];
+					size.CopyTo( packet, 0 );
+					_ReadExactly( stream, packet.Length - 2 ).CopyTo( packet, 2 );
+					PacketHelper helper = new PacketHelper();
+					helper.ReSet( packet, 0, new PacketHeader( packet, 0 ) );
+					lock( m_listReceived )
+						m_listReceived.Add( helper );
+				}
+			}
+			catch( Exception )
+			{
+			}
+		}
+
+		static byte[] _ReadExactly( NetworkStream stream, int nCount )
+		{
+			byte[] bytes = new byte[nCount];
+			for( int nRead = 0; nRead < nCount; )
+			{
+				int n = stream.Read( bytes, nRead, nCount - nRead );
+				if( n <= 0 )
+					throw new System.IO.EndOfStreamException();
+				nRead += n;
+			}
+			return bytes;
+		}
+
+		public void Dispose()
+		{
+			if( m_kTcp != null )
+				m_kTcp.Close();
+		}
+	}
+
+	// Another account with a nickname, whose password is its ID.
+	static GameServer.Account OtherAccount( params byte[] classes )
+	{
+		string id = GameSession.NewId( "soc" );
+		GameServer.Account account = State.CreateAccount( id, id, GameSession.NewId( "So" ) );
+		foreach( byte classID in classes )
+			State.CreateCharacter( account, classID );
+		return account;
+	}
+
+	static void MakeFriends( GameServer.Account a, GameServer.Account b )
+	{
+		a.Friends.Add( b.AccountUnique );
+		b.Friends.Add( a.AccountUnique );
+	}
+
+	static GameServer.PostMail Mail( long nSender, string strSender, string strText, int nSendTime )
+	{
+		GameServer.PostMail mail = new GameServer.PostMail();
+		mail.PostType = (byte)( nSender != 0 ? DnPost.ePOST_TYPE.NORMAL : DnPost.ePOST_TYPE.SYSTEM );
+		mail.Category = mail.PostType;
+		mail.SenderAccountUnique = nSender;
+		mail.SenderNickName = strSender;
+		mail.Message = strText;
+		mail.SendTime = nSendTime;
+		return mail;
+	}
+
+	const string POST_LIST = "PostUI/List/Grid/";
+	const string FRIENDS = "FriendListUI/_FriendBaseRoot/DraggablePanel/UIGrid/";
+
+	static void OpenMailbox( int nPosts )
+	{
+		GameSession.Click( "HUD_GoldCash/Button_Mail" );
+		GameSession.StepUntil( () => GameSession.IsShown( "PostUI/CountLabel" ) && GameSession.LabelText( "PostUI/CountLabel" ) == nPosts + "/" + nPosts );
+		GameSession.Step( 3 );
+	}
+
+	static void CloseMailbox()
+	{
+		GameSession.Click( "PostUI/Button_Back" );
+		GameSession.Step( 5 );
+	}
+
+	// Opens the detail of the row and waits for it to show the post.
+	static void OpenPost( int nRow )
+	{
+		GameSession.Click( POST_LIST + string.Format( "Post_{0:D4}", nRow ) );
+		GameSession.StepUntil( () => GameSession.IsShown( "PostDetailInfoUI/Label_Time" ) && GameSession.LabelText( "PostDetailInfoUI/Label_Time" ).Length > 0 );
+	}
+
+	static void OpenFriends()
+	{
+		GameSession.Click( "HUD_LobbyUI_Bottom/Button_Friend" );
+		GameSession.Step( 5 );
+	}
+
+	static void CloseFriends()
+	{
+		GameSession.DismissBoxes();
+		GameSession.Click( "FriendListUI/Button_Close" );
+		GameSession.Step( 5 );
+	}
+
+	// The rows of the friend screen's list, by account.
+	static string FriendRow( GameServer.Account account, long nOffset = 0 )
+	{
+		return FRIENDS + ( account.AccountUnique + nOffset ).ToString( "D10" );
+	}
+
+	static bool ChatLogHas( string strLine )
+	{
+		foreach( UILabel label in UnityEngine.Object.FindObjectsOfType<UILabel>() )
+		{
+			if( label.gameObject.activeInHierarchy && label.text == strLine && label.transform.parent != null && label.transform.parent.GetComponent<ChatLogItem>() != null )
+				return true;
+		}
+		return false;
+	}
+
+	// A player in the village whose game-server socket is logged in.
+	static GameServer.Account InVillageOnSocket()
+	{
+		GameServer.Account account = GameSession.InVillage( 1 );
+		GameSession.StepUntil( () => State.FindSessionOf( account ) != null && State.FindSessionOf( account ).Connection != null );
+		return account;
+	}
+
+	//================================================================================//
+	//	Mail																		  //
+	//================================================================================//
+
+	[Fact]
+	public void TheMailbox_ShowsThePosts_TakesWhatOneHoldsOnce_AndDeletesOne()
+	{
+		GameServer.Account account = GameSession.InVillage( 1 );
+		long nGold = account.Gold;
+		int nNow = GameServer.ServerState.Now;
+		GameServer.PostMail gold = Mail( 0, string.Empty, "A reward", nNow - 30 );
+		gold.IncludeType = (byte)DnPost.eINCLUDE_TYPE.GOLD;
+		gold.Gold = 500;
+		GameServer.PostMail item = Mail( 0, string.Empty, "An item", nNow - 60 );
+		item.IncludeType = (byte)DnPost.eINCLUDE_TYPE.ITEM;
+		item.Item.ItemID = 90001;
+		item.Item.Count = 3;
+		State.SendMail( account, gold );
+		State.SendMail( account, item );
+		State.SendMail( account, Mail( 0, string.Empty, "Just words", nNow - 90 ) );
+
+		OpenMailbox( 3 );
+		Assert.Equal( "A reward", GameSession.LabelText( POST_LIST + "Post_0000/Label_Text" ) );
+		Assert.Equal( "Just words", GameSession.LabelText( POST_LIST + "Post_0002/Label_Text" ) );
+		Assert.Equal( 0, Task<PostTask>.Instance.newPostCount );
+
+		// The gold comes into the wallet, on both sides; the post shows it as taken.
+		OpenPost( 0 );
+		Assert.Equal( "500", GameSession.LabelText( "PostDetailInfoUI/Item_root/Label_ItemCount" ) );
+		GameSession.Click( "PostDetailInfoUI/Button_Rewards" );
+		GameSession.StepUntil( () => Task<PlayerTask>.Instance.Inventory.Gold == nGold + 500 );
+		GameSession.Step( 3 );
+		Assert.Equal( nGold + 500, account.Gold );
+		Assert.True( GameSession.IsShown( "PostDetailInfoUI/NotItem_Root" ) );
+		Assert.False( GameSession.IsShown( "PostDetailInfoUI/Button_Rewards" ) );
+
+		// Taking everything takes the item, and the gold no second time.
+		GameSession.Click( "PostUI/Button_AllTake" );
+		GameSession.StepUntil( () => Task<PlayerTask>.Instance.Inventory.GetList().Exists( i => i.m_nClassID == 90001 ) );
+		Assert.Equal( nGold + 500, account.Gold );
+		Assert.Single( account.Inventory.FindAll( i => i.ItemID == 90001 && i.Count == 3 ) );
+
+		// A deleted post leaves the box.
+		OpenPost( 2 );
+		GameSession.Click( "PostDetailInfoUI/Button_Delete" );
+		GameSession.StepUntil( () => GameSession.LabelText( "PostUI/CountLabel" ) == "2/2" );
+		Assert.Equal( 2, account.Mails.Count );
+		Assert.DoesNotContain( account.Mails, m => m.Message == "Just words" );
+		Assert.False( GameSession.IsShown( "PostDetailInfoUI" ) );
+		CloseMailbox();
+	}
+
+	[Fact]
+	public void AnAnswer_ReachesTheSendersMailbox_AndAnEmptyOneIsNotSent()
+	{
+		GameServer.Account other = OtherAccount( 2 );
+		GameServer.Account account = GameSession.InVillage( 1 );
+
+		// The other player writes first (an answer to a post the other got).
+		using( RawClient client = RawClient.LogIn( other ) )
+		{
+			DnReqSystemPostSend req = new DnReqSystemPostSend();
+			req.m_nReceiverAccountUnique = account.AccountUnique;
+			req.SetMessage( "Hello there" );
+			Assert.Equal( SUCCESS, client.Web<DnResSystemPostSend>( DnProtocol.eMainCommand.System, (byte)DnProtocol.eSubCommand_System.POST_SEND, req ).m_nResult );
+		}
+
+		OpenMailbox( 1 );
+		OpenPost( 0 );
+		Assert.Equal( "From: " + other.NickName, GameSession.LabelText( "PostDetailInfoUI/Label_Sender" ) );
+		GameSession.Click( "PostDetailInfoUI/Button_Answer" );
+		Assert.Equal( "To: " + other.NickName, GameSession.LabelText( "PostRewardUI/Label_Sender" ) );
+
+		// Nothing written: nothing goes.
+		GameSession.Click( "PostRewardUI/Btn_Reward" );
+		GameSession.Step( 10 );
+		Assert.Empty( other.Mails );
+		Assert.True( GameSession.IsShown( "PostRewardUI/Btn_Reward" ) );
+
+		GameSession.Type( "PostRewardUI/Input_Message", "Thanks, friend" );
+		GameSession.Click( "PostRewardUI/Btn_Reward" );
+		GameSession.StepUntil( () => other.Mails.Count == 1 );
+		Assert.Equal( "Thanks, friend", other.Mails[0].Message );
+		Assert.Equal( account.AccountUnique, other.Mails[0].SenderAccountUnique );
+		Assert.False( GameSession.IsShown( "PostRewardUI/Btn_Reward" ) );
+		CloseMailbox();
+	}
+
+	//================================================================================//
+	//	Friends																		  //
+	//================================================================================//
+
+	[Fact]
+	public void AFriendRequest_AcceptedOnOneAccount_ShowsOnBoth_AndARemovedFriendLeavesBoth()
+	{
+		GameServer.Account first = OtherAccount( 2 );
+		GameServer.Account second = OtherAccount( 3 );
+		string id = GameSession.NewId( "fr" );
+		GameServer.Account account = State.CreateAccount( id, id, GameSession.NewId( "Fr" ) );
+		State.CreateCharacter( account, 1 );
+
+		// Two players ask to be friends.
+		foreach( GameServer.Account other in new[] { first, second } )
+		{
+			DnReqSocialFriendAdd req = new DnReqSocialFriendAdd();
+			req.m_nAddAccountUnique = account.AccountUnique;
+			Assert.Equal( (byte)SocialTask.eSocialState.Request, RawClient.LogIn( other ).Social<DnResSocialFriendAdd>( DnProtocol.eSubCommand_Social.FRIEND_ADD, req ).m_nFriendStste );
+		}
+
+		GameSession.LogIn( id, id );
+		GameSession.StepUntil( () => Application.loadedLevelName == "VillageScene" && GameSession.IsShown( "HUD_LobbyUI_Bottom/FriendNewMark" ) );
+
+		// No friends yet: the screen says so and turns to the recommendations.
+		OpenFriends();
+		GameSession.StepUntil( () => GameSession.IsShown( "MessageBoxUI/Panel" ) );
+		GameSession.Click( "MessageBoxUI/Panel/Button_OK" );
+
+		GameSession.Click( "FriendListUI/Checkboxes/Checkbox_FriendFollower" );
+		GameSession.StepUntil( () => GameSession.IsShown( FriendRow( second, 1000000 ) + "/Label_Name" ) && GameSession.LabelText( FriendRow( second, 1000000 ) + "/Label_Name" ) == second.NickName );
+		Assert.True( GameSession.IsShown( FriendRow( first, 1000000 ) ) );
+		GameSession.Click( FriendRow( first, 1000000 ) + "/btn_Plus" );
+		GameSession.Click( "MessageBoxUI/Panel/Button_OK" );
+		GameSession.StepUntil( () => account.Friends.Contains( first.AccountUnique ) );
+		// The tab shows the requests again: the other's alone.
+		GameSession.StepUntil( () => !GameSession.IsShown( FriendRow( first, 1000000 ) ) && GameSession.IsShown( FriendRow( second, 1000000 ) ) );
+		Assert.Contains( account.AccountUnique, first.Friends );
+		Assert.DoesNotContain( first.AccountUnique, account.Followers );
+
+		// The other side lists the player too.
+		DnResSocialFriendList theirs = RawClient.LogIn( first ).Social<DnResSocialFriendList>( DnProtocol.eSubCommand_Social.FRIEND_LIST, new DnReqSocialFriendList() );
+		Assert.Equal( account.AccountUnique, Assert.Single( theirs.m_kInfoNet ).m_nAccountUnique );
+
+		GameSession.Click( "FriendListUI/Checkboxes/Checkbox_FriendList" );
+		GameSession.StepUntil( () => GameSession.IsShown( FriendRow( first ) + "/Label_Name" ) && GameSession.LabelText( FriendRow( first ) + "/Label_Name" ) == first.NickName );
+		Assert.StartsWith( "Friends 1/", GameSession.LabelText( "FriendListUI/Label_FriendCount" ) );
+
+		// Removing the friend: asked, then gone from both lists.
+		GameSession.Step( 5 );
+		GameSession.Click( FriendRow( first ) + "/btn_Delete" );
+		Assert.Equal( "Do you want to delete " + first.NickName + " from your friends?", GameSession.LabelText( "Friend_MessageBox/Message" ) );
+		GameSession.Click( "Friend_MessageBox/Button" );
+		GameSession.StepUntil( () => !account.Friends.Contains( first.AccountUnique ) && GameSession.IsShown( "MessageBoxUI/Panel" ) );
+		Assert.DoesNotContain( account.AccountUnique, first.Friends );
+		Assert.Equal( 1, account.FriendDeleteCount );
+		CloseFriends();
+	}
+
+	[Fact]
+	public void AFullFriendList_TakesNoOneMore()
+	{
+		GameServer.Account friend = OtherAccount( 2 );
+		GameServer.Account asking = OtherAccount( 2 );
+		string id = GameSession.NewId( "fu" );
+		GameServer.Account account = State.CreateAccount( id, id, GameSession.NewId( "Fu" ) );
+		State.CreateCharacter( account, 1 );
+		account.MaxFriend = 1;
+		MakeFriends( account, friend );
+		asking.Followers.Add( account.AccountUnique );
+		account.Followers.Add( asking.AccountUnique );
+
+		GameSession.LogIn( id, id );
+		GameSession.StepUntil( () => Application.loadedLevelName == "VillageScene" && GameSession.IsShown( "HUD_LobbyUI_Bottom/Button_Friend" ) );
+		OpenFriends();
+		GameSession.Click( "FriendListUI/Checkboxes/Checkbox_FriendFollower" );
+		GameSession.StepUntil( () => GameSession.IsShown( FriendRow( asking, 1000000 ) + "/btn_Plus" ) );
+		GameSession.Click( FriendRow( asking, 1000000 ) + "/btn_Plus" );
+
+		Assert.Equal( "Your friend list is full.", GameSession.LabelText( "MessageBoxUI/Panel/Message" ) );
+		GameSession.Click( "MessageBoxUI/Panel/Button_OK" );
+		GameSession.Step( 10 );
+		Assert.Equal( new[] { friend.AccountUnique }, account.Friends.ToArray() );
+		Assert.Contains( asking.AccountUnique, account.Followers );
+		CloseFriends();
+	}
+
+	[Fact]
+	public void TheSearch_FindsAnAccountByNickname_AndAnUnknownNameFindsNobody()
+	{
+		GameServer.Account other = OtherAccount( 3 );
+		GameServer.Account account = GameSession.InVillage( 1 );
+		OpenFriends();
+		GameSession.StepUntil( () => GameSession.IsShown( "MessageBoxUI/Panel" ) );
+		GameSession.Click( "MessageBoxUI/Panel/Button_OK" );
+		GameSession.StepUntil( () => GameSession.IsShown( "_FriendSearchRoot/Input" ) );
+
+		GameSession.Type( "_FriendSearchRoot/Input", "NoSuchName" );
+		GameSession.Click( "_FriendSearchRoot/Button_Search" );
+		GameSession.StepUntil( () => GameSession.IsShown( "MessageBoxUI/Panel/Message" ) );
+		Assert.Equal( "There is no account of that name.", GameSession.LabelText( "MessageBoxUI/Panel/Message" ) );
+		GameSession.Click( "MessageBoxUI/Panel/Button_OK" );
+		Assert.False( GameSession.IsShown( "_FriendSearchRoot/ResultRoot" ) );
+
+		GameSession.Type( "_FriendSearchRoot/Input", other.NickName );
+		GameSession.Click( "_FriendSearchRoot/Button_Search" );
+		GameSession.StepUntil( () => GameSession.IsShown( "ResultRoot/FriendItem/Label_Name" ) && GameSession.LabelText( "ResultRoot/FriendItem/Label_Name" ) == other.NickName );
+		GameSession.Click( "ResultRoot/FriendItem/btn_Plus" );
+		GameSession.Click( "MessageBoxUI/Panel/Button_OK" );
+		GameSession.StepUntil( () => other.Followers.Contains( account.AccountUnique ) );
+		CloseFriends();
+	}
+
+	[Fact]
+	public void AFriendlyPvP_GoesFromTheFriendsRowToThePvPScene()
+	{
+		GameServer.Account friend = OtherAccount( 4 );
+		string id = GameSession.NewId( "pv" );
+		GameServer.Account account = State.CreateAccount( id, id, GameSession.NewId( "Pv" ) );
+		State.CreateCharacter( account, 1 );
+		MakeFriends( account, friend );
+		GameSession.LogIn( id, id );
+		GameSession.StepUntil( () => Application.loadedLevelName == "VillageScene" && GameSession.IsShown( "HUD_LobbyUI_Bottom/Button_Friend" ) );
+
+		OpenFriends();
+		GameSession.StepUntil( () => GameSession.IsShown( FriendRow( friend ) ) );
+		GameSession.Click( FriendRow( friend ) );
+		// The row hides its PvP button; the test sends what the button sends.
+		GameHost.Find( FriendRow( friend ) ).SendMessage( "OnFriendshipPVP" );
+		GameSession.Step( 2 );
+		Assert.Equal( "Do you want to fight " + friend.NickName + "'s character?", GameSession.LabelText( "MessageBoxUI/Panel/Message" ) );
+		GameSession.Click( "MessageBoxUI/Panel/Button_OK" );
+
+		GameSession.StepUntil( () => Application.loadedLevelName == "PvPScene" );
+		Assert.Equal( friend.AccountUnique, Task<VillageTask>.Instance.AIPvPAccountUnique );
+		Assert.Equal( friend.CurrentCharacterUnique, Task<VillageTask>.Instance.AIPvPCharacterUnique );
+		Assert.False( Task<PvPTask>.Instance.isTagMatch );
+	}
+
+	//================================================================================//
+	//	Gold mushroom																  //
+	//================================================================================//
+
+	[Fact]
+	public void TheGoldMushroom_TakesTwoFriendsHelp_ThenIsReaped_AndEachHelperGetsItsShareByPost()
+	{
+		GameServer.Account first = OtherAccount( 2 );
+		GameServer.Account second = OtherAccount( 3 );
+		GameServer.Account stranger = OtherAccount( 3 );
+		string id = GameSession.NewId( "mu" );
+		GameServer.Account account = State.CreateAccount( id, id, GameSession.NewId( "Mu" ) );
+		State.CreateCharacter( account, 1 );
+		MakeFriends( account, first );
+		MakeFriends( account, second );
+
+		DnReqSocialGoldTreeHelp help = new DnReqSocialGoldTreeHelp();
+		help.m_nVillageAccountUnique = account.AccountUnique;
+		Assert.Equal( GameServer.SocialCommands.NOT_FRIEND, RawClient.LogIn( stranger ).Social<DnResSocialGoldTreeHelp>( DnProtocol.eSubCommand_Social.GOLD_TREE_HELP, help ).m_nResult );
+		foreach( GameServer.Account helper in new[] { first, second } )
+			Assert.Equal( SUCCESS, RawClient.LogIn( helper ).Social<DnResSocialGoldTreeHelp>( DnProtocol.eSubCommand_Social.GOLD_TREE_HELP, help ).m_nResult );
+		Assert.Equal( 2, account.Mails.Count );
+
+		// The village asks for its tree as the player comes in; the tree shows from the village.
+		GameSession.LogIn( id, id );
+		GameSession.StepUntil( () => Application.loadedLevelName == "VillageScene" && Task<SocialTask>.Instance.m_lstGoldTree.Count == 2 );
+		long nGold = Task<PlayerTask>.Instance.Inventory.Gold;
+		MushroomUI.Instance.Open();
+		GameSession.Step( 3 );
+		Assert.Equal( "Gold Mushroom of the village", GameSession.LabelText( "MushroomUI/Text_Title" ) );
+		Assert.True( GameSession.IsShown( "MushroomUI/Panel/Grid/" + first.AccountUnique.ToString( "D7" ) ) );
+
+		// A helper's slot shows the helper's account.
+		GameSession.Click( "MushroomUI/Panel/Grid/" + second.AccountUnique.ToString( "D7" ) );
+		GameSession.StepUntil( () => GameSession.IsShown( "MushroomFriendUI/Panel/Table/" + second.AccountUnique + "/Label_Name" ) );
+		GameSession.Click( "MushroomFriendUI/Button_OK" );
+
+		GameSession.Click( "MushroomUI/Btn_Reap" );
+		GameSession.StepUntil( () => Task<PlayerTask>.Instance.Inventory.Gold == nGold + 3000 );
+		Assert.False( GameSession.IsShown( "MushroomUI/Btn_Reap" ) );
+		Assert.Empty( account.GoldTreeHelpers );
+		foreach( GameServer.Account helper in new[] { first, second } )
+		{
+			GameServer.PostMail share = Assert.Single( helper.Mails );
+			Assert.Equal( account.AccountUnique, share.SenderAccountUnique );
+			Assert.Equal( 500, share.Gold );
+		}
+
+		// The helpers' letters are in the box, from them.
+		OpenMailbox( 2 );
+		Assert.Equal( second.NickName + " helped your gold mushroom.", GameSession.LabelText( POST_LIST + "Post_0000/Label_Text" ) );
+		CloseMailbox();
+	}
+
+	//================================================================================//
+	//	Profile picture, hired party											  //
+	//================================================================================//
+
+	[Fact]
+	public void AProfilePicture_GoesToTheServerAsAJpeg()
+	{
+		GameServer.Account account = GameSession.InVillage( 1 );
+		Texture2D texture = new Texture2D( 8, 8 );
+		Color[] pixels = new Color[64];
+		for( int i = 0; i < pixels.Length; ++i )
+			pixels[i] = new Color( i / 64f, 0.5f, 1f - i / 64f );
+		texture.SetPixels( pixels );
+
+		GameObject go = new GameObject( "PropertyFrame" );
+		go.AddComponent<DnPropertyFrame>().OnChangeProfileImage( "photo", texture );
+		GameSession.StepUntil( () => account.ProfilePicture.Length > 0 );
+		Assert.Equal( 0xFF, account.ProfilePicture[0] );
+		Assert.Equal( 0xD8, account.ProfilePicture[1] );
+		UnityEngine.Object.Destroy( go );
+	}
+
+	//================================================================================//
+	//	Chat																		  //
+	//================================================================================//
+
+	[Fact]
+	public void ChatLinesAndWhispers_GoBothWays_WithAProhibitedWordMasked()
+	{
+		GameServer.Account other = OtherAccount( 2 );
+		GameServer.Account account = InVillageOnSocket();
+		using( RawClient client = RawClient.LogIn( other, true ) )
+		{
+			Task<ChatTask>.Instance.SendChat( "oh shit, hello" );
+			DnResGameServerChat heard = client.WaitFor<DnResGameServerChat>( DnProtocol.eMainCommand.GameServer, (byte)DnProtocol.eSubCommand_GameServer.CHAT );
+			Assert.Equal( "oh ****, hello", NetworkUtility.CharToString( heard.m_szChat ) );
+			Assert.Equal( account.AccountUnique, heard.m_nSenderAccountUnique );
+			GameSession.StepUntil( () => ChatLogHas( account.NickName + ": oh ****, hello" ) );
+
+			client.SendGameServer( DnProtocol.eSubCommand_GameServer.CHAT, new DnResGameServerChat( 0, "", "hi back" ) );
+			GameSession.StepUntil( () => ChatLogHas( other.NickName + ": hi back" ) );
+			client.SendGameServer( DnProtocol.eSubCommand_GameServer.SEND_WHISPER, new DnReqSendWhisper( other.AccountUnique, other.NickName, account.NickName, "psst" ) );
+			GameSession.StepUntil( () => ChatLogHas( "[From " + other.NickName + "] psst" ) );
+
+			// The whisper button of the other's hero card whispers to its account.
+			CharacterInfo_PopUI popup = MonoSingleton<UIManager>.instance.OpenUI( UIList.CharacterInfo_PopUI ) as CharacterInfo_PopUI;
+			popup.SetInfoData( other.AccountUnique, other.CurrentCharacterUnique, false, true );
+			popup.SetWhisperDelegate( nick => Task<ChatTask>.Instance.SendWhisper( nick, "see you" ) );
+			GameSession.StepUntil( () => GameSession.LabelText( "CharacterInfo_PopUI/Info/userID" ) == other.NickName );
+			GameSession.Click( "CharacterInfo_PopUI/Button_Whisper" );
+			DnResGameServerWhisper whisper = client.WaitFor<DnResGameServerWhisper>( DnProtocol.eMainCommand.GameServer, (byte)DnProtocol.eSubCommand_GameServer.WHISPER );
+			Assert.Equal( "see you", whisper.Chat );
+			Assert.Equal( account.NickName, whisper.SenderNickName );
+			GameSession.StepUntil( () => ChatLogHas( "[To " + other.NickName + "] see you" ) );
+
+			Task<ChatTask>.Instance.SendWhisper( "NoSuchName", "anyone?" );
+			GameSession.StepUntil( () => ChatLogHas( "NoSuchName is not in the game." ) );
+		}
+	}
+
+	[Fact]
+	public void ABlockedAccount_AndAnotherChannel_AreNotHeard()
+	{
+		GameServer.Account other = OtherAccount( 2 );
+		GameServer.Account account = InVillageOnSocket();
+		using( RawClient client = RawClient.LogIn( other, true ) )
+		{
+			Task<ChatTask>.Instance.RequestChatBlock( other.AccountUnique, GameServer.ServerState.Now + 3600 );
+			GameSession.StepUntil( () => account.ChatBlocks.ContainsKey( other.AccountUnique ) );
+			client.SendGameServer( DnProtocol.eSubCommand_GameServer.CHAT, new DnResGameServerChat( 0, "", "you cannot hear me" ) );
+			client.WaitFor<DnResGameServerChat>( DnProtocol.eMainCommand.GameServer, (byte)DnProtocol.eSubCommand_GameServer.CHAT );
+			Task<ChatTask>.Instance.SendChat( "anyone there" );
+			GameSession.StepUntil( () => ChatLogHas( account.NickName + ": anyone there" ) );
+			Assert.False( ChatLogHas( other.NickName + ": you cannot hear me" ) );
+			client.WaitFor<DnResGameServerChat>( DnProtocol.eMainCommand.GameServer, (byte)DnProtocol.eSubCommand_GameServer.CHAT );
+
+			// In another channel the other does not hear the player, until the player moves there;
+			// a channel that does not exist keeps the player where it is.
+			DnReqGameServerMoveChatChannel move = new DnReqGameServerMoveChatChannel();
+			move.m_nRequestChatChannel = 2;
+			client.SendGameServer( DnProtocol.eSubCommand_GameServer.MOVE_CHAT_CHANNEL, move );
+			Assert.Equal( 2, client.WaitFor<DnResGameServerMoveChatChannel>( DnProtocol.eMainCommand.GameServer, (byte)DnProtocol.eSubCommand_GameServer.MOVE_CHAT_CHANNEL ).m_nResponseChatChannel );
+			Task<ChatTask>.Instance.SendChat( "channel one" );
+			GameSession.StepUntil( () => ChatLogHas( account.NickName + ": channel one" ) );
+			Task<ChatTask>.Instance.MoveChatChannel( 99 );
+			Task<ChatTask>.Instance.MoveChatChannel( 2 );
+			GameSession.StepUntil( () => ChatLogHas( "You are in chat channel 2." ) );
+			Assert.Equal( 2, Task<ChatTask>.Instance.chatChannel );
+			Task<ChatTask>.Instance.SendChat( "channel two" );
+			Assert.Equal( "channel two", NetworkUtility.CharToString( client.WaitFor<DnResGameServerChat>( DnProtocol.eMainCommand.GameServer, (byte)DnProtocol.eSubCommand_GameServer.CHAT ).m_szChat ) );
+			Assert.Equal( 0, client.Count( DnProtocol.eMainCommand.GameServer, (byte)DnProtocol.eSubCommand_GameServer.CHAT ) );
+		}
+	}
+}
