@@ -73,6 +73,13 @@ public class PostUI : GeneralUI
 		OnClose();
 	}
 
+	// The detail of the chosen row closes with the mailbox.
+	protected override void Close()
+	{
+		PostBoxUnSelect();
+		base.Close();
+	}
+
 	/// <summary>
 	/// Shows the posts as PostTask holds them.
 	/// </summary>

@@ -601,10 +601,7 @@ public class SocialTask : Task<SocialTask>, IDnNetMsg, IDnNetMsgWorker
 	private void OnResGoldTreeHelp( DnResSocialGoldTreeHelp kResponse )
 	{
 		if( kResponse.m_nResult != (int)DnProtocol.eResult.SUCCESS )
-		{
-			MessageBoxUI.Show( Singleton<UIStringMng>.Instance.GetStringFormat( 90008, kResponse.m_nResult ) );
 			return;
-		}
 
 		PlayerTask player = Task<PlayerTask>.Instance;
 		player.Inventory.SetGold( kResponse.m_nResultGold );

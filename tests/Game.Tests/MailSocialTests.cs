@@ -338,7 +338,10 @@ public class MailSocialTests
 		Assert.Equal( "Thanks, friend", other.Mails[0].Message );
 		Assert.Equal( account.AccountUnique, other.Mails[0].SenderAccountUnique );
 		Assert.False( GameSession.IsShown( "PostRewardUI/Btn_Reward" ) );
+
+		// The post's detail closes with the mailbox.
 		CloseMailbox();
+		Assert.False( GameSession.IsShown( "PostDetailInfoUI" ) );
 	}
 
 	//================================================================================//
@@ -554,6 +557,45 @@ public class MailSocialTests
 		Assert.Equal( 0xFF, account.ProfilePicture[0] );
 		Assert.Equal( 0xD8, account.ProfilePicture[1] );
 		UnityEngine.Object.Destroy( go );
+	}
+
+	[Fact]
+	public void AHiredPartyRow_ShowsItsMasterAndDungeon_MakesItsMembersKnown_AndIsChosen()
+	{
+		GameServer.Account master = OtherAccount( 2 );
+		GameServer.Account member = OtherAccount( 3 );
+		GameSession.InVillage( 1 );
+
+		SimpleDungeonInfoNet info = new SimpleDungeonInfoNet();
+		info.m_nDungeonTableID = 90001;
+		info.m_nPartyMasterUnique = master.CurrentCharacterUnique;
+		info.m_nDungeonStartTime = Singleton<PmNetworkManager>.Instance.NowDiffSeconds() - 120;
+		info.m_kPartyInfo = new SimpleDungeonPlayerInfoNet[2];
+		GameServer.Account[] party = { master, member };
+		for( int i = 0; i < party.Length; ++i )
+		{
+			info.m_kPartyInfo[i] = new SimpleDungeonPlayerInfoNet();
+			info.m_kPartyInfo[i].m_nAccountUnique = party[i].AccountUnique;
+			info.m_kPartyInfo[i].m_nCharacterUnique = party[i].CurrentCharacterUnique;
+			NetworkUtility.StringToChar( party[i].NickName, info.m_kPartyInfo[i].m_szNickName );
+		}
+
+		GameObject row = NGUITools.AddChild( Singleton<UIMng>.Instance.UserRoot, Singleton<EtResMng>.Instance.Load<GameObject>( "UI/HiredListItem" ) );
+		HiredListItem item = row.GetComponent<HiredListItem>();
+		item.SetData( info );
+		Assert.Equal( master.NickName, GameSession.LabelText( "HiredListItem(Clone)/Label_Name" ) );
+		Assert.Equal( "Green Jungle", GameSession.LabelText( "HiredListItem(Clone)/Label_Floor" ) );
+		Assert.Equal( "2min ago", GameSession.LabelText( "HiredListItem(Clone)/Label_Time" ) );
+		Assert.Equal( member.NickName, Task<SocialTask>.Instance.GetAccountInfo( member.AccountUnique ).nickName );
+
+		HiredListItem chosen = null;
+		Callback<HiredListItem> onSelect = kItem => chosen = kItem;
+		EtMessenger<HiredListItem>.AddListener( "OnSelectHiredItem", onSelect );
+		GameSession.Step( 2 );
+		GameSession.Click( "HiredListItem(Clone)" );
+		EtMessenger<HiredListItem>.RemoveListener( "OnSelectHiredItem", onSelect );
+		Assert.Same( item, chosen );
+		UnityEngine.Object.Destroy( row );
 	}
 
 	//================================================================================//
