@@ -526,7 +526,8 @@ public class SocialTask : Task<SocialTask>, IDnNetMsg, IDnNetMsgWorker
 		AccountInfo info = AddAccountInfo( kResponse.m_nAddAccountUnique, NetworkUtility.CharToString( kResponse.m_szNickName ).TrimEnd( '\0' ) );
 
 		// A request of an account that had asked first makes them friends at once.
-		if( _RemoveFromList( SocialType.Follower, kResponse.m_nAddAccountUnique ) | kResponse.m_nFriendStste == (byte)eSocialState.Friend )
+		bool bFollower = _RemoveFromList( SocialType.Follower, kResponse.m_nAddAccountUnique );
+		if( bFollower || kResponse.m_nFriendStste == (byte)eSocialState.Friend )
 		{
 			m_setRequested.Remove( kResponse.m_nAddAccountUnique );
 			_AddToList( SocialType.Following, info );
