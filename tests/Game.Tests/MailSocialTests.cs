@@ -302,7 +302,11 @@ public class MailSocialTests
 		Assert.Equal( 2, account.Mails.Count );
 		Assert.DoesNotContain( account.Mails, m => m.Message == "Just words" );
 		Assert.False( GameSession.IsShown( "PostDetailInfoUI" ) );
+
+		// A post's detail closes with the mailbox.
+		OpenPost( 0 );
 		CloseMailbox();
+		Assert.False( GameSession.IsShown( "PostDetailInfoUI" ) );
 	}
 
 	[Fact]
@@ -325,6 +329,7 @@ public class MailSocialTests
 		Assert.Equal( "From: " + other.NickName, GameSession.LabelText( "PostDetailInfoUI/Label_Sender" ) );
 		GameSession.Click( "PostDetailInfoUI/Button_Answer" );
 		Assert.Equal( "To: " + other.NickName, GameSession.LabelText( "PostRewardUI/Label_Sender" ) );
+		Assert.False( GameSession.IsShown( "PostDetailInfoUI" ) );
 
 		// Nothing written: nothing goes.
 		GameSession.Click( "PostRewardUI/Btn_Reward" );
@@ -339,9 +344,7 @@ public class MailSocialTests
 		Assert.Equal( account.AccountUnique, other.Mails[0].SenderAccountUnique );
 		Assert.False( GameSession.IsShown( "PostRewardUI/Btn_Reward" ) );
 
-		// The post's detail closes with the mailbox.
 		CloseMailbox();
-		Assert.False( GameSession.IsShown( "PostDetailInfoUI" ) );
 	}
 
 	//================================================================================//
