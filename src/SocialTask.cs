@@ -88,8 +88,6 @@ public class SocialTask : Task<SocialTask>, IDnNetMsg, IDnNetMsgWorker
 	/// </summary>
 	public List<long> m_lstGoldTree = new List<long>();
 	private int m_nGoldTreeVillageLevel = 0;
-	// The village whose gold tree the player helped last.
-	private long m_nGoldTreeHelpVillage = 0;
 
 	private Dictionary<long, AccountInfo> m_dicAccount = new Dictionary<long, AccountInfo>();
 	private Dictionary<SocialType, List<AccountInfo>> m_dicList = new Dictionary<SocialType, List<AccountInfo>>();
@@ -412,18 +410,6 @@ public class SocialTask : Task<SocialTask>, IDnNetMsg, IDnNetMsgWorker
 		Singleton<PmNetworkManager>.Instance.SendWebPacketSocial( DnProtocol.eSubCommand_Social.GOLD_TREE_TAKE );
 	}
 
-	/// <summary>
-	/// Helps the gold tree of a friend's village (its owner and its level as the player sees it).
-	/// </summary>
-	public void RequestGoldTreeHelp( long nVillageAccountUnique, byte nVillageLevel )
-	{
-		DnReqSocialGoldTreeHelp req = new DnReqSocialGoldTreeHelp();
-		req.m_nVillageAccountUnique = nVillageAccountUnique;
-		req.m_nCurrentVillageLevel = nVillageLevel;
-		m_nGoldTreeHelpVillage = nVillageAccountUnique;
-		Singleton<PmNetworkManager>.Instance.SendWebPacketSocial( DnProtocol.eSubCommand_Social.GOLD_TREE_HELP, req );
-	}
-
 	// ---------------------------------------------------------------------------------------
 	// Gold tree
 
@@ -594,20 +580,6 @@ public class SocialTask : Task<SocialTask>, IDnNetMsg, IDnNetMsgWorker
 
 		if( MushroomUI.Instance != null && DnGUITools.IsActive( MushroomUI.Instance.gameObject ) )
 			MushroomUI.Instance.RefreshFriendList();
-	}
-
-	// The player has a slot of the friend's tree now (the tree is asked for again), and the
-	// wallet as the server tells it.
-	[DnRPC_Social( DnProtocol.eSubCommand_Social.GOLD_TREE_HELP )]
-	private void OnResGoldTreeHelp( DnResSocialGoldTreeHelp kResponse )
-	{
-		if( kResponse.m_nResult != (int)DnProtocol.eResult.SUCCESS )
-			return;
-
-		PlayerTask player = Task<PlayerTask>.Instance;
-		player.Inventory.SetGold( kResponse.m_nResultGold );
-		player.Inventory.SetCash( player.Inventory.ChargeCash, kResponse.m_nResultCash );
-		RequestGoldTreeInfo( m_nGoldTreeHelpVillage );
 	}
 
 	[DnRPC_Social( DnProtocol.eSubCommand_Social.GOLD_TREE_TAKE )]
