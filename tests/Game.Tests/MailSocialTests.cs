@@ -306,7 +306,7 @@ public class MailSocialTests
 		// A post's detail closes with the mailbox.
 		OpenPost( 0 );
 		CloseMailbox();
-		Assert.False( GameSession.IsShown( "PostDetailInfoUI" ) );
+		GameSession.StepUntil( () => !GameSession.IsShown( "PostDetailInfoUI" ) && !MonoSingleton<UIManager>.instance.IsActiveUI( UIList.PostUI ) );
 	}
 
 	[Fact]
