@@ -308,7 +308,10 @@ internal class PostDetaulInfoUI : MonoBehaviour
 
 	private void OnClose()
 	{
-		FarmBaseUI.Instance.PostBoxUnSelect();
+		if (PostUI._IS_INSTANCED && PostUI.Instance.gameObject.activeSelf)
+			PostUI.Instance.PostBoxUnSelect();
+		else if (FarmBaseUI.Instance != null)
+			FarmBaseUI.Instance.PostBoxUnSelect();
 	}
 
 	private void OnAnswer()

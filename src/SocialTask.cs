@@ -512,8 +512,10 @@ public class SocialTask : Task<SocialTask>, IDnNetMsg, IDnNetMsgWorker
 		AccountInfo info = AddAccountInfo( kResponse.m_nAddAccountUnique, NetworkUtility.CharToString( kResponse.m_szNickName ).TrimEnd( '\0' ) );
 
 		// A request of an account that had asked first makes them friends at once.
-		if( _RemoveFromList( SocialType.Follower, kResponse.m_nAddAccountUnique ) )
+		bool bFollower = _RemoveFromList( SocialType.Follower, kResponse.m_nAddAccountUnique );
+		if( bFollower || kResponse.m_nFriendStste == (byte)eSocialState.Friend )
 		{
+			m_setRequested.Remove( kResponse.m_nAddAccountUnique );
 			_AddToList( SocialType.Following, info );
 			info.socialState = eSocialState.Friend;
 		}
@@ -575,6 +577,9 @@ public class SocialTask : Task<SocialTask>, IDnNetMsg, IDnNetMsgWorker
 		m_nGoldTreeVillageLevel = kResponse.m_nVillageLevel;
 		m_lstGoldTree.Clear();
 		m_lstGoldTree.AddRange( kResponse.m_nHelper );
+
+		if( MushroomUI.Instance != null && DnGUITools.IsActive( MushroomUI.Instance.gameObject ) )
+			MushroomUI.Instance.RefreshFriendList();
 	}
 
 	[DnRPC_Social( DnProtocol.eSubCommand_Social.GOLD_TREE_TAKE )]

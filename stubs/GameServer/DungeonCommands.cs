@@ -85,16 +85,10 @@ namespace GameServer
 			return kClear != null && kClear.m_nClearRank > 0;
 		}
 
-		// The accounts whose friend the account asked to be.
+		// The account's friends (SocialCommands keeps the list).
 		private List<Account> Following( Account kAccount )
 		{
-			List<Account> list = new List<Account>();
-			foreach( Account kOther in m_kState.Accounts )
-			{
-				if( kOther.Followers.Contains( kAccount.AccountUnique ) )
-					list.Add( kOther );
-			}
-			return list;
+			return m_kState.Accounts.FindAll( a => kAccount.Friends.Contains( a.AccountUnique ) );
 		}
 
 		[DnRPC_System( DnProtocol.eSubCommand_System.MAKE_DUNGEON )]
@@ -259,12 +253,12 @@ namespace GameServer
 
 			if( kStage._FixedDropID > 0 && Row<THitem>( "item", kStage._FixedDropID ) != null )
 			{
-				DnPost kPost = _Post( kAccount, DnPost.ePOST_TYPE.DUNGEON_IMMEDIATE_CLEAR );
-				kPost.m_nIncludeType = (byte)DnPost.eINCLUDE_TYPE.ITEM;
-				kPost.m_kItemNet.SerialID = m_kState.NextRandom();
-				kPost.m_kItemNet.ItemID = kStage._FixedDropID;
-				kPost.m_kItemNet.Count = 1;
-				kResponse.m_kBonusItems = new DnItemNet[] { kPost.m_kItemNet };
+				PostMail kPost = _Post( kAccount, DnPost.ePOST_TYPE.DUNGEON_IMMEDIATE_CLEAR );
+				kPost.IncludeType = (byte)DnPost.eINCLUDE_TYPE.ITEM;
+				kPost.Item.SerialID = m_kState.NextRandom();
+				kPost.Item.ItemID = kStage._FixedDropID;
+				kPost.Item.Count = 1;
+				kResponse.m_kBonusItems = new DnItemNet[] { kPost.Item };
 			}
 
 			kResponse.m_nResult = ResultCode.SUCCESS;
@@ -294,15 +288,12 @@ namespace GameServer
 		}
 
 		// A new letter of the system in the account's post box.
-		private static DnPost _Post( Account kAccount, DnPost.ePOST_TYPE eType )
+		private PostMail _Post( Account kAccount, DnPost.ePOST_TYPE eType )
 		{
 			PostMail kMail = new PostMail();
 			kMail.Category = (byte)eType;
-			kMail.SendTime = ServerState.Now;
-			kMail.Post.m_nPostType = (byte)eType;
-			kMail.Post.m_nSendTime = kMail.SendTime;
-			kAccount.Mails.Add( kMail );
-			return kMail.Post;
+			kMail.PostType = (byte)eType;
+			return m_kState.SendMail( kAccount, kMail );
 		}
 
 		/// <summary>
@@ -363,19 +354,19 @@ namespace GameServer
 			}
 			kTaken.m_bReward[nIndex - 1] = true;
 
-			DnPost kPost = _Post( kAccount, DnPost.ePOST_TYPE.THEME_REWARD );
+			PostMail kPost = _Post( kAccount, DnPost.ePOST_TYPE.THEME_REWARD );
 			int nAmount = arrAmount[nIndex - 1];
 			switch( (WealthType)arrType[nIndex - 1] )
 			{
-			case WealthType.Gold:	kPost.m_nIncludeType = (byte)DnPost.eINCLUDE_TYPE.GOLD;	kPost.m_nGold = nAmount;			break;
-			case WealthType.Cash:	kPost.m_nIncludeType = (byte)DnPost.eINCLUDE_TYPE.CASH;	kPost.m_nCash = nAmount;			break;
-			case WealthType.Key:	kPost.m_nIncludeType = (byte)DnPost.eINCLUDE_TYPE.KEY;	kPost.m_nKey = (short)nAmount;		break;
-			case WealthType.Star:	kPost.m_nIncludeType = (byte)DnPost.eINCLUDE_TYPE.STAR;	kPost.m_nStar = (short)nAmount;		break;
+			case WealthType.Gold:	kPost.IncludeType = (byte)DnPost.eINCLUDE_TYPE.GOLD;	kPost.Gold = nAmount;			break;
+			case WealthType.Cash:	kPost.IncludeType = (byte)DnPost.eINCLUDE_TYPE.CASH;	kPost.Cash = nAmount;			break;
+			case WealthType.Key:	kPost.IncludeType = (byte)DnPost.eINCLUDE_TYPE.KEY;	kPost.Key = (short)nAmount;		break;
+			case WealthType.Star:	kPost.IncludeType = (byte)DnPost.eINCLUDE_TYPE.STAR;	kPost.Star = (short)nAmount;		break;
 			case WealthType.ITEM:
-				kPost.m_nIncludeType = (byte)DnPost.eINCLUDE_TYPE.ITEM;
-				kPost.m_kItemNet.SerialID = m_kState.NextRandom();
-				kPost.m_kItemNet.ItemID = arrItem[nIndex - 1];
-				kPost.m_kItemNet.Count = (short)nAmount;
+				kPost.IncludeType = (byte)DnPost.eINCLUDE_TYPE.ITEM;
+				kPost.Item.SerialID = m_kState.NextRandom();
+				kPost.Item.ItemID = arrItem[nIndex - 1];
+				kPost.Item.Count = (short)nAmount;
 				break;
 			}
 
@@ -431,34 +422,6 @@ namespace GameServer
 			kUsed.Count = kItem.Count;
 			kResponse.m_nResult = ResultCode.SUCCESS;
 			kResponse.m_kUseItem = new DnItemNetDelete[] { kUsed };
-			return kResponse;
-		}
-
-		// One page (m_nRequestPage, from 1) of the accounts the account follows: those it asked to
-		// be its friend.
-		[DnRPC_Social( DnProtocol.eSubCommand_Social.FRIEND_LIST )]
-		private object OnFriendList( GameRequest kRequest, DnReqSocialFriendList kPacket )
-		{
-			DnResSocialFriendList kResponse = new DnResSocialFriendList();
-			if( kRequest.Session == null )
-			{
-				kResponse.m_nResult = ResultCode.NO_SESSION;
-				return kResponse;
-			}
-
-			List<Account> listFollowing = Following( kRequest.Session.Account );
-			int nPageSize = Math.Max( 1, m_kSettings.FriendPageSize );
-			int nStart = Math.Min( ( Math.Max( 1, kPacket.m_nRequestPage ) - 1 ) * nPageSize, listFollowing.Count );
-			int nCount = Math.Min( nPageSize, listFollowing.Count - nStart );
-
-			SocialCommands kSocial = new SocialCommands( m_kState );
-			List<SocialInfoNet> listInfo = new List<SocialInfoNet>();
-			foreach( Account kFriend in listFollowing.GetRange( nStart, nCount ) )
-				listInfo.Add( kSocial.MakeSocialInfo( kFriend ) );
-
-			kResponse.m_nResult = ResultCode.SUCCESS;
-			kResponse.m_nTotalCount = listFollowing.Count;
-			kResponse.m_kInfoNet = listInfo.ToArray();
 			return kResponse;
 		}
 	}

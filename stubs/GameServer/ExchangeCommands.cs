@@ -192,13 +192,16 @@ namespace GameServer
 			return kResponse;
 		}
 
-		private static void _Mail( Account kAccount, DnItemNet kItem, long nGold, int nNow )
+		// A letter that holds the item, or else the gold.
+		private void _Mail( Account kAccount, DnItemNet kItem, long nGold, int nNow )
 		{
 			PostMail kMail = new PostMail();
 			kMail.SendTime = nNow;
-			kMail.Item = kItem;
+			kMail.IncludeType = (byte)( kItem != null ? DnPost.eINCLUDE_TYPE.ITEM : DnPost.eINCLUDE_TYPE.GOLD );
+			if( kItem != null )
+				kMail.Item = kItem;
 			kMail.Gold = nGold;
-			kAccount.Mails.Add( kMail );
+			m_kState.SendMail( kAccount, kMail );
 		}
 	}
 }

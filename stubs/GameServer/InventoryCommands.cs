@@ -374,26 +374,6 @@ namespace GameServer
 			return kResponse;
 		}
 
-		// An account's nickname, by its unique id.
-		[DnRPC_Social( DnProtocol.eSubCommand_Social.GET_NICKNAME )]
-		private object OnGetNickName( GameRequest kRequest, DnReqSocialGetNickName kPacket )
-		{
-			DnResSocialGetNickName kResponse = new DnResSocialGetNickName();
-			kResponse.m_nRequestAccountUnique = kPacket.m_nRequestAccountUnique;
-			kResponse.m_nResult = _Check( kRequest );
-			if( kResponse.m_nResult != ResultCode.SUCCESS )
-				return kResponse;
-
-			Account kAccount = m_kState.FindAccount( kPacket.m_nRequestAccountUnique );
-			if( kAccount == null )
-			{
-				kResponse.m_nResult = ResultCode.BAD_REQUEST;
-				return kResponse;
-			}
-			NetworkUtility.StringToChar( kAccount.NickName, kResponse.m_szNickName );
-			return kResponse;
-		}
-
 		//================================================================================//
 		//	Avatars																		  //
 		//================================================================================//

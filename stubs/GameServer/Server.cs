@@ -37,7 +37,6 @@ namespace GameServer
 			m_kWebCommands.Add( new SystemCommands() );
 			m_kWebCommands.Add( new VillageCommands( State ) );
 			m_kWebCommands.Add( new GMCommands( State ) );
-			m_kWebCommands.Add( new PostCommands() );
 			m_kWebCommands.Add( new InventoryCommands( State ) );
 			m_kWebCommands.Add( new DungeonCommands( State ) );
 			m_kWebCommands.Add( new FarmCommands( State ) );
@@ -47,7 +46,9 @@ namespace GameServer
 			m_kWebCommands.Add( new EventCommands( State ) );
 			m_kWebCommands.Add( new TimeCountCommands( State ) );
 			m_kWebCommands.Add( new ShopCommands( State ) );
+			m_kWebCommands.Add( new PostCommands( State ) );
 			m_kSocketCommands.Add( new GameServerCommands( State ) );
+			m_kSocketCommands.Add( new ChatCommands( State ) );
 		}
 
 		// Where each request and its answer are told (null: nowhere).

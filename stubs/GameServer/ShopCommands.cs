@@ -680,8 +680,8 @@ namespace GameServer
 			kAccount.VipRewardItemFlag |= 1 << nGrade;
 			PostMail kMail = new PostMail();
 			kMail.Category = (byte)DnPost.ePOST_TYPE.VIP_REWARD;
-			kMail.SendTime = ServerState.Now;
-			kAccount.Mails.Add( kMail );
+			kMail.PostType = kMail.Category;
+			m_kState.SendMail( kAccount, kMail );
 
 			kResponse.m_nResult = ResultCode.SUCCESS;
 			kResponse.m_VipRewardItemFlag = kAccount.VipRewardItemFlag;

@@ -224,7 +224,7 @@ public class DungeonTests
 		string fid = GameSession.NewId( "frd" );
 		GameServer.Account friend = Server.State.CreateAccount( fid, fid, GameSession.NewId( "Fr" ) );
 		GameServer.Character fchar = Server.State.CreateCharacter( friend, 2 );
-		GameServer.Account account = Enter( a => friend.Followers.Add( a.AccountUnique ), 1 );
+		GameServer.Account account = Enter( a => { friend.Friends.Add( a.AccountUnique ); a.Friends.Add( friend.AccountUnique ); }, 1 );
 		OpenStageInfo();
 		GameSession.Click( "EnterDungeonStageInfoUIRE/Btn_Next" );
 		GameSession.StepUntil( () => GameSession.IsShown( "EnterDungeonPartyUI/Button_Enter" ) && GameSession.IsShown( "EnterDungeonPartyUI/PartyLabel2" ) );
@@ -309,7 +309,7 @@ public class DungeonTests
 		Assert.Equal( "+10", GameSession.LabelText( "SweepResultItem_1/Exp" ) );
 		Assert.Equal( string.Format( "{0:#,0}", account.Gold - 10000 ), GameSession.LabelText( "SweepResultItem_1/Gold" ) );
 		// The stage's bonus went to the post box, and the older screen shows it.
-		Assert.Single( account.Mails, m => m.Post.m_kItemNet.ItemID == SWORD );
+		Assert.Single( account.Mails, m => m.Item.ItemID == SWORD );
 		Assert.True( GameSession.IsShown( "DungeonImmediateClearUI/Button_Post" ) );
 		GameSession.Click( "DungeonImmediateClearUI/Button_Close" );
 
@@ -350,7 +350,7 @@ public class DungeonTests
 		GameSession.StepUntil( () => Task<DungeonTask>.Instance.IsGetThemeRankReward( 1, 1 ) );
 		GameSession.Step( 5 );
 		Assert.True( account.ThemeRewards.Single( r => r.m_nThemeID == 1 ).m_bReward[0] );
-		Assert.Equal( 500, account.Mails.Single().Post.m_nGold );
+		Assert.Equal( 500, account.Mails.Single().Gold );
 		Assert.Equal( "EnterD_RewBox_02", Sprite( reward + "Reward_01/BoxSprite" ) );
 		Assert.Equal( "Received", GameSession.LabelText( "ThemeGroupStarRewardInfo/Reward/GotLabel" ) );
 		Assert.False( GameSession.IsShown( "ThemeGroupStarRewardInfo/Reward/Button" ) );
