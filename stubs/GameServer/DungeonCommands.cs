@@ -37,25 +37,6 @@ namespace GameServer
 			m_kSettings = kState.Settings;
 		}
 
-		// The game's table (the server run on its own loads the tables the client ships).
-		private static EtTable Table( string strName )
-		{
-			DnTableMng kTables = Singleton<DnTableMng>.Instance;
-			EtTable kTable = kTables.GetTable( strName );
-			if( kTable == null && kTables.GetTable( "dungeonset" ) == null )
-			{
-				kTables.Initialize( "Table/TableList" );
-				kTable = kTables.GetTable( strName );
-			}
-			return kTable;
-		}
-
-		private static T Row<T>( string strTable, int nTableID ) where T : ITableHeader
-		{
-			EtTable kTable = Table( strTable );
-			return kTable != null ? kTable.GetItem<T>( nTableID, false ) : null;
-		}
-
 		private static TimeCount Count( Account kAccount, eTIME_COUNT eType )
 		{
 			TimeCount kCount = kAccount.TimeCounts.Find( c => c.m_nType == (byte)eType );
@@ -105,7 +86,7 @@ namespace GameServer
 				return ResultCode.NO_SESSION;
 
 			Account kAccount = kRequest.Session.Account;
-			THdungeonset kStage = Row<THdungeonset>( "dungeonset", kPacket.m_nDungeonTableID );
+			THdungeonset kStage = GameTable.Get<THdungeonset>( kPacket.m_nDungeonTableID );
 			if( kStage == null )
 				return NO_STAGE;
 			if( !CanEnter( kAccount, kStage ) )
@@ -152,7 +133,7 @@ namespace GameServer
 			}
 
 			Account kAccount = kRequest.Session.Account;
-			THdungeonset kStage = Row<THdungeonset>( "dungeonset", kPacket.m_nDungeonTableID );
+			THdungeonset kStage = GameTable.Get<THdungeonset>( kPacket.m_nDungeonTableID );
 			if( kStage == null || kAccount.MadeDungeonUnique == 0 || kAccount.MadeDungeonUnique != kPacket.m_nDungeonUnique || kAccount.MadeDungeonTableID != kStage.TableID )
 			{
 				kResponse.m_nResult = NO_DUNGEON;
@@ -217,7 +198,7 @@ namespace GameServer
 			}
 
 			Account kAccount = kRequest.Session.Account;
-			THdungeonset kStage = Row<THdungeonset>( "dungeonset", kPacket.m_nDungeonTableID );
+			THdungeonset kStage = GameTable.Get<THdungeonset>( kPacket.m_nDungeonTableID );
 			DungeonClearInfo kClear = Clear( kAccount, kPacket.m_nDungeonTableID );
 			TimeCount kKey = Count( kAccount, eTIME_COUNT.KEY );
 			TimeCount kSweep = Count( kAccount, eTIME_COUNT.CLEAR_INSTANCE );
@@ -233,8 +214,8 @@ namespace GameServer
 			if( kResponse.m_nResult != 0 )
 				return kResponse;
 
-			THdungeonmonster kMonster = Row<THdungeonmonster>( "dungeonmonster", kStage.TableID );
-			bool bSweepItem = kStage._SweepFixedDropID > 0 && Row<THitem>( "item", kStage._SweepFixedDropID ) != null;
+			THdungeonmonster kMonster = GameTable.Get<THdungeonmonster>( kStage.TableID );
+			bool bSweepItem = kStage._SweepFixedDropID > 0 && GameTable.Get<THitem>( kStage._SweepFixedDropID ) != null;
 			List<DnDungeonImmediateClearNet> listClears = new List<DnDungeonImmediateClearNet>();
 			for( int i = 0; i < nCount; ++i )
 			{
@@ -251,7 +232,7 @@ namespace GameServer
 			kKey.m_nCurrentCount -= (short)( kStage._KeyCount * nCount );
 			kSweep.m_nCurrentCount -= (short)nCount;
 
-			if( kStage._FixedDropID > 0 && Row<THitem>( "item", kStage._FixedDropID ) != null )
+			if( kStage._FixedDropID > 0 && GameTable.Get<THitem>( kStage._FixedDropID ) != null )
 			{
 				PostMail kPost = _Post( kAccount, DnPost.ePOST_TYPE.DUNGEON_IMMEDIATE_CLEAR );
 				kPost.IncludeType = (byte)DnPost.eINCLUDE_TYPE.ITEM;
@@ -279,12 +260,7 @@ namespace GameServer
 		private static void _AddTeamExp( Account kAccount, short nExp )
 		{
 			kAccount.TeamExp += nExp;
-			THteamlevel kLevel = Row<THteamlevel>( "teamlevel", kAccount.TeamLevel );
-			while( kLevel != null && kAccount.TeamExp >= kLevel._Experience && Row<THteamlevel>( "teamlevel", kAccount.TeamLevel + 1 ) != null )
-			{
-				++kAccount.TeamLevel;
-				kLevel = Row<THteamlevel>( "teamlevel", kAccount.TeamLevel );
-			}
+			kAccount.TeamLevel = System.Math.Max( kAccount.TeamLevel, MissionCommands.TeamLevelOf( kAccount.TeamExp ) );
 		}
 
 		// A new letter of the system in the account's post box.
@@ -313,7 +289,7 @@ namespace GameServer
 			}
 
 			Account kAccount = kRequest.Session.Account;
-			THtheme kTheme = Row<THtheme>( "theme", kPacket.m_nThemeID );
+			THtheme kTheme = GameTable.Get<THtheme>( kPacket.m_nThemeID );
 			int nIndex = kPacket.m_nRewardIndex;
 			if( kTheme == null || nIndex < 1 || nIndex > 3 )
 			{
@@ -329,7 +305,7 @@ namespace GameServer
 			int nStars = 0;
 			foreach( DungeonClearInfo kClear in kAccount.DungeonClears )
 			{
-				THdungeonset kStage = Row<THdungeonset>( "dungeonset", kClear.m_nDungeonTableID );
+				THdungeonset kStage = GameTable.Get<THdungeonset>( kClear.m_nDungeonTableID );
 				if( kStage != null && kStage._Theme == kTheme.TableID )
 					nStars += kClear.m_nClearRank;
 			}
@@ -405,7 +381,7 @@ namespace GameServer
 			}
 
 			Account kAccount = kRequest.Session.Account;
-			THitem kRow = Row<THitem>( "item", kPacket.m_nUseItemID );
+			THitem kRow = GameTable.Get<THitem>( kPacket.m_nUseItemID );
 			DnItemNet kItem = kAccount.Inventory.Find( i => i.ItemID == kPacket.m_nUseItemID && i.Count > 0 );
 			if( kRow == null || kRow._ItemType != (int)DnItem.ItemType._Plant || kItem == null )
 			{

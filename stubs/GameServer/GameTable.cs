@@ -10,22 +10,31 @@ namespace GameServer
 	public static class GameTable
 	{
 		private static readonly object s_Lock = new object();
-		private static Dictionary<Type, EtTable> s_dicTable = new Dictionary<Type, EtTable>();
+		private static Dictionary<string, EtTable> s_dicTable = new Dictionary<string, EtTable>( StringComparer.OrdinalIgnoreCase );
 
-		// The table of the row class T (THskill -> skill.txt).
-		private static EtTable Table<T>() where T : ITableHeader
+		// The table of that name (its rows of class TH<name in lower case>); null when the game has
+		// no such row class or no such file.
+		public static EtTable Table( string strName )
 		{
 			lock( s_Lock )
 			{
 				EtTable kTable;
-				if( s_dicTable.TryGetValue( typeof(T), out kTable ) )
+				if( s_dicTable.TryGetValue( strName, out kTable ) )
 					return kTable;
 
-				string strPath = Path.Combine( UnityEngine.Resources.RootFolder, "Table", typeof(T).Name.Substring( 2 ) + ".txt" );
-				kTable = new EtTable( typeof(T).Name.Substring( 2 ), typeof(T), File.Exists( strPath ) ? File.ReadAllText( strPath ) : string.Empty );
-				s_dicTable.Add( typeof(T), kTable );
+				Type kRowType = typeof(EtTable).Assembly.GetType( "TH" + strName.ToLowerInvariant(), false, true );
+				string strFolder = Path.Combine( UnityEngine.Resources.RootFolder, "Table" );
+				string strPath = Array.Find( Directory.GetFiles( strFolder, "*.txt" ), f => string.Equals( Path.GetFileNameWithoutExtension( f ), strName, StringComparison.OrdinalIgnoreCase ) );
+				kTable = kRowType != null && strPath != null ? new EtTable( strName, kRowType, File.ReadAllText( strPath ) ) : null;
+				s_dicTable.Add( strName, kTable );
 				return kTable;
 			}
+		}
+
+		// The table of the row class T (THskill -> skill.txt); no rows when there is no file.
+		private static EtTable Table<T>() where T : ITableHeader
+		{
+			return Table( typeof(T).Name.Substring( 2 ) ) ?? new EtTable( typeof(T).Name.Substring( 2 ), typeof(T), string.Empty );
 		}
 
 		public static T Get<T>( int nTableID ) where T : ITableHeader

@@ -5,7 +5,7 @@
 // shows), and the avatars (Char: UNSEAL_AVATAR_LIST, UNSEAL_AVATAR, EQUIP_AVATAR, DISARMAMENT_AVATAR,
 // UPGRADE_AVATAR, CHANGE_SHOW_AVATAR). The bag is the account's (Account.Inventory), what a
 // character wears its own (Character.Equipment); prices, contents and costs come from the item
-// tables the client ships (GameData). Each needs a session.
+// tables the client ships (GameTable). Each needs a session.
 using System;
 using System.Collections.Generic;
 
@@ -17,12 +17,10 @@ namespace GameServer
 		public const int RANKING_PAGE_SIZE = 10;
 
 		private ServerState m_kState;
-		private GameData m_kData;
 
 		public InventoryCommands( ServerState kState )
 		{
 			m_kState = kState;
-			m_kData = kState.Data;
 		}
 
 		//================================================================================//
@@ -60,7 +58,7 @@ namespace GameServer
 
 			if( kOn != null )
 			{
-				THitem kRow = m_kData.Item( kOn.ItemID );
+				THitem kRow = GameTable.Get<THitem>( kOn.ItemID );
 				if( kRow == null || !_IsWorn( kRow ) || !_PermitsClass( kRow, kCharacter.ClassID ) )
 				{
 					kResponse.m_nResult = ResultCode.NOT_EQUIPPABLE;
@@ -68,7 +66,7 @@ namespace GameServer
 				}
 				// What the character wears in that place comes off, whether or not the request named it.
 				if( kOff == null )
-					kOff = kCharacter.Equipment.Find( w => _SamePlace( m_kData.Item( w.ItemID ), kRow ) );
+					kOff = kCharacter.Equipment.Find( w => _SamePlace( GameTable.Get<THitem>( w.ItemID ), kRow ) );
 			}
 			else if( kAccount.Inventory.Count >= _BagSize( kAccount ) )
 			{
@@ -109,7 +107,7 @@ namespace GameServer
 			if( kResponse.m_nResult != ResultCode.SUCCESS )
 				return kResponse;
 
-			THitem kRow = m_kData.Item( kItem.ItemID );
+			THitem kRow = GameTable.Get<THitem>( kItem.ItemID );
 			if( kRow == null || !kRow._SellYN )
 			{
 				kResponse.m_nResult = ResultCode.CANNOT_SELL;
@@ -172,11 +170,11 @@ namespace GameServer
 
 		private int _OpenBox( Account kAccount, DnItemNet kBox, DnResItemRandomboxItem kResponse )
 		{
-			THitem kBoxRow = m_kData.Item( kBox.ItemID );
+			THitem kBoxRow = GameTable.Get<THitem>( kBox.ItemID );
 			if( kBoxRow == null || kBoxRow._ItemType != (int)DnItem.ItemType._RandomBox )
 				return ResultCode.NOT_USABLE;
 
-			List<THrandombox> listRow = m_kData.Rows<THrandombox>( "randombox" ).FindAll( r => r._RandomBoxID == kBox.ItemID );
+			List<THrandombox> listRow = GameTable.FindAll<THrandombox>( r => true ).FindAll( r => r._RandomBoxID == kBox.ItemID );
 			List<THrandombox> listGot = listRow.FindAll( r => r._FixGroup != 0 );
 			List<THrandombox> listDraw = listRow.FindAll( r => r._FixGroup == 0 && r._GetRate > 0 );
 			int nTotal = 0;
@@ -237,7 +235,7 @@ namespace GameServer
 			kResponse.m_nResultChargeCash = kAccount.ChargeCash;
 			kResponse.m_nResultGameCash = kAccount.GameCash;
 
-			List<THinventorylimit> listRow = m_kData.Rows<THinventorylimit>( "inventorylimit" );
+			List<THinventorylimit> listRow = GameTable.FindAll<THinventorylimit>( r => true );
 			int nIndex = listRow.FindIndex( r => r.TableID == kAccount.MaxBaseInventory );
 			if( kPacket.m_nCurrentInventoryCount != kAccount.MaxBaseInventory || nIndex < 0 || nIndex + 1 >= listRow.Count )
 			{
@@ -295,8 +293,8 @@ namespace GameServer
 			if( kResponse.m_nResult != ResultCode.SUCCESS )
 				return kResponse;
 
-			THitem kRow = m_kData.Item( kDye.ItemID );
-			THcolor kColor = kRow != null ? m_kData.Row<THcolor>( "color", kRow._ColorId ) : null;
+			THitem kRow = GameTable.Get<THitem>( kDye.ItemID );
+			THcolor kColor = kRow != null ? GameTable.Get<THcolor>( kRow._ColorId ) : null;
 			uint nColor;
 			if( kRow == null || kRow._ItemType != (int)DnItem.ItemType._CharacterColor || kColor == null
 				|| !uint.TryParse( kColor._RGBA, System.Globalization.NumberStyles.HexNumber, null, out nColor ) )
@@ -400,7 +398,7 @@ namespace GameServer
 
 			Account kAccount = kRequest.Session.Account;
 			kResponse.m_HeroCollectionFocus = kAccount.HeroCollectionFocus.ToArray();
-			THavatar kRow = m_kData.Row<THavatar>( "avatar", kPacket.m_nAvatarID );
+			THavatar kRow = GameTable.Get<THavatar>( kPacket.m_nAvatarID );
 			if( kRow == null )
 			{
 				kResponse.m_nResult = ResultCode.NO_AVATAR;
@@ -477,7 +475,7 @@ namespace GameServer
 				return kResponse;
 
 			Account kAccount = kRequest.Session.Account;
-			THavatar kRow = m_kData.Row<THavatar>( "avatar", kPacket.m_nAvatarID );
+			THavatar kRow = GameTable.Get<THavatar>( kPacket.m_nAvatarID );
 			int nLevel;
 			if( kRow == null || !kAccount.Avatars.TryGetValue( kPacket.m_nAvatarID, out nLevel ) )
 			{

@@ -447,8 +447,6 @@ namespace GameServer
 			return true;
 		}
 
-		// The game data the item commands read (the tables the client ships).
-		public readonly GameData Data = new GameData();
 		//================================================================================//
 		//	Notices																		  //
 		//================================================================================//
@@ -514,9 +512,6 @@ namespace GameServer
 		//	Shop																		  //
 		//================================================================================//
 
-		// The game data the shop sells and draws from.
-		public readonly GameTables Tables = new GameTables();
-
 		/// <summary>
 		/// The account's limits on buying each wealth with cash, one for each wealth of the money buy
 		/// table: a day's buys start again (none made, the settings' number left) once its day is over.
@@ -525,7 +520,7 @@ namespace GameServer
 		{
 			lock( SyncRoot )
 			{
-				EtTable kTable = Tables.Get( "moneybuy" );
+				EtTable kTable = GameTable.Table( "moneybuy" );
 				if( kTable == null )
 					return;
 

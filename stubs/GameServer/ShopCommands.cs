@@ -4,7 +4,7 @@
 // buying screen), real-money purchases that a store receipt proves (System/CASH_BUY in its Google
 // Play form), the gacha (Item/GACHA, GACHA_RENEW) and the VIP grades (System/VIP_GRADE_UP,
 // AUTO_COMBAT, Item/VIP_REWARD_ITEM). Prices, goods and draws come from the game's tables
-// (GameTables) by the same rules as the client's (RandomItemStore.Draw, GachaTask); what is paid
+// (GameTable) by the same rules as the client's (RandomItemStore.Draw, GachaTask); what is paid
 // and got stays in the account. Each needs a session.
 using System;
 using System.Collections.Generic;
@@ -29,12 +29,10 @@ namespace GameServer
 		private const byte PURCHASED = 0;
 
 		private ServerState m_kState;
-		private GameTables m_kTables;
 
 		public ShopCommands( ServerState kState )
 		{
 			m_kState = kState;
-			m_kTables = kState.Tables;
 		}
 
 		//================================================================================//
@@ -145,10 +143,10 @@ namespace GameServer
 			}
 
 			Account kAccount = kRequest.Session.Account;
-			EtTable kTable = m_kTables.Get( "itemstore" );
+			EtTable kTable = GameTable.Table( "itemstore" );
 			THitemstore kRow = kTable != null ? kTable.GetItem<THitemstore>( kPacket.m_nItemStoreTableID, false ) : null;
 			int nItemID = kRow == null ? 0 : ( kRow._ItemID > 0 ? kRow._ItemID : kRow._RandomBoxID );
-			if( kRow == null || m_kTables.GetRow<THitem>( "item", nItemID ) == null )
+			if( kRow == null || GameTable.Get<THitem>( nItemID ) == null )
 			{
 				kResponse.m_nResult = NOT_ON_SALE;
 				return kResponse;
@@ -240,7 +238,7 @@ namespace GameServer
 				}
 				break;
 			case eRANDOM_ITEM_STORE_RENEW_MODE.BUY_ALL:
-				int nOffer = RandomItemStore.Draw( kAccount.ItemStoreRandomSeed, kAccount.ItemStoreBuys.Length, m_kTables.Get( "itemstore" ) ).Count;
+				int nOffer = RandomItemStore.Draw( kAccount.ItemStoreRandomSeed, kAccount.ItemStoreBuys.Length, GameTable.Table( "itemstore" ) ).Count;
 				if( nOffer == 0 || Array.IndexOf( kAccount.ItemStoreBuys, false, 0, nOffer ) >= 0 )
 				{
 					kResponse.m_nResult = NOT_YET;
@@ -292,7 +290,7 @@ namespace GameServer
 			}
 
 			Account kAccount = kRequest.Session.Account;
-			THcashbuy kRow = m_kTables.GetRow<THcashbuy>( "cashbuy", kPacket.m_nTableID );
+			THcashbuy kRow = GameTable.Get<THcashbuy>( kPacket.m_nTableID );
 			WealthType eTrade = WealthType.NONE;
 			if( kRow != null && (PurchaseType)kRow._PurchaseType == PurchaseType.DragonStone )
 			{
@@ -352,7 +350,7 @@ namespace GameServer
 			DnWealthInfoNet kInfo = kAccount.WealthInfos.Find( w => w.m_nWealthType == kPacket.m_nBuyType );
 
 			THmoneybuy kPrice = null;
-			EtTable kTable = m_kTables.Get( "moneybuy" );
+			EtTable kTable = GameTable.Table( "moneybuy" );
 			if( kInfo != null && kTable != null )
 			{
 				foreach( THmoneybuy kRow in kTable.Value2ItemList<int>( "_BuyType", kPacket.m_nBuyType ) )
@@ -419,7 +417,7 @@ namespace GameServer
 			}
 
 			Account kAccount = kRequest.Session.Account;
-			THcashbuy kRow = m_kTables.GetRow<THcashbuy>( "cashbuy", kPacket.m_nTableID );
+			THcashbuy kRow = GameTable.Get<THcashbuy>( kPacket.m_nTableID );
 			if( kRow == null || (PurchaseType)kRow._PurchaseType != PurchaseType.RealMoney )
 			{
 				kResponse.m_nResult = NOT_ON_SALE;
@@ -478,7 +476,7 @@ namespace GameServer
 			}
 
 			Account kAccount = kRequest.Session.Account;
-			EtTable kTable = m_kTables.Get( "gacharesult" );
+			EtTable kTable = GameTable.Table( "gacharesult" );
 			int nCash, nStar, nResetGold;
 			GachaTask.GetCost( kTable, out nCash, out nStar, out nResetGold );
 			if( kPacket.m_nCount > 0 )
@@ -529,7 +527,7 @@ namespace GameServer
 
 			_Add( kAccount, ePrice, -nPrice );
 
-			DnItemNet kWon = GachaTask.MakeExpectancyItem( kAccount.GachaRandomSeed, nGroup, nSlot, m_kTables.Get );
+			DnItemNet kWon = GachaTask.MakeExpectancyItem( kAccount.GachaRandomSeed, nGroup, nSlot, GameTable.Table );
 			if( kWon.ItemID == 0 )
 			{
 				// A wealth: its kind in the seed, its amount in the serial.
@@ -578,7 +576,7 @@ namespace GameServer
 			if( kPacket.m_bForceUpdate )
 			{
 				int nCash, nStar, nResetGold;
-				GachaTask.GetCost( m_kTables.Get( "gacharesult" ), out nCash, out nStar, out nResetGold );
+				GachaTask.GetCost( GameTable.Table( "gacharesult" ), out nCash, out nStar, out nResetGold );
 				if( kAccount.Gold < nResetGold )
 				{
 					kResponse.m_nResult = NOT_ENOUGH;
@@ -625,14 +623,14 @@ namespace GameServer
 			}
 
 			Account kAccount = kRequest.Session.Account;
-			THvip kNew = m_kTables.GetRow<THvip>( "vip", kPacket.m_nVipGrade );
+			THvip kNew = GameTable.Get<THvip>( kPacket.m_nVipGrade );
 			if( kNew == null || kPacket.m_nVipGrade <= kAccount.VipGrade || kAccount.VIPPoint < kNew._VipPoint )
 			{
 				kResponse.m_nResult = GRADE_NOT_REACHED;
 				return kResponse;
 			}
 
-			THvip kOld = m_kTables.GetRow<THvip>( "vip", kAccount.VipGrade );
+			THvip kOld = GameTable.Get<THvip>( kAccount.VipGrade );
 			int nAutoClear = kNew._AutoClear - ( kOld != null ? kOld._AutoClear : 0 );
 			int nAltarTicket = kNew._AltarTicket - ( kOld != null ? kOld._AltarTicket : 0 );
 			TimeCount kClear = _GetTimeCount( kAccount, eTIME_COUNT.CLEAR_INSTANCE );
@@ -666,7 +664,7 @@ namespace GameServer
 			Account kAccount = kRequest.Session.Account;
 			kResponse.m_VipRewardItemFlag = kAccount.VipRewardItemFlag;
 			int nGrade = kPacket.m_nVipTableID;
-			if( nGrade < 0 || nGrade >= 32 || nGrade > kAccount.VipGrade || m_kTables.GetRow<THvip>( "vip", nGrade ) == null )
+			if( nGrade < 0 || nGrade >= 32 || nGrade > kAccount.VipGrade || GameTable.Get<THvip>( nGrade ) == null )
 			{
 				kResponse.m_nResult = GRADE_NOT_REACHED;
 				return kResponse;

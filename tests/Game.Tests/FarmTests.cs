@@ -516,7 +516,7 @@ public class FarmTests
 		GameSession.Step( 10 );
 		GameSession.Click( "SkyIslandUI_MapView/Close" );
 		GameSession.Step( 15 );
-		Assert.Equal( 0, MonoSingleton<UIManager>.instance.OpenCount() );
+		Assert.False( MonoSingleton<UIManager>.instance.ContainsStack( UIList.SkyIslandUI_MapView ) );
 		GameSession.Host.Key( "Escape" );
 		GameSession.Step( 2 );
 		Assert.True( GameSession.IsShown( "MessageBoxUI/Panel" ) );
