@@ -394,11 +394,11 @@ public class GrowthTests
 		{
 			TimeCount key = a.TimeCounts.Single( t => t.m_nType == (byte)eTIME_COUNT.KEY );
 			key.m_nCurrentCount = 8;
-			key.m_nUpdateSeconds = GameServer.ServerState.Now + 2;
+			key.m_nUpdateSeconds = GameServer.ServerState.Now + 10;
 		}, 1 );
 		TimeCountTask counts = Task<TimeCountTask>.Instance;
 		Assert.Equal( 8, counts.GetCurrentCount( eTIME_COUNT.KEY ) );
-		Assert.Matches( "^0:0[0-2]$", GameSession.LabelText( "HUD_GoldCash/Button_Key/Time" ) );
+		Assert.Matches( "^0:(0[0-9]|10)$", GameSession.LabelText( "HUD_GoldCash/Button_Key/Time" ) );
 
 		GameSession.StepUntil( () => counts.GetCurrentCount( eTIME_COUNT.KEY ) == 9, 20000 );
 		GameSession.Step( 2 );

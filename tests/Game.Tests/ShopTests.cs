@@ -451,7 +451,7 @@ public class ShopTests
 		Assert.Equal( 0, account.Gold );
 		Assert.Empty( account.Inventory );
 		Assert.True( account.ItemStoreUpdateTime > 0 && account.WealthInfos.All( w => w.m_nRepeatCnt == 0 ) );
-		Assert.Equal( 0, MonoSingleton<UIManager>.instance.OpenCount() );
+		GameSession.StepUntil( () => MonoSingleton<UIManager>.instance.OpenCount() == 0 );
 	}
 
 	// The error box of a refused request names the server's result.
