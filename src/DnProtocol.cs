@@ -240,6 +240,7 @@ public static class DnProtocol
 	{
 		EVENT_SHOP_INFO	= 1,
 		ATTENDANCE_INFO			= 2,
+		EVENT_SHOP_BUY	= 3,
 	}
 
 	public enum eSubCommand_DragonRoad : byte

@@ -3,9 +3,9 @@ using UnityEngine;
 
 /// <summary>
 /// The task of the item store: the random market offer (renewed by itself at its time), the
-/// limits on buying each wealth, buying an item of a store (Item/ITEM_STORE_BUY) and buying a wealth
-/// with cash (System/WEALTH_EXCHANGE_2, and WEALTH_EXCHANGE for a row of the cash store), with
-/// their replies.
+/// limits on buying each wealth, buying an item of a store (Item/ITEM_STORE_BUY; the event shop's
+/// goods through EventTask) and buying a wealth with cash (System/WEALTH_EXCHANGE_2, and
+/// WEALTH_EXCHANGE for a row of the cash store), with their replies.
 /// </summary>
 public class ItemStoreTask : Task<ItemStoreTask>, IDnNetMsg, IDnNetMsgWorker
 {
@@ -54,6 +54,13 @@ public class ItemStoreTask : Task<ItemStoreTask>, IDnNetMsg, IDnNetMsgWorker
 	/// </summary>
 	public void MakeItem( eSTORE_TYPE eStoreType, int nItemStoreTableID, DnItem kUseItem )
 	{
+		// The event shop's goods are bought from the event (EventTask).
+		if( eStoreType == eSTORE_TYPE.EVENT )
+		{
+			Task<EventTask>.Instance.RequestEventShopBuy( nItemStoreTableID );
+			return;
+		}
+
 		DnReqItemItemStoreBuy kRequest = new DnReqItemItemStoreBuy();
 		kRequest.m_nStoreType = (byte)eStoreType;
 		kRequest.m_nItemStoreTableID = nItemStoreTableID;

@@ -4,7 +4,8 @@ using System.Collections.Generic;
 /// The task of the player's mail: how many unread posts wait, the posts read so far (a page at
 /// a time, dicPost by post id, totalPostCount on the server), taking what a post holds (a wealth
 /// is told by WealthGetMessageBoxUI) and deleting posts. The mail screen (PostUI) is refreshed as
-/// the replies come in.
+/// the replies come in, and so is the farm panel's post box (FarmBaseUI's read tab), which asks
+/// for its next page by showing its wait indicator.
 /// </summary>
 public class PostTask : Task<PostTask>, IDnNetMsg, IDnNetMsgWorker
 {
@@ -46,6 +47,19 @@ public class PostTask : Task<PostTask>, IDnNetMsg, IDnNetMsgWorker
 		m_queAutoGet.Clear();
 		m_bGetItemWait = false;
 		m_setDeleteAfterGet.Clear();
+	}
+
+	public override void Process()
+	{
+		base.Process();
+		if( !requestWait && IsFarmPostRead() && SundriesFunc.GetComponent<WaitIndicatorUI>( FarmBaseUI.Instance.gameObject ) != null )
+			RequestPostRead( SundriesFunc.GetComponent<PostReadItem>( FarmBaseUI.Instance.gameObject ) == null );
+	}
+
+	// Whether the farm panel shows its post box.
+	private static bool IsFarmPostRead()
+	{
+		return FarmBaseUI.Instance != null && FarmBaseUI.Instance.gameObject.activeInHierarchy && FarmBaseUI.Instance.CurrentFocusTab == FarmTabType.TabType.PostRead;
 	}
 
 	// Asks the server how many new posts wait, after something may have sent the player a post.
@@ -221,6 +235,8 @@ public class PostTask : Task<PostTask>, IDnNetMsg, IDnNetMsgWorker
 			newPostCount = nUnread;
 
 		_RefreshUI();
+		if( IsFarmPostRead() )
+			FarmBaseUI.Instance.SendMessage( "OnRecvPostList", kResponse.m_kPosts );
 	}
 
 	[DnRPC_System( DnProtocol.eSubCommand_System.POST_GET_ITEM )]
@@ -289,5 +305,7 @@ public class PostTask : Task<PostTask>, IDnNetMsg, IDnNetMsgWorker
 			--totalPostCount;
 
 		_RefreshUI();
+		if( IsFarmPostRead() )
+			FarmBaseUI.Instance.OnRecvPostDelete( kResponse.m_nPostID );
 	}
 }

@@ -44,6 +44,7 @@ namespace GameServer
 			m_kWebCommands.Add( new GrowthCommands( State ) );
 			m_kWebCommands.Add( new MissionCommands( State ) );
 			m_kWebCommands.Add( new EventCommands( State ) );
+			m_kWebCommands.Add( new EventShopCommands( State ) );
 			m_kWebCommands.Add( new TimeCountCommands( State ) );
 			m_kWebCommands.Add( new ShopCommands( State ) );
 			m_kWebCommands.Add( new PostCommands( State ) );

@@ -90,17 +90,13 @@ namespace GameServer
 			new DnAttendanceRewardInfo { m_nDay = 5, m_nRewardType = (byte)eAttendanceReward.GOLD, nRewardValue = 5000 },
 		};
 
-		/// <summary>
-		/// The defaults, then the environment (GAME_SERVER_PORT, GAME_TCP_PORT, GAME_CLIENT_VERSION,
-		/// GAME_GM_IDS), then the arguments: --http-port N, --tcp-port N, --client-version N, --gm ID
-		/// (also as --name=N).
 		// How many times a day each wealth can be bought with cash (System/WEALTH_EXCHANGE_2).
 		public byte WealthBuyLimit = 10;
 
 		/// <summary>
 		/// The defaults, then the environment (GAME_SERVER_PORT, GAME_TCP_PORT, GAME_CLIENT_VERSION,
-		/// GAME_START_CASH), then the arguments: --http-port N, --tcp-port N, --client-version N (also
-		/// as --name=N).
+		/// GAME_GM_IDS, GAME_START_CASH), then the arguments: --http-port N, --tcp-port N,
+		/// --client-version N, --gm ID (also as --name=N).
 		/// </summary>
 		public static ServerSettings FromEnvironment( string[] args )
 		{

@@ -52,7 +52,7 @@ namespace GameServer
 		}
 
 		// What the account holds of the wealth (cash: bought and earned together).
-		private static long _Have( Account kAccount, WealthType eType )
+		internal static long _Have( Account kAccount, WealthType eType )
 		{
 			switch( eType )
 			{
@@ -66,7 +66,7 @@ namespace GameServer
 		}
 
 		// Adds (or, negative, takes) an amount of the wealth; cash is spent earned cash first.
-		private static void _Add( Account kAccount, WealthType eType, long nAmount )
+		internal static void _Add( Account kAccount, WealthType eType, long nAmount )
 		{
 			switch( eType )
 			{
@@ -97,7 +97,7 @@ namespace GameServer
 			}
 		}
 
-		private static bool _IsInventoryFull( Account kAccount )
+		internal static bool _IsInventoryFull( Account kAccount )
 		{
 			return kAccount.Inventory.Count >= kAccount.MaxBaseInventory + kAccount.MaxClearRankInventory;
 		}
@@ -167,9 +167,10 @@ namespace GameServer
 					return kResponse;
 				}
 			}
-			else if( kRow._Rate > 0 )
+			else if( kRow._Rate > 0 || EventShopCommands.Goods().Exists( r => r.TableID == kRow.TableID ) )
 			{
-				// A row with a rate is sold only when the random offer holds it.
+				// A row with a rate is sold only when the random offer holds it; the event shop's
+				// goods, by the event shop.
 				kResponse.m_nResult = NOT_ON_SALE;
 				return kResponse;
 			}

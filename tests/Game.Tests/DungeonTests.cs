@@ -256,17 +256,14 @@ public class DungeonTests
 	{
 		GameServer.Account account = Enter( a => Count( a, eTIME_COUNT.KEY ).m_nCurrentCount = 1, 1 );
 		OpenStageInfo();
-		int mark = GameSession.LogMark;
 		EnterFromStageInfo();
 		GameSession.Step( 30 );
 
 		Assert.Equal( "VillageScene", Application.loadedLevelName );
 		Assert.Equal( 0, account.MadeDungeonUnique );
 		Assert.Equal( 1, Count( account, eTIME_COUNT.KEY ).m_nCurrentCount );
-		// The code's message for too few keys is the shop's CashStoreNotEnoughMessageBox: shown
-		// where its view is, asked for in any case.
-		Assert.True( MonoSingleton<UIManager>.instance.IsActiveUI( UIList.CashStoreNotEnoughMessageBox )
-			|| GameSession.LogSince( mark ).Any( l => l.Contains( "CashStoreNotEnoughMessageBox" ) ) );
+		// The code's message for too few keys is the shop's box for too little.
+		Assert.True( GameSession.IsShown( "CashStoreNotEnoughMessageBox/Button_OK" ) );
 		CloseScreens();
 		GameSession.Click( "EnterDungeonPartyUI/Button_Close" );
 		CloseScreens();

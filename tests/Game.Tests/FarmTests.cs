@@ -80,6 +80,14 @@ public class FarmTests
 		WaitTab( FarmTabType.TabType.Market );
 		Assert.Equal( DnStructureBase.HouseType.JobCenter, FarmBaseUI.Instance.mStructure.houseType );
 		CloseFarmPanel();
+
+		// The smith's casting table beside the bag.
+		GameSession.Click( "HUD_VillageMenuUI/root/Table/Cast" );
+		Assert.True( GameSession.IsShown( "CharacterUI/InventoryPage" ) );
+		GameSession.Click( "CastUI/Button_Close" );
+		GameSession.Click( "CharacterUI/Button_Close" );
+		Assert.False( GameSession.IsShown( "CastUI" ) );
+		Assert.False( GameSession.IsShown( "CharacterUI" ) );
 	}
 
 	[Fact]

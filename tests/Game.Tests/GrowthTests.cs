@@ -200,12 +200,11 @@ public class GrowthTests
 			a.Characters[0].Skills.Add( whirlwind );
 		}, 1 );
 
-		// SkillLevelUpUI.Open swaps it for the character window (w-hud's CharacterUI), whose skill
-		// page's SkillPointItem opens it; here it is shown and filled as Open does.
-		GameObject list = SkillLevelUpUI.Instance.gameObject;
-		list.SetActive( true );
-		EtMessenger.Broadcast( "Refresh LevelUp List", MessengerMode.DONT_REQUIRE_LISTENER );
-		GameSession.Step( 2 );
+		// The character window's skill page opens it (SkillPointItem) in the window's place.
+		GameSession.Click( "HUD_MainMenuUI/Button_SkillInfo" );
+		GameSession.Click( "CharacterUI/SkillPage/SkillPoint" );
+		GameSession.StepUntil( () => GameSession.IsShown( "SkillLevelUpUI/Panel/UIGrid/SkillLevelUpItem(Clone)/SkillName" ) );
+		Assert.False( GameSession.IsShown( "CharacterUI" ) );
 
 		// Whirlwind's third level needs level 3: only Charge, which needs Whirlwind, is offered.
 		Assert.Equal( "Charge", GameSession.LabelText( "SkillLevelUpUI/Panel/UIGrid/SkillLevelUpItem(Clone)/SkillName" ) );
@@ -214,7 +213,9 @@ public class GrowthTests
 		GameSession.Step( 2 );
 		Assert.Equal( 9800, account.Gold );
 		Assert.Equal( "Lv.2", GameSession.LabelText( "SkillLevelUpUI/Panel/UIGrid/SkillLevelUpItem(Clone)/SkillLevel" ) );
-		list.SetActive( false );
+		GameSession.Click( "SkillLevelUpUI/Button_Close" );
+		Assert.True( GameSession.IsShown( "CharacterUI/SkillPage" ) );
+		GameSession.Click( "CharacterUI/Button_Close" );
 	}
 
 	[Fact]
@@ -245,9 +246,7 @@ public class GrowthTests
 		}, 1 );
 		long[] deck = account.Characters[0].CardDeck;
 
-		// What HUD_MainMenuUI.OnSkillCard (w-hud's panel) calls.
-		SkillCardUI.Instance.Open();
-		GameSession.Step( 2 );
+		GameSession.Click( "HUD_MainMenuUI/Button_SkillCard" );
 		GameSession.Click( "UITable/CardSlot(Clone)" );
 		Assert.Equal( "Whirlwind Card", GameSession.LabelText( "SkillCardInfoUI/Label_CardName" ) );
 		GameSession.Click( "SkillCardInfoUI/Button_Equip" );
@@ -361,8 +360,7 @@ public class GrowthTests
 		}, 1 );
 		short keys = account.TimeCounts.Single( t => t.m_nType == (byte)eTIME_COUNT.KEY ).m_nCurrentCount;
 
-		// What the lobby's event button (HUD_LobbyUI_Left.OnClickEvent, on w-notices' view) calls.
-		Task<EventTask>.Instance.RequestAttendanceInfo();
+		GameSession.Click( "HUD_LobbyUI_Left/Btn_Event" );
 		GameSession.StepUntil( () => GameSession.IsShown( "Event_RewardPopUI/OneItem/Item0/Value" ) );
 		Assert.Equal( "Key", GameSession.LabelText( "Event_RewardPopUI/OneItem/Item0/Name" ) );
 		Assert.Equal( "x2", GameSession.LabelText( "Event_RewardPopUI/OneItem/Item0/Value" ) );
@@ -376,7 +374,7 @@ public class GrowthTests
 		Assert.Equal( "+10", GameSession.LabelText( "Grid/EventObject_Add3/RewardCnt" ) );
 
 		// Today is taken: asking again changes nothing.
-		Task<EventTask>.Instance.RequestAttendanceInfo();
+		GameSession.Click( "HUD_LobbyUI_Left/Btn_Event" );
 		GameSession.Step( 20 );
 		Assert.Equal( 2, account.AttendanceChecks.Count );
 		Assert.False( GameSession.IsShown( "Event_RewardPopUI/OneItem" ) );

@@ -4,8 +4,8 @@ using Xunit;
 
 /// <summary>
 /// The village HUD: the lobby fold-out menu (D2), the side menu (D3), the quick menu and the
-/// character gauge (D6), and the currency bar's mail button (D1), each opening its screen and
-/// closing back to the village.
+/// character gauge (D6), each opening its screen and closing back to the village (the currency
+/// bar's buttons, D1, are JoinTests').
 /// </summary>
 public class HudTests
 {
@@ -104,6 +104,18 @@ public class HudTests
 		Assert.True( CharInfoShown );
 		GameSession.Click( "CharacterInfoUI/Button_Close" );
 		Assert.False( CharInfoShown );
+
+		GameSession.Click( "HUD_Quick_Menu/QuickButton" );
+		GameSession.Click( "HUD_Quick_Menu/Buttons/DailyMission" );
+		GameSession.StepUntil( () => GameSession.IsShown( "MissionListUI/Button_Close" ) );
+		GameSession.Click( "MissionListUI/Button_Close" );
+		GameSession.StepUntil( () => !GameSession.IsShown( "MissionListUI" ) );
+
+		GameSession.Click( "HUD_Quick_Menu/QuickButton" );
+		GameSession.Click( "HUD_Quick_Menu/Buttons/MonsterCollection" );
+		GameSession.StepUntil( () => GameSession.IsShown( "MonsterCollectionUI/Button_Close" ) );
+		GameSession.Click( "MonsterCollectionUI/Button_Close" );
+		GameSession.StepUntil( () => !GameSession.IsShown( "MonsterCollectionUI" ) );
 	}
 
 	[Fact]
@@ -149,21 +161,5 @@ public class HudTests
 		GameSession.Step( 10 );
 		Assert.True( GameSession.IsShown( "HUD_LobbyUI_Bottom/PostNewMark" ) );
 		Assert.False( GameSession.IsShown( "HUD_LobbyUI_Bottom/FriendNewMark" ) );
-	}
-
-	[Fact]
-	public void TheMailButton_OpensTheMailboxWithTheAccountsPosts_AndBackClosesIt()
-	{
-		GameServer.Account account = GameSession.InVillage( 1 );
-		account.Mails.Add( new GameServer.PostMail { Category = 1, SendTime = 1000 } );
-		int mark = GameSession.LogMark;
-
-		GameSession.Click( "HUD_GoldCash/Button_Mail" );
-		GameSession.StepUntil( () => GameSession.IsShown( "PostUI/CountLabel" ) && GameSession.LabelText( "PostUI/CountLabel" ) == "1/1" );
-		Assert.DoesNotContain( GameSession.LogSince( mark ), l => l.StartsWith( "Error" ) || l.StartsWith( "Exception" ) );
-
-		GameSession.Click( "PostUI/Button_Back" );
-		GameSession.Step( 15 );
-		Assert.False( UI.IsActiveUI( UIList.PostUI ) );
 	}
 }

@@ -95,12 +95,10 @@ public class ShopTests
 	}
 
 
-	// What ItemInfoUI.OnBuyBtn does for the good picked in the market (the item's info screen, with
-	// its buy button, is the inventory helper's view): the wallet is checked, then it is bought.
-	static void BuyPickedGood( int tableID )
+	// The buy button of the item screen that the picked good opened.
+	static void BuyPickedGood()
 	{
-		if( CashStoreUI.Instance.m_kSelectMarketStoreItem.BuyStateCheck() )
-			Task<ItemStoreTask>.Instance.MakeItem( CashStoreUI.Instance.mStoreType, tableID, null );
+		GameSession.Click( "ItemInfoUI/BaseButtonGroup/BuyBtn" );
 	}
 
 	// Takes the got items' popup away (its close button asks the mailbox, another helper's view, to
@@ -129,7 +127,7 @@ public class ShopTests
 
 		GameSession.Click( good );
 		Assert.Same( GameHost.Find( good ).GetComponent<ShopMarketStoreItem>(), CashStoreUI.Instance.m_kSelectMarketStoreItem );
-		BuyPickedGood( row.TableID );
+		BuyPickedGood();
 		GameSession.StepUntil( () => account.Inventory.Any( i => i.ItemID == row._ItemID ) && GameSession.IsShown( good + "/SoldOut" ) );
 
 		Assert.Equal( 100000 - row._PriceAmount, account.Gold );
@@ -299,6 +297,8 @@ public class ShopTests
 	}
 
 	const string BOARD = "GachaStoreUI/Main_Root/Board/UIGrid/";
+	// The village menu's gacha row (HUD_VillageMenuUI.OnClickGacha).
+	const string GACHA_ROW = "HUD_VillageMenuUI/root/Table/Gacha";
 
 	[Fact]
 	public void G6_TheGachaStore_DrawsFromItsBoard_AndARenewalDrawsANewBoard()
@@ -306,8 +306,7 @@ public class ShopTests
 		GameServer.Account account = InVillageWith( 100, 10000 );
 		int items = account.Inventory.Count;
 
-		// What the village menu's gacha button (HUD_VillageMenuUI.OnClickGacha) calls.
-		GachaStoreUI.Instance.OpenUI( true );
+		GameSession.Click( GACHA_ROW );
 		WaitShown( BOARD + "GachaExpectancyItem(Clone)3_2" );
 		Assert.Equal( "[FFFFFF]30[-]", Text( "GachaStoreUI/Main_Root/LabelCost" ) );
 		Assert.Equal( "1,000", Text( "GachaStoreUI/Main_Root/LabelResetValue" ) );
@@ -434,7 +433,7 @@ public class ShopTests
 		CloseShop();
 
 		// The gacha store's draw and renewal.
-		GachaStoreUI.Instance.OpenUI( true );
+		GameSession.Click( GACHA_ROW );
 		WaitShown( "GachaStoreUI/Main_Root/Button_Start" );
 		GameSession.Click( "GachaStoreUI/Main_Root/Button_Start" );
 		AssertTooLittle( "Cash", "30" );
@@ -556,7 +555,7 @@ public class ShopTests
 		AssertRefused( GameServer.ShopCommands.INVENTORY_FULL );
 		CloseShop();
 
-		GachaStoreUI.Instance.OpenUI( true );
+		GameSession.Click( GACHA_ROW );
 		WaitShown( "GachaStoreUI/Main_Root/Button_Start" );
 		GameSession.Click( "GachaStoreUI/Main_Root/Button_Start" );
 		Assert.StartsWith( "Your bag is full.", Text( "MessageBoxUI/Panel/Message" ) );
