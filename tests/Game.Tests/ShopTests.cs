@@ -399,6 +399,7 @@ public class ShopTests
 	public void G8_EachPurchaseTheWalletCannotPay_ShowsTheBox_WhoseButtonLeadsToTheStore()
 	{
 		GameServer.Account account = InVillageWith( 0, 0 );
+		int open = MonoSingleton<UIManager>.instance.OpenCount();
 
 		// Gold for dragon stones without the stones: OK leads to the dragon stone tab.
 		GameSession.Click( "HUD_GoldCash/Button_Gold" );
@@ -450,7 +451,7 @@ public class ShopTests
 		Assert.Equal( 0, account.Gold );
 		Assert.Empty( account.Inventory );
 		Assert.True( account.ItemStoreUpdateTime > 0 && account.WealthInfos.All( w => w.m_nRepeatCnt == 0 ) );
-		GameSession.StepUntil( () => MonoSingleton<UIManager>.instance.OpenCount() == 0 );
+		GameSession.StepUntil( () => MonoSingleton<UIManager>.instance.OpenCount() == open );
 	}
 
 	// The error box of a refused request names the server's result.
