@@ -50,8 +50,8 @@ public class CraftItemTask : Task<CraftItemTask>, IDnNetMsg, IDnNetMsgWorker
 	}
 
 	/// <summary>
-	/// The made item: the reply's result 0 is the recipe's item, 1 its special item, any other a
-	/// failure.
+	/// The made item: the reply's result 0 is the recipe's item, 1 its special item (each shown by
+	/// the success popup), any other a failure (shown by the result list).
 	/// </summary>
 	[DnRPC_Item(DnProtocol.eSubCommand_Item.CRAFT_MAKE_UP_ITEM)]
 	void OnResMakeUpItem( DnResMakeUpItem kResponse )
@@ -74,7 +74,11 @@ public class CraftItemTask : Task<CraftItemTask>, IDnNetMsg, IDnNetMsgWorker
 		if( CraftInfoUI._IS_INSTANCED && CraftInfoUI.Instance.GetCraftUI() != null )
 			CraftInfoUI.Instance.GetCraftUI().RefreshList( false );
 
-		if( CraftResultUI.Instance != null )
+		DnItem kMade = kResponse.m_kResultItems.Length > 0 ? kInventory.GetFindItemUniqueID( kResponse.m_kResultItems[0].SerialID ) : null;
+		SuccessInfoPopUI kPopup = kMade != null ? MonoSingleton<UIManager>.instance.OpenUI( UIList.SuccessInfoPopUI ) as SuccessInfoPopUI : null;
+		if( kPopup != null )
+			kPopup.SetMakeItem( kMade, SuccessInfoPopUI.SUCCESS_INFO_POPUP_TYPE.SUCCESS_INFO_POPUP_MAKE );
+		else if( CraftResultUI.Instance != null )
 			CraftResultUI.Instance.Open( kResponse.m_kResultItems, eType );
 
 		ItemTask.BroadcastRefresh( null );

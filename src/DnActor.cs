@@ -32,7 +32,7 @@ public class DnActor : MonoBehaviour, IDnNetMsg
 
 	public const string DEFAULT_ACTION = "Stand";
 	private const float DEFAULT_UNIT_SIZE = 0.5f;
-	private const int RUNE_SLOT_COUNT = 10;
+	public const int RUNE_SLOT_COUNT = 10;
 	private const int MONSTER_TEAM = 1;
 
 	public DnNetMsgOperator NetMsgOperator { get; private set; }

@@ -16,6 +16,7 @@ public class DnActorBaseNet
 	public DnItemNet[]	m_kItemNets = new DnItemNet[0];
 	public DnSkillNet[]	m_kSkillNets = new DnSkillNet[0];
 	public long[]		m_nCardDeck = new long[(int)DnCard.eDECK_SLOT.MAX];
+	public DnRuneNet[]	m_kRuneNets = new DnRuneNet[0];
 
 	public string AccountNickname
 	{
@@ -60,6 +61,8 @@ public class DnActorBaseNet
 		kActor.Initialize();
 		foreach( DnSkillNet kSkillNet in m_kSkillNets )
 			kActor.SkillUser.SetSkill( kSkillNet );
+		for( int i = 0; i < m_kRuneNets.Length && i < kActor.m_lstRune.Count; ++i )
+			kActor.m_lstRune[i] = m_kRuneNets[i];
 		if( kActor is DnPlayerActor )
 			( (DnPlayerActor)kActor ).SetDeck( m_nCardDeck );
 		if( bUIModel )

@@ -214,7 +214,10 @@ public class DnItem : MonoBehaviour
 	{
 		if( kNet == null )
 			return null;
-		return Create( kNet.ItemID, kNet.Seed, kNet.Count, kNet.Enchant, kNet.SocketCount, kNet.SerialID, kNet.Gems, bRegist );
+		DnItem kItem = Create( kNet.ItemID, kNet.Seed, kNet.Count, kNet.Enchant, kNet.SocketCount, kNet.SerialID, kNet.Gems, bRegist );
+		if( kItem != null )
+			kItem.EnchantExp = (short)kNet.EnchantExp;
+		return kItem;
 	}
 
 	public static DnItem Create( DnItemNetSimple kNet, bool bRegist = false )
@@ -298,10 +301,11 @@ public class DnItem : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Takes what the server now holds of the item (its count, enchant, sockets and gems).
+	/// Takes what the server now holds of the item (its count, enchant and its exp, sockets and gems).
 	/// </summary>
 	public void SetItemNet( DnItemNet kNet )
 	{
+		EnchantExp = (short)kNet.EnchantExp;
 		SetNet( kNet.SerialID, kNet.Count, kNet.Enchant, kNet.SocketCount, kNet.Gems, true );
 	}
 

@@ -18,4 +18,5 @@ public class DnItemNet
 	public byte			Enchant;
 	public byte			SocketCount;
 	public GemInfo[]	Gems = new GemInfo[0];
+	public int			EnchantExp;		// the enchant exp gathered from level 0 (DnItem.EnchantExp)
 }

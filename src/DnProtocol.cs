@@ -163,6 +163,12 @@ public static class DnProtocol
 		ITEM_STORE_BUY					= 22,
 		DELETE_ITEM						= 23,
 		DUNGEON_USE_ITEM				= 24,
+		ENCHANT_ITEM					= 25,	// the older enchant by an enchant stone (EnchantUI)
+		REMOVE_GEM						= 26,
+		RETURN_GEM						= 27,
+		MAKE_RUNE						= 28,
+		CHANGE_RUNE						= 29,
+		OPEN_RUNE_SLOT					= 30,
 	}
 
 	public enum eSubCommand_Village : byte

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -248,5 +249,11 @@ public class EnchantUI : MonoBehaviour
 	{
 		if (null == originalItem)
 			return;
+
+		DnReqItemEnchantItem kRequest = new DnReqItemEnchantItem();
+		kRequest.m_nEnchantItemSerialID = originalItem.UniqueID;
+		List<DnItem> listStone = Task<PlayerTask>.Instance.Inventory.GetFindItemItemID(Singleton<DnEnchantItem>.Instance.NeedItemID);
+		kRequest.m_nMaterialItemSerialID = listStone.Count > 0 ? listStone[0].UniqueID : 0;
+		Singleton<PmNetworkManager>.Instance.SendWebPacketItem(DnProtocol.eSubCommand_Item.ENCHANT_ITEM, kRequest);
 	}
 }

@@ -213,6 +213,7 @@ public class GemRemoveUI : MonoBehaviour
 						return;
 					}
 					
+					Task<SocketTask>.Instance.RemoveGem( mItem );
 					gameObject.SetActiveRecursively(false);
 				}
 				break;
@@ -243,6 +244,7 @@ public class GemRemoveUI : MonoBehaviour
 						return;
 					}
 					
+					Task<SocketTask>.Instance.ReturnGem( mItem );
 					gameObject.SetActiveRecursively(false);
 				}
 				break;

@@ -484,6 +484,11 @@ public class ItemInfoUI : MonoBehaviour
 				{
 					CharInfoUI.Instance.OpenEquipRuneInfo();
 				}
+				Task<RuneTask>.Instance.ChangeRune( DnActor.s_LocalActor, mSelectItem, null );
+			}
+			else if( mSelectItem.m_ItemType == DnItem.ItemType._RuneRecipe )
+			{
+				Task<RuneTask>.Instance.MakeRune( mSelectItem );
 			}
 			else
 			{
@@ -515,6 +520,7 @@ public class ItemInfoUI : MonoBehaviour
 			if( mSelectItem.m_ItemType == DnItem.ItemType._Rune )
 			{
 				// 룬 착용시에는 착용 패킷이 따로 있다.
+				Task<RuneTask>.Instance.ChangeRune( DnActor.s_LocalActor, null, mSelectItem );
 			}
 			else
 			{

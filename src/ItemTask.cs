@@ -321,6 +321,43 @@ public class ItemTask : Task<ItemTask>, IDnNetMsg, IDnNetMsgWorker
 		EtMessenger.Broadcast( "RefreshInvenCount", MessengerMode.DONT_REQUIRE_LISTENER );
 	}
 
+	/// <summary>
+	/// The older enchant by an enchant stone (EnchantUI): the stone and the gold are spent, and the
+	/// item rose a level or stayed; the result shows either way and the enchant screen shows the
+	/// next cost.
+	/// </summary>
+	[DnRPC_Item(DnProtocol.eSubCommand_Item.ENCHANT_ITEM)]
+	void OnResItemEnchantItem( DnResItemEnchantItem kResponse )
+	{
+		if( !CheckResult( "ENCHANT_ITEM", kResponse.m_nResult ) )
+			return;
+
+		DnInventory kInventory = Task<PlayerTask>.Instance.Inventory;
+		kInventory.SetGold( kResponse.m_nResultGold );
+		DnItem kStone = kInventory.GetFindItemUniqueID( kResponse.m_nMaterialItemSerialID );
+		if( kStone != null && kStone.m_nCount > 1 )
+			--kStone.m_nCount;
+		else if( kStone != null )
+			kInventory.RemoveItem( kResponse.m_nMaterialItemSerialID );
+
+		DnItem kItem = kInventory.GetFindItemUniqueID( kResponse.m_nEnchantItemSerialID ) ?? DnItem.FindFromUniqueID( kResponse.m_nEnchantItemSerialID );
+		if( kItem != null )
+		{
+			int nPreValue = kItem.attackValue > 0 ? kItem.attackValue : kItem.defenceValue;
+			kItem.Enchant( kResponse.m_nEnchantLevel );
+			RefreshEquipState( kItem );
+			if( kResponse.m_bSuccess )
+				EnchantResultUI2.Instance.Success( kItem, nPreValue );
+			else
+				EnchantResultUI2.Instance.Fail( kItem );
+
+			Singleton<DnEnchantItem>.Instance.SetItem( kItem );
+			if( EnchantUI.Instance != null )
+				EnchantUI.Instance.SetItem( kItem );
+		}
+		BroadcastRefresh( null );
+	}
+
 	[DnRPC_Item(DnProtocol.eSubCommand_Item.UPGRADE)]
 	void OnResItemUpgrade( DnResItemUpgrade kResponse )
 	{

@@ -124,6 +124,7 @@ public class RuneSlotUI : MonoBehaviour
             {
                 return;
             }
+            Task<RuneTask>.Instance.OpenRuneSlot(DnActor.s_LocalActor, this.slotIndex);
             return;
         }
     }

@@ -4,8 +4,9 @@ using UnityEngine;
 /// <summary>
 /// The task of item sockets and gems: what a gem gives (the gem table, raised by its enchant
 /// level as equipment is), where it fits and what it costs to mix or take out; the requests that
-/// open a socket (Item/OPEN_SOCKET), set a gem (Item/ADD_GEM) and mix gems (Item/MIX_GEM), and their
-/// replies, which change the items of the bag and tell the screen that asked.
+/// open a socket (Item/OPEN_SOCKET), set a gem (Item/ADD_GEM), mix gems (Item/MIX_GEM), take an item's
+/// gems out to break them (Item/REMOVE_GEM) or back into the bag (Item/RETURN_GEM), and their replies,
+/// which change the items of the bag and tell the screen that asked.
 /// </summary>
 public class SocketTask : Task<SocketTask>, IDnNetMsg, IDnNetMsgWorker
 {
@@ -162,6 +163,22 @@ public class SocketTask : Task<SocketTask>, IDnNetMsg, IDnNetMsgWorker
 		Singleton<PmNetworkManager>.Instance.SendWebPacketItem( DnProtocol.eSubCommand_Item.MIX_GEM, kRequest );
 	}
 
+	// Takes the item's gems out; they break.
+	public void RemoveGem( DnItem kItem )
+	{
+		DnReqItemRemoveGem kRequest = new DnReqItemRemoveGem();
+		kRequest.m_nItemSerialID = kItem.UniqueID;
+		Singleton<PmNetworkManager>.Instance.SendWebPacketItem( DnProtocol.eSubCommand_Item.REMOVE_GEM, kRequest );
+	}
+
+	// Takes the item's gems back into the bag.
+	public void ReturnGem( DnItem kItem )
+	{
+		DnReqItemReturnGem kRequest = new DnReqItemReturnGem();
+		kRequest.m_nItemSerialID = kItem.UniqueID;
+		Singleton<PmNetworkManager>.Instance.SendWebPacketItem( DnProtocol.eSubCommand_Item.RETURN_GEM, kRequest );
+	}
+
 	#endregion
 
 	#region Response
@@ -264,6 +281,53 @@ public class SocketTask : Task<SocketTask>, IDnNetMsg, IDnNetMsgWorker
 
 		if( GemMixUI.Instance != null )
 			GemMixUI.Instance.OnComplete( kResult );
+	}
+
+	// The item's gems broke: it has none left.
+	[DnRPC_Item(DnProtocol.eSubCommand_Item.REMOVE_GEM)]
+	void OnResItemRemoveGem( DnResItemRemoveGem kResponse )
+	{
+		Debug.Log( string.Format( "[REMOVE_GEM] RESULT : {0}", kResponse.m_nResult ) );
+		if( kResponse.m_nResult != (int)DnProtocol.eResult.SUCCESS )
+		{
+			ShowError( kResponse.m_nResult );
+			return;
+		}
+
+		Task<PlayerTask>.Instance.Inventory.SetGold( kResponse.m_nResultGold );
+		OnGemsOut( kResponse.m_nItemSerialID );
+	}
+
+	// The item's gems came back into the bag.
+	[DnRPC_Item(DnProtocol.eSubCommand_Item.RETURN_GEM)]
+	void OnResItemReturnGem( DnResItemReturnGem kResponse )
+	{
+		Debug.Log( string.Format( "[RETURN_GEM] RESULT : {0}", kResponse.m_nResult ) );
+		if( kResponse.m_nResult != (int)DnProtocol.eResult.SUCCESS )
+		{
+			ShowError( kResponse.m_nResult );
+			return;
+		}
+
+		DnInventory kInventory = Task<PlayerTask>.Instance.Inventory;
+		kInventory.SetCash( kResponse.m_nResultChargeCash, kResponse.m_nResultGameCash );
+		foreach( DnItemNet kNet in kResponse.m_kReturnItemNets )
+			kInventory.SetItem( kNet );
+		OnGemsOut( kResponse.m_nItemSerialID );
+	}
+
+	private static void OnGemsOut( long nSerialID )
+	{
+		DnItem kItem = FindItem( nSerialID );
+		if( kItem != null )
+		{
+			kItem.mSocketGemList.Clear();
+			ItemTask.RefreshEquipState( kItem );
+		}
+
+		if( GemRemoveUI.Instance != null )
+			GemRemoveUI.Instance.OnRecv();
+		ItemTask.BroadcastRefresh( null );
 	}
 
 	#endregion

@@ -166,6 +166,7 @@ namespace GameServer
 			kActor.m_kItemNets = kCharacter.Equipment.ToArray();
 			kActor.m_kSkillNets = kCharacter.Skills.ToArray();
 			kActor.m_nCardDeck = (long[])kCharacter.CardDeck.Clone();
+			kActor.m_kRuneNets = kCharacter.Runes;
 			return kActor;
 		}
 	}

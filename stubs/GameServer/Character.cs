@@ -2,6 +2,7 @@
 // level, experience, nickname, avatar, the colours it was created with, the items it wears, its
 // skills and its card deck. The
 // Char/CHAR_INFO reply (DnActorBaseNet) and the character slots of the LOGIN reply are made from it.
+using System;
 using System.Collections.Generic;
 
 namespace GameServer
@@ -28,5 +29,7 @@ namespace GameServer
 		public List<DnSkillNet>	Skills = new List<DnSkillNet>();
 		// The skill card (an inventory item's serial id) in each slot of its deck, 0 for none.
 		public long[]			CardDeck = new long[(int)DnCard.eDECK_SLOT.MAX];
+		// Its rune slots (DnActorBaseNet.m_kRuneNets), all closed at first.
+		public DnRuneNet[]		Runes = Array.ConvertAll( new int[DnActor.RUNE_SLOT_COUNT], i => new DnRuneNet() );
 	}
 }

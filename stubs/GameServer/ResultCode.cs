@@ -49,5 +49,9 @@ namespace GameServer
 		public const int ALREADY_TAKEN			= -732;			// the reward was taken already
 		public const int LEVEL_LIMIT			= -734;			// the character's level is too low for it
 		public const int SLOT_LOCKED			= -735;			// the slot is not open (or not one)
+
+		// The item upgrade commands (enchant, sockets, runes, craft).
+		public const int SOCKET_FULL			= -740;			// every socket is open (or every open one holds a gem)
+		public const int NOT_ENOUGH_CASH		= -741;
 	}
 }

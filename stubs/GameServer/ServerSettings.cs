@@ -112,6 +112,8 @@ namespace GameServer
 			// The dragon stones a new account is given (earned cash), for a run that buys with them.
 			kSettings.StartGameCash = _ParseInt( Environment.GetEnvironmentVariable( "GAME_START_CASH" ), kSettings.StartGameCash, "GAME_START_CASH" );
 
+			kSettings.UpgradeRollSeed = _ParseInt( Environment.GetEnvironmentVariable( "GAME_UPGRADE_SEED" ), kSettings.UpgradeRollSeed, "GAME_UPGRADE_SEED" );
+
 			if( args == null )
 				return kSettings;
 
@@ -180,5 +182,12 @@ namespace GameServer
 		// The chat channels (1 to this; a player starts in 1) and how many players one holds.
 		public int ChatChannelCount = 10;
 		public int ChatChannelCapacity = 100;
+
+		// The rolls of the item upgrade commands (enchant, craft): a roll is the next of
+		// new Random(seed).Next(10000) against a table's rate in ten-thousandths, from the first again
+		// whenever the seed is set to another value; 0 rolls by the clock (GAME_UPGRADE_SEED).
+		public int UpgradeRollSeed = 0;
+		// The gold of opening a rune slot of a character.
+		public long RuneSlotOpenGold = 3000;
 	}
 }
