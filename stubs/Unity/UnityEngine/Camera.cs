@@ -27,15 +27,29 @@ namespace UnityEngine
 		RenderTexture m_TargetTexture;
 
 		// The first enabled camera on an active object tagged "MainCamera".
+		// Every camera made, oldest first (a camera of a loaded view is made too, and left out below);
+		// destroyed ones leave the list as main meets them.
+		static readonly System.Collections.Generic.List<Camera> s_Cameras = new System.Collections.Generic.List<Camera>();
+
+		public Camera()
+		{
+			lock (s_Cameras)
+				s_Cameras.Add(this);
+		}
+
 		public static Camera main
 		{
 			get
 			{
-				foreach (Object o in FindObjectsOfType(typeof(Camera)))
+				lock (s_Cameras)
 				{
-					Camera c = (Camera)o;
-					if (c.enabled && c.gameObject.tag == "MainCamera")
-						return c;
+					s_Cameras.RemoveAll(c => c.m_Destroyed);
+					foreach (Camera c in s_Cameras)
+					{
+						GameObject go = c.gameObject;
+						if (go != null && !go.m_IsAsset && !go.m_Destroyed && go.activeInHierarchy && c.enabled && go.tag == "MainCamera")
+							return c;
+					}
 				}
 				return null;
 			}
