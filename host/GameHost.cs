@@ -21,6 +21,8 @@ public class GameHost
 		{ "CharCreateScene", typeof(DnCharCreateFrame) },
 		{ "VillageScene", typeof(DnVillageFrame) },
 		{ "IslandScene", typeof(DnIslandFrame) },
+		{ "DungeonScene", typeof(DnDungeonFrame) },
+		{ DnDungeonFrame.TUTORIAL_SCENE, typeof(DnDungeonFrame) },
 	};
 
 	public bool HasQuit

@@ -25,6 +25,15 @@ public class AiBattleTask : Task<AiBattleTask>
 		autoBattle = false;
 	}
 
+	// The automatic battle uses the skills of the player's slots by itself once the server allows it
+	// (System/AUTO_COMBAT; VipSystemTask.AutoSkillEnable keeps its answer): asked when it is
+	// first turned on.
+	public void RequestAutoCombat()
+	{
+		if( Task<VipSystemTask>.Instance.AutoSkillEnable != 1 )
+			Singleton<PmNetworkManager>.Instance.SendWebPacketSystem( DnProtocol.eSubCommand_System.AUTO_COMBAT );
+	}
+
 	// Whether no living monster is left to fight.
 	public bool IsClearAutoTarget()
 	{

@@ -249,8 +249,11 @@ public class DnActor : MonoBehaviour, IDnNetMsg
 			Action.RemoveSignalReceiver( OnSignal );
 	}
 
-	// The signals of the actor's own actions: its attacks land (Hit), shoot (Projectile) and sound
-	// (Sound).
+	// The signals of the actor's own actions: its attacks land (Hit on a fan before it, HitSphere on
+	// spheres around it; props too), shoot (Projectile), put state effects on it (StateEffect: the
+	// stateresult row PropertyID for EndType seconds), end its skill early (Skill, not Start), push it
+	// on (InputMove, while the ground lets it) and sound (Sound). The camera's signals are plain holders of their values: there is no
+	// camera to shake.
 	private void OnSignal( EtActionSignal signal, float fSignalStartTime, float fSignalEndTime, int nSignalArrayIndex )
 	{
 		switch( signal.SignalName )
@@ -262,10 +265,34 @@ public class DnActor : MonoBehaviour, IDnNetMsg
 					break;
 				Vector3 vCenter = trans.position + trans.rotation * kHit.Offset;
 				Vector3 vDirection = kHit.HitLookDirection == 1 ? trans.forward : Vector3.zero;
+				MGHitObject.HitResult kResult = new MGHitObject.HitResult( this, this, signal, vCenter, vDirection, 0f );
 				foreach( DnActor actor in MGHitObject.CalcHitObject<DnActor>( vCenter, trans.forward, kHit.MinDistance, kHit.MaxDistance, kHit.MinHeight, kHit.MaxHeight, kHit.CenterAngle, kHit.Angle ) )
 				{
 					if( actor != this )
-						actor.OnDamage( new MGHitObject.HitResult( this, this, signal, vCenter, vDirection, 0f ), kHit.CheckParty, nSignalArrayIndex );
+						actor.OnDamage( kResult, kHit.CheckParty, nSignalArrayIndex );
+				}
+				foreach( DnProp prop in MGHitObject.CalcHitObject<DnProp>( vCenter, trans.forward, kHit.MinDistance, kHit.MaxDistance, kHit.MinHeight, kHit.MaxHeight, kHit.CenterAngle, kHit.Angle ) )
+					prop.OnDamage( kResult );
+			}
+			break;
+		case "HitSphere":
+			{
+				HitSphereSignal kHit = signal.GetSignalStructure<HitSphereSignal>();
+				if( kHit == null || kHit.NoAttack )
+					break;
+				Vector3 vDirection = kHit.HitLookDirection == 1 ? trans.forward : Vector3.zero;
+				List<DnActor> listHit = new List<DnActor>();
+				for( int i = 0; i < kHit.SphereCount && i < kHit.Radius.Length && i < kHit.Offset.Length; ++i )
+				{
+					Vector3 vCenter = trans.position + trans.rotation * kHit.Offset[i];
+					MGHitObject.HitResult kResult = new MGHitObject.HitResult( this, this, signal, vCenter, vDirection, 0f );
+					foreach( DnActor actor in MGHitObject.CalcHitObject<DnActor>( vCenter, kHit.Radius[i] ) )
+					{
+						if( actor != this && !listHit.Contains( actor ) && actor.OnDamage( kResult, kHit.CheckParty, nSignalArrayIndex ) )
+							listHit.Add( actor );
+					}
+					foreach( DnProp prop in MGHitObject.CalcHitObject<DnProp>( vCenter, kHit.Radius[i] ) )
+						prop.OnDamage( kResult );
 				}
 			}
 			break;
@@ -285,6 +312,32 @@ public class DnActor : MonoBehaviour, IDnNetMsg
 				kProjectile.gameObject.SendMessage( "InitializeProjectile", SendMessageOptions.DontRequireReceiver );
 			}
 			break;
+		case "StateEffect":
+			{
+				StateEffectSignal kEffect = signal.GetSignalStructure<StateEffectSignal>();
+				THstateresult kResult = kEffect != null ? Singleton<DnTableMng>.Instance.GetItem<THstateresult>( kEffect.PropertyID, false ) : null;
+				if( kResult != null && State != null )
+					State.AddStateEffect( kResult, kEffect.EndType );
+			}
+			break;
+		case "Skill":
+			{
+				// The end of a skill (Start false) frees the actor before its action is over.
+				SkillSignal kSkill = signal.GetSignalStructure<SkillSignal>();
+				if( kSkill != null && !kSkill.Start && SkillUser != null )
+					SkillUser.EndSkill();
+			}
+			break;
+		case "InputMove":
+			{
+				InputMoveSignal kMove = signal.GetSignalStructure<InputMoveSignal>();
+				if( kMove == null )
+					break;
+				Vector3 vNext = trans.position + trans.forward * kMove.MoveSpeed * Time.deltaTime;
+				if( DnHeightDivision.Instance == null || DnHeightDivision.Instance.GetAttribute( vNext ) == 0 )
+					trans.position = vNext;
+			}
+			break;
 		case "Sound":
 			{
 				SoundSignal kSound = signal.GetSignalStructure<SoundSignal>();
@@ -293,6 +346,16 @@ public class DnActor : MonoBehaviour, IDnNetMsg
 			}
 			break;
 		}
+	}
+
+	// Stands the fallen actor up again with full hit points and mana.
+	public void Revive()
+	{
+		if( State == null )
+			return;
+		State.Revive();
+		if( Action != null )
+			Action.SetAction( DEFAULT_ACTION, 0f, 0f, false );
 	}
 
 	protected virtual void OnDestroy()
@@ -419,13 +482,21 @@ public class DnActor : MonoBehaviour, IDnNetMsg
 		if( hitResult.Direction.sqrMagnitude > 0f )
 			trans.forward = -new Vector3( hitResult.Direction.x, 0f, hitResult.Direction.z );
 
-		if( Movement != null )
-			Movement.ResetMove();
 		if( bDie )
 			Action.SetAction( "Die", 0f, 2f, false );
-		else
+		else if( !IsSuperArmor() )
+		{
+			if( Movement != null )
+				Movement.ResetMove();
 			Action.SetAction( string.IsNullOrEmpty( szHitAction ) ? "Hit_Front" : szHitAction, 0f, 2f, false );
+		}
 		return true;
+	}
+
+	// Whether a hit leaves the actor's action as it is (no hit action).
+	protected virtual bool IsSuperArmor()
+	{
+		return false;
 	}
 
 	#region command

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -45,6 +46,10 @@ public class DnActorState : MonoBehaviour
 	// Attack power: a hit does about this much damage.
 	protected int m_nAttackPower;
 	protected bool m_bDie;
+
+	// The state effects on the actor (buffs and debuffs of skills), each until its time (Time.time).
+	public List<DnStateEffect> listStateEffect = new List<DnStateEffect>();
+	private Dictionary<DnStateEffect, float> m_dicEffectEnd = new Dictionary<DnStateEffect, float>();
 
 	public virtual ActorType actorType
 	{
@@ -112,6 +117,56 @@ public class DnActorState : MonoBehaviour
 			return false;
 		m_bDie = true;
 		return true;
+	}
+
+	// Stands up again with full hit points and mana.
+	public void Revive()
+	{
+		m_bDie = false;
+		HP = MaxHP;
+		MP = MaxMP;
+	}
+
+	// A state effect of the result row for fSeconds: its value (atk, def, hp_max) changes by the
+	// row's amount until then. The same row again starts its time anew.
+	public void AddStateEffect( THstateresult kResult, float fSeconds )
+	{
+		DnStateEffect kEffect = listStateEffect.Find( e => e.GetProperty() != null && e.GetProperty().state == kResult._Effect && e.iconName == "Buff_" + kResult._StateResultID );
+		if( kEffect == null )
+		{
+			kEffect = new DnStateEffect();
+			kEffect.iconName = "Buff_" + kResult._StateResultID;
+			DnStateEffectPropertyGroup kGroup = new DnStateEffectPropertyGroup( kEffect.iconName );
+			kGroup.PropertyList.Add( DnStateEffect.CreateProperty( kResult, 0, (int)fSeconds ) );
+			kGroup.AddPropertyGroup( kEffect );
+			listStateEffect.Add( kEffect );
+			ApplyStateEffect( kEffect.GetProperty(), 1 );
+		}
+		m_dicEffectEnd[kEffect] = Time.time + fSeconds;
+	}
+
+	private void ApplyStateEffect( DnStateEffect.Property kProperty, int nSign )
+	{
+		int nValue = (int)kProperty.valueInfo.value1 * nSign;
+		switch( kProperty.state )
+		{
+		case "atk":		m_nAttackPower += nValue;					break;
+		case "def":		defence += nValue;							break;
+		case "hp_max":	SetMaxValues( MaxHP + nValue, MaxMP );		break;
+		}
+	}
+
+	protected virtual void Update()
+	{
+		for( int i = listStateEffect.Count - 1; i >= 0; --i )
+		{
+			DnStateEffect kEffect = listStateEffect[i];
+			if( Time.time < m_dicEffectEnd[kEffect] )
+				continue;
+			ApplyStateEffect( kEffect.GetProperty(), -1 );
+			m_dicEffectEnd.Remove( kEffect );
+			listStateEffect.RemoveAt( i );
+		}
 	}
 
 	// Sets the maximum values and keeps the current ones at the same share of them (full at first).

@@ -12,6 +12,8 @@ public class DnCharCreateFrame : MonoBehaviour
 	void Awake()
 	{
 		DnMainFrame.sceneType = DnMainFrame.SceneType.createCharacter;
+		// The panels of the scene before (the tutorial's, the village's) give way to this scene's.
+		Singleton<UIMng>.Instance.LoadUI();
 	}
 
 	void Start()

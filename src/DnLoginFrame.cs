@@ -41,9 +41,10 @@ public class DnLoginFrame : MonoBehaviour
 	}
 
 	// A new account has no character yet. The intro movie would play here; there is no movie
-	// player, so the player goes on to make a character.
+	// player, so what follows it comes at once: the tutorial, unless the account has played it
+	// (TutorialTask asks the server), and then the making of a character.
 	public void StartIntroMovie()
 	{
-		Task<LoginTask>.Instance.currentFSM.SendEvent( "CHARCREATE" );
+		Task<TutorialTask>.Instance.RequestTutorialList();
 	}
 }

@@ -5,6 +5,9 @@
 /// </summary>
 public class DnMission
 {
+	// What a mission counts (THmission._TargetType1): the monsters defeated.
+	public const int TARGET_MONSTER_KILL = 1;
+
 	public enum eMissionType
 	{
 		NONE,

@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// An orb that a monster drops (it gives back hit points or mana to the actor that takes it).
+/// An orb that a monster drops (it gives back hit points or mana to the actor that takes it): the
+/// hit points of its dungeon's row (THrandomdungeon._PropOrbDropValue).
 /// </summary>
 public class DnOrb : MonoBehaviour
 {

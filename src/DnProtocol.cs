@@ -83,6 +83,7 @@ public static class DnProtocol
 		RESULT_ACHIEVEMENT_ONE	= 38,
 		MAKE_ACHIEVEMENT		= 33,
 		WEALTH_EXCHANGE			= 39,
+		DUNGEON_REVIVE			= 44,
 	}
 
 	public enum eSubCommand_Login : byte
@@ -98,6 +99,8 @@ public static class DnProtocol
 		BACK_GROUND			= 9,
 		GS_LOGIN			= 10,
 		LOGIN_CHINA			= 11,
+		TUTORIAL			= 12,
+		TUTORIAL_ADD		= 13,
 	}
 
 	public enum eSubCommand_Char : byte

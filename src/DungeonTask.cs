@@ -90,6 +90,8 @@ public class DungeonTask : Task<DungeonTask>, IDnNetMsg, IDnNetMsgWorker
 	int m_nPrevTotalClearRank = -1;
 	// The boxes of the result and the one the player got.
 	DnItemNet[] m_arrClearRewardItem = new DnItemNet[0];
+	// The monsters the run has defeated, by monster row.
+	Dictionary<int, short> m_dicMonsterKill = new Dictionary<int, short>();
 
 	public DungeonTask()
 	{
@@ -113,6 +115,7 @@ public class DungeonTask : Task<DungeonTask>, IDnNetMsg, IDnNetMsgWorker
 		m_nSendClearRank = 0;
 		m_nPrevTotalClearRank = -1;
 		m_arrClearRewardItem = new DnItemNet[0];
+		m_dicMonsterKill.Clear();
 	}
 
 	public override void Destroy()
@@ -514,6 +517,57 @@ public class DungeonTask : Task<DungeonTask>, IDnNetMsg, IDnNetMsgWorker
 	}
 
 	/// <summary>
+	/// A monster of the run (its monster row) has fallen; the result tells the server.
+	/// </summary>
+	public void AddMonsterKill( int nMonsterID )
+	{
+		short nCount;
+		m_dicMonsterKill.TryGetValue( nMonsterID, out nCount );
+		m_dicMonsterKill[nMonsterID] = (short)( nCount + 1 );
+	}
+
+	/// <summary>
+	/// Revives the party that has fallen, for the dragon stones of a revival
+	/// (GameModifire.COST_DUNGEON_REVIVE), which the server takes.
+	/// </summary>
+	public void RequestDungeonRevive()
+	{
+		DnReqSystemDungeonRevive kRequest = new DnReqSystemDungeonRevive();
+		kRequest.m_IsAllRevive = true;
+		Singleton<PmNetworkManager>.Instance.SendWebPacketSystem( DnProtocol.eSubCommand_System.DUNGEON_REVIVE, kRequest );
+	}
+
+	[DnRPC_System( DnProtocol.eSubCommand_System.DUNGEON_REVIVE )]
+	void OnResDungeonRevive( DnResSystemDungeonRevive kResponse )
+	{
+		if( kResponse.m_nResult != (int)DnProtocol.eResult.SUCCESS )
+		{
+			ShowError( kResponse.m_nResult );
+			return;
+		}
+
+		DnInventory kInventory = Task<PlayerTask>.Instance.Inventory;
+		kInventory.SetCash( kInventory.ChargeCash - kResponse.m_nCostChargeCash, kInventory.GameCash - kResponse.m_nCostGameCash );
+
+		// The party stands up again with full hit points and mana.
+		List<DnActor> listActor = new List<DnActor>();
+		if( DnActor.s_LocalActor != null )
+			listActor.Add( DnActor.s_LocalActor );
+		foreach( PartyTask.PartyMemberInfo info in Task<PartyTask>.Instance.GetTotalPartyMemberInfoList() )
+		{
+			if( info.mActor != null && !listActor.Contains( info.mActor ) )
+				listActor.Add( info.mActor );
+		}
+		foreach( DnActor actor in listActor )
+		{
+			if( kResponse.m_IsAllRevive || actor == DnActor.s_LocalActor )
+				actor.Revive();
+		}
+
+		MonoSingleton<UIManager>.instance.CloseUI( UIList.Revival_UI_Item );
+	}
+
+	/// <summary>
 	/// Takes away the arrow that shows the way through the dungeon.
 	/// </summary>
 	public void DestroyNavigationArrow()
@@ -606,6 +660,7 @@ public class DungeonTask : Task<DungeonTask>, IDnNetMsg, IDnNetMsgWorker
 		DungeonStartTime = kResponse.m_nDungeonStartTime;
 		DungeonEndTime = DungeonStartTime;
 		DungeonTakeEXP = 0;
+		m_dicMonsterKill.Clear();
 		m_nPrevClearRank = 0;
 		DungeonClearInfo info = GetDungeonClearInfo( DungeonTableID );
 		if( info != null )
@@ -666,6 +721,10 @@ public class DungeonTask : Task<DungeonTask>, IDnNetMsg, IDnNetMsgWorker
 		kRequest.m_bLoadPacket = false;
 		kRequest.m_bAllOpenMiniMap = bClear;
 		kRequest.m_nRelayCharacterUnique = listRelay.ToArray();
+		List<MonsterKillInfoID> listKill = new List<MonsterKillInfoID>();
+		foreach( KeyValuePair<int, short> kill in m_dicMonsterKill )
+			listKill.Add( new MonsterKillInfoID( kill.Key, kill.Value ) );
+		kRequest.m_kMonsterKillID = listKill.ToArray();
 		Singleton<PmNetworkManager>.Instance.SendWebPacketSystem( DnProtocol.eSubCommand_System.DUNGEON_RESULT, kRequest );
 	}
 

@@ -86,6 +86,10 @@ public class EtActionBase : MonoBehaviour
 	public const float FRAME_PER_SECOND = 30f;
 	public const int DEFAULT_LENGTH = 30;
 
+	// The action file of an object that its view names (a projectile's); it wakes playing "Idle".
+	// An actor's file comes from its table instead (LoadAction).
+	public string actionFile = string.Empty;
+
 	protected Dictionary<string, ActionElement> m_dicElement = new Dictionary<string, ActionElement>();
 	protected List<ActionElement> m_listElement = new List<ActionElement>();
 	protected SignalReceiver m_kSignalReceiver;
@@ -181,6 +185,12 @@ public class EtActionBase : MonoBehaviour
 	protected int GetLength()
 	{
 		return m_kCurrentElement != null ? m_kCurrentElement.nLength : DEFAULT_LENGTH;
+	}
+
+	protected virtual void Awake()
+	{
+		if( !string.IsNullOrEmpty( actionFile ) && m_listElement.Count == 0 )
+			LoadAction( actionFile, USE_ELENEMT.Common, "Idle" );
 	}
 
 	protected virtual void Update()

@@ -27,4 +27,6 @@ public static class GameModifire
 	// target is in range.
 	public const float PVP_SKILL_START_COOLTIME = 3f;
 	public const int PVP_NONE_RANGE_MOVE_RANDOM_RATIO = 3000;
+	// Dragon stones for standing a fallen party up again in a dungeon (Revival_UI_Item).
+	public const int COST_DUNGEON_REVIVE = 10;
 }

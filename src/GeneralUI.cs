@@ -29,6 +29,9 @@ public class GeneralUI : MonoBehaviour
 	/// </summary>
 	protected Transform cashedTrans;
 
+	// The frame the screen last opened in.
+	int m_nOpenFrame = -1;
+
 	protected virtual void Awake()
 	{
 		cashedTrans = transform;
@@ -38,6 +41,7 @@ public class GeneralUI : MonoBehaviour
 	{
 		bool bWasActive = isActive;
 		isActive = true;
+		m_nOpenFrame = Time.frameCount;
 		gameObject.SetActive( true );
 
 		// Opening a screen that is open already only brings it back; it does not play again.
@@ -57,8 +61,9 @@ public class GeneralUI : MonoBehaviour
 	{
 		MonoSingleton<UIManager>.instance._PopStack( this );
 
-		// A screen hidden under another one has nothing to animate and closes at once.
-		if( gameObject.activeInHierarchy )
+		// A screen hidden under another one, or one closed in the frame it opened (a screen made
+		// ready hidden, DungeonClearResultUI.Instance), has nothing to animate and closes at once.
+		if( gameObject.activeInHierarchy && m_nOpenFrame != Time.frameCount )
 			StartCoroutine( co_Ani( AniEvent.CLOSE ) );
 		else
 			EndAni( AniEvent.CLOSE );

@@ -1,9 +1,13 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
 /// The battle menu of the dungeon: its auto battle button turns the automatic battle of the
-/// player's actor (AiBattleTask.autoBattle) on and off. The tutorial may take the button away and
-/// may turn the auto battle on by force.
+/// player's actor (AiBattleTask.autoBattle) on and off, the first time asking the server for the
+/// skills that use themselves (AiBattleTask.RequestAutoCombat). The tutorial may take the button
+/// away and may turn the auto battle on by force. Its skill button casts the skill of the player's
+/// first skill slot, or tells that the mana is short (ControlUINoMp); its buff row shows an icon
+/// (UI/BuffIcon) for each state effect on the player's actor while it lasts.
 /// </summary>
 public class HUD_DungeonBattleMenuUI : MonoBehaviour
 {
@@ -24,6 +28,11 @@ public class HUD_DungeonBattleMenuUI : MonoBehaviour
 	// that shows while the auto battle is on (the child "AutoBattleOn").
 	public UIImageButton btnAutoBattle;
 	public GameObject objAutoBattleOn;
+	// The row of the buff icons.
+	public UIGrid gridBuff;
+
+	private GameObject m_goBuffIcon;
+	private List<BuffIcon> m_listBuffIcon = new List<BuffIcon>();
 
 	void Awake()
 	{
@@ -33,6 +42,7 @@ public class HUD_DungeonBattleMenuUI : MonoBehaviour
 			btnAutoBattle = SundriesFunc.GetComponentInChildren<UIImageButton>( gameObject, "AutoBattleButton", true );
 		if( objAutoBattleOn == null )
 			objAutoBattleOn = SundriesFunc.FindChildObject( gameObject, "AutoBattleOn" );
+		m_goBuffIcon = Singleton<EtResMng>.Instance.Load<GameObject>( "UI/BuffIcon" );
 	}
 
 	void OnDestroy()
@@ -64,7 +74,11 @@ public class HUD_DungeonBattleMenuUI : MonoBehaviour
 	public void SetForceActiveAutoBattle( bool bActive )
 	{
 		if( Task<AiBattleTask>.Instance != null )
+		{
 			Task<AiBattleTask>.Instance.autoBattle = bActive;
+			if( bActive )
+				Task<AiBattleTask>.Instance.RequestAutoCombat();
+		}
 		RefreshAutoBattle();
 	}
 
@@ -77,12 +91,62 @@ public class HUD_DungeonBattleMenuUI : MonoBehaviour
 			return;
 
 		Task<AiBattleTask>.Instance.autoBattle = !Task<AiBattleTask>.Instance.autoBattle;
+		if( Task<AiBattleTask>.Instance.autoBattle )
+			Task<AiBattleTask>.Instance.RequestAutoCombat();
 		RefreshAutoBattle();
+	}
+
+	// The skill button's handler: the skill of the first skill slot.
+	void OnClickSkill()
+	{
+		DnActor kActor = DnActor.s_LocalActor;
+		DnSkillSlot kSlot = kActor != null ? kActor.SkillUser.GetSlot( (int)eSkillSlot.SLOT_SKILL1 ) : null;
+		DnSkill kSkill = kSlot != null ? kSlot.GetSkill( true, 0f ) : null;
+		if( kSkill == null || kActor.State.IsDie() )
+			return;
+		if( kSkill.MP > kActor.State.MP )
+		{
+			if( ControlUINoMp.Instance != null )
+				ControlUINoMp.Instance.Show();
+			return;
+		}
+		kSlot.Cast();
 	}
 
 	void RefreshAutoBattle()
 	{
 		if( objAutoBattleOn != null )
 			objAutoBattleOn.SetActive( Task<AiBattleTask>.Instance != null && Task<AiBattleTask>.Instance.autoBattle );
+	}
+
+	// The buff row follows the state effects of the player's actor.
+	void Update()
+	{
+		if( gridBuff == null || m_goBuffIcon == null )
+			return;
+
+		List<DnStateEffect> listEffect = DnActor.s_LocalActor != null ? DnActor.s_LocalActor.State.listStateEffect : new List<DnStateEffect>();
+		bool bChanged = false;
+		for( int i = m_listBuffIcon.Count - 1; i >= 0; --i )
+		{
+			if( listEffect.Contains( m_listBuffIcon[i].GetStateEffect() ) )
+				continue;
+			Destroy( m_listBuffIcon[i].gameObject );
+			m_listBuffIcon.RemoveAt( i );
+			bChanged = true;
+		}
+		foreach( DnStateEffect kEffect in listEffect )
+		{
+			if( m_listBuffIcon.Exists( icon => icon.GetStateEffect() == kEffect ) )
+				continue;
+			GameObject go = NGUITools.AddChild( gridBuff.gameObject, m_goBuffIcon );
+			go.name = kEffect.iconName;
+			BuffIcon kIcon = go.GetComponent<BuffIcon>();
+			kIcon.SetStateEffect( kEffect );
+			m_listBuffIcon.Add( kIcon );
+			bChanged = true;
+		}
+		if( bChanged )
+			gridBuff.Reposition();
 	}
 }

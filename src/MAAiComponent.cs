@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// What the AI of an actor (the PlayerBehave* actions of its state machine) works on: the actor
-/// it fights (target, whose targetedList holds this actor meanwhile), the prop it goes to break
+/// it fights (target, whose targetedList holds this actor meanwhile, until it falls), the prop it goes to break
 /// (prop, at propPos), and whether the actor was hit since the AI last looked (onHit). MAAiReceiver,
 /// beside it, switches the AI on and off.
 /// </summary>
@@ -16,9 +16,15 @@ public class MAAiComponent : MonoBehaviour
 	private DnActor m_kActor;
 	private DnActor m_kTarget;
 
+	// A target that has fallen (or left the world) is let go.
 	public DnActor target
 	{
-		get { return m_kTarget; }
+		get
+		{
+			if( m_kTarget != null && ( m_kTarget.State.IsDie() || !m_kTarget.gameObject.activeInHierarchy ) )
+				target = null;
+			return m_kTarget;
+		}
 		set
 		{
 			if( m_kTarget == value )

@@ -13,6 +13,12 @@ public class MAAiReceiver : MonoBehaviour
 	private bool m_bEnable = true;
 	private bool m_bNextEnable;
 
+	// Whether the actor's AI runs now.
+	public bool IsActiveAI
+	{
+		get { return m_bEnable && activeAllAI; }
+	}
+
 	public void EnableAI( bool bEnable, float fDelay )
 	{
 		CancelInvoke( "ApplyEnable" );

@@ -178,10 +178,14 @@ public class MASkillUser : MonoBehaviour
 		return -1;
 	}
 
-	// Whether a skill's action plays on the actor.
+	// Whether a skill's action plays on the actor; the default attack, which the AI presses again
+	// and again, does not count.
 	public bool IsUsingSkill()
 	{
 		if( m_kUsingSkill == null || m_kActor == null || m_kActor.Action == null )
+			return false;
+		DnSkill.Type eType = (DnSkill.Type)m_kUsingSkill.type;
+		if( eType == DnSkill.Type.Default || eType == DnSkill.Type.Default_NoMana )
 			return false;
 		string szAction = m_kActor.Action.GetQueueAction();
 		if( szAction == m_kUsingSkill.GetActionName() )
@@ -190,16 +194,32 @@ public class MASkillUser : MonoBehaviour
 		return false;
 	}
 
-	// Uses the skill when it is ready and the mana pays for it.
+	// The skill's action has done what it does (its Skill signal's end): the actor may act again.
+	public void EndSkill()
+	{
+		m_kUsingSkill = null;
+	}
+
+	// Whether the action of a skill (the default attack too) plays or waits to play on the actor.
+	public bool IsPlayingSkillAction()
+	{
+		if( m_kUsingSkill == null || m_kActor == null || m_kActor.Action == null )
+			return false;
+		return m_kActor.Action.GetQueueAction() == m_kUsingSkill.GetActionName();
+	}
+
+	// Uses the skill when it is ready and the mana pays for it; the actor stops where it stands.
 	public bool UseSkill( DnSkill kSkill )
 	{
 		if( kSkill == null || m_kActor == null || m_kActor.State == null || m_kActor.State.IsDie() )
 			return false;
-		if( !kSkill.IsReady() || kSkill.MP > m_kActor.State.MP || IsUsingSkill() )
+		if( !kSkill.IsReady() || kSkill.MP > m_kActor.State.MP || IsUsingSkill() || IsPlayingSkillAction() )
 			return false;
 
 		m_kActor.State.MP -= kSkill.MP;
 		kSkill.StartCoolTime();
+		if( m_kActor.Movement != null )
+			m_kActor.Movement.ResetMove();
 		if( !string.IsNullOrEmpty( kSkill.GetActionName() ) )
 		{
 			m_kUsingSkill = kSkill;

@@ -133,8 +133,8 @@ public class PlayerTask : Task<PlayerTask>, IDnNetMsg, IDnNetMsgWorker
 		}
 	}
 
-	// Writes an actor's level back into its character information; without an actor, the one the
-	// player controls.
+	// Writes an actor's level and experience back into its character information; without an
+	// actor, the one the player controls.
 	public void ResetCurrentActorBase( DnActor kActor = null )
 	{
 		if( kActor == null )
@@ -143,7 +143,10 @@ public class PlayerTask : Task<PlayerTask>, IDnNetMsg, IDnNetMsgWorker
 			return;
 		DnActorBaseNet kBase = GetActorBaseNet( kActor.UniqueID );
 		if( kBase != null )
+		{
 			kBase.Level = (short)kActor.State.Level;
+			kBase.EXP = kActor.State.Experience;
+		}
 	}
 
 	// Adds up the battle power of the player's characters; the former total stays in

@@ -165,5 +165,14 @@ namespace GameServer
 		public byte[]					ProfilePicture = new byte[0];
 		public List<long>				GoldTreeHelpers = new List<long>();
 		public Dictionary<long, int>	ChatBlocks = new Dictionary<long, int>();
+		// The last run's result (RunCommands): its dungeon, the reward boxes it held (the one taken
+		// is in the bag) and which are taken, and whether the extra pick is used; and the tutorials
+		// the account has finished (their dungeonset rows).
+		public int				ResultDungeonUnique;
+		public int				ResultDungeonTableID;
+		public List<DnItemNet>	ResultBoxes = new List<DnItemNet>();
+		public List<int>		ResultBoxesTaken = new List<int>();
+		public bool				ResultExtraPicked;
+		public List<int>		Tutorials = new List<int>();
 	}
 }

@@ -25,8 +25,8 @@ namespace GameServer
 		public const int NOT_IN_PARTY		= -709;		// a member is neither the account's nor a friend's
 		public const int NO_ITEM			= -710;
 
-		// The team experience a sweep's clear brings.
-		private const short SWEEP_TEAM_EXP = 10;
+		// The team experience a clear brings (a sweep's, and a run's, RunCommands).
+		internal const short SWEEP_TEAM_EXP = 10;
 
 		private ServerState m_kState;
 		private ServerSettings m_kSettings;
@@ -257,7 +257,7 @@ namespace GameServer
 		}
 
 		// Team experience; each level passed (the teamlevel table's _Experience) raises the team.
-		private static void _AddTeamExp( Account kAccount, short nExp )
+		internal static void _AddTeamExp( Account kAccount, short nExp )
 		{
 			kAccount.TeamExp += nExp;
 			kAccount.TeamLevel = System.Math.Max( kAccount.TeamLevel, MissionCommands.TeamLevelOf( kAccount.TeamExp ) );

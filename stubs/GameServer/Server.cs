@@ -47,6 +47,7 @@ namespace GameServer
 			m_kWebCommands.Add( new TimeCountCommands( State ) );
 			m_kWebCommands.Add( new ShopCommands( State ) );
 			m_kWebCommands.Add( new PostCommands( State ) );
+			m_kWebCommands.Add( new RunCommands( State ) );
 			m_kSocketCommands.Add( new GameServerCommands( State ) );
 			m_kSocketCommands.Add( new ChatCommands( State ) );
 		}

@@ -19,6 +19,9 @@ public class CharacterTests
 		string id = GameSession.NewId( "make" );
 		Server.State.CreateAccount( id, id, GameSession.NewId( "Mk" ) );
 		GameSession.LogIn( id, id );
+		// A new account is asked to play the tutorial first; a cancel skips it.
+		GameSession.StepUntil( () => GameSession.IsShown( "MessageBoxUI/Panel/Button_Cancel" ) );
+		GameSession.DismissBoxes();
 		GameSession.StepUntil( () => Application.loadedLevelName == "CharCreateScene" && GameSession.IsShown( "CharacterCreateUI/Classes/Class2" ) );
 
 		GameSession.Click( "CharacterCreateUI/Classes/Class2" );

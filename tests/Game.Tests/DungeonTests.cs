@@ -247,7 +247,7 @@ public class DungeonTests
 		Assert.Equal( 9000, account.Gold );
 		Assert.Equal( STAGE1, account.EnteredDungeonTableID );
 		Assert.Equal( 8, Task<TimeCountTask>.Instance.GetCurrentCount( eTIME_COUNT.KEY ) );
-		Assert.Contains( GameSession.LogSince( mark ), l => l.Contains( "no frame for scene DungeonScene" ) );
+		Assert.DoesNotContain( GameSession.LogSince( mark ), l => l.Contains( "no frame for scene DungeonScene" ) );
 		GameSession.ToLoginScreen();
 	}
 

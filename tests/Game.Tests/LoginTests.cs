@@ -65,6 +65,9 @@ public class LoginTests
 		GameSession.StepUntil( () => GameSession.IsShown( "New_LoginUI/CreateNick" ) );
 		GameSession.Type( "CreateNick/Nick", nick );
 		GameSession.Click( "CreateNick/Button_OK" );
+		// A new account is asked to play the tutorial first; a cancel skips it.
+		GameSession.StepUntil( () => GameSession.IsShown( "MessageBoxUI/Panel/Button_Cancel" ) );
+		GameSession.DismissBoxes();
 		GameSession.StepUntil( () => Application.loadedLevelName == "CharCreateScene" );
 
 		string[] log = GameSession.LogSince( mark );

@@ -6,5 +6,18 @@ namespace HutongGames.PlayMaker.Actions
     /// </summary>
     public class SendTutorialFlag : FsmStateAction
     {
+        // The tutorial that is finished (its dungeonset ID).
+        public FsmInt tableID;
+
+        public override void Reset()
+        {
+            tableID = 0;
+        }
+
+        public override void OnEnter()
+        {
+            Task<TutorialTask>.Instance.RequestTutorialAdd(tableID.Value);
+            Finish();
+        }
     }
 }

@@ -1,0 +1,156 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// The frame of the dungeon's scene ("DungeonFrame" of "DungeonScene") and of the tutorial's
+/// ("TutorialScene"), which is a dungeon of its own: the tutorial's dungeonset row. It holds the
+/// scene's state machine (DungeonTask.dungeonFSM, Fsm/Dungeon; the tutorial's, Fsm/Tutorial, is
+/// TutorialTask.currentFSM too), builds the run's dungeon (DnRandomDungeon.Build), brings the party
+/// in at the first room's PlayerStart (the player's own characters of PartyTask's party, the current
+/// one first, each with its AI, Fsm/PlayerAI; the tutorial's hero is a Warrior of the tutorial row's
+/// _BalanceLV) and creates the scene's panels from the ui table.
+///
+/// Every frame it keeps the pieces near the player on, tells the state machine CLEAR once every
+/// monster has fallen (the dungeon is cleared, and the gate opens) and GATE once the player stands
+/// at the gate, and opens the revival screen when the whole party has fallen.
+/// </summary>
+public class DnDungeonFrame : MonoBehaviour
+{
+	public const string TUTORIAL_SCENE = "TutorialScene";
+	// How far apart the party stands as it comes in.
+	const float PARTY_SPREAD = 1.5f;
+
+	bool m_bTutorial;
+	bool m_bClear;
+	bool m_bGate;
+	bool m_bPartyDown;
+	PlayMakerFSM m_kFsm;
+	List<DnActor> m_listParty = new List<DnActor>();
+
+	void Awake()
+	{
+		m_bTutorial = Application.loadedLevelName == TUTORIAL_SCENE;
+		DnMainFrame.sceneType = m_bTutorial ? DnMainFrame.SceneType.tutorial : DnMainFrame.SceneType.dungeon;
+		MAAiReceiver.activeAllAI = true;
+
+		DungeonTask kDungeonTask = Task<DungeonTask>.Instance;
+		m_kFsm = gameObject.AddComponent<PlayMakerFSM>();
+		m_kFsm.fsmResource = m_bTutorial ? "Fsm/Tutorial" : "Fsm/Dungeon";
+		kDungeonTask.dungeonFSM = m_kFsm;
+		if( m_bTutorial )
+		{
+			Task<TutorialTask>.Instance.currentFSM = m_kFsm;
+			kDungeonTask.DungeonTableID = TutorialTask.GetTutorialDungeonID();
+		}
+
+		Singleton<DnRandomDungeon>.Instance.Build( kDungeonTask.DungeonTableID, kDungeonTask.RandomSeed, m_bTutorial );
+		MakeParty();
+	}
+
+	void Start()
+	{
+		Singleton<UIMng>.Instance.LoadUI();
+		if( DnActor.s_LocalActor != null && HUD_TargetPlayerEnergeUI.Instance != null )
+			HUD_TargetPlayerEnergeUI.Instance.Init( DnActor.s_LocalActor );
+		// The banner that names the stage hides itself: it is shown without going on the stack of
+		// screens, which would show it again when a screen over it closes.
+		UIManager kManager = MonoSingleton<UIManager>.instance;
+		if( !m_bTutorial && kManager.Load( UIList.DungeonEnterAlarmUI.ToString() ) )
+			kManager.GetUIComponent<DungeonEnterAlarmUI>( UIList.DungeonEnterAlarmUI ).Open();
+	}
+
+	void OnDestroy()
+	{
+		Singleton<DnRandomDungeon>.Instance.Uninitialize();
+		// The tutorial's forced automatic battle ends with it.
+		if( m_bTutorial && Task<AiBattleTask>.IsValid() )
+			Task<AiBattleTask>.Instance.autoBattle = false;
+	}
+
+	// The party's actors at the first room's PlayerStart; the first is the one the player plays.
+	void MakeParty()
+	{
+		Vector3 vStart = Vector3.zero;
+		foreach( DnEventMng kEventMng in Object.FindObjectsOfType<DnEventMng>() )
+		{
+			DnEventObject kStart = kEventMng.GetEventObject( DnEventObject.EventType.ObjectPosition, "PlayerStart" );
+			if( kStart != null )
+				vStart = kStart.offset;
+		}
+
+		PlayerTask kPlayer = Task<PlayerTask>.Instance;
+		if( m_bTutorial )
+		{
+			THdungeonset kTutorial = Singleton<DnTableMng>.Instance.GetItem<THdungeonset>( Task<DungeonTask>.Instance.DungeonTableID, false );
+			DnActor kHero = DnActor.Create<DnLocalPlayerActor, DnPlayerState>( (int)DnActorState.ActorType.Warrior, EtActionBase.USE_ELENEMT.Common );
+			kHero.State.ClassID = (int)DnActorState.ActorType.Warrior;
+			kHero.State.Level = kTutorial != null ? Mathf.Max( kTutorial._BalanceLV, 1 ) : 1;
+			kHero.UniqueID = DnActor.s_nUniqueCount++;
+			kHero.Regist();
+			kHero.gameObject.AddComponent<MAAiComponent>();
+			kHero.gameObject.AddComponent<MAAiReceiver>();
+			kHero.Initialize();
+			m_listParty.Add( kHero );
+		}
+		else
+		{
+			DnActorBaseNet kCurrent = kPlayer.GetCurrentActorBaseNet();
+			if( kCurrent != null )
+				m_listParty.Add( kCurrent.MakeActor( EtActionBase.USE_ELENEMT.Common ) );
+			foreach( PartyTask.PartyMemberInfo info in Task<PartyTask>.Instance.GetTotalPartyMemberInfoList() )
+			{
+				DnActorBaseNet kBase = kPlayer.GetActorBaseNet( info.mCharacterUnique );
+				if( kBase == null )
+					continue;
+				info.mActor = kBase == kCurrent ? m_listParty[0] : kBase.MakeActor( EtActionBase.USE_ELENEMT.Common );
+				if( !m_listParty.Contains( info.mActor ) )
+					m_listParty.Add( info.mActor );
+			}
+		}
+
+		for( int i = 0; i < m_listParty.Count; ++i )
+		{
+			DnActor kActor = m_listParty[i];
+			kActor.trans.position = vStart + new Vector3( 0f, 0f, ( i % 2 == 0 ? 1f : -1f ) * ( ( i + 1 ) / 2 ) * PARTY_SPREAD );
+			kActor.trans.forward = Vector3.right;
+
+			GameObject goAI = new GameObject( "AI" );
+			goAI.transform.parent = kActor.trans;
+			goAI.transform.localPosition = Vector3.zero;
+			goAI.AddComponent<PlayMakerFSM>().fsmResource = "Fsm/PlayerAI";
+		}
+
+		if( m_listParty.Count > 0 )
+		{
+			if( m_bTutorial )
+				DnActor.s_LocalActor = m_listParty[0];
+			else
+				kPlayer.ChangeLocalActor( m_listParty[0] );
+			DnActor.s_LocalActorBackup = DnActor.s_LocalActor;
+		}
+	}
+
+	void Update()
+	{
+		DnRandomDungeon kDungeon = Singleton<DnRandomDungeon>.Instance;
+		kDungeon.Process();
+
+		if( !m_bClear && kDungeon.GetTroopList().Count > 0 && kDungeon.IsAllMonsterDie() )
+		{
+			m_bClear = true;
+			kDungeon.IsDungeonClear = true;
+			m_kFsm.SendEvent( "CLEAR" );
+		}
+
+		if( m_bClear && !m_bGate && DnActor.s_LocalActor != null && kDungeon.IsAtGate( DnActor.s_LocalActor.trans.position ) )
+		{
+			m_bGate = true;
+			m_kFsm.SendEvent( "GATE" );
+		}
+
+		bool bPartyDown = m_listParty.Count > 0 && m_listParty.TrueForAll( actor => actor == null || actor.State.IsDie() );
+		if( bPartyDown && !m_bPartyDown && !m_bGate )
+			MonoSingleton<UIManager>.instance.OpenUI( UIList.Revival_UI_Item );
+		m_bPartyDown = bPartyDown;
+	}
+}
