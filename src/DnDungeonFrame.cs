@@ -62,6 +62,9 @@ public class DnDungeonFrame : MonoBehaviour
 	void OnDestroy()
 	{
 		Singleton<DnRandomDungeon>.Instance.Uninitialize();
+		// The boss's gauge (beside the screens, which outlive the scene) goes with its boss.
+		if( HUD_BossMonsterGaugeUI._IS_INSTANCED )
+			HUD_BossMonsterGaugeUI.Instance.gameObject.SetActive( false );
 		// The tutorial's forced automatic battle ends with it.
 		if( m_bTutorial && Task<AiBattleTask>.IsValid() )
 			Task<AiBattleTask>.Instance.autoBattle = false;

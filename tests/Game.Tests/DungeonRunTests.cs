@@ -111,8 +111,10 @@ public class DungeonRunTests
 		MAAiReceiver.activeAllAI = false;
 		DnActor me = DnActor.s_LocalActor;
 		DnMonsterActor goblin = Monsters().First( m => m.State.ClassID == GOBLIN );
+		DnMonsterActor goblin2 = Monsters().Last( m => m.State.ClassID == GOBLIN );
 		me.trans.position = goblin.trans.position - new Vector3( 1.5f, 0f, 0f );
 		me.trans.forward = Vector3.right;
+		goblin2.trans.position = me.trans.position + new Vector3( 0f, 0f, -4f );
 
 		// Attack1's Hit: 100% of the Warrior's 30, less the goblin's defence of 2.
 		me.CmdAction( "Attack1", 0, 0f, 0f, false );
@@ -137,6 +139,17 @@ public class DungeonRunTests
 		GameSession.StepUntil( () => me.State.HP < 300, 60 );
 		Assert.Equal( 300 - 48, me.State.HP );
 		GameSession.StepUntil( () => UnityEngine.Object.FindObjectOfType<DnProjectile>() == null, 30 );
+
+		// Skill_1030's chain blade (DnProjectileTrajectoriesLinearChain) hits the first foe before the
+		// Warrior at 120% of its 35, then flies on from it to the next.
+		goblin2.trans.position = me.trans.position + new Vector3( 3f, 0f, 0f );
+		dragon.trans.position = me.trans.position + new Vector3( 7f, 0f, 0f );
+		me.trans.forward = Vector3.right;
+		DnSkill chain = DnSkill.Create( 1030, 1, me.UniqueID );
+		me.CmdAction( chain.GetActionName(), 0, 0f, 0f, false );
+		GameSession.StepUntil( () => dragon.State.HP < 200, 90 );
+		Assert.Equal( 60 - ( 42 - 2 ), goblin2.State.HP );
+		Assert.Equal( 200 - ( 42 - 5 ), dragon.State.HP );
 		Leave();
 	}
 
