@@ -50,6 +50,10 @@ public class DnDungeonFrame : MonoBehaviour
 	void Start()
 	{
 		Singleton<UIMng>.Instance.LoadUI();
+		// The boss's gauge is made ready with the first run: shown once, its Start hides it, so
+		// that the first boss the party hits shows it.
+		if( !HUD_BossMonsterGaugeUI._IS_INSTANCED && HUD_BossMonsterGaugeUI.Instance != null )
+			HUD_BossMonsterGaugeUI.Instance.gameObject.SetActive( true );
 		if( DnActor.s_LocalActor != null && HUD_TargetPlayerEnergeUI.Instance != null )
 			HUD_TargetPlayerEnergeUI.Instance.Init( DnActor.s_LocalActor );
 		// The banner that names the stage hides itself: it is shown without going on the stack of
