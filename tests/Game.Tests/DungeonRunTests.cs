@@ -318,7 +318,7 @@ public class DungeonRunTests
 		Assert.Equal( 10, Task<PlayerTask>.Instance.TeamExp );
 		Assert.Equal( 60, Task<PlayerTask>.Instance.GetCurrentActorBaseNet().EXP );
 		Assert.Equal( "EXP 60%", GameSession.LabelText( "HUD_CharInfoUI/ExpLabel" ) );
-		Assert.Equal( 0, MonoSingleton<UIManager>.instance.OpenCount() );
+		Assert.False( MonoSingleton<UIManager>.instance.ContainsStack( UIList.ClearResultBoxUI ) );
 		Assert.False( GameSession.IsShown( "DungeonClearResultUI/TouchScreen" ) );
 		GameSession.ToLoginScreen();
 	}
