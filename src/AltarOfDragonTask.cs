@@ -240,6 +240,8 @@ public class AltarOfDragonTask : Task<AltarOfDragonTask>, IDnNetMsg, IDnNetMsgWo
 			return;
 		CurrentStage = kResponse.m_nCurrentStage;
 		CharacterFindCount = kResponse.m_nCharacterFindCount;
+		// The login asks for it: a party chosen before (by another account) goes.
+		memberList = new long[MAX_MEMBER];
 	}
 
 	/// <summary>

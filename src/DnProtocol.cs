@@ -125,6 +125,8 @@ public static class DnProtocol
 		ADD_SKILL			= 21,
 		ATTACH_SKILL		= 22,
 		EQUIP_CARD			= 23,
+		PVP_TAG_MATCH		= 24,	// no payload: a rival team for the tag team (DnResCharPvpTagMatch)
+		PVP_AUTO_MATCH		= 25,	// no payload: a rival for the current character (DnResCharPvpAutoMatch)
 	}
 
 	public enum eSubCommand_GameServer : byte

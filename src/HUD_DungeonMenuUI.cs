@@ -251,7 +251,7 @@ public class HUD_DungeonMenuUI : MonoBehaviour
 
 	void OnClickPvP()
 	{
-
+		MonoSingleton<UIManager>.instance.OpenUI(UIList.PvPMainMenuUI);
 	}
 
 	void OnClickMakeRaid()

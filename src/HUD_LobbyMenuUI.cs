@@ -569,6 +569,11 @@ public class HUD_LobbyMenuUI : MonoBehaviour
         SettingUI.Instance.Open();
     }
 
+    void OnClickRank()
+    {
+        RankUI.Instance.Open();
+    }
+
     public void OnUpateNewMark()
     {
 

@@ -45,6 +45,13 @@ public class LoadRankSlot : DynamicLoadSlot
 
 	public void RankingListSetting( DnResSearchRankingList getRankingList )
 	{
+		curPageIndex = Task<RankingTask>.Instance.ReceivedPage;
+		if( rankingDic.Count == 0 )
+			minPageIndex = maxPageIndex = curPageIndex;
+		minPageIndex = Mathf.Min( minPageIndex, curPageIndex );
+		maxPageIndex = Mathf.Max( maxPageIndex, curPageIndex );
+		rankingDic[curPageIndex] = getRankingList;
+		Load();
 	}
 
 	public void Load()

@@ -263,6 +263,8 @@ internal class LoginTask : Task<LoginTask>, IDnNetMsg, IDnNetMsgWorker
 			{
 				Task<PvPTask>.Instance.playerTagMatchCharacterUniqueIDs[m] = kResponse.m_nCharacterUnique[b - 1];
 			}
+			else
+				Task<PvPTask>.Instance.playerTagMatchCharacterUniqueIDs[m] = 0;
 		}
 		DateTime dateTime = DnDate.GetDateTime(kResponse.m_nServerLoginTime);
 		Debug.Log("Server Login Time : " + dateTime.ToString("yy/MM/dd HH:mm"));

@@ -4,7 +4,10 @@ using System.Collections.Generic;
 /// The task of PvP matches: the characters the player has put in its tag team (by slot), and, in
 /// the match, the fighters of each side in the order they fight (the first of a list is the one in
 /// the arena; a fighter that falls leaves its list), the rival's nickname, and whether the match is
-/// a tag match or a single fight against a friend's character.
+/// a tag match or a single fight (the auto match, or a friend's character).
+/// A match asked for (TAG_MATCH, AUTO_MATCH) names the rival's account and characters; once the
+/// rival's characters have come (CHAR_INFO, enemyActorBaseList, in the order they fight), the
+/// village's state machine goes on to the PvP ("PVP").
 /// </summary>
 public class PvPTask : Task<PvPTask>, IDnNetMsg, IDnNetMsgWorker
 {
@@ -17,6 +20,14 @@ public class PvPTask : Task<PvPTask>, IDnNetMsg, IDnNetMsgWorker
 	public string enemyNickName = string.Empty;
 	public List<DnPlayerActor> listMyActors = new List<DnPlayerActor>();
 	public List<DnPlayerActor> listEnemyActors = new List<DnPlayerActor>();
+
+	// The rival of the match asked for: its account and what the server told of its characters;
+	// the player's fighters, by character unique, in the order they fight.
+	public long enemyAccountUnique;
+	public List<DnActorBaseNet> enemyActorBaseList = new List<DnActorBaseNet>();
+	public List<long> myFighterUniqueIDs = new List<long>();
+	// The rival's characters whose information has not come yet.
+	List<long> m_listWaitEnemy = new List<long>();
 
 	/// <summary>
 	/// The reply to the last result that the player sent.
@@ -74,6 +85,90 @@ public class PvPTask : Task<PvPTask>, IDnNetMsg, IDnNetMsgWorker
 	}
 
 	/// <summary>
+	/// Asks for a rival team for the tag team.
+	/// </summary>
+	public void RequestTagMatch()
+	{
+		Singleton<PmNetworkManager>.Instance.SendWebPacketChar( DnProtocol.eSubCommand_Char.PVP_TAG_MATCH );
+	}
+
+	/// <summary>
+	/// Asks for a rival for the current character.
+	/// </summary>
+	public void RequestAutoMatch()
+	{
+		Singleton<PmNetworkManager>.Instance.SendWebPacketChar( DnProtocol.eSubCommand_Char.PVP_AUTO_MATCH );
+	}
+
+	[DnRPC_Char( DnProtocol.eSubCommand_Char.PVP_TAG_MATCH )]
+	void OnResTagMatch( DnResCharPvpTagMatch kResponse )
+	{
+		if( !IsMatched( kResponse.m_nResult, kResponse.m_nPVPCount, kResponse.m_nPVPUpdateSeconds ) )
+			return;
+		isTagMatch = true;
+		StartMatch( kResponse.m_nAccountUnique, kResponse.m_szNickName, kResponse.m_nTagMatchCharacters, playerTagMatchCharacterUniqueIDs );
+	}
+
+	[DnRPC_Char( DnProtocol.eSubCommand_Char.PVP_AUTO_MATCH )]
+	void OnResAutoMatch( DnResCharPvpAutoMatch kResponse )
+	{
+		if( !IsMatched( kResponse.m_nResult, kResponse.m_nPVPCount, kResponse.m_nPVPUpdateSeconds ) )
+			return;
+		isTagMatch = false;
+		StartMatch( kResponse.m_nAccountUnique, kResponse.m_szNickName, new long[] { kResponse.m_nCharacterUnique }, new long[] { Task<PlayerTask>.Instance.CurrentCharacterUnique } );
+	}
+
+	// A match reply: the tickets left, or the refusal shown.
+	bool IsMatched( int nResult, short nTicket, int nUpdateSeconds )
+	{
+		if( nResult != (int)DnProtocol.eResult.SUCCESS )
+		{
+			MessageBoxUI.Show( Singleton<UIStringMng>.Instance.GetString( 5019 ), string.Format( "ErrorCode : {0}", nResult ) );
+			return false;
+		}
+		Task<TimeCountTask>.Instance.SetTimeCount( eTIME_COUNT.PVP, nTicket, nUpdateSeconds );
+		return true;
+	}
+
+	// Keeps the two sides and asks for the rival's characters.
+	void StartMatch( long nAccountUnique, char[] szNickName, long[] arEnemy, long[] arMine )
+	{
+		ClearMatch();
+		enemyAccountUnique = nAccountUnique;
+		enemyNickName = NetworkUtility.CharToString( szNickName );
+		foreach( long nUnique in arMine )
+		{
+			if( nUnique != 0 )
+				myFighterUniqueIDs.Add( nUnique );
+		}
+		foreach( long nUnique in arEnemy )
+		{
+			if( nUnique == 0 )
+				continue;
+			m_listWaitEnemy.Add( nUnique );
+			Singleton<PmNetworkManager>.Instance.SendWebPacketChar( DnProtocol.eSubCommand_Char.CHAR_INFO, new DnReqCharInfo( nAccountUnique, nUnique ) );
+		}
+	}
+
+	// A rival's character has come; with the last one the match begins.
+	[DnRPC_Char( DnProtocol.eSubCommand_Char.CHAR_INFO )]
+	void OnResCharInfo( PacketHelper kPacketHelper )
+	{
+		if( m_listWaitEnemy.Count == 0 )
+			return;
+		DnActorBaseNet kActor = kPacketHelper.GetPacket<DnActorBaseNet>();
+		if( !m_listWaitEnemy.Remove( kActor.CharacterUnique ) )
+			return;
+
+		enemyActorBaseList.Add( kActor );
+		if( m_listWaitEnemy.Count != 0 )
+			return;
+		MonoSingleton<UIManager>.instance.CloseUI( UIList.PvPMainMenuUI );
+		if( Task<VillageTask>.Instance.currentFSM != null )
+			Task<VillageTask>.Instance.currentFSM.SendEvent( "PVP" );
+	}
+
+	/// <summary>
 	/// Tells the server how the match ended.
 	/// </summary>
 	public void RequestPvPResult( ePVP_RESULT eResult )
@@ -103,5 +198,9 @@ public class PvPTask : Task<PvPTask>, IDnNetMsg, IDnNetMsgWorker
 		listMyActors.Clear();
 		listEnemyActors.Clear();
 		enemyNickName = string.Empty;
+		enemyAccountUnique = 0;
+		enemyActorBaseList.Clear();
+		myFighterUniqueIDs.Clear();
+		m_listWaitEnemy.Clear();
 	}
 }

@@ -196,6 +196,7 @@ public class RankUI : LobbyMenuUI
         // Sets the lock that SetRankType and OnRecvRankingList rely on. Page 0 is used by
         // ShowMyRanking and page 1 by the first-page requests.
         isRequestingRankingInfo = true;
+        Task<RankingTask>.Instance.RequestRankingList(rankType, page);
     }
 
     void OnRecvRankingList(DnResSearchRankingList rankingList)

@@ -47,4 +47,5 @@ public enum UIList
 	GetInfoPopUI,
 	ContentsOpenUI,
 	EventUI,
+	PvPMainMenuUI,
 }

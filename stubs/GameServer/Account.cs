@@ -50,7 +50,7 @@ namespace GameServer
 		public int			FriendDeleteTime;				// DnDate seconds
 		public byte			PartyCostExemptionCnt;			// used today
 		public int			PartyCostExemptionUpdateDate;	// DnDate seconds: when it starts again
-		public byte			AltarStage;
+		public byte			AltarStage = 1;
 		public short		AltarFindCount;
 		public int			DragonRoadPresetID;
 		public int			DragonRoadStage;
@@ -165,5 +165,10 @@ namespace GameServer
 		public byte[]					ProfilePicture = new byte[0];
 		public List<long>				GoldTreeHelpers = new List<long>();
 		public Dictionary<long, int>	ChatBlocks = new Dictionary<long, int>();
+		// The rival account of the last PvP match asked for (PvpCommands); the rivals the altar
+		// found last (their character uniques) and the one chosen to fight (AltarCommands).
+		public long						PvpRival;
+		public List<long>				AltarRivals = new List<long>();
+		public long						AltarRival;
 	}
 }

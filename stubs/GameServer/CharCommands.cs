@@ -17,7 +17,8 @@ namespace GameServer
 		/// <summary>
 		/// The reply is the character itself (DnActorBaseNet), which has no result code: a request
 		/// without a session, or for a character that does not exist or is not the named account's
-		/// (m_nAccountUnique 0 names none), gets the header alone.
+		/// (m_nAccountUnique 0 names none), gets the header alone. Character 0 of a named account
+		/// (a ranking's row) is its character that the rankings show.
 		/// </summary>
 		[DnRPC_Char( DnProtocol.eSubCommand_Char.CHAR_INFO )]
 		private object OnCharInfo( GameRequest kRequest, DnReqCharInfo kPacket )
@@ -25,8 +26,8 @@ namespace GameServer
 			if( kRequest.Session == null )
 				return null;
 
-			Account kOwner;
-			Character kCharacter = m_kState.FindCharacter( kPacket.m_nCharacterUnique, out kOwner );
+			Account kOwner = kPacket.m_nCharacterUnique == 0 ? m_kState.FindAccount( kPacket.m_nAccountUnique ) : null;
+			Character kCharacter = kOwner != null ? PvpCommands.RankedCharacter( kOwner ) : m_kState.FindCharacter( kPacket.m_nCharacterUnique, out kOwner );
 			if( kCharacter == null )
 				return null;
 			if( kPacket.m_nAccountUnique != 0 && kPacket.m_nAccountUnique != kOwner.AccountUnique )

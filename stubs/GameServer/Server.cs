@@ -48,6 +48,8 @@ namespace GameServer
 			m_kWebCommands.Add( new TimeCountCommands( State ) );
 			m_kWebCommands.Add( new ShopCommands( State ) );
 			m_kWebCommands.Add( new PostCommands( State ) );
+			m_kWebCommands.Add( new PvpCommands( State ) );
+			m_kWebCommands.Add( new AltarCommands( State ) );
 			m_kSocketCommands.Add( new GameServerCommands( State ) );
 			m_kSocketCommands.Add( new ChatCommands( State ) );
 		}
