@@ -5,6 +5,7 @@ using System.Collections.Generic;
 /// another (THdragonroadstage, by _PresetID and _Stage). It keeps the road and the stage reached as
 /// the server told; a stage is started (START) and ended (END), and the end of a cleared stage
 /// opens its reward box, after which the next stage's reward shows (DL_NextStageRewardViewUI).
+/// The login tells the road and the stage reached.
 /// </summary>
 public class DragonRoadTask : Task<DragonRoadTask>, IDnNetMsg, IDnNetMsgWorker
 {
@@ -37,6 +38,17 @@ public class DragonRoadTask : Task<DragonRoadTask>, IDnNetMsg, IDnNetMsgWorker
 	public override void Destroy()
 	{
 		Singleton<PmNetworkManager>.Instance.RemoveNetMsgWorker( this );
+	}
+
+	[DnRPC_Login( DnProtocol.eSubCommand_Login.LOGIN )]
+	void OnResLogin( DnResLoginLogin kResponse )
+	{
+		if( kResponse.m_nResult != (int)DnProtocol.eResult.SUCCESS )
+			return;
+
+		PresetID = kResponse.m_nDragonRoad_PresetID;
+		StageNum = kResponse.m_nDragonRoad_Stage;
+		CurrentStageTableID = 0;
 	}
 
 	/// <summary>

@@ -50,6 +50,7 @@ namespace GameServer
 			m_kWebCommands.Add( new PostCommands( State ) );
 			m_kWebCommands.Add( new PvpCommands( State ) );
 			m_kWebCommands.Add( new AltarCommands( State ) );
+			m_kWebCommands.Add( new DragonRoadCommands( State ) );
 			m_kSocketCommands.Add( new GameServerCommands( State ) );
 			m_kSocketCommands.Add( new ChatCommands( State ) );
 		}

@@ -403,4 +403,37 @@ public class PvpRankTests
 		Assert.Equal( 7, Count( account, eTIME_COUNT.KEY ) );
 		CloseScreens();
 	}
+
+	//================================================================================//
+	//	N: the dragon road															  //
+	//================================================================================//
+
+	[Fact]
+	public void N1_TheLoginTellsTheRoad_AndTheNextStagesViewStartsItsNextStageForItsKeys_NotWithTooFew()
+	{
+		GameServer.Account account = Enter( a => { a.DragonRoadPresetID = 130300; a.DragonRoadStage = 2; }, 1 );
+		DragonRoadTask road = Task<DragonRoadTask>.Instance;
+		Assert.Equal( 130300, road.PresetID );
+		Assert.Equal( 2, road.StageNum );
+
+		// As a stage's reward box opens it (ClearResultBoxUI.OnNextStep): too few keys first.
+		Task<TimeCountTask>.Instance.SetCurrentCount( eTIME_COUNT.KEY, 2 );
+		account.TimeCounts.First( c => c.m_nType == (byte)eTIME_COUNT.KEY ).m_nCurrentCount = 2;
+		MonoSingleton<UIManager>.instance.OpenUI( UIList.DL_NextStageRewardViewUI );
+		Assert.Equal( "3", GameSession.LabelText( "DL_NextStageRewardViewUI/Stage" ) );
+		Assert.Equal( "A dragon's box", GameSession.LabelText( "DL_NextStageRewardViewUI/RewardDesc" ) );
+		GameSession.Click( "DL_NextStageRewardViewUI/Btn_Next" );
+		GameSession.StepUntil( () => GameSession.IsShown( "MessageBoxUI/Panel/Message" ) );
+		Assert.Equal( "ErrorCode : " + GameServer.DragonRoadCommands.NOT_ENOUGH_KEY, GameSession.LabelText( "MessageBoxUI/Panel/Message" ) );
+		Assert.Equal( 0, road.CurrentStageTableID );
+		GameSession.DismissBoxes();
+
+		account.TimeCounts.First( c => c.m_nType == (byte)eTIME_COUNT.KEY ).m_nCurrentCount = 5;
+		GameSession.StepUntil( () => !MonoSingleton<UIManager>.instance.IsActiveUI( UIList.DL_NextStageRewardViewUI ) );
+		MonoSingleton<UIManager>.instance.OpenUI( UIList.DL_NextStageRewardViewUI );
+		GameSession.Click( "DL_NextStageRewardViewUI/Btn_Next" );
+		GameSession.StepUntil( () => Task<TimeCountTask>.Instance.GetCurrentCount( eTIME_COUNT.KEY ) == 2 );
+		Assert.Equal( 130303, road.CurrentStageTableID );
+		Assert.Equal( 2, Count( account, eTIME_COUNT.KEY ) );
+	}
 }
