@@ -336,7 +336,7 @@ public class PvpRankTests
 	//	O: nests and raids															  //
 	//================================================================================//
 
-	static void Cleared( GameServer.Account account, int stage )
+	static void ClearedStage( GameServer.Account account, int stage )
 	{
 		DungeonClearInfo info = new DungeonClearInfo();
 		info.m_nDungeonTableID = stage;
@@ -347,7 +347,7 @@ public class PvpRankTests
 	[Fact]
 	public void O1_ANestFromTheDungeonMenu_ShowsItsInformation_ThenTheNestsParty_WhoseEntryAsksForTheNest()
 	{
-		GameServer.Account account = Enter( a => Cleared( a, 70001 ), 1 );
+		GameServer.Account account = Enter( a => ClearedStage( a, 70001 ), 1 );
 
 		GameSession.Click( "HUD_DungeonMenuUI/Button_Nest" );
 		GameSession.Click( "EnterNestSelectUI/ListPanel/Grid/Node0" );
@@ -368,7 +368,8 @@ public class PvpRankTests
 		GameSession.StepUntil( () => GameSession.IsShown( "EnterDungeonPartyUI/Button_Enter" ) );
 		GameSession.Step( 10 );
 		GameSession.Click( "EnterDungeonPartyUI/Button_Enter" );
-		GameSession.StepUntil( () => account.EnteredDungeonTableID == NEST );
+		GameSession.StepUntil( () => Application.loadedLevelName == "DungeonScene" );
+		Assert.Equal( NEST, account.EnteredDungeonTableID );
 		Assert.Equal( 7, Count( account, eTIME_COUNT.KEY ) );
 		CloseScreens();
 	}
@@ -376,7 +377,7 @@ public class PvpRankTests
 	[Fact]
 	public void O2_ARaidFromTheDungeonMenu_GoesThroughItsStageInformationToTheParty_AndTheRenewedListToo()
 	{
-		GameServer.Account account = Enter( a => Cleared( a, 70002 ), 1 );
+		GameServer.Account account = Enter( a => ClearedStage( a, 70002 ), 1 );
 
 		// The renewed list, as the rankings' shortcut to raids opens it (RankUI.GoRaid).
 		MonoSingleton<UIManager>.instance.OpenUI( UIList.EnterRaidSelectUIRE );
@@ -399,7 +400,8 @@ public class PvpRankTests
 		GameSession.StepUntil( () => GameSession.IsShown( "EnterDungeonPartyUI/Button_Enter" ) );
 		GameSession.Step( 10 );
 		GameSession.Click( "EnterDungeonPartyUI/Button_Enter" );
-		GameSession.StepUntil( () => account.EnteredDungeonTableID == RAID );
+		GameSession.StepUntil( () => Application.loadedLevelName == "DungeonScene" );
+		Assert.Equal( RAID, account.EnteredDungeonTableID );
 		Assert.Equal( 7, Count( account, eTIME_COUNT.KEY ) );
 		CloseScreens();
 	}
