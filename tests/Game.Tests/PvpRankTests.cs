@@ -105,6 +105,9 @@ public class PvpRankTests
 		GameSession.Click( "PvPMainMenuUI/Button_Close" );
 		GameSession.Step( 15 );
 
+		// Another account's login brings its own team (none), the account's brings its own back.
+		Enter( null, 3 );
+		Assert.Equal( new long[3], Task<PvPTask>.Instance.playerTagMatchCharacterUniqueIDs );
 		GameSession.LogIn( account.ID, account.Password );
 		GameSession.StepUntil( () => Application.loadedLevelName == "VillageScene" && GameSession.IsShown( "HUD_DungeonMenuUI/Button_PvP" ) );
 		Assert.Equal( new long[] { 0, 0, account.Slots[0].CharacterUnique }, Task<PvPTask>.Instance.playerTagMatchCharacterUniqueIDs );
