@@ -33,6 +33,9 @@ namespace GameServer
 			m_kWebCommands.Add( new CharCommands( State ) );
 			m_kWebCommands.Add( new ItemCommands( State ) );
 			m_kWebCommands.Add( new SocialCommands( State ) );
+			m_kWebCommands.Add( new PvpCommands( State ) );
+			m_kWebCommands.Add( new AltarCommands( State ) );
+			m_kWebCommands.Add( new DragonRoadCommands( State ) );
 			m_kWebCommands.Add( new CollectionCommands() );
 			m_kWebCommands.Add( new SystemCommands() );
 			m_kWebCommands.Add( new VillageCommands( State ) );
@@ -48,9 +51,6 @@ namespace GameServer
 			m_kWebCommands.Add( new TimeCountCommands( State ) );
 			m_kWebCommands.Add( new ShopCommands( State ) );
 			m_kWebCommands.Add( new PostCommands( State ) );
-			m_kWebCommands.Add( new PvpCommands( State ) );
-			m_kWebCommands.Add( new AltarCommands( State ) );
-			m_kWebCommands.Add( new DragonRoadCommands( State ) );
 			m_kSocketCommands.Add( new GameServerCommands( State ) );
 			m_kSocketCommands.Add( new ChatCommands( State ) );
 		}
