@@ -48,4 +48,5 @@ public enum UIList
 	ContentsOpenUI,
 	EventUI,
 	DungeonEnterAlarmUI,
+	PvPMainMenuUI,
 }

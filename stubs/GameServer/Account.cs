@@ -50,7 +50,7 @@ namespace GameServer
 		public int			FriendDeleteTime;				// DnDate seconds
 		public byte			PartyCostExemptionCnt;			// used today
 		public int			PartyCostExemptionUpdateDate;	// DnDate seconds: when it starts again
-		public byte			AltarStage;
+		public byte			AltarStage = 1;
 		public short		AltarFindCount;
 		public int			DragonRoadPresetID;
 		public int			DragonRoadStage;
@@ -174,5 +174,10 @@ namespace GameServer
 		public List<int>		ResultBoxesTaken = new List<int>();
 		public bool				ResultExtraPicked;
 		public List<int>		Tutorials = new List<int>();
+		// The rival account of the last PvP match asked for (PvpCommands); the rivals the altar
+		// found last (their character uniques) and the one chosen to fight (AltarCommands).
+		public long						PvpRival;
+		public List<long>				AltarRivals = new List<long>();
+		public long						AltarRival;
 	}
 }
