@@ -91,6 +91,8 @@ namespace GameServer
 			// The exp is counted from level 0; at the top level it stops at the top's need.
 			int nExp = kItem.EnchantExp + nScore + kResponse.m_nEnchantBonusExp;
 			int nNeed = 0;
+			for( int nLevel = 1; nLevel <= kItem.Enchant; ++nLevel )
+				nNeed += _Enchant( kRow, nLevel )._NeedEnchantExp;
 			THenchant kLevel;
 			while( ( kLevel = _Enchant( kRow, kItem.Enchant + 1 ) ) != null && nExp >= nNeed + kLevel._NeedEnchantExp )
 			{

@@ -93,7 +93,7 @@ public class EnchantCraftTests
 	[Fact]
 	public void F1_ShardsEnchantTheSwordForTheirGold_AndTheResultShowsTheNewLevel()
 	{
-		GameServer.Account account = OpenCharInfo( a => { Give( a, SWORD ); Give( a, SHARD, 5 ); } );
+		GameServer.Account account = OpenCharInfo( a => { Give( a, SWORD ); Give( a, SHARD, 6 ); } );
 		Server.Settings.UpgradeRollSeed = Seed( 2500, 10000 );
 
 		OpenItemScreen( SWORD );
@@ -113,16 +113,17 @@ public class EnchantCraftTests
 		Assert.Equal( 1, sword.Enchant );
 		Assert.Equal( 40, sword.EnchantExp );
 		Assert.Equal( 10000 - 80, account.Gold );
-		Assert.Equal( 1, account.Inventory.Single( i => i.ItemID == SHARD ).Count );
+		Assert.Equal( 2, account.Inventory.Single( i => i.ItemID == SHARD ).Count );
 		GameSession.StepUntil( () => GameSession.LabelText( "_EnchantInfo/Exp" ) == "10 / 60" );
 
-		// One shard more with a lucky roll: half its exp again as a bonus, not yet the next level.
+		// The last two shards with a lucky roll: half their exp again as a bonus. The exp counts
+		// from level 0, so 70 is short of the 30 and 60 that level 2 wants.
 		Server.Settings.UpgradeRollSeed = Seed( 500, 2500 );
 		GameSession.Step( 10 );
 		Tap( SHARD );
 		GameSession.Click( "_EnchantInfo/Button_Enchant" );
-		GameSession.StepUntil( () => GameSession.IsShown( "_EnchantInfo/Result" ) && GameSession.LabelText( "_EnchantInfo/Result" ).Contains( "Lucky! +5 bonus exp" ) );
-		Assert.Equal( 55, sword.EnchantExp );
+		GameSession.StepUntil( () => GameSession.IsShown( "_EnchantInfo/Result" ) && GameSession.LabelText( "_EnchantInfo/Result" ).Contains( "Lucky! +10 bonus exp" ) );
+		Assert.Equal( 70, sword.EnchantExp );
 		Assert.Equal( 1, sword.Enchant );
 		CloseAll();
 	}

@@ -289,7 +289,10 @@ public class MailSocialTests
 		Assert.True( GameSession.IsShown( "PostDetailInfoUI/NotItem_Root" ) );
 		Assert.False( GameSession.IsShown( "PostDetailInfoUI/Button_Rewards" ) );
 
-		// Taking everything takes the item, and the gold no second time.
+		// An item's post shows the item; taking everything takes it, and the gold no second time.
+		int mark = GameSession.LogMark;
+		OpenPost( 1 );
+		Assert.DoesNotContain( GameSession.LogSince( mark ), l => l.Contains( "Exception" ) );
 		GameSession.Click( "PostUI/Button_AllTake" );
 		GameSession.StepUntil( () => Task<PlayerTask>.Instance.Inventory.GetList().Exists( i => i.m_nClassID == 90001 ) );
 		Assert.Equal( nGold + 500, account.Gold );
