@@ -201,6 +201,23 @@ namespace GameServer
 			kAccount.Gold += kPacket.m_nTakeGold;
 			kCharacter.Exp += kPacket.m_nTakeEXP;
 			kCharacter.Level = Math.Max( kCharacter.Level, LevelOf( kCharacter.ClassID, kCharacter.Exp ) );
+
+			// The monster book counts the monsters defeated, that the next login shows.
+			foreach( MonsterKillInfoID kKill in kPacket.m_kMonsterKillID )
+			{
+				THmonsterbook kBook = GameTable.Find<THmonsterbook>( r => r._MonsterID == kKill.m_nMonsterID );
+				if( kBook == null )
+					continue;
+				CollectionNet kEntry = kAccount.Collections.Find( c => c.m_nMonsterID == kKill.m_nMonsterID );
+				if( kEntry == null )
+				{
+					kEntry = new CollectionNet();
+					kEntry.m_nMonsterID = kKill.m_nMonsterID;
+					kEntry.m_nCollectionID = (short)kBook.TableID;
+					kAccount.Collections.Add( kEntry );
+				}
+				kEntry.m_nCount += (short)kKill.m_nKillCount;
+			}
 			if( kPacket.m_nDungeonResult != 0 )
 				return ResultCode.SUCCESS;
 

@@ -273,13 +273,14 @@ public class DungeonRunTests
 
 		// The monsters' gold, 45, and the rank rewards of ranks 1 and 2 (100, 200) and 3 (10
 		// stones): all three missions were met. The character's 60 experience, a clear's 10 team
-		// experience, and the box the server drew is in the bag.
+		// experience, the box the server drew is in the bag, and the monster book counts the goblins.
 		Assert.Equal( 10000 + 45 + 300, account.Gold );
 		Assert.Equal( 35, account.GameCash );
 		Assert.Equal( 60, account.CurrentCharacter.Exp );
 		Assert.Equal( 10, account.TeamExp );
 		Assert.Equal( 3, account.DungeonClears.Single().m_nClearRank );
 		Assert.Equal( nBag + 1, account.Inventory.Count );
+		Assert.Equal( 2, account.Collections.Single( c => c.m_nMonsterID == GOBLIN ).m_nCount );
 		Assert.Equal( "Defeat 3 monsters", GameSession.LabelText( "Mission1/Name" ) );
 		Assert.Equal( "+60 EXP", GameSession.LabelText( "RightTop/Party1/Exp" ) );
 		Assert.Equal( "45", GameSession.LabelText( "DungeonClearResultUI/Gold" ) );
