@@ -264,7 +264,10 @@ public class VillageTask : Task<VillageTask>, IDnNetMsg, IDnNetMsgWorker
 	private void OnResGrow( DnResVillageGrow kResponse )
 	{
 		if( kResponse.m_nResult != (int)DnProtocol.eResult.SUCCESS )
+		{
+			MessageBoxUI.Show( Singleton<UIStringMng>.Instance.GetString( 5019 ), string.Format( "ErrorCode : {0}", kResponse.m_nResult ) );
 			return;
+		}
 
 		Task<PlayerTask>.Instance.Inventory.SetGold( kResponse.m_nResultGold );
 		SetWork( kResponse.m_kWork );
