@@ -277,6 +277,7 @@ public class MailSocialTests
 		OpenMailbox( 3 );
 		Assert.Equal( "A reward", GameSession.LabelText( POST_LIST + "Post_0000/Label_Text" ) );
 		Assert.Equal( "Just words", GameSession.LabelText( POST_LIST + "Post_0002/Label_Text" ) );
+		Assert.Equal( "System", GameSession.LabelText( POST_LIST + "Post_0000/Label_Name" ) );
 		Assert.Equal( 0, Task<PostTask>.Instance.newPostCount );
 
 		// The gold comes into the wallet, on both sides; the post shows it as taken.
