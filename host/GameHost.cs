@@ -23,6 +23,7 @@ public class GameHost
 		{ "IslandScene", typeof(DnIslandFrame) },
 		{ "DungeonScene", typeof(DnDungeonFrame) },
 		{ DnDungeonFrame.TUTORIAL_SCENE, typeof(DnDungeonFrame) },
+		{ "PvPScene", typeof(DnPvPFrame) },
 	};
 
 	public bool HasQuit

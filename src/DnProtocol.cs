@@ -130,6 +130,8 @@ public static class DnProtocol
 		EQUIP_CARD			= 23,
 		PVP_TAG_MATCH		= 24,	// no payload: a rival team for the tag team (DnResCharPvpTagMatch)
 		PVP_AUTO_MATCH		= 25,	// no payload: a rival for the current character (DnResCharPvpAutoMatch)
+		PVP_SYNC_POINT		= 26,	// DnReqPvpTagMatchSyncPoint: an account's PvP points and win streak
+		PVP_LOG				= 27,	// DnReqCharPvpLog: a page of the character's PvP matches
 	}
 
 	public enum eSubCommand_GameServer : byte

@@ -31,6 +31,7 @@ public class PvPMainMenuUI : GeneralUI
 	{
 		base.Open();
 		RefreshSlots();
+		Task<PvPTask>.Instance.RequestPvpLog( 1 );
 	}
 
 	protected override void Close()

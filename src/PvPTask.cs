@@ -34,6 +34,14 @@ public class PvPTask : Task<PvPTask>, IDnNetMsg, IDnNetMsgWorker
 	/// </summary>
 	public DnResCharPvpResult LastResult { get; private set; }
 
+	/// <summary>
+	/// The last page of the match log that came.
+	/// </summary>
+	public DnResCharPvpLog LastLog { get; private set; }
+
+	// The accounts whose points were asked for, in the order asked (the replies come so).
+	Queue<long> m_queueSyncAccount = new Queue<long>();
+
 	public PvPTask()
 	{
 		NetMsgOperator = new DnNetMsgOperator( this );
@@ -188,6 +196,45 @@ public class PvPTask : Task<PvPTask>, IDnNetMsg, IDnNetMsgWorker
 		LastResult = kResponse;
 		Task<PlayerTask>.Instance.Inventory.SetGold( kResponse.m_nResultGold );
 		Task<TimeCountTask>.Instance.SetCurrentCount( eTIME_COUNT.PVP, kResponse.m_nCurrentTicketCnt );
+		if( HUD_PvPUI._IS_INSTANCED )
+			HUD_PvPUI.Instance.SetRankPoint( kResponse.m_nTotalPoint, true );
+	}
+
+	/// <summary>
+	/// Asks for an account's PvP points, which the match's panel shows on its side.
+	/// </summary>
+	public void RequestSyncPoint( long nAccountUnique )
+	{
+		DnReqPvpTagMatchSyncPoint kRequest = new DnReqPvpTagMatchSyncPoint();
+		kRequest.m_nAccountUnique = nAccountUnique;
+		m_queueSyncAccount.Enqueue( nAccountUnique );
+		Singleton<PmNetworkManager>.Instance.SendWebPacketChar( DnProtocol.eSubCommand_Char.PVP_SYNC_POINT, kRequest );
+	}
+
+	[DnRPC_Char( DnProtocol.eSubCommand_Char.PVP_SYNC_POINT )]
+	void OnResSyncPoint( DnResPvpTagMatchSyncPoint kResponse )
+	{
+		long nAccountUnique = m_queueSyncAccount.Count > 0 ? m_queueSyncAccount.Dequeue() : 0;
+		if( kResponse.m_nResult != (int)DnProtocol.eResult.SUCCESS || !HUD_PvPUI._IS_INSTANCED )
+			return;
+		HUD_PvPUI.Instance.SetRankPoint( kResponse.m_nPoint, nAccountUnique == Singleton<PmNetworkManager>.Instance.AccountUnique );
+	}
+
+	/// <summary>
+	/// Asks for a page (from 1) of the player's match log.
+	/// </summary>
+	public void RequestPvpLog( int nPage )
+	{
+		DnReqCharPvpLog kRequest = new DnReqCharPvpLog();
+		kRequest.m_nRequestPage = nPage;
+		Singleton<PmNetworkManager>.Instance.SendWebPacketChar( DnProtocol.eSubCommand_Char.PVP_LOG, kRequest );
+	}
+
+	[DnRPC_Char( DnProtocol.eSubCommand_Char.PVP_LOG )]
+	void OnResPvpLog( DnResCharPvpLog kResponse )
+	{
+		if( kResponse.m_nResult == (int)DnProtocol.eResult.SUCCESS )
+			LastLog = kResponse;
 	}
 
 	/// <summary>

@@ -179,5 +179,9 @@ namespace GameServer
 		public long						PvpRival;
 		public List<long>				AltarRivals = new List<long>();
 		public long						AltarRival;
+		// The PvP record (PvpCommands): wins, losses and draws, and the log of the matches, the
+		// newest first.
+		public short					PvpWin, PvpLose, PvpDraw;
+		public List<DnResCharPvpLog.PvpLog>	PvpLogs = new List<DnResCharPvpLog.PvpLog>();
 	}
 }

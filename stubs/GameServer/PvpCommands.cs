@@ -15,6 +15,12 @@
 // A match's rival is another account with characters whose PvP points are nearest the account's
 // (ties: the older account). Its team is its own tag team, or while it has none its first three
 // characters; an auto match fights its current character (or its first).
+//
+// A match's result (PVP_RESULT) counts once for the match asked for: the points change by the
+// pvpresult row of the rival's points less the account's (never below 0); a win adds one to the
+// win streak and the pvpresultstreak row of the streak's points and gold, a loss ends the streak.
+// The record and the log (PVP_LOG, pages of PVP_LOG_PAGE, the newest first) keep the match.
+// PVP_SYNC_POINT answers an account's points and streak.
 using System;
 using System.Collections.Generic;
 
@@ -28,6 +34,8 @@ namespace GameServer
 		public const int NO_TICKET		= -802;
 		public const int NO_RIVAL		= -803;		// no other account has characters
 		public const int NO_RANKING		= -804;		// not a kind of ranking that is kept
+		public const int NO_MATCH		= -805;		// no match asked for waits for its result
+		public const int PVP_LOG_PAGE	= 10;
 
 		private ServerState m_kState;
 		private ServerSettings m_kSettings;
@@ -196,6 +204,116 @@ namespace GameServer
 			kResponse.m_nClass = kCharacter.ClassID;
 			kResponse.m_nPoint = kRival.Point;
 			kResponse.m_nCurrentRanking = _Place( kRival, eRANK_TYPE.PVP_TAGMATCH );
+			return kResponse;
+		}
+
+		//================================================================================//
+		//	The result, the points and the log											  //
+		//================================================================================//
+
+		[DnRPC_Char( DnProtocol.eSubCommand_Char.PVP_RESULT )]
+		private object OnPvpResult( GameRequest kRequest, DnReqCharPvpResult kPacket )
+		{
+			DnResCharPvpResult kResponse = new DnResCharPvpResult();
+			kResponse.m_bPvPMode = kPacket.m_bPvPMode;
+			Account kAccount = kRequest.Session != null ? kRequest.Session.Account : null;
+			Account kRival = kAccount != null ? m_kState.FindAccount( kAccount.PvpRival ) : null;
+			if( kAccount == null )
+				kResponse.m_nResult = ResultCode.NO_SESSION;
+			else if( kRival == null )
+				kResponse.m_nResult = NO_MATCH;
+			else if( kPacket.m_nPvpResult > (byte)ePVP_RESULT.DRAW )
+				kResponse.m_nResult = ResultCode.BAD_REQUEST;
+			if( kResponse.m_nResult != 0 )
+				return kResponse;
+
+			kAccount.PvpRival = 0;
+			ePVP_RESULT eResult = (ePVP_RESULT)kPacket.m_nPvpResult;
+			int nDiff = kRival.Point - kAccount.Point;
+			THpvpresult kBand = GameTable.Find<THpvpresult>( r => r._RankingPointMinDiff <= nDiff && nDiff <= r._RankingPointMaxDiff );
+			int nAdd = 0;
+			if( kBand != null )
+				nAdd = eResult == ePVP_RESULT.WIN ? kBand._RankingtPointResultWin : eResult == ePVP_RESULT.LOSE ? kBand._RankingtPointResultLoss : kBand._RankingtPointResultDraw;
+			if( eResult == ePVP_RESULT.WIN )
+			{
+				++kAccount.PvpWin;
+				++kAccount.ContinueCount;
+				THpvpresultstreak kStreak = GameTable.Find<THpvpresultstreak>( r => r._ResultStreakMin <= kAccount.ContinueCount && kAccount.ContinueCount <= r._ResultStreakMax );
+				if( kStreak != null )
+				{
+					nAdd += kStreak._ResultStreakRankingPoint;
+					kResponse.m_nRewardGold = kStreak._ResultStreakGold;
+					kAccount.Gold += kStreak._ResultStreakGold;
+				}
+			}
+			else
+			{
+				if( eResult == ePVP_RESULT.LOSE )
+					++kAccount.PvpLose;
+				else
+					++kAccount.PvpDraw;
+				kAccount.ContinueCount = 0;
+			}
+			nAdd = Math.Max( nAdd, -kAccount.Point );
+			kAccount.Point += nAdd;
+
+			DnResCharPvpLog.PvpLog kLog = new DnResCharPvpLog.PvpLog();
+			kLog.m_nAccountUnique = kRival.AccountUnique;
+			kLog.m_nCharacterUnique = kRival.CurrentCharacterUnique;
+			kLog.m_nPvpTime = ServerState.Now;
+			NetworkUtility.StringToChar( kRival.NickName, kLog.m_szNickName );
+			kLog.m_bADMode = !kPacket.m_bPvPMode;
+			kLog.m_nPvpResult = kPacket.m_nPvpResult;
+			kLog.m_nRewardPoint = nAdd;
+			kAccount.PvpLogs.Insert( 0, kLog );
+
+			TimeCount kTicket = kAccount.TimeCounts.Find( c => c.m_nType == (byte)eTIME_COUNT.PVP );
+			kResponse.m_nResult = ResultCode.SUCCESS;
+			kResponse.m_nAddRankingPoint = nAdd;
+			kResponse.m_nResultGold = kAccount.Gold;
+			kResponse.m_nContinueCount = kAccount.ContinueCount;
+			kResponse.m_nWinCnt = kAccount.PvpWin;
+			kResponse.m_nLoseCnt = kAccount.PvpLose;
+			kResponse.m_nDrawCnt = kAccount.PvpDraw;
+			kResponse.m_nTotalPoint = kAccount.Point;
+			kResponse.m_nCurrentTicketCnt = kTicket != null ? kTicket.m_nCurrentCount : (short)0;
+			return kResponse;
+		}
+
+		[DnRPC_Char( DnProtocol.eSubCommand_Char.PVP_SYNC_POINT )]
+		private object OnPvpSyncPoint( GameRequest kRequest, DnReqPvpTagMatchSyncPoint kPacket )
+		{
+			DnResPvpTagMatchSyncPoint kResponse = new DnResPvpTagMatchSyncPoint();
+			Account kAccount = kRequest.Session != null ? m_kState.FindAccount( kPacket.m_nAccountUnique ) : null;
+			if( kRequest.Session == null )
+				kResponse.m_nResult = ResultCode.NO_SESSION;
+			else if( kAccount == null )
+				kResponse.m_nResult = ResultCode.NO_ACCOUNT;
+			else
+			{
+				kResponse.m_nResult = ResultCode.SUCCESS;
+				kResponse.m_nPoint = kAccount.Point;
+				kResponse.m_nContinueCount = kAccount.ContinueCount;
+			}
+			return kResponse;
+		}
+
+		[DnRPC_Char( DnProtocol.eSubCommand_Char.PVP_LOG )]
+		private object OnPvpLog( GameRequest kRequest, DnReqCharPvpLog kPacket )
+		{
+			DnResCharPvpLog kResponse = new DnResCharPvpLog();
+			kResponse.m_nRequestPage = kPacket.m_nRequestPage;
+			if( kRequest.Session == null )
+			{
+				kResponse.m_nResult = ResultCode.NO_SESSION;
+				return kResponse;
+			}
+			List<DnResCharPvpLog.PvpLog> listLogs = kRequest.Session.Account.PvpLogs;
+			kResponse.m_nResult = ResultCode.SUCCESS;
+			kResponse.m_nMaxPage = Math.Max( 1, ( listLogs.Count + PVP_LOG_PAGE - 1 ) / PVP_LOG_PAGE );
+			int nBegin = ( kPacket.m_nRequestPage - 1 ) * PVP_LOG_PAGE;
+			if( nBegin >= 0 && nBegin < listLogs.Count )
+				kResponse.m_kLogs = listLogs.GetRange( nBegin, Math.Min( PVP_LOG_PAGE, listLogs.Count - nBegin ) ).ToArray();
 			return kResponse;
 		}
 

@@ -1,0 +1,92 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The PvP fight: a match asked for from the PvP menu is fought in the PvP scene round by round
+/// (Warriors: level 3 against level 1 wins), its result moves the points and the record, its log
+/// keeps it, and the player goes back to the village.
+/// </summary>
+public class PvpFightTests
+{
+	const string HUD = "HUD_PvPUI/";
+
+	static GameServer.ServerState State
+	{
+		get { return GameSession.Server.State; }
+	}
+
+	// An account of Warriors of these levels, its records set before it logs in, in the village.
+	static GameServer.Account Enter( Action<GameServer.Account> setup, params int[] levels )
+	{
+		string id = GameSession.NewId( "pvf" );
+		GameServer.Account account = State.CreateAccount( id, id, GameSession.NewId( "Pf" ) );
+		foreach( int level in levels )
+			State.CreateCharacter( account, 1, (short)level );
+		if( setup != null )
+			setup( account );
+		GameSession.LogIn( id, id );
+		GameSession.StepUntil( () => Application.loadedLevelName == "VillageScene" && GameSession.IsShown( "HUD_DungeonMenuUI/Button_PvP" ) );
+		GameSession.Step( 10 );
+		return account;
+	}
+
+	static void OpenPvP()
+	{
+		GameSession.Click( "HUD_DungeonMenuUI/Button_PvP" );
+		GameSession.StepUntil( () => GameSession.IsShown( "PvPMainMenuUI/Button_TagMatch" ) );
+	}
+
+	[Fact]
+	public void K2_K3_ATagMatch_IsFoughtToItsResult_ThePointsAndRecordFollow_AndTheLogKeepsIt()
+	{
+		string rivalId = GameSession.NewId( "pvr" );
+		GameServer.Account rival = State.CreateAccount( rivalId, rivalId, GameSession.NewId( "Pr" ) );
+		State.CreateCharacter( rival, 1 );
+		rival.Point = 55550;
+		GameServer.Account account = Enter( a => { a.Point = 55555; a.TagMatchCharacterIndex = new byte[] { 1, 2, 3 }; }, 3, 3, 3 );
+		long gold = account.Gold;
+
+		OpenPvP();
+		GameSession.Click( "PvPMainMenuUI/Button_TagMatch" );
+		GameSession.StepUntil( () => Application.loadedLevelName == "PvPScene" && GameSession.IsShown( HUD + "Label_Rank2" ) );
+		GameSession.StepUntil( () => GameSession.LabelText( HUD + "Label_Rank2" ) != "" );
+		// Each side's fighters and points; the rival has one fighter.
+		Assert.Equal( "55,555", GameSession.LabelText( HUD + "Label_Rank1" ) );
+		Assert.Equal( "55,550", GameSession.LabelText( HUD + "Label_Rank2" ) );
+		Assert.Equal( "3", GameSession.LabelText( HUD + "Party/Left3/HPName/Level" ) );
+		Assert.Equal( "1", GameSession.LabelText( HUD + "Party/Right1/HPName/Level" ) );
+		Assert.False( GameSession.IsShown( HUD + "Party/Right2" ) );
+
+		// The round's introduction, then the fight, until the rival's only fighter falls.
+		PvPTask pvp = Task<PvPTask>.Instance;
+		DnPlayerActor enemy = pvp.listEnemyActors[0];
+		GameSession.StepUntil( () => DnPvPFrame.Instance.phase == DnPvPFrame.PvPPhase.Fight );
+		Assert.Equal( "0 : 0", PvPRoundInfoUI.Instance.LBL_Score.text );
+		GameSession.StepUntil( () => DnPvPFrame.Instance.phase == DnPvPFrame.PvPPhase.Result, 6000 );
+		Assert.True( enemy.State.IsDie() );
+		Assert.Equal( "Win", GameSession.LabelText( HUD + "Party/Left1/Char_Result/Label" ) );
+
+		// Rival 5 points below: a win takes 10, the first win of a streak 100 gold.
+		GameSession.StepUntil( () => pvp.LastResult != null && pvp.LastResult.m_nTotalPoint == 55565 );
+		Assert.Equal( 55565, account.Point );
+		Assert.Equal( 1, account.PvpWin );
+		Assert.Equal( 1, account.ContinueCount );
+		Assert.Equal( gold + 100, account.Gold );
+		Assert.Equal( "55,565", GameSession.LabelText( HUD + "Label_Rank1" ) );
+
+		// Back in the village the menu's log holds the match.
+		GameSession.StepUntil( () => Application.loadedLevelName == "VillageScene" && GameSession.IsShown( "HUD_DungeonMenuUI/Button_PvP" ) );
+		GameSession.Step( 10 );
+		OpenPvP();
+		GameSession.StepUntil( () => pvp.LastLog != null && pvp.LastLog.m_kLogs.Length == 1 );
+		DnResCharPvpLog.PvpLog log = pvp.LastLog.m_kLogs[0];
+		Assert.Equal( rival.NickName, NetworkUtility.CharToString( log.m_szNickName ) );
+		Assert.Equal( (byte)ePVP_RESULT.WIN, log.m_nPvpResult );
+		Assert.Equal( 10, log.m_nRewardPoint );
+		GameSession.Click( "PvPMainMenuUI/Button_Close" );
+		GameSession.Step( 15 );
+		Assert.Equal( 0, MonoSingleton<UIManager>.instance.OpenCount() );
+	}
+}
