@@ -12,7 +12,8 @@ using UnityEngine;
 /// round's introduction, NextMatch at the end of a later one; the two fight each other until one
 /// falls. The fallen fighter leaves its side's list (PvPTask), and the next of that side comes in
 /// for the next round; the side that runs out of fighters loses. The result goes to the server,
-/// its banner shows, and the player goes back to the village.
+/// its banner shows, then the rewards of the ranks (PvPRewardPopUI) with the player's points, and
+/// once the player closes them the player goes back to the village.
 /// </summary>
 public class DnPvPFrame : MonoBehaviour
 {
@@ -76,6 +77,9 @@ public class DnPvPFrame : MonoBehaviour
 	{
 		if( Instance == this )
 			Instance = null;
+		// A match left before its end (a logout) leaves no round screen and no AI held off.
+		MonoSingleton<UIManager>.instance.CloseUI( UIList.PvPRoundInfoUI );
+		MAAiReceiver.activeAllAI = true;
 	}
 
 	void Start()
@@ -200,6 +204,16 @@ public class DnPvPFrame : MonoBehaviour
 			kResultUI.Set( eResult );
 
 		yield return new WaitForSeconds( RESULT_WAIT_TIME );
+
+		// The rewards of the ranks beside the player's points, until the player closes them.
+		DnResCharPvpResult kResult = Task<PvPTask>.Instance.LastResult;
+		PvPRewardPopUI kRewardUI = kResult != null ? MonoSingleton<UIManager>.instance.OpenUI( UIList.PvPRewardPopUI ) as PvPRewardPopUI : null;
+		if( kRewardUI != null )
+		{
+			kRewardUI.Init( string.Format( "{0:#,0}", kResult.m_nTotalPoint ) );
+			while( MonoSingleton<UIManager>.instance.IsActiveUI( UIList.PvPRewardPopUI ) )
+				yield return null;
+		}
 
 		Task<PvPTask>.Instance.ClearMatch();
 		Task<LoadingTask>.Instance.LoadScene( "VillageScene" );

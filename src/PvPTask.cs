@@ -184,6 +184,7 @@ public class PvPTask : Task<PvPTask>, IDnNetMsg, IDnNetMsgWorker
 		DnReqCharPvpResult kRequest = new DnReqCharPvpResult();
 		kRequest.m_nPvpResult = (byte)eResult;
 		kRequest.m_bPvPMode = isTagMatch;
+		LastResult = null;
 		Singleton<PmNetworkManager>.Instance.SendWebPacketChar( DnProtocol.eSubCommand_Char.PVP_RESULT, kRequest );
 	}
 

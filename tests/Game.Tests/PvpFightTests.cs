@@ -76,6 +76,12 @@ public class PvpFightTests
 		Assert.Equal( gold + 100, account.Gold );
 		Assert.Equal( "55,565", GameSession.LabelText( HUD + "Label_Rank1" ) );
 
+		// Then the ranks' rewards beside the points, until the player closes them.
+		GameSession.StepUntil( () => GameSession.IsShown( "PvPRewardPopUI/Button_Close" ) );
+		Assert.Equal( "55,565", GameSession.LabelText( "PvPRewardPopUI/Rank" ) );
+		Assert.Equal( new[] { "Rank.1", "Rank.2~10" }, UnityEngine.Object.FindObjectsOfType<PvpRewardRankItem>().Select( r => r.LBL_Title.text ).OrderBy( t => t ) );
+		GameSession.Click( "PvPRewardPopUI/Button_Close" );
+
 		// Back in the village the menu's log holds the match.
 		GameSession.StepUntil( () => Application.loadedLevelName == "VillageScene" && GameSession.IsShown( "HUD_DungeonMenuUI/Button_PvP" ) );
 		GameSession.Step( 10 );
