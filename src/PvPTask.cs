@@ -184,7 +184,6 @@ public class PvPTask : Task<PvPTask>, IDnNetMsg, IDnNetMsgWorker
 		DnReqCharPvpResult kRequest = new DnReqCharPvpResult();
 		kRequest.m_nPvpResult = (byte)eResult;
 		kRequest.m_bPvPMode = isTagMatch;
-		LastResult = null;
 		Singleton<PmNetworkManager>.Instance.SendWebPacketChar( DnProtocol.eSubCommand_Char.PVP_RESULT, kRequest );
 	}
 
@@ -239,7 +238,7 @@ public class PvPTask : Task<PvPTask>, IDnNetMsg, IDnNetMsgWorker
 	}
 
 	/// <summary>
-	/// Lets the fighters of the match go.
+	/// Lets the fighters of the match go, and its result.
 	/// </summary>
 	public void ClearMatch()
 	{
@@ -250,5 +249,6 @@ public class PvPTask : Task<PvPTask>, IDnNetMsg, IDnNetMsgWorker
 		enemyActorBaseList.Clear();
 		myFighterUniqueIDs.Clear();
 		m_listWaitEnemy.Clear();
+		LastResult = null;
 	}
 }

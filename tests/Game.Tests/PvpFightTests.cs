@@ -95,4 +95,40 @@ public class PvpFightTests
 		GameSession.Step( 15 );
 		Assert.Equal( 0, MonoSingleton<UIManager>.instance.OpenCount() );
 	}
+
+	[Fact]
+	public void K2_ALostTagMatch_BringsTheNextFighterInEachRound_AndEndsTheWinStreak()
+	{
+		string rivalId = GameSession.NewId( "pvr" );
+		GameServer.Account rival = State.CreateAccount( rivalId, rivalId, GameSession.NewId( "Pr" ) );
+		State.CreateCharacter( rival, 1, 3 );
+		rival.Point = 44450;
+		GameServer.Account account = Enter( a => { a.Point = 44444; a.ContinueCount = 2; a.TagMatchCharacterIndex = new byte[] { 3, 2, 1 }; }, 1, 1, 1 );
+
+		OpenPvP();
+		GameSession.Click( "PvPMainMenuUI/Button_TagMatch" );
+		GameSession.StepUntil( () => Application.loadedLevelName == "PvPScene" && DnPvPFrame.Instance != null );
+		PvPTask pvp = Task<PvPTask>.Instance;
+		DnPlayerActor[] mine = pvp.listMyActors.ToArray();
+		Assert.Equal( account.Slots[2].CharacterUnique, mine[0].UniqueID );
+
+		// The first fighter falls: the second comes in for round 2, the score shown.
+		GameSession.StepUntil( () => mine[0].State.IsDie(), 6000 );
+		GameSession.StepUntil( () => DnPvPFrame.Instance.phase == DnPvPFrame.PvPPhase.Loading );
+		Assert.Equal( "0 : 1", PvPRoundInfoUI.Instance.LBL_Score.text );
+		Assert.Same( mine[1], pvp.listMyActors[0] );
+		GameSession.StepUntil( () => DnPvPFrame.Instance.phase == DnPvPFrame.PvPPhase.Fight );
+		Assert.Same( mine[1], pvp.listEnemyActors[0].GetComponent<MAAiComponent>().target );
+
+		// The last falls: lost; 10 points go, and the streak ends.
+		GameSession.StepUntil( () => pvp.LastResult != null, 12000 );
+		Assert.All( mine, m => Assert.True( m.State.IsDie() ) );
+		Assert.Equal( 44434, account.Point );
+		Assert.Equal( 0, account.ContinueCount );
+		Assert.Equal( 1, account.PvpLose );
+		GameSession.StepUntil( () => GameSession.IsShown( "PvPRewardPopUI/Button_Close" ) );
+		GameSession.Click( "PvPRewardPopUI/Button_Close" );
+		GameSession.StepUntil( () => Application.loadedLevelName == "VillageScene" && GameSession.IsShown( "HUD_DungeonMenuUI/Button_PvP" ) );
+		Assert.Equal( 0, MonoSingleton<UIManager>.instance.OpenCount() );
+	}
 }
