@@ -99,9 +99,6 @@ public class DnPvPFrame : MonoBehaviour
 					kParty.SetActor( list[nIndex] );
 			}
 		}
-		task.RequestSyncPoint( Singleton<PmNetworkManager>.Instance.AccountUnique );
-		task.RequestSyncPoint( task.enemyAccountUnique );
-
 		// The fighters of the match wait off until their round.
 		foreach( DnPlayerActor actor in task.listMyActors )
 			actor.gameObject.SetActive( false );
@@ -109,6 +106,8 @@ public class DnPvPFrame : MonoBehaviour
 			actor.gameObject.SetActive( false );
 		if( task.listMyActors.Count == 0 || task.listEnemyActors.Count == 0 )
 			return;
+		task.RequestSyncPoint( Singleton<PmNetworkManager>.Instance.AccountUnique );
+		task.RequestSyncPoint( task.enemyAccountUnique );
 
 		PvPRoundInfoUI kRoundUI = MonoSingleton<UIManager>.instance.OpenUI( UIList.PvPRoundInfoUI ) as PvPRoundInfoUI;
 		if( kRoundUI != null )

@@ -222,7 +222,7 @@ namespace GameServer
 				kResponse.m_nResult = ResultCode.NO_SESSION;
 			else if( kRival == null )
 				kResponse.m_nResult = NO_MATCH;
-			else if( kPacket.m_nPvpResult > (byte)ePVP_RESULT.DRAW )
+			else if( kPacket.m_nPvpResult < (byte)ePVP_RESULT.WIN || kPacket.m_nPvpResult > (byte)ePVP_RESULT.DRAW )
 				kResponse.m_nResult = ResultCode.BAD_REQUEST;
 			if( kResponse.m_nResult != 0 )
 				return kResponse;
