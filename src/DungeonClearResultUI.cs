@@ -177,6 +177,7 @@ public class DungeonClearResultUI : GeneralUI
 		isElite = Task<DungeonTask>.Instance.IsEliteDungeon(mapItem._Theme) || Task<DungeonTask>.Instance.IsNestDungeon();
 		
 		m_bEffectAniEnd = false;
+		mOpenResultBox = false;
 		
 		if( this.m_TeamLevel )
 			this.m_TeamLevel.text = string.Format( Singleton<UIStringMng>.Instance.GetString( 1869 ), kResponse.m_nTeamLevel );

@@ -1,10 +1,11 @@
 // Stand-in for the game server's dungeon commands: making a dungeon for a stage and its party
-// (System/MAKE_DUNGEON) and entering it, which takes the stage's keys and the friends' fee
-// (ENTER_DUNGEON); clearing a stage at once (DUNGEON_IMMEDIATE_CLEAR); a theme's star reward
-// (DUNGEON_THEME_ITEM), which goes to the post box; the stage stars (Char/CHECK_STAR_COUNT); an item
-// used as a run starts (Item/DUNGEON_USE_ITEM); and the friends the account follows, whom the party
-// takes (Social/FRIEND_LIST). The stages, themes and items are the game's own tables, which the
-// server reads as the client does. Each needs a session.
+// (System/MAKE_DUNGEON) and entering it, which takes the stage's keys, a raid's or nest's entry of
+// the day, and the friends' fee (ENTER_DUNGEON); clearing a stage at once
+// (DUNGEON_IMMEDIATE_CLEAR); a theme's star reward (DUNGEON_THEME_ITEM), which goes to the post
+// box; the stage stars (Char/CHECK_STAR_COUNT); an item used as a run starts
+// (Item/DUNGEON_USE_ITEM); and the friends the account follows, whom the party takes
+// (Social/FRIEND_LIST). The stages, themes and items are the game's own tables, which the server
+// reads as the client does. Each needs a session.
 using System;
 using System.Collections.Generic;
 
@@ -24,6 +25,7 @@ namespace GameServer
 		public const int NO_DUNGEON			= -708;		// not the dungeon made for the account
 		public const int NOT_IN_PARTY		= -709;		// a member is neither the account's nor a friend's
 		public const int NO_ITEM			= -710;
+		public const int NO_ENTRY_LEFT		= -712;		// no entry of the day left to a raid or nest
 
 		// The team experience a clear brings (a sweep's, and a run's, RunCommands).
 		internal const short SWEEP_TEAM_EXP = 10;
@@ -37,7 +39,7 @@ namespace GameServer
 			m_kSettings = kState.Settings;
 		}
 
-		private static TimeCount Count( Account kAccount, eTIME_COUNT eType )
+		internal static TimeCount Count( Account kAccount, eTIME_COUNT eType )
 		{
 			TimeCount kCount = kAccount.TimeCounts.Find( c => c.m_nType == (byte)eType );
 			if( kCount == null )
@@ -147,6 +149,13 @@ namespace GameServer
 				kResponse.m_nResult = NOT_ENOUGH_KEY;
 				return kResponse;
 			}
+			// A raid or a nest also takes one of its entries of the day.
+			TimeCount kEntry = kStage._DungeonType == (int)eDUNGEON_TYPE.RAID ? Count( kAccount, eTIME_COUNT.RAID ) : kStage._DungeonType == (int)eDUNGEON_TYPE.NEST ? Count( kAccount, eTIME_COUNT.NEST ) : null;
+			if( kEntry != null && kEntry.m_nCurrentCount < 1 )
+			{
+				kResponse.m_nResult = NO_ENTRY_LEFT;
+				return kResponse;
+			}
 
 			long nFee = 0;
 			foreach( long nFriend in kAccount.MadeDungeonFriends )
@@ -163,6 +172,8 @@ namespace GameServer
 			}
 
 			kKey.m_nCurrentCount -= nKeyCost;
+			if( kEntry != null )
+				--kEntry.m_nCurrentCount;
 			kAccount.Gold -= nFee;
 			kResponse.m_bReEnter = kAccount.EnteredDungeonTableID == kStage.TableID;
 			kAccount.EnteredDungeonUnique = kAccount.MadeDungeonUnique;

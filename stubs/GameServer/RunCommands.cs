@@ -1,6 +1,7 @@
-// Stand-in for the game server's commands of a dungeon run: its result (System/DUNGEON_RESULT), the
-// extra pick of its reward boxes (DUNGEON_RESULT_ITEM), the revival of its fallen party
-// (DUNGEON_REVIVE), and the tutorials an account has finished (Login/TUTORIAL, TUTORIAL_ADD).
+// Stand-in for the game server's commands of a dungeon run: its result (System/DUNGEON_RESULT, with
+// the raid and nest entries left), the extra pick of its reward boxes (DUNGEON_RESULT_ITEM), the
+// revival of its fallen party (DUNGEON_REVIVE), and the tutorials an account has finished
+// (Login/TUTORIAL, TUTORIAL_ADD).
 // The rewards come from the stage's rows, which the server reads as the client does: the monsters a
 // run may defeat are those of the stage's troops (dungeonmonster, monsterparty), each worth the
 // experience and gold of the stage's highest monster level (monsterlevel); a clear ranks the stage
@@ -138,6 +139,8 @@ namespace GameServer
 			kResponse.m_nDungeonResult = kPacket.m_nDungeonResult;
 			kResponse.m_nClearSeconds = kPacket.m_nDungeonResult == 0 ? 0 : -1;
 			kResponse.m_nResultKey = kKey != null ? kKey.m_nCurrentCount : (short)0;
+			kResponse.m_nResultRaidDungeonEnterRemnantCnt = DungeonCommands.Count( kAccount, eTIME_COUNT.RAID ).m_nCurrentCount;
+			kResponse.m_nResultNestDungeonEnterRemnantCnt = DungeonCommands.Count( kAccount, eTIME_COUNT.NEST ).m_nCurrentCount;
 			kResponse.m_nResultChargeCash = kAccount.ChargeCash;
 			kResponse.m_nResultGameCash = kAccount.GameCash;
 			kResponse.m_nResultGameGold = kAccount.Gold;
