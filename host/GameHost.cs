@@ -23,6 +23,8 @@ public class GameHost
 		{ "IslandScene", typeof(DnIslandFrame) },
 		{ "DungeonScene", typeof(DnDungeonFrame) },
 		{ DnDungeonFrame.TUTORIAL_SCENE, typeof(DnDungeonFrame) },
+		{ DnDungeonFrame.ROAD_SCENE, typeof(DnDungeonFrame) },
+		{ DnAltarOfDragonFrame.ALTAR_SCENE, typeof(DnAltarOfDragonFrame) },
 	};
 
 	public bool HasQuit

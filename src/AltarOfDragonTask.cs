@@ -43,6 +43,11 @@ public class AltarOfDragonTask : Task<AltarOfDragonTask>, IDnNetMsg, IDnNetMsgWo
 	public DnActor EnemyFightActor { get; private set; }
 
 	/// <summary>
+	/// The rewards of the last fight won.
+	/// </summary>
+	public DnItemNet[] ResultItems { get; private set; }
+
+	/// <summary>
 	/// The seconds spent fighting at the altar since the player came in.
 	/// </summary>
 	public float timeCount;
@@ -240,8 +245,10 @@ public class AltarOfDragonTask : Task<AltarOfDragonTask>, IDnNetMsg, IDnNetMsgWo
 			return;
 		CurrentStage = kResponse.m_nCurrentStage;
 		CharacterFindCount = kResponse.m_nCharacterFindCount;
-		// The login asks for it: a party chosen before (by another account) goes.
+		// The login asks for it: a party chosen before (by another account) goes, and the rivals
+		// it found.
 		memberList = new long[MAX_MEMBER];
+		ClearAltar();
 	}
 
 	/// <summary>
@@ -372,6 +379,7 @@ public class AltarOfDragonTask : Task<AltarOfDragonTask>, IDnNetMsg, IDnNetMsgWo
 			return;
 
 		CurrentStage = kResponse.m_nCurrentStage;
+		ResultItems = kResponse.m_kItems;
 		DnInventory kInventory = Task<PlayerTask>.Instance.Inventory;
 		kInventory.SetGold( kResponse.m_nResultGold );
 		kInventory.SetCash( kResponse.m_nResultChargeCash, kResponse.m_nResultGameCash );

@@ -32,11 +32,13 @@ public class DL_NextStageRewardViewUI : GeneralUI
 			lblRewardDesc.text = m_kNextStage != null ? Singleton<UIStringMng>.Instance.GetString( m_kNextStage._StageRewardDesc ) : string.Empty;
 	}
 
-	// The next button: the road goes on with the next stage; at the road's end it goes home.
+	// The next button: the road goes on with the next stage; at the road's end it is reset and goes
+	// home.
 	void OnClickNext()
 	{
 		if( m_kNextStage == null )
 		{
+			Task<DragonRoadTask>.Instance.RequestDragonRoadReset();
 			OnClose();
 			return;
 		}

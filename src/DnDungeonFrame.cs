@@ -8,7 +8,9 @@ using UnityEngine;
 /// TutorialTask.currentFSM too), builds the run's dungeon (DnRandomDungeon.Build), brings the party
 /// in at the first room's PlayerStart (the player's own characters of PartyTask's party, the current
 /// one first, each with its AI, Fsm/PlayerAI; the tutorial's hero is a Warrior of the tutorial row's
-/// _BalanceLV) and creates the scene's panels from the ui table.
+/// _BalanceLV) and creates the scene's panels from the ui table. A stage of the dragon road
+/// ("DragonRoadScene", Fsm/DragonRoad) is laid out from its dragonroadstage row
+/// (DnRandomDungeon.BuildRoad, DragonRoadTask's stage) and shows its banner once cleared.
 ///
 /// Every frame it keeps the pieces near the player on, tells the state machine CLEAR once every
 /// monster has fallen (the dungeon is cleared, and the gate opens) and GATE once the player stands
@@ -17,10 +19,14 @@ using UnityEngine;
 public class DnDungeonFrame : MonoBehaviour
 {
 	public const string TUTORIAL_SCENE = "TutorialScene";
+	public const string ROAD_SCENE = "DragonRoadScene";
+	// The dragon road's banner of a cleared stage.
+	const int STAGE_CLEAR = 150001;
 	// How far apart the party stands as it comes in.
 	const float PARTY_SPREAD = 1.5f;
 
 	bool m_bTutorial;
+	bool m_bRoad;
 	bool m_bClear;
 	bool m_bGate;
 	bool m_bPartyDown;
@@ -30,12 +36,13 @@ public class DnDungeonFrame : MonoBehaviour
 	void Awake()
 	{
 		m_bTutorial = Application.loadedLevelName == TUTORIAL_SCENE;
-		DnMainFrame.sceneType = m_bTutorial ? DnMainFrame.SceneType.tutorial : DnMainFrame.SceneType.dungeon;
+		m_bRoad = Application.loadedLevelName == ROAD_SCENE;
+		DnMainFrame.sceneType = m_bTutorial ? DnMainFrame.SceneType.tutorial : m_bRoad ? DnMainFrame.SceneType.dragonroad : DnMainFrame.SceneType.dungeon;
 		MAAiReceiver.activeAllAI = true;
 
 		DungeonTask kDungeonTask = Task<DungeonTask>.Instance;
 		m_kFsm = gameObject.AddComponent<PlayMakerFSM>();
-		m_kFsm.fsmResource = m_bTutorial ? "Fsm/Tutorial" : "Fsm/Dungeon";
+		m_kFsm.fsmResource = m_bTutorial ? "Fsm/Tutorial" : m_bRoad ? "Fsm/DragonRoad" : "Fsm/Dungeon";
 		kDungeonTask.dungeonFSM = m_kFsm;
 		if( m_bTutorial )
 		{
@@ -43,7 +50,15 @@ public class DnDungeonFrame : MonoBehaviour
 			kDungeonTask.DungeonTableID = TutorialTask.GetTutorialDungeonID();
 		}
 
-		Singleton<DnRandomDungeon>.Instance.Build( kDungeonTask.DungeonTableID, kDungeonTask.RandomSeed, m_bTutorial );
+		// A stage of the dragon road (its own scene) fights on by itself: the ui table shows it no
+		// panels.
+		if( m_bRoad )
+		{
+			Singleton<DnRandomDungeon>.Instance.BuildRoad( Singleton<DnTableMng>.Instance.GetItem<THdragonroadstage>( Task<DragonRoadTask>.Instance.CurrentStageTableID, false ), kDungeonTask.RandomSeed );
+			Task<AiBattleTask>.Instance.autoBattle = true;
+		}
+		else
+			Singleton<DnRandomDungeon>.Instance.Build( kDungeonTask.DungeonTableID, kDungeonTask.RandomSeed, m_bTutorial );
 		MakeParty();
 	}
 
@@ -69,8 +84,8 @@ public class DnDungeonFrame : MonoBehaviour
 		// The boss's gauge (beside the screens, which outlive the scene) goes with its boss.
 		if( HUD_BossMonsterGaugeUI._IS_INSTANCED )
 			HUD_BossMonsterGaugeUI.Instance.gameObject.SetActive( false );
-		// The tutorial's forced automatic battle ends with it.
-		if( m_bTutorial && Task<AiBattleTask>.IsValid() )
+		// The tutorial's (and the road's) forced automatic battle ends with it.
+		if( ( m_bTutorial || m_bRoad ) && Task<AiBattleTask>.IsValid() )
 			Task<AiBattleTask>.Instance.autoBattle = false;
 	}
 
@@ -147,6 +162,10 @@ public class DnDungeonFrame : MonoBehaviour
 			m_bClear = true;
 			kDungeon.IsDungeonClear = true;
 			m_kFsm.SendEvent( "CLEAR" );
+			// The road's stage is cleared: its banner, at whose end the stage ends (DungeonClearUI).
+			DungeonClearUI kBanner = m_bRoad ? MonoSingleton<UIManager>.instance.OpenUI( UIList.DungeonClear_UI ) as DungeonClearUI : null;
+			if( kBanner != null )
+				kBanner.Init( Singleton<UIStringMng>.Instance.GetString( STAGE_CLEAR ), Color.white, 2f );
 		}
 
 		if( m_bClear && !m_bGate && DnActor.s_LocalActor != null && kDungeon.IsAtGate( DnActor.s_LocalActor.trans.position ) )

@@ -258,6 +258,8 @@ public static class DnProtocol
 	{
 		START			= 1,
 		END				= 2,
+		RESET			= 3,
+		RANDOM_REWARD	= 4,
 	}
 
 	public enum eSubCommand_Test : byte

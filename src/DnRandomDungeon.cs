@@ -141,6 +141,36 @@ public class DnRandomDungeon : Singleton<DnRandomDungeon>, IDnNetMsg
 		MakeTroops( nDungeonTableID, kRand, bTutorial );
 	}
 
+	/// <summary>
+	/// Lays a stage of the dragon road out: the map of its dragonroadmap row (_MapID), one room,
+	/// the last, with the troop of its dungeonmonster row (_DungeonMonsterID).
+	/// </summary>
+	public void BuildRoad( THdragonroadstage kStage, int nSeed )
+	{
+		m_listPiece.Clear();
+		m_nCellCount = 0;
+
+		THdragonroadmap kMap = kStage != null ? Singleton<DnTableMng>.Instance.GetItem<THdragonroadmap>( kStage._MapID, false ) : null;
+		GameObject go = kMap != null ? Place( kMap._ObjectName, 1, m_fBlockSize ) : null;
+		DnDungeonRoom room = go != null ? go.GetComponent<DnDungeonRoom>() : null;
+		if( room != null )
+		{
+			room.IsLastRoom = true;
+			room.SetRoomInfo( 0, 0, 1, 1 );
+			room.SetHideWallInfo( s_listCameraHideWall, 0 );
+			m_listPiece.Add( room );
+			m_nCellCount = 1;
+		}
+		Initialize( 0 );
+		if( kStage == null )
+			return;
+
+		DnHeightDivision kHeight = new DnHeightDivision();
+		kHeight.Initialize( new Vector3( 0f, 0f, m_fBlockSize * 0.5f ), m_nCellCount * m_fBlockSize, m_fBlockSize, 1f, 0.3f );
+		kHeight.GenerationCollisionHeightmap( 2 );
+		MakeTroops( kStage._DungeonMonsterID, new EtRandom( nSeed ), false );
+	}
+
 	// An ID of a ';' list drawn by the weights of its ratio list; 0 for an empty list.
 	static int Pick( string szList, string szRatio, EtRandom kRand )
 	{

@@ -5,7 +5,8 @@ using System.Collections.Generic;
 /// another (THdragonroadstage, by _PresetID and _Stage). It keeps the road and the stage reached as
 /// the server told; a stage is started (START) and ended (END), and the end of a cleared stage
 /// opens its reward box, after which the next stage's reward shows (DL_NextStageRewardViewUI).
-/// The login tells the road and the stage reached.
+/// The login tells the road and the stage reached. A cleared stage's random reward comes as a
+/// letter (RANDOM_REWARD); at the road's end the road is reset (RESET) for a new one.
 /// </summary>
 public class DragonRoadTask : Task<DragonRoadTask>, IDnNetMsg, IDnNetMsgWorker
 {
@@ -94,9 +95,12 @@ public class DragonRoadTask : Task<DragonRoadTask>, IDnNetMsg, IDnNetMsgWorker
 		if( kStage != null )
 			PresetID = kStage._PresetID;
 
-		// The road's state machine plays the stage.
-		if( Task<DungeonTask>.Instance.dungeonFSM != null )
+		// The road's state machine plays the stage; from the village, the village's takes the
+		// player to the road.
+		if( DnMainFrame.sceneType == DnMainFrame.SceneType.dragonroad )
 			Task<DungeonTask>.Instance.dungeonFSM.SendEvent( "NEXT" );
+		else if( Task<VillageTask>.Instance.currentFSM != null )
+			Task<VillageTask>.Instance.currentFSM.SendEvent( "DRAGONROAD" );
 	}
 
 	/// <summary>
@@ -114,6 +118,7 @@ public class DragonRoadTask : Task<DragonRoadTask>, IDnNetMsg, IDnNetMsgWorker
 	[DnRPC_DragonRoad( DnProtocol.eSubCommand_DragonRoad.END )]
 	void OnResDragonRoadEnd( DnResDragonRoadEnd kResponse )
 	{
+		int nStageTableID = CurrentStageTableID;
 		CurrentStageTableID = 0;
 		if( kResponse.m_nResult != (int)DnProtocol.eResult.SUCCESS )
 		{
@@ -128,9 +133,48 @@ public class DragonRoadTask : Task<DragonRoadTask>, IDnNetMsg, IDnNetMsgWorker
 		if( !kResponse.m_bCompleted )
 			return;
 
-		// The cleared stage's reward box.
+		// The cleared stage's random reward (the server sends it as a letter), and its reward box,
+		// which holds nothing more.
+		RequestDragonRoadRandomReward( nStageTableID );
 		ClearResultBoxUI kBoxUI = MonoSingleton<UIManager>.instance.OpenUI( UIList.ClearResultBoxUI ) as ClearResultBoxUI;
 		if( kBoxUI != null )
+		{
+			kBoxUI.SetDropItemList( new DnItemNet[0], -1 );
 			kBoxUI.Open( false );
+		}
+	}
+
+	public void RequestDragonRoadRandomReward( int nStageTableID )
+	{
+		DnReqDragonRoadRandomReward kRequest = new DnReqDragonRoadRandomReward();
+		kRequest.m_nAccountID = Singleton<PmNetworkManager>.Instance.AccountUnique;
+		kRequest.m_nStageTableID = nStageTableID;
+		Singleton<PmNetworkManager>.Instance.SendWebPacketDragonRoad( DnProtocol.eSubCommand_DragonRoad.RANDOM_REWARD, kRequest );
+	}
+
+	[DnRPC_DragonRoad( DnProtocol.eSubCommand_DragonRoad.RANDOM_REWARD )]
+	void OnResDragonRoadRandomReward( DnResDragonRoadRandomReward kResponse )
+	{
+		if( kResponse.m_nResult != (int)DnProtocol.eResult.SUCCESS )
+			MessageBoxUI.Show( Singleton<UIStringMng>.Instance.GetString( 5019 ), string.Format( "ErrorCode : {0}", kResponse.m_nResult ) );
+	}
+
+	/// <summary>
+	/// Takes the player off the road, to begin a new one.
+	/// </summary>
+	public void RequestDragonRoadReset()
+	{
+		DnReqDragonRoadReset kRequest = new DnReqDragonRoadReset();
+		kRequest.m_nAccountID = Singleton<PmNetworkManager>.Instance.AccountUnique;
+		Singleton<PmNetworkManager>.Instance.SendWebPacketDragonRoad( DnProtocol.eSubCommand_DragonRoad.RESET, kRequest );
+	}
+
+	[DnRPC_DragonRoad( DnProtocol.eSubCommand_DragonRoad.RESET )]
+	void OnResDragonRoadReset( DnResDragonRoadReset kResponse )
+	{
+		if( kResponse.m_nResult != (int)DnProtocol.eResult.SUCCESS )
+			return;
+		PresetID = 0;
+		StageNum = 0;
 	}
 }

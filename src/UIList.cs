@@ -49,4 +49,5 @@ public enum UIList
 	EventUI,
 	DungeonEnterAlarmUI,
 	PvPMainMenuUI,
+	DungeonClear_UI,
 }

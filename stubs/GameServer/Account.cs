@@ -179,5 +179,9 @@ namespace GameServer
 		public long						PvpRival;
 		public List<long>				AltarRivals = new List<long>();
 		public long						AltarRival;
+		// The dragon road's stage started and not ended yet, and the last stage whose random
+		// reward was given (their dragonroadstage rows; DragonRoadCommands).
+		public int						DragonRoadPlaying;
+		public int						DragonRoadRewarded;
 	}
 }

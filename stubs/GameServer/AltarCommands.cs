@@ -3,8 +3,11 @@
 // "altarcharacter" table's _Gold of places 1 to the party's size); taking the altar back to its first
 // stage (ALTAR_RESET_STAGE); the search for rivals (ALTAR_AUTO_MATCH), which costs gold for the
 // first SEARCH_GOLD_COUNT searches and cash after, as AltarOfDragonTask tells the player; and the
-// rival chosen to fight (ALTAR_SELECT_CHAR), one of those the last search found. The stage and the
-// searches made are the account's (ALTAR_INFO answers them, CharCommands). Each needs a session.
+// rival chosen to fight (ALTAR_SELECT_CHAR), one of those the last search found; and the end of that
+// fight (ALTAR_RESULT) at the account's stage: a win takes the altar to its next stage (up to the
+// last of the "altarstage" table) and gives one of the stage's picking reward boxes, drawn by their
+// rates (each box a randombox row), and the beaten rival is not to be chosen again. The stage and
+// the searches made are the account's (ALTAR_INFO answers them, CharCommands). Each needs a session.
 //
 // A search finds up to MAX_RIVAL characters of other accounts, the account's nearest in team level
 // first (ties: the older account), each account's character that a ranking shows
@@ -25,6 +28,7 @@ namespace GameServer
 		public const int FIRST_STAGE		= -824;		// the altar is at its first stage already
 		public const int NO_RIVAL			= -825;		// no other account has characters
 		public const int NOT_A_RIVAL		= -826;		// not a character the last search found
+		public const int WRONG_STAGE		= -827;		// not the account's stage of the altar
 
 		// As AltarOfDragonTask's REFIND_GOLD_COUNT, REFIND_GOLD_COST and REFIND_CASH_COST.
 		public const int SEARCH_GOLD_COUNT	= 3;
@@ -216,6 +220,54 @@ namespace GameServer
 			kResponse.m_nResult = ResultCode.SUCCESS;
 			kResponse.m_nClass = kCharacter.ClassID;
 			kResponse.m_nLevel = (byte)kCharacter.Level;
+			return kResponse;
+		}
+
+		[DnRPC_Char( DnProtocol.eSubCommand_Char.ALTAR_RESULT )]
+		private object OnAltarResult( GameRequest kRequest, DnReqCharAltarResult kPacket )
+		{
+			DnResCharAltarResult kResponse = new DnResCharAltarResult();
+			if( kRequest.Session == null )
+			{
+				kResponse.m_nResult = ResultCode.NO_SESSION;
+				return kResponse;
+			}
+
+			Account kAccount = kRequest.Session.Account;
+			Account kOwner;
+			Character kRival = m_kState.FindCharacter( kAccount.AltarRival, out kOwner );
+			if( kRival == null || kOwner.AccountUnique != kPacket.m_nAccountUnique )
+				kResponse.m_nResult = NOT_A_RIVAL;
+			else if( kPacket.m_nCurrentStage != kAccount.AltarStage )
+				kResponse.m_nResult = WRONG_STAGE;
+			else
+			{
+				kResponse.m_nResult = ResultCode.SUCCESS;
+				kAccount.AltarRival = 0;
+				if( kPacket.m_nAltarResult == (byte)ePVP_RESULT.WIN )
+				{
+					kAccount.AltarRivals.Remove( kRival.CharacterUnique );
+					THaltarstage kStage = GameTable.FindAll<THaltarstage>( r => r._Stage == kAccount.AltarStage ).Find( r => true );
+					int nLast = 0;
+					foreach( THaltarstage kRow in GameTable.FindAll<THaltarstage>( r => true ) )
+						nLast = Math.Max( nLast, kRow._Stage );
+					if( kAccount.AltarStage < nLast )
+						++kAccount.AltarStage;
+					DnItemNet kItem = kStage == null ? null : DragonRoadCommands.DrawReward( m_kState, kAccount,
+						new int[] { kStage._PickingReward1_RandomBoxID, kStage._PickingReward2_RandomBoxID, kStage._PickingReward3_RandomBoxID },
+						new int[] { kStage._PickingReward1_Rate, kStage._PickingReward2_Rate, kStage._PickingReward3_Rate } );
+					if( kItem != null )
+						kResponse.m_kItems = new DnItemNet[] { kItem };
+				}
+			}
+
+			TimeCount kKey = kAccount.TimeCounts.Find( c => c.m_nType == (byte)eTIME_COUNT.KEY );
+			kResponse.m_nCurrentStage = kAccount.AltarStage;
+			kResponse.m_nResultGold = kAccount.Gold;
+			kResponse.m_nResultChargeCash = kAccount.ChargeCash;
+			kResponse.m_nResultGameCash = kAccount.GameCash;
+			kResponse.m_nResultStar = kAccount.Star;
+			kResponse.m_nResultKey = kKey != null ? kKey.m_nCurrentCount : 0;
 			return kResponse;
 		}
 	}

@@ -258,19 +258,19 @@ public class PvpRankTests
 		Assert.Equal( "Continue", GameSession.LabelText( ALTAR + "Button_Start/Label" ) );
 		Assert.Equal( "3/3", GameSession.LabelText( ALTAR + "StartInfo/CountLabel" ) );
 
-		// The current character stands in the first place; the second costs 1000 gold.
-		PutInParty( 2, 2 );
-		GameSession.StepUntil( () => GameSession.LabelText( ALTAR + "StartInfo/CostLabel" ) == "1000" );
-		GameSession.Click( ALTAR + "Button_Start" );
-		GameSession.StepUntil( () => account.Gold == 9000 );
-		Assert.Equal( 2, Count( account, eTIME_COUNT.ALTAR_DRAGON ) );
-		GameSession.StepUntil( () => Task<PlayerTask>.Instance.Inventory.Gold == 9000 && Task<TimeCountTask>.Instance.GetCurrentCount( eTIME_COUNT.ALTAR_DRAGON ) == 2 );
-
 		GameSession.Click( ALTAR + "Btn_InitStage" );
 		GameSession.StepUntil( () => GameSession.LabelText( ALTAR + "Button_Start/Label" ) == "Start" );
 		Assert.Equal( 1, account.AltarStage );
 		Assert.False( GameHost.Find( ALTAR + "Btn_InitStage" ).GetComponent<BoxCollider>().enabled );
-		GameSession.Click( ALTAR + "Button_Close" );
+
+		// The current character stands in the first place; the second costs 1000 gold. The party
+		// goes to the altar (AltarRoadTests: its fights).
+		PutInParty( 2, 2 );
+		GameSession.StepUntil( () => GameSession.LabelText( ALTAR + "StartInfo/CostLabel" ) == "1000" );
+		GameSession.Click( ALTAR + "Button_Start" );
+		GameSession.StepUntil( () => Application.loadedLevelName == "AltarOfDragonScene" );
+		Assert.Equal( 2, Count( account, eTIME_COUNT.ALTAR_DRAGON ) );
+		Assert.True( Task<PlayerTask>.Instance.Inventory.Gold == 9000 && Task<TimeCountTask>.Instance.GetCurrentCount( eTIME_COUNT.ALTAR_DRAGON ) == 2 );
 	}
 
 	[Fact]

@@ -1,0 +1,125 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The fights of the altar of the dragon and the run of the dragon road's stages: against the
+/// stand-in's accounts.
+/// </summary>
+public class AltarRoadTests
+{
+	static GameServer.ServerState State
+	{
+		get { return GameSession.Server.State; }
+	}
+
+	// An account with characters of these classes, its records set before it logs in, standing in
+	// the village.
+	static GameServer.Account Enter( Action<GameServer.Account> setup, params byte[] classes )
+	{
+		string id = GameSession.NewId( "alt" );
+		GameServer.Account account = State.CreateAccount( id, id, GameSession.NewId( "Al" ) );
+		foreach( byte classID in classes )
+			State.CreateCharacter( account, classID );
+		if( setup != null )
+			setup( account );
+		GameSession.LogIn( id, id );
+		GameSession.StepUntil( () => Application.loadedLevelName == "VillageScene" && GameSession.IsShown( "HUD_DungeonMenuUI/Button_MakeRoom" ) );
+		GameSession.Step( 10 );
+		return account;
+	}
+
+	// Back at the login, the fight's screens closed.
+	static void Leave()
+	{
+		GameSession.DismissBoxes();
+		MonoSingleton<UIManager>.instance.CloseUI( UIList.ClearResultBoxUI );
+		Task<AiBattleTask>.Instance.autoBattle = false;
+		GameSession.ToLoginScreen();
+	}
+
+	//================================================================================//
+	//	M3: the altar's fights														  //
+	//================================================================================//
+
+	const string ALTAR = "EnterAltarOfDragonUI/";
+	const string PICK = "AltarCharacterSelectUI/MainPanel/CharacterSlots/AltarCharacterSlot(Clone)";
+
+	[Fact]
+	public void M3_AnAltarFightWon_GivesTheStagesBox_AndTheAltarGoesOnToItsNextStage()
+	{
+		GameServer.Account rival = State.CreateAccount( GameSession.NewId( "riv" ), "x", GameSession.NewId( "Rv" ) );
+		State.CreateCharacter( rival, 3 );
+		GameServer.Account account = Enter( a => { a.TeamLevel = 50; a.Slots[0].Level = 3; }, 1, 2 );
+		int nBag = account.Inventory.Count;
+
+		GameSession.Click( "HUD_DungeonMenuUI/Button_AltarOfDragon" );
+		GameSession.StepUntil( () => GameSession.IsShown( ALTAR + "Button_Start" ) );
+		GameSession.Click( ALTAR + "CharacterSlots/CharacterSlot2/SelectBtn" );
+		GameSession.StepUntil( () => GameObject.FindObjectsOfType<CharacterSelectItem>().Length >= 2 );
+		GameSession.Step( 5 );
+		UICamera.Click( GameObject.FindObjectsOfType<CharacterSelectItem>()[1].gameObject );
+		GameSession.Click( "CharacterSelectUI/MainPanel/Button_Select" );
+		GameSession.StepUntil( () => GameSession.IsShown( ALTAR + "CharacterSlots/CharacterSlot2/CharacterInfo/NameLabel" ) );
+		GameSession.Click( ALTAR + "Button_Start" );
+
+		// The altar: the party's fighter, then the rival the search found.
+		GameSession.StepUntil( () => Application.loadedLevelName == "AltarOfDragonScene" && GameSession.IsShown( PICK + "1/SelectBtn" ) );
+		Assert.Equal( "Choose your fighter", GameSession.LabelText( "AltarCharacterSelectUI/MainPanel/TitleLabel" ) );
+		GameSession.Click( PICK + "1/SelectBtn" );
+		GameSession.StepUntil( () => GameSession.IsShown( "AltarCharacterSelectUI/ReFindInfo/Button_ReFind" ) );
+		Assert.Equal( "Choose your rival", GameSession.LabelText( "AltarCharacterSelectUI/MainPanel/TitleLabel" ) );
+		Assert.Equal( rival.NickName, GameSession.LabelText( PICK + "1/NickName" ) );
+		GameSession.Click( PICK + "1/SelectBtn" );
+		GameSession.StepUntil( () => account.AltarRival != 0 );
+		Assert.Equal( "STAGE 1", GameSession.LabelText( "AltarStageUI/TitleLabel" ) );
+
+		// The fight, won: the stage's box, and the altar at its second stage.
+		GameSession.StepUntil( () => GameSession.IsShown( "ClearResultBoxParent/Box1" ), 3000 );
+		Assert.Equal( 2, account.AltarStage );
+		Assert.Equal( nBag + 1, account.Inventory.Count );
+		GameSession.Click( "ClearResultBoxParent/Box1" );
+		GameSession.StepUntil( () => GameSession.IsShown( "ClearResultBoxUI/AltarBtn" ) );
+		Assert.NotNull( Task<PlayerTask>.Instance.Inventory.GetFindItemUniqueID( account.Inventory.Last().SerialID ) );
+		GameSession.Click( "ClearResultBoxUI/AltarBtn" );
+		GameSession.StepUntil( () => GameSession.IsShown( PICK + "1/SelectBtn" ) );
+		Assert.Equal( "Choose your fighter", GameSession.LabelText( "AltarCharacterSelectUI/MainPanel/TitleLabel" ) );
+		Assert.Equal( 2, Task<AltarOfDragonTask>.Instance.CurrentStage );
+		Leave();
+	}
+
+	//================================================================================//
+	//	N1: the dragon road's stages												  //
+	//================================================================================//
+
+	[Fact]
+	public void N1_ARoadStageIsFoughtAndEnded_ItsRewardMailed_AndTheNextStageStarts()
+	{
+		GameServer.Account account = Enter( a => { a.DragonRoadPresetID = 130300; a.DragonRoadStage = 1; a.Slots[0].Level = 3; }, 1 );
+		DragonRoadTask road = Task<DragonRoadTask>.Instance;
+		int nMail = account.Mails.Count;
+
+		MonoSingleton<UIManager>.instance.OpenUI( UIList.DL_NextStageRewardViewUI );
+		GameSession.Click( "DL_NextStageRewardViewUI/Btn_Next" );
+		GameSession.StepUntil( () => Application.loadedLevelName == "DragonRoadScene" );
+		Assert.Equal( 130302, account.DragonRoadPlaying );
+
+		// The party fights by itself; the cleared stage's banner ends it.
+		GameSession.StepUntil( () => GameSession.IsShown( "DungeonClear_UI/Message" ), 6000 );
+		Assert.Equal( "Stage clear!", GameSession.LabelText( "DungeonClear_UI/Message" ) );
+		GameSession.StepUntil( () => GameSession.IsShown( "ClearResultBoxUI/TouchScreenLabel" ) );
+		Assert.Equal( 2, account.DragonRoadStage );
+		Assert.Equal( 2, road.StageNum );
+		Assert.Equal( nMail + 1, account.Mails.Count );
+
+		// A touch: the next stage's view, and the next stage.
+		GameSession.Click( "ClearResultBoxUI/TouchScreenLabel" );
+		GameSession.StepUntil( () => GameSession.IsShown( "DL_NextStageRewardViewUI/Btn_Next" ) );
+		Assert.Equal( "3", GameSession.LabelText( "DL_NextStageRewardViewUI/Stage" ) );
+		GameSession.Click( "DL_NextStageRewardViewUI/Btn_Next" );
+		GameSession.StepUntil( () => account.DragonRoadPlaying == 130303 && road.CurrentStageTableID == 130303 );
+		GameSession.StepUntil( () => Application.loadedLevelName == "DragonRoadScene" && Singleton<DnRandomDungeon>.Instance.GetTroopList().Count > 0 );
+		Leave();
+	}
+}
