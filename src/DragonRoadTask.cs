@@ -85,7 +85,8 @@ public class DragonRoadTask : Task<DragonRoadTask>, IDnNetMsg, IDnNetMsgWorker
 		if( kResponse.m_nResult != (int)DnProtocol.eResult.SUCCESS )
 		{
 			CurrentStageTableID = 0;
-			MessageBoxUI.Show( Singleton<UIStringMng>.Instance.GetString( 5019 ), string.Format( "ErrorCode : {0}", kResponse.m_nResult ) );
+			// On the road, the player leaves it for the village.
+			MessageBoxUI.Show( Singleton<UIStringMng>.Instance.GetString( 5019 ), string.Format( "ErrorCode : {0}", kResponse.m_nResult ), MessageBoxUI.MessageBoxType.OK, LeaveRoad );
 			return;
 		}
 
@@ -101,6 +102,12 @@ public class DragonRoadTask : Task<DragonRoadTask>, IDnNetMsg, IDnNetMsgWorker
 			Task<DungeonTask>.Instance.dungeonFSM.SendEvent( "NEXT" );
 		else if( Task<VillageTask>.Instance.currentFSM != null )
 			Task<VillageTask>.Instance.currentFSM.SendEvent( "DRAGONROAD" );
+	}
+
+	void LeaveRoad( MessageBoxUI.MessageBoxReturnType eReturnType, object objParam )
+	{
+		if( DnMainFrame.sceneType == DnMainFrame.SceneType.dragonroad )
+			Task<DungeonTask>.Instance.dungeonFSM.SendEvent( "VILLAGE" );
 	}
 
 	/// <summary>

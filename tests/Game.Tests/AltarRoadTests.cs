@@ -49,9 +49,16 @@ public class AltarRoadTests
 	[Fact]
 	public void M3_AnAltarFightWon_GivesTheStagesBox_AndTheAltarGoesOnToItsNextStage()
 	{
-		GameServer.Account rival = State.CreateAccount( GameSession.NewId( "riv" ), "x", GameSession.NewId( "Rv" ) );
-		State.CreateCharacter( rival, 3 );
-		GameServer.Account account = Enter( a => { a.TeamLevel = 50; a.Slots[0].Level = 3; }, 1, 2 );
+		// Two rivals the nearest in team level, the first the older.
+		GameServer.Account rival = null;
+		for( int i = 0; i < 2; ++i )
+		{
+			GameServer.Account other = State.CreateAccount( GameSession.NewId( "riv" ), "x", GameSession.NewId( "Rv" ) );
+			State.CreateCharacter( other, 3 );
+			other.TeamLevel = 77;
+			rival = rival ?? other;
+		}
+		GameServer.Account account = Enter( a => { a.TeamLevel = 77; a.Slots[0].Level = 3; }, 1, 2 );
 		int nBag = account.Inventory.Count;
 
 		GameSession.Click( "HUD_DungeonMenuUI/Button_AltarOfDragon" );
@@ -86,6 +93,12 @@ public class AltarRoadTests
 		GameSession.StepUntil( () => GameSession.IsShown( PICK + "1/SelectBtn" ) );
 		Assert.Equal( "Choose your fighter", GameSession.LabelText( "AltarCharacterSelectUI/MainPanel/TitleLabel" ) );
 		Assert.Equal( 2, Task<AltarOfDragonTask>.Instance.CurrentStage );
+
+		// The beaten rival is picked no more.
+		GameSession.Click( PICK + "1/SelectBtn" );
+		GameSession.StepUntil( () => GameSession.IsShown( "AltarCharacterSelectUI/ReFindInfo/Button_ReFind" ) );
+		Assert.True( GameSession.IsShown( PICK + "1/DieInfo" ) );
+		Assert.False( GameSession.IsShown( PICK + "1/SelectBtn" ) );
 		Leave();
 	}
 
@@ -93,33 +106,70 @@ public class AltarRoadTests
 	//	N1: the dragon road's stages												  //
 	//================================================================================//
 
+	// The road's next stage as the reward box shows it, started.
+	static void NextStage()
+	{
+		GameSession.StepUntil( () => GameSession.IsShown( "DL_NextStageRewardViewUI/Btn_Next" ) );
+		GameSession.Click( "DL_NextStageRewardViewUI/Btn_Next" );
+	}
+
+	// The road's stage fought and ended, and the touch that shows the next.
+	static void RunStage()
+	{
+		GameSession.StepUntil( () => Application.loadedLevelName == "DragonRoadScene" && Singleton<DnRandomDungeon>.Instance.GetTroopList().Count > 0 );
+		GameSession.StepUntil( () => GameSession.IsShown( "ClearResultBoxUI/TouchScreenLabel" ), 6000 );
+		GameSession.Click( "ClearResultBoxUI/TouchScreenLabel" );
+	}
+
 	[Fact]
-	public void N1_ARoadStageIsFoughtAndEnded_ItsRewardMailed_AndTheNextStageStarts()
+	public void N1_RoadStagesAreFoughtAndEnded_TheirRewardsMailed_AndTheRoadsEndResetsIt()
 	{
 		GameServer.Account account = Enter( a => { a.DragonRoadPresetID = 130300; a.DragonRoadStage = 1; a.Slots[0].Level = 3; }, 1 );
 		DragonRoadTask road = Task<DragonRoadTask>.Instance;
 		int nMail = account.Mails.Count;
 
 		MonoSingleton<UIManager>.instance.OpenUI( UIList.DL_NextStageRewardViewUI );
-		GameSession.Click( "DL_NextStageRewardViewUI/Btn_Next" );
+		NextStage();
 		GameSession.StepUntil( () => Application.loadedLevelName == "DragonRoadScene" );
 		Assert.Equal( 130302, account.DragonRoadPlaying );
 
-		// The party fights by itself; the cleared stage's banner ends it.
+		// The party fights by itself; the cleared stage's banner ends it, and its box waits for a touch.
 		GameSession.StepUntil( () => GameSession.IsShown( "DungeonClear_UI/Message" ), 6000 );
 		Assert.Equal( "Stage clear!", GameSession.LabelText( "DungeonClear_UI/Message" ) );
-		GameSession.StepUntil( () => GameSession.IsShown( "ClearResultBoxUI/TouchScreenLabel" ) );
+		RunStage();
 		Assert.Equal( 2, account.DragonRoadStage );
 		Assert.Equal( 2, road.StageNum );
 		Assert.Equal( nMail + 1, account.Mails.Count );
 
-		// A touch: the next stage's view, and the next stage.
-		GameSession.Click( "ClearResultBoxUI/TouchScreenLabel" );
-		GameSession.StepUntil( () => GameSession.IsShown( "DL_NextStageRewardViewUI/Btn_Next" ) );
+		// The next stage, the road's last: its end leaves the road, reset, for the village.
 		Assert.Equal( "3", GameSession.LabelText( "DL_NextStageRewardViewUI/Stage" ) );
-		GameSession.Click( "DL_NextStageRewardViewUI/Btn_Next" );
-		GameSession.StepUntil( () => account.DragonRoadPlaying == 130303 && road.CurrentStageTableID == 130303 );
-		GameSession.StepUntil( () => Application.loadedLevelName == "DragonRoadScene" && Singleton<DnRandomDungeon>.Instance.GetTroopList().Count > 0 );
+		NextStage();
+		GameSession.StepUntil( () => account.DragonRoadPlaying == 130303 );
+		RunStage();
+		Assert.Equal( 3, account.DragonRoadStage );
+		Assert.Equal( nMail + 2, account.Mails.Count );
+		Assert.Equal( "", GameSession.LabelText( "DL_NextStageRewardViewUI/Stage" ) );
+		NextStage();
+		GameSession.StepUntil( () => Application.loadedLevelName == "VillageScene" && road.PresetID == 0 );
+		Assert.Equal( 0, account.DragonRoadPresetID );
+		Assert.Equal( 0, account.DragonRoadStage );
+		Leave();
+	}
+
+	[Fact]
+	public void N1_OnTheRoad_TooFewKeysForTheNextStage_LeadBackToTheVillage()
+	{
+		GameServer.Account account = Enter( a => { a.DragonRoadPresetID = 130300; a.DragonRoadStage = 1; a.Slots[0].Level = 3; a.TimeCounts.First( c => c.m_nType == (byte)eTIME_COUNT.KEY ).m_nCurrentCount = 2; }, 1 );
+		MonoSingleton<UIManager>.instance.OpenUI( UIList.DL_NextStageRewardViewUI );
+		NextStage();
+		RunStage();
+
+		NextStage();
+		GameSession.StepUntil( () => GameSession.IsShown( "MessageBoxUI/Panel/Message" ) );
+		Assert.Equal( "ErrorCode : " + GameServer.DragonRoadCommands.NOT_ENOUGH_KEY, GameSession.LabelText( "MessageBoxUI/Panel/Message" ) );
+		GameSession.Click( "MessageBoxUI/Panel/Button_OK" );
+		GameSession.StepUntil( () => Application.loadedLevelName == "VillageScene" );
+		Assert.Equal( 2, account.DragonRoadStage );
 		Leave();
 	}
 }
