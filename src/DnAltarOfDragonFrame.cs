@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -47,7 +48,7 @@ public class DnAltarOfDragonFrame : MonoBehaviour
 		THaltarmap kMap = null;
 		if( kMaps != null )
 		{
-			System.Collections.Generic.List<THaltarmap> listMap = new System.Collections.Generic.List<THaltarmap>();
+			List<THaltarmap> listMap = new List<THaltarmap>();
 			foreach( ITableHeader header in kMaps.Values )
 				listMap.Add( header as THaltarmap );
 			kMap = SundriesFunc.GetRandomValue<THaltarmap, int>( listMap.ToArray(), listMap.ConvertAll( m => m._Rate ).ToArray() );
