@@ -24,6 +24,8 @@ public class GameHost
 		{ "DungeonScene", typeof(DnDungeonFrame) },
 		{ DnDungeonFrame.TUTORIAL_SCENE, typeof(DnDungeonFrame) },
 		{ "PvPScene", typeof(DnPvPFrame) },
+		{ DnDungeonFrame.ROAD_SCENE, typeof(DnDungeonFrame) },
+		{ DnAltarOfDragonFrame.ALTAR_SCENE, typeof(DnAltarOfDragonFrame) },
 	};
 
 	public bool HasQuit

@@ -50,4 +50,5 @@ public enum UIList
 	DungeonEnterAlarmUI,
 	PvPMainMenuUI,
 	PvPRewardPopUI,
+	DungeonClear_UI,
 }

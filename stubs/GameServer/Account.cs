@@ -183,5 +183,9 @@ namespace GameServer
 		// newest first.
 		public short					PvpWin, PvpLose, PvpDraw;
 		public List<DnResCharPvpLog.PvpLog>	PvpLogs = new List<DnResCharPvpLog.PvpLog>();
+		// The dragon road's stage started and not ended yet, and the last stage whose random
+		// reward was given (their dragonroadstage rows; DragonRoadCommands).
+		public int						DragonRoadPlaying;
+		public int						DragonRoadRewarded;
 	}
 }
