@@ -91,6 +91,9 @@ public class DnAltarOfDragonFrame : MonoBehaviour
 			Destroy( AltarCharacterSelectUI.Instance.gameObject );
 		if( DnHeightDivision.Instance != null )
 			DnHeightDivision.Instance.Dispose();
+		// The fights' automatic battle ends with the altar.
+		if( Task<AiBattleTask>.IsValid() )
+			Task<AiBattleTask>.Instance.autoBattle = false;
 	}
 
 	void Update()
