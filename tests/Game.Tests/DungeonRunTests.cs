@@ -220,8 +220,13 @@ public class DungeonRunTests
 		Assert.True( DnActor.s_LocalActor.State.IsDie() );
 		Assert.Equal( "Revive the party for 10 dragon stones", GameSession.LabelText( "Revival_UI_Item/Panel/CostLabel" ) );
 
-		// The fight stops, so that no dragon's blow lands before the hit points are read.
+		// The fight stops, and the dragons and what they threw leave it, so that no blow lands
+		// before the hit points are read.
 		MAAiReceiver.activeAllAI = false;
+		foreach( DnMonsterActor monster in Monsters() )
+			monster.gameObject.SetActive( false );
+		foreach( DnProjectile projectile in UnityEngine.Object.FindObjectsOfType<DnProjectile>() )
+			projectile.gameObject.SetActive( false );
 		GameSession.Click( "Revival_UI_Item/Panel/Button_Revive" );
 		GameSession.StepUntil( () => !DnActor.s_LocalActor.State.IsDie() );
 		Assert.Equal( 5, account.GameCash );
