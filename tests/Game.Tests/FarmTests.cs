@@ -525,6 +525,7 @@ public class FarmTests
 		GameSession.Click( "SkyIslandUI_MapView/Close" );
 		GameSession.Step( 15 );
 		Assert.False( MonoSingleton<UIManager>.instance.ContainsStack( UIList.SkyIslandUI_MapView ) );
+		GameSession.StepUntil( () => MonoSingleton<UIManager>.instance.OpenCount() == 0 && MonoSingleton<UIManager>.instance.gaugeRoot.activeSelf );
 		GameSession.Host.Key( "Escape" );
 		GameSession.Step( 2 );
 		Assert.True( GameSession.IsShown( "MessageBoxUI/Panel" ) );
