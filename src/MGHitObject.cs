@@ -37,7 +37,8 @@ public static class MGHitObject
 	// The active objects of type T whose distance from vPos on the ground plane lies between
 	// fMinDistance and fMaxDistance and whose direction lies within fAngle degrees around vDir
 	// (fAngle is the whole width of the fan, turned by fStartAngle). The height band is
-	// fHeight +- fHeightRange around vPos.
+	// fHeight +- fHeightRange around vPos. An actor's distance is to its body (Radius), as the AI
+	// measures it when it attacks.
 	public static List<T> CalcHitObject<T>( Vector3 vPos, Vector3 vDir, float fMinDistance, float fMaxDistance, float fHeight, float fHeightRange, float fStartAngle, float fAngle ) where T : Component
 	{
 		List<T> list = new List<T>();
@@ -49,7 +50,7 @@ public static class MGHitObject
 				continue;
 			vTo.y = 0f;
 			float fDistance = vTo.magnitude;
-			if( fDistance < fMinDistance || fDistance > fMaxDistance )
+			if( fDistance + Radius( obj ) < fMinDistance || fDistance - Radius( obj ) > fMaxDistance )
 				continue;
 			if( fDistance > 0f && Vector3.Angle( vForward, vTo ) > fAngle * 0.5f )
 				continue;
@@ -58,16 +59,22 @@ public static class MGHitObject
 		return list;
 	}
 
-	// The active objects of type T within fRadius of vCenter.
+	// The active objects of type T within fRadius of vCenter (an actor's body within it).
 	public static List<T> CalcHitObject<T>( Vector3 vCenter, float fRadius ) where T : Component
 	{
 		List<T> list = new List<T>();
-		float fSqrRadius = fRadius * fRadius;
 		foreach( T obj in Object.FindObjectsOfType<T>() )
 		{
-			if( ( obj.transform.position - vCenter ).sqrMagnitude <= fSqrRadius )
+			if( ( obj.transform.position - vCenter ).magnitude <= fRadius + Radius( obj ) )
 				list.Add( obj );
 		}
 		return list;
+	}
+
+	// The radius of an actor's body (its octree sphere); 0 for other objects.
+	static float Radius( Component obj )
+	{
+		DnActor actor = obj as DnActor;
+		return actor != null ? actor.GetOctreeSphere().fRadius : 0f;
 	}
 }

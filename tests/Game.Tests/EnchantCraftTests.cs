@@ -18,13 +18,14 @@ public class EnchantCraftTests
 		get { return GameSession.Server; }
 	}
 
-	// A seed whose first roll (Random(seed).Next(10000), the stand-in's) falls from lo up to hi.
+	// A seed whose first roll (Random(seed).Next(10000), the stand-in's) falls from lo up to hi; not
+	// the seed set now, whose rolls would go on rather than start again.
 	static int Seed( int lo, int hi )
 	{
 		for( int s = 1; ; ++s )
 		{
 			int roll = new System.Random( s ).Next( 10000 );
-			if( roll >= lo && roll < hi )
+			if( roll >= lo && roll < hi && s != Server.Settings.UpgradeRollSeed )
 				return s;
 		}
 	}

@@ -1,12 +1,31 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using UnityEngine;
 using Xunit;
+using Xunit.Abstractions;
 
 // The game runs once per test process, as it does once per app start (DnMainFrame keeps its own
 // statics): the tests share one booted game and one stand-in server and run one after another.
 [assembly: CollectionBehavior( DisableTestParallelization = true )]
+// Since they share one game, they run in one order on every machine: by class, then by name.
+[assembly: TestCollectionOrderer( "ByNameOrder", "Game.Tests" )]
+[assembly: TestCaseOrderer( "ByNameOrder", "Game.Tests" )]
+
+public class ByNameOrder : ITestCollectionOrderer, Xunit.Sdk.ITestCaseOrderer
+{
+	public IEnumerable<ITestCollection> OrderTestCollections( IEnumerable<ITestCollection> collections )
+	{
+		return collections.OrderBy( c => c.DisplayName, StringComparer.Ordinal );
+	}
+
+	public IEnumerable<T> OrderTestCases<T>( IEnumerable<T> cases ) where T : ITestCase
+	{
+		return cases.OrderBy( c => c.DisplayName, StringComparer.Ordinal );
+	}
+}
 
 /// <summary>
 /// Boots the game as the host does, against the game-server stand-in started in-process on free
