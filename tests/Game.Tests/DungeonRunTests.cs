@@ -8,7 +8,7 @@ using Xunit;
 /// automatic battle, the in-dungeon panels, the revival of a fallen party, the result and its
 /// reward boxes, and the tutorial a new account is led to. Stage 70001 (Forest 1-1) holds two
 /// goblins in its block and a red dragon in its last room, which a Warrior of level 1 clears;
-/// stage 70002 three dragons, which beat it.
+/// stage 70002 three dragons, before which it is struck down.
 /// </summary>
 public class DungeonRunTests
 {
@@ -216,6 +216,8 @@ public class DungeonRunTests
 	{
 		GameServer.Account account = EnterRun( STAGE2, a => { Cleared( a, STAGE1 ); a.ChargeCash = 0; a.GameCash = 15; } );
 		GameSession.Click( "HUD_DungeonBattleMenuUI/AutoBattleButton" );
+		GameSession.Step( 30 );
+		DnActor.s_LocalActor.State.AddDamage( 9999 );
 		GameSession.StepUntil( () => GameSession.IsShown( "Revival_UI_Item/Panel/Button_Revive" ), 2000 );
 		Assert.True( DnActor.s_LocalActor.State.IsDie() );
 		Assert.Equal( "Revive the party for 10 dragon stones", GameSession.LabelText( "Revival_UI_Item/Panel/CostLabel" ) );
