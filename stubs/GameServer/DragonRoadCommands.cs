@@ -175,23 +175,9 @@ namespace GameServer
 				nPick -= Math.Max( arrRate[i], 1 );
 			}
 
-			List<THrandombox> listRow = GameTable.FindAll<THrandombox>( r => r._RandomBoxID == nBox && r._ItemID > 0 );
-			if( listRow.Count == 0 )
+			THrandombox kGot = RunCommands.DrawBoxRow( kState, nBox );
+			if( kGot == null )
 				return null;
-			nTotal = 0;
-			foreach( THrandombox kRow in listRow )
-				nTotal += Math.Max( kRow._GetRate, 1 );
-			nPick = kState.NextRandom() % nTotal;
-			THrandombox kGot = listRow[listRow.Count - 1];
-			foreach( THrandombox kRow in listRow )
-			{
-				nPick -= Math.Max( kRow._GetRate, 1 );
-				if( nPick < 0 )
-				{
-					kGot = kRow;
-					break;
-				}
-			}
 			return kState.AddItem( kAccount, kGot._ItemID, (short)Math.Max( kGot._MinCount, 1 ) );
 		}
 	}

@@ -95,8 +95,8 @@ namespace GameServer
 			return -1;
 		}
 
-		// The item of a reward box (its randombox rows, drawn by _GetRate), not yet in the bag.
-		private DnItemNet MakeBoxItem( Account kAccount, int nBoxID )
+		// A row of a reward box's randombox rows, drawn by _GetRate; null when it has none.
+		internal static THrandombox DrawBoxRow( ServerState kState, int nBoxID )
 		{
 			List<THrandombox> listRow = GameTable.FindAll<THrandombox>( r => r._RandomBoxID == nBoxID && r._ItemID > 0 );
 			if( listRow.Count == 0 )
@@ -104,17 +104,22 @@ namespace GameServer
 			int nTotal = 0;
 			foreach( THrandombox kRow in listRow )
 				nTotal += Math.Max( kRow._GetRate, 1 );
-			int nPick = m_kState.NextRandom() % nTotal;
-			THrandombox kGot = listRow[listRow.Count - 1];
+			int nPick = kState.NextRandom() % nTotal;
 			foreach( THrandombox kRow in listRow )
 			{
 				nPick -= Math.Max( kRow._GetRate, 1 );
 				if( nPick < 0 )
-				{
-					kGot = kRow;
-					break;
-				}
+					return kRow;
 			}
+			return listRow[listRow.Count - 1];
+		}
+
+		// The item of a reward box (DrawBoxRow), not yet in the bag.
+		private DnItemNet MakeBoxItem( Account kAccount, int nBoxID )
+		{
+			THrandombox kGot = DrawBoxRow( m_kState, nBoxID );
+			if( kGot == null )
+				return null;
 			short nCount = (short)( kGot._MinCount + m_kState.NextRandom() % ( Math.Max( kGot._MaxCount - kGot._MinCount, 0 ) + 1 ) );
 			DnItemNet kItem = m_kState.AddItem( kAccount, kGot._ItemID, Math.Max( nCount, (short)1 ) );
 			kAccount.Inventory.Remove( kItem );
