@@ -58,11 +58,13 @@ public class GameHost
 	}
 
 	// An active object by its path of names from a root ("A/B/C"), or by the end of its path
-	// ("B/C") when only one object's path ends so.
+	// ("B/C") when only one object's path ends so. Where siblings share a name, each is named
+	// "Name#N" (the Nth of them, from 1), as Show prints it.
 	public static GameObject Find( string path )
 	{
 		path = path.Trim().Trim( '/' );
 		GameObject found = null;
+		GameObject plain = null;
 		int count = 0;
 		foreach( Transform t in UnityEngine.Object.FindObjectsOfType<Transform>() )
 		{
@@ -75,16 +77,44 @@ public class GameHost
 				found = go;
 				++count;
 			}
+			if( plain == null && PlainPathOf( go ) == path )
+				plain = go;
 		}
-		return count == 1 ? found : null;
+		return count == 1 ? found : plain;
 	}
 
+	// The path of names from the root, with "#N" after a name that siblings share.
 	public static string PathOf( GameObject go )
+	{
+		StringBuilder sb = new StringBuilder( NameOf( go.transform ) );
+		for( Transform t = go.transform.parent; t != null; t = t.parent )
+			sb.Insert( 0, NameOf( t ) + "/" );
+		return sb.ToString();
+	}
+
+	static string PlainPathOf( GameObject go )
 	{
 		StringBuilder sb = new StringBuilder( go.name );
 		for( Transform t = go.transform.parent; t != null; t = t.parent )
 			sb.Insert( 0, t.name + "/" );
 		return sb.ToString();
+	}
+
+	static string NameOf( Transform t )
+	{
+		if( t.parent == null )
+			return t.name;
+		int nth = 0;
+		int same = 0;
+		foreach( Transform sibling in t.parent )
+		{
+			if( sibling.name != t.name )
+				continue;
+			++same;
+			if( sibling == t )
+				nth = same;
+		}
+		return same > 1 ? t.name + "#" + nth : t.name;
 	}
 
 	public bool Click( string path )
@@ -108,15 +138,20 @@ public class GameHost
 		return true;
 	}
 
-	// The path and text of every active label, and the path of every active button, under the UI
-	// roots.
+	// The path and text of every label that is drawn (active and enabled), the path and state of
+	// every active checkbox, and the path of every active button, under the UI roots.
 	public List<string> Show()
 	{
 		List<string> lines = new List<string>();
 		foreach( UIRoot root in UnityEngine.Object.FindObjectsOfType<UIRoot>() )
 		{
 			foreach( UILabel label in root.GetComponentsInChildren<UILabel>() )
-				lines.Add( "label  " + PathOf( label.gameObject ) + " = " + label.text );
+			{
+				if( label.enabled )
+					lines.Add( "label  " + PathOf( label.gameObject ) + " = " + label.text );
+			}
+			foreach( UICheckbox box in root.GetComponentsInChildren<UICheckbox>() )
+				lines.Add( "check  " + PathOf( box.gameObject ) + " = " + ( box.isChecked ? "on" : "off" ) );
 			foreach( Collider c in root.GetComponentsInChildren<Collider>() )
 			{
 				if( c.enabled )

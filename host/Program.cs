@@ -5,11 +5,13 @@ using System.Threading;
 /// <summary>
 /// The start: boots the game in its first scene and runs about 30 frames a second until the game
 /// quits, reading commands from standard input:
-///   click PATH       click the object at PATH as a touch would (NGUI's OnPress and OnClick)
+///   click PATH       click the object at PATH as a touch would (NGUI's OnPress and OnClick);
+///                    where siblings share a name, PATH names the Nth of them as Name#N
 ///   type PATH TEXT   type TEXT into the input field at PATH and submit it
 ///   key NAME         press a key (e.g. Escape) in the next frame
 ///   wait N           let N frames run before the next command
-///   show             print the text of every active label and the path of every active button
+///   show             print the text of every drawn label, the state of every active checkbox
+///                    and the path of every active button
 ///   quit             stop
 /// The game's log is printed as it comes. At the end of the input the host stops.
 /// </summary>
