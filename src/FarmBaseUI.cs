@@ -1447,7 +1447,7 @@ public class FarmBaseUI : MonoBehaviour
                     mrootGrid = mBigGrid;
                     NGUITools.SetActive(mBtnDelete.gameObject, false);
                     NGUITools.SetActive(mTfSlotGauge.gameObject, false);
-                    NGUITools.SetActive(mbtnExtension.gameObject, false);
+                    NGUITools.SetActive(mbtnExtension.gameObject, eTabType == FarmTabType.TabType.CharacterList);
                     NGUITools.SetActive(mimgbtnAllTakeItem.gameObject, false);
                 }
                 break;

@@ -138,8 +138,7 @@ public class FarmTests
 		WaitTab( FarmTabType.TabType.CharacterList );
 		Assert.True( GameSession.IsShown( "UIGrid_big/Warrior/Level" ) );
 
-		// The tab hides its extension button (FarmBaseUI.ChangeRootGrid); what the button sends:
-		FarmBaseUI.Instance.SendMessage( "OnExtension" );
+		GameSession.Click( "FarmBaseUI/Panel_Base/Btn_AddExtension" );
 		GameSession.StepUntil( () => Application.loadedLevelName == "CharCreateScene" && GameSession.IsShown( "CharacterCreateUI/Classes/Class2" ) );
 		GameSession.Click( "CharacterCreateUI/Classes/Class2" );
 		GameSession.Click( "CharacterCreateUI/Button_Create" );
