@@ -11,8 +11,8 @@ using LitJson;
 /// from the view UI/NewUI/HUD_LobbyUI_Left the first time it is asked for; in the village the
 /// "ui" table's row of that view shows it. The notices are the web server's list
 /// (notice?type=text beside default.aspx, a JSON array of TextNoticeInfo), read each time the
-/// lobby shows; its buttons open the notices (TextNoticeUI), the image notice (NoticeUI) and the
-/// team's information (TeamLvInfoPopUI).
+/// lobby shows; its buttons open the notices (TextNoticeUI), the image notice (NoticeUI), the
+/// team's information (TeamLvInfoPopUI) and the dragon road (DL_NextStageRewardViewUI).
 /// </summary>
 public class HUD_LobbyUI_Left : MonoBehaviour
 {
@@ -151,5 +151,12 @@ public class HUD_LobbyUI_Left : MonoBehaviour
 	void OnClickEvent()
 	{
 		Task<EventTask>.Instance.RequestAttendanceInfo();
+	}
+
+	// The dragon road's button: the view of the road's next stage, after the stage the login named
+	// (DragonRoadTask); its next button starts that stage.
+	void OnClickDragonRoad()
+	{
+		MonoSingleton<UIManager>.instance.OpenUI( UIList.DL_NextStageRewardViewUI );
 	}
 }

@@ -1,11 +1,12 @@
 // Stand-in for the game server's dragon road commands: starting a stage of the road (START), which
 // takes the stage's keys (THdragonroadstage._Key). The account's road (DragonRoadPresetID) and the
-// number of its last stage cleared (DragonRoadStage) go out with the LOGIN reply; a stage starts
-// only as the next one of its road (a road not begun yet begins with the first stage of any), so a
-// stage further on is locked. The end of the stage started (END) counts it cleared when it was; the
-// random reward of the stage cleared last (RANDOM_REWARD), once, is one of its picking reward boxes
-// drawn by their rates (each box a randombox row), sent as a letter; the reset (RESET) takes the
-// account off its road, to begin a new one. Each needs a session.
+// number of its last stage cleared (DragonRoadStage) go out with the LOGIN reply (an account on no
+// road is offered ServerSettings.OfferedDragonRoadPresetID); a stage starts only as the next one of
+// its road (a road not begun yet begins with the first stage of any), so a stage further on is
+// locked. The end of the stage started (END) counts it cleared when it was; the random reward of the
+// stage cleared last (RANDOM_REWARD), once, is one of its picking reward boxes drawn by their rates
+// (each box a randombox row), sent as a letter; the reset (RESET) takes the account off its road, to
+// begin a new one. Each needs a session.
 using System;
 using System.Collections.Generic;
 

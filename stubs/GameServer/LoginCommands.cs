@@ -233,7 +233,7 @@ namespace GameServer
 			kResponse.m_kWealthInfos = kAccount.WealthInfos.ToArray();
 			kResponse.m_kTreasureBoxInfos = kAccount.TreasureBoxes.ToArray();
 			kResponse.m_kMonthlyGoodsInfos = kAccount.MonthlyGoods.ToArray();
-			kResponse.m_nDragonRoad_PresetID = kAccount.DragonRoadPresetID;
+			kResponse.m_nDragonRoad_PresetID = kAccount.DragonRoadPresetID != 0 ? kAccount.DragonRoadPresetID : m_kSettings.OfferedDragonRoadPresetID;
 			kResponse.m_nDragonRoad_Stage = kAccount.DragonRoadStage;
 			kResponse.m_nPoint = kAccount.Point;
 			kResponse.m_nContinueCount = kAccount.ContinueCount;

@@ -93,6 +93,10 @@ namespace GameServer
 		// How many times a day each wealth can be bought with cash (System/WEALTH_EXCHANGE_2).
 		public byte WealthBuyLimit = 10;
 
+		// The dragon road (its stages' _PresetID) that the LOGIN reply names to an account on none; the
+		// account begins it with its first stage.
+		public int OfferedDragonRoadPresetID = 130300;
+
 		/// <summary>
 		/// The defaults, then the environment (GAME_SERVER_PORT, GAME_TCP_PORT, GAME_CLIENT_VERSION,
 		/// GAME_GM_IDS, GAME_START_CASH), then the arguments: --http-port N, --tcp-port N,
