@@ -128,7 +128,7 @@ public class AltarRoadTests
 		DragonRoadTask road = Task<DragonRoadTask>.Instance;
 		int nMail = account.Mails.Count;
 
-		MonoSingleton<UIManager>.instance.OpenUI( UIList.DL_NextStageRewardViewUI );
+		GameSession.Click( "HUD_LobbyUI_Left/Btn_DragonRoad" );
 		NextStage();
 		GameSession.StepUntil( () => Application.loadedLevelName == "DragonRoadScene" );
 		Assert.Equal( 130302, account.DragonRoadPlaying );
@@ -160,7 +160,7 @@ public class AltarRoadTests
 	public void N1_OnTheRoad_TooFewKeysForTheNextStage_LeadBackToTheVillage()
 	{
 		GameServer.Account account = Enter( a => { a.DragonRoadPresetID = 130300; a.DragonRoadStage = 1; a.Slots[0].Level = 3; a.TimeCounts.First( c => c.m_nType == (byte)eTIME_COUNT.KEY ).m_nCurrentCount = 2; }, 1 );
-		MonoSingleton<UIManager>.instance.OpenUI( UIList.DL_NextStageRewardViewUI );
+		GameSession.Click( "HUD_LobbyUI_Left/Btn_DragonRoad" );
 		NextStage();
 		RunStage();
 

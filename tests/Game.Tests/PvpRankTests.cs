@@ -421,10 +421,10 @@ public class PvpRankTests
 		Assert.Equal( 130300, road.PresetID );
 		Assert.Equal( 2, road.StageNum );
 
-		// As a stage's reward box opens it (ClearResultBoxUI.OnNextStep): too few keys first.
+		// From the village's road button: too few keys first.
 		Task<TimeCountTask>.Instance.SetCurrentCount( eTIME_COUNT.KEY, 2 );
 		account.TimeCounts.First( c => c.m_nType == (byte)eTIME_COUNT.KEY ).m_nCurrentCount = 2;
-		MonoSingleton<UIManager>.instance.OpenUI( UIList.DL_NextStageRewardViewUI );
+		GameSession.Click( "HUD_LobbyUI_Left/Btn_DragonRoad" );
 		Assert.Equal( "3", GameSession.LabelText( "DL_NextStageRewardViewUI/Stage" ) );
 		Assert.Equal( "A dragon's box", GameSession.LabelText( "DL_NextStageRewardViewUI/RewardDesc" ) );
 		GameSession.Click( "DL_NextStageRewardViewUI/Btn_Next" );
@@ -435,7 +435,7 @@ public class PvpRankTests
 
 		account.TimeCounts.First( c => c.m_nType == (byte)eTIME_COUNT.KEY ).m_nCurrentCount = 5;
 		GameSession.StepUntil( () => !MonoSingleton<UIManager>.instance.IsActiveUI( UIList.DL_NextStageRewardViewUI ) );
-		MonoSingleton<UIManager>.instance.OpenUI( UIList.DL_NextStageRewardViewUI );
+		GameSession.Click( "HUD_LobbyUI_Left/Btn_DragonRoad" );
 		GameSession.Click( "DL_NextStageRewardViewUI/Btn_Next" );
 		GameSession.StepUntil( () => Task<TimeCountTask>.Instance.GetCurrentCount( eTIME_COUNT.KEY ) == 2 );
 		Assert.Equal( 130303, road.CurrentStageTableID );
