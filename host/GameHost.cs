@@ -58,8 +58,8 @@ public class GameHost
 	}
 
 	// An active object by its path of names from a root ("A/B/C"), or by the end of its path
-	// ("B/C") when only one object's path ends so. Where siblings share a name, each is named
-	// "Name#N" (the Nth of them, from 1), as Show prints it.
+	// ("B/C") when only one object's path ends so. Where active siblings share a name, each is
+	// named "Name#N" (the Nth of them, from 1), as Show prints it.
 	public static GameObject Find( string path )
 	{
 		path = path.Trim().Trim( '/' );
@@ -83,7 +83,7 @@ public class GameHost
 		return count == 1 ? found : plain;
 	}
 
-	// The path of names from the root, with "#N" after a name that siblings share.
+	// The path of names from the root, with "#N" after a name that active siblings share.
 	public static string PathOf( GameObject go )
 	{
 		StringBuilder sb = new StringBuilder( NameOf( go.transform ) );
@@ -108,7 +108,7 @@ public class GameHost
 		int same = 0;
 		foreach( Transform sibling in t.parent )
 		{
-			if( sibling.name != t.name )
+			if( sibling.name != t.name || !sibling.gameObject.activeSelf )
 				continue;
 			++same;
 			if( sibling == t )
