@@ -7,8 +7,8 @@ using Xunit;
 /// A dungeon run: the dungeon's scene built from its rows, the actions and their signals, the
 /// automatic battle, the in-dungeon panels, the revival of a fallen party, the result and its
 /// reward boxes, and the tutorial a new account is led to. Stage 70001 (Forest 1-1) holds two
-/// goblins in its block and a red dragon in its last room, which a Warrior of level 1 clears;
-/// stage 70002 three dragons, before which it is struck down.
+/// goblins in its block and a red dragon in its last room, which a character of level 1 clears;
+/// stage 70002 six dragons in its block, before which a new party falls.
 /// </summary>
 public class DungeonRunTests
 {
@@ -19,13 +19,13 @@ public class DungeonRunTests
 		get { return GameSession.Server; }
 	}
 
-	// An account with a Warrior (its records set before it logs in), in the dungeon of the stage,
-	// once the stage's start has handed the run over.
-	static GameServer.Account EnterRun( int stage, Action<GameServer.Account> setup = null )
+	// An account with a character of the class, a Warrior unless another is named (its records set
+	// before it logs in), in the dungeon of the stage, once the stage's start has handed the run over.
+	static GameServer.Account EnterRun( int stage, Action<GameServer.Account> setup = null, byte classID = 1 )
 	{
 		string id = GameSession.NewId( "run" );
 		GameServer.Account account = Server.State.CreateAccount( id, id, GameSession.NewId( "Rn" ) );
-		Server.State.CreateCharacter( account, 1 );
+		Server.State.CreateCharacter( account, classID );
 		if( setup != null )
 			setup( account );
 		GameSession.LogIn( id, id );
@@ -215,9 +215,8 @@ public class DungeonRunTests
 	public void L6_AFallenParty_IsRevivedForDragonStones_AndTheBackKeyLeadsOutOfTheRun()
 	{
 		GameServer.Account account = EnterRun( STAGE2, a => { Cleared( a, STAGE1 ); a.ChargeCash = 0; a.GameCash = 15; } );
+		// The dragons strike the party down.
 		GameSession.Click( "HUD_DungeonBattleMenuUI/AutoBattleButton" );
-		GameSession.Step( 30 );
-		DnActor.s_LocalActor.State.AddDamage( 9999 );
 		GameSession.StepUntil( () => GameSession.IsShown( "Revival_UI_Item/Panel/Button_Revive" ), 2000 );
 		Assert.True( DnActor.s_LocalActor.State.IsDie() );
 		Assert.Equal( "Revive the party for 10 dragon stones", GameSession.LabelText( "Revival_UI_Item/Panel/CostLabel" ) );
@@ -252,9 +251,9 @@ public class DungeonRunTests
 	[Fact]
 	public void L6_WithoutTheStones_ThePartyStaysDown_AndTheServerRefusesTheRevival()
 	{
-		GameServer.Account account = EnterRun( STAGE1, a => { a.ChargeCash = 0; a.GameCash = 5; } );
-		DnActor.s_LocalActor.State.AddDamage( 9999 );
-		GameSession.StepUntil( () => GameSession.IsShown( "Revival_UI_Item/Panel/Button_Revive" ) );
+		GameServer.Account account = EnterRun( STAGE2, a => { a.ChargeCash = 0; a.GameCash = 5; } );
+		GameSession.Click( "HUD_DungeonBattleMenuUI/AutoBattleButton" );
+		GameSession.StepUntil( () => GameSession.IsShown( "Revival_UI_Item/Panel/Button_Revive" ), 2000 );
 
 		int mark = GameSession.LogMark;
 		GameSession.Click( "Revival_UI_Item/Panel/Button_Revive" );
@@ -275,7 +274,8 @@ public class DungeonRunTests
 	[Fact]
 	public void L7_ACleardRun_ShowsItsResult_ItsBoxAndOneMore_AndTheVillageHasTheRewards()
 	{
-		GameServer.Account account = EnterRun( STAGE1, a => { a.ChargeCash = 0; a.GameCash = 25; } );
+		// An Archer, whose shot the automatic battle fires.
+		GameServer.Account account = EnterRun( STAGE1, a => { a.ChargeCash = 0; a.GameCash = 25; }, 2 );
 		int nBag = account.Inventory.Count;
 		GameSession.Click( "HUD_DungeonBattleMenuUI/AutoBattleButton" );
 		GameSession.StepUntil( () => account.EnteredDungeonUnique == 0 && GameSession.IsShown( "DungeonClearResultUI/TouchScreen" ), 2000 );
