@@ -65,7 +65,9 @@ public class GameHost
 		path = path.Trim().Trim( '/' );
 		GameObject found = null;
 		GameObject plain = null;
+		GameObject plainEnd = null;
 		int count = 0;
+		int plainCount = 0;
 		foreach( Transform t in UnityEngine.Object.FindObjectsOfType<Transform>() )
 		{
 			GameObject go = t.gameObject;
@@ -77,10 +79,19 @@ public class GameHost
 				found = go;
 				++count;
 			}
-			if( plain == null && PlainPathOf( go ) == path )
+			// The path without the "#N" marks, as before they were given.
+			string plainFull = PlainPathOf( go );
+			if( plain == null && plainFull == path )
 				plain = go;
+			if( plainFull.EndsWith( "/" + path ) )
+			{
+				plainEnd = go;
+				++plainCount;
+			}
 		}
-		return count == 1 ? found : plain;
+		if( count == 1 )
+			return found;
+		return plain != null ? plain : plainCount == 1 ? plainEnd : null;
 	}
 
 	// The path of names from the root, with "#N" after a name that active siblings share.
