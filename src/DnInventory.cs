@@ -218,7 +218,12 @@ public class DnInventory
 	{
 		DnItem kItem = TakeItem( nUniqueID );
 		if( kItem != null )
+		{
+			// Its ID is free at once for the item that takes its place (the object goes at the frame's end).
+			if( CSmartList<DnItem>.FindFromUniqueID( nUniqueID ) == kItem )
+				CSmartList<DnItem>.Remove( nUniqueID );
 			Object.Destroy( kItem.gameObject );
+		}
 	}
 
 	public DnItem GetFindItemUniqueID( long nUniqueID )

@@ -200,7 +200,8 @@ public class DnItem : MonoBehaviour
 
 	private static T Create<T>( THitem kResource, int nSeed, int nCount, int nEnchant, int nSocketCount, long nUniqueID, DnItemNet.GemInfo[] kGems, bool bRegist, bool bKeep ) where T : DnItem
 	{
-		GameObject go = new GameObject( string.Format( "Item_{0}_{1}", kResource.TableID, nUniqueID ) );
+		// The object bears the item's name, which screens show (SuccessInfoPopUI's item_name).
+		GameObject go = new GameObject( Singleton<UIStringMng>.Instance.GetString( kResource._Name ) );
 		if( bKeep )
 			DontDestroyOnLoad( go );
 
