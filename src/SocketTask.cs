@@ -230,6 +230,8 @@ public class SocketTask : Task<SocketTask>, IDnNetMsg, IDnNetMsgWorker
 		if( kItem == null )
 			return;
 
+		// The power before the gem, which the gem screen's notice compares with the power after it.
+		Task<PlayerTask>.Instance.SetMyAllBattlePoint();
 		if( kGem != null )
 		{
 			DnItemNet.GemInfo kInfo = new DnItemNet.GemInfo();
