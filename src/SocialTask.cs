@@ -449,6 +449,13 @@ public class SocialTask : Task<SocialTask>, IDnNetMsg, IDnNetMsgWorker
 	// ---------------------------------------------------------------------------------------
 	// Replies
 
+	// A login's lists and requests are its own account's: those of the account before go.
+	[DnRPC_Login( DnProtocol.eSubCommand_Login.LOGIN )]
+	private void OnResLogin( DnResLoginLogin kResponse )
+	{
+		Initialize();
+	}
+
 	[DnRPC_Social( DnProtocol.eSubCommand_Social.FRIEND_LIST )]
 	private void OnResFriendList( DnResSocialFriendList kResponse )
 	{
