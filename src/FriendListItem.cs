@@ -169,6 +169,16 @@ public class FriendListItem : MonoBehaviour {
         }
     }
 
+    // A row clicked while the send window waits for its receiver (PostRewardUI.OnChangeSender) is the receiver.
+    void OnClick()
+    {
+        if (PostRewardUI.Instance != null && PostRewardUI.Instance.bRewardState && accountInfo != null)
+        {
+            PostRewardUI.Instance.Open(true, accountInfo.nickName, accountInfo.accountUniqueID);
+            FriendListUI.Instance.OpenUI(false);
+        }
+    }
+
     private void OnDelete()
     {
         // Follower rows delete through a separate handler from friend rows.
