@@ -759,6 +759,13 @@ public class DungeonTask : Task<DungeonTask>, IDnNetMsg, IDnNetMsgWorker
 				info.m_nDungeonTableID = DungeonTableID;
 				m_dicClearInfo.Add( DungeonTableID, info );
 			}
+			// The reply's totals leave out the stars: the ranks reached now bring theirs, as on the server.
+			foreach( ITableHeader row in Singleton<DnTableMng>.Instance.Value2ItemList<int>( "dungeonclearrankresult", "_DungeonStorey", DungeonTableID, false, false ) )
+			{
+				THdungeonclearrankresult kRank = (THdungeonclearrankresult)row;
+				if( kRank._RankCount > info.m_nClearRank && kRank._RankCount <= Mathf.Max( m_nSendClearRank, 1 ) )
+					kInventory.SetStar( (short)( kInventory.Star + kRank._ResultStar ) );
+			}
 			if( m_nSendClearRank > info.m_nClearRank )
 				info.m_nClearRank = m_nSendClearRank;
 			// A clear counts at least one star, whatever the missions.
