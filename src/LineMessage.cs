@@ -60,7 +60,7 @@ public static class LineMessage
 
 		public void Show( string strMessage, float fShowTime, Callback onHide )
 		{
-			m_lblMessage.text = strMessage;
+			m_lblMessage.text = XMLString.Parse( strMessage );
 			m_fHideTime = Time.realtimeSinceStartup + fShowTime;
 			m_kOnHide = onHide;
 			gameObject.SetActive( true );
