@@ -77,6 +77,10 @@ public class DnSkillMasterMng : Singleton<DnSkillMasterMng>
 			THskilllevel kLevel = DnSkill.FindLevelTable( kSkill.TableID, nNextLevel );
 			if( kLevel == null || kLevel._LevelLimit > kActor.State.Level )
 				continue;
+			// The skill the level needs, learnt to the level it needs (as the skill tree shows it).
+			DnSkill kNeed = kLevel._NeedSkillID != 0 ? kActor.SkillUser.GetSkill( kLevel._NeedSkillID, true ) : null;
+			if( kLevel._NeedSkillID != 0 && ( kNeed == null || kNeed.GetLevel() < kLevel._NeedSkillLevel ) )
+				continue;
 			SkillUpInfo kInfo = new SkillUpInfo();
 			kInfo.skill = kSkill;
 			kInfo.nextLevel = nNextLevel;
