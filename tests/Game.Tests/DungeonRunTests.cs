@@ -323,7 +323,8 @@ public class DungeonRunTests
 		// VILLAGE: back with the rewards, the experience and the team experience.
 		GameSession.Click( "ClearResultBoxUI/Btn/Button_Village" );
 		GameSession.StepUntil( () => Application.loadedLevelName == "VillageScene" && GameSession.IsShown( "HUD_DungeonMenuUI/Button_MakeRoom" ) );
-		GameSession.StepUntil( () => GameSession.LabelText( "HUD_GoldCash/Button_Gold/Label_Gold" ) == "10,345" );
+		// Rank 3's special reward is a star.
+		GameSession.StepUntil( () => GameSession.LabelText( "HUD_GoldCash/Button_Gold/Label_Gold" ) == "10,345" && GameSession.LabelText( "HUD_GoldCash/Button_Star/Label_Star" ) == "1" );
 		Assert.Equal( "3", GameSession.LabelText( "HUD_GoldCash/Button_StageStar/Label_StageStar" ) );
 		Assert.Equal( 10, Task<PlayerTask>.Instance.TeamExp );
 		Assert.Equal( 60, Task<PlayerTask>.Instance.GetCurrentActorBaseNet().EXP );

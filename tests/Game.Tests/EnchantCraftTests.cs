@@ -148,6 +148,9 @@ public class EnchantCraftTests
 		Assert.Equal( 0, sword.Enchant );
 		Assert.DoesNotContain( account.Inventory, i => i.ItemID == SHARD );
 		Assert.Equal( 9500, account.Gold );
+		// The popup shows the sword the upgrade made.
+		GameSession.StepUntil( () => GameSession.IsShown( "SuccessInfoPopUI/Group/item_name" ) && GameSession.LabelText( "SuccessInfoPopUI/Group/item_name" ) == "Hero Sword" );
+		Assert.Equal( "200", GameSession.LabelText( "SuccessInfoPopUI/Group/status_value" ) );
 		CloseAll();
 	}
 
@@ -200,6 +203,9 @@ public class EnchantCraftTests
 
 		Assert.Equal( RUBY, account.Inventory.Single( i => i.ItemID == SWORD ).Gems.Single().GemID );
 		Assert.Equal( 1, Task<PlayerTask>.Instance.Inventory.GetFindItemItemID( SWORD )[0].UseSocketCount );
+		// The socket shows the ruby; the sword is not worn, so no power changed and no notice shows.
+		Assert.Equal( "[59e559]Ruby[-]   [F4FE79][Attack +10][-]", GameSession.LabelText( "_EquipGemInfo/BaseItemInfoSocketUI0/GemName" ) );
+		Assert.False( GameSession.IsShown( "ChangedPowerAlramUI" ) );
 		CloseAll();
 	}
 

@@ -189,16 +189,23 @@ public class GrowthTests
 		Assert.Equal( 1, warrior.SkillUser.GetSkill( 1020, true ).GetLevel() );
 	}
 
-	[Fact]
-	public void SkillLevelUpList_OffersWhatTheLevelAllows_AndRaisesThePickedSkill()
+	// The rows of the skill level-up list by what each offers ("Charge Lv.1").
+	static System.Collections.Generic.Dictionary<string, GameObject> Offered()
 	{
-		GameServer.Account account = InVillage( a =>
+		Transform grid = GameHost.Find( "SkillLevelUpUI/Panel/UIGrid" ).transform;
+		System.Collections.Generic.Dictionary<string, GameObject> rows = new System.Collections.Generic.Dictionary<string, GameObject>();
+		foreach( Transform row in grid )
 		{
-			DnSkillNet whirlwind = new DnSkillNet();
-			whirlwind.m_nSkillID = 1010;
-			whirlwind.m_nLevel = 2;
-			a.Characters[0].Skills.Add( whirlwind );
-		}, 1 );
+			if( row.gameObject.activeInHierarchy )
+				rows[row.Find( "SkillName" ).GetComponent<UILabel>().text + " " + row.Find( "SkillLevel" ).GetComponent<UILabel>().text] = row.gameObject;
+		}
+		return rows;
+	}
+
+	[Fact]
+	public void SkillLevelUpList_OffersWhatTheLevelAndTheNeededSkillAllow_AndRaisesThePickedSkill()
+	{
+		GameServer.Account account = InVillage( null, 1 );
 
 		// The character window's skill page opens it (SkillPointItem) in the window's place.
 		GameSession.Click( "HUD_MainMenuUI/Button_SkillInfo" );
@@ -206,13 +213,19 @@ public class GrowthTests
 		GameSession.StepUntil( () => GameSession.IsShown( "SkillLevelUpUI/Panel/UIGrid/SkillLevelUpItem(Clone)/SkillName" ) );
 		Assert.False( GameSession.IsShown( "CharacterUI" ) );
 
-		// Whirlwind's third level needs level 3: only Charge, which needs Whirlwind, is offered.
-		Assert.Equal( "Charge", GameSession.LabelText( "SkillLevelUpUI/Panel/UIGrid/SkillLevelUpItem(Clone)/SkillName" ) );
-		GameSession.Click( "SkillLevelUpUI/Panel/UIGrid/SkillLevelUpItem(Clone)" );
-		GameSession.StepUntil( () => DnActor.s_LocalActor.SkillUser.GetSkill( 1020, true ) != null );
+		// Charge needs Whirlwind: until Whirlwind is learnt, Whirlwind alone is offered.
+		Assert.Equal( new[] { "Whirlwind Lv.1" }, Offered().Keys.ToArray() );
+		GameSession.Click( GameHost.PathOf( Offered()["Whirlwind Lv.1"] ) );
+		GameSession.StepUntil( () => DnActor.s_LocalActor.SkillUser.GetSkill( 1010, true ) != null );
 		GameSession.Step( 2 );
-		Assert.Equal( 9800, account.Gold );
-		Assert.Equal( "Lv.2", GameSession.LabelText( "SkillLevelUpUI/Panel/UIGrid/SkillLevelUpItem(Clone)/SkillLevel" ) );
+		Assert.Equal( new[] { "Charge Lv.1", "Whirlwind Lv.2" }, Offered().Keys.OrderBy( k => k ).ToArray() );
+
+		// Whirlwind's third level needs level 3: only Charge is left.
+		GameSession.Click( GameHost.PathOf( Offered()["Whirlwind Lv.2"] ) );
+		GameSession.StepUntil( () => DnActor.s_LocalActor.SkillUser.GetSkill( 1010, true ).GetLevel() == 2 );
+		GameSession.Step( 2 );
+		Assert.Equal( new[] { "Charge Lv.1" }, Offered().Keys.ToArray() );
+		Assert.Equal( 10000 - 100 - 300, account.Gold );
 		GameSession.Click( "SkillLevelUpUI/Button_Close" );
 		Assert.True( GameSession.IsShown( "CharacterUI/SkillPage" ) );
 		GameSession.Click( "CharacterUI/Button_Close" );

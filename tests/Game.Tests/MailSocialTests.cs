@@ -314,12 +314,30 @@ public class MailSocialTests
 	}
 
 	[Fact]
-	public void AnAnswer_ReachesTheSendersMailbox_AndAnEmptyOneIsNotSent()
+	public void AFirstLetter_GoesToTheFriendTheReceiverButtonChose_AnAnswer_ReachesTheSendersMailbox_AndAnEmptyOneIsNotSent()
 	{
 		GameServer.Account other = OtherAccount( 2 );
 		GameServer.Account account = GameSession.InVillage( 1 );
+		MakeFriends( account, other );
 
-		// The other player writes first (an answer to a post the other got).
+		// The first letter: the mailbox's send window takes its receiver from the friend list.
+		GameSession.Click( "HUD_FriendMenuUI/Button_Mail/Background" );
+		GameSession.StepUntil( () => GameSession.IsShown( "FarmBaseUI/Panel_Base/Btn_AddExtension" ) );
+		GameSession.Click( "FarmBaseUI/Panel_Base/TabPanel/UIGrid_Tab/PostSend/Checkbox" );
+		GameSession.Click( "FarmBaseUI/Panel_Base/Btn_AddExtension" );
+		GameSession.Click( "PostRewardUI/Btn_ChangeSender" );
+		GameSession.StepUntil( () => GameSession.IsShown( FriendRow( other ) + "/Label_Name" ) && GameSession.LabelText( FriendRow( other ) + "/Label_Name" ) == other.NickName );
+		GameSession.Click( FriendRow( other ) );
+		Assert.Equal( "To: " + other.NickName, GameSession.LabelText( "PostRewardUI/Label_Sender" ) );
+		Assert.False( GameSession.IsShown( "FriendListUI/Button_Close" ) );
+		GameSession.Type( "PostRewardUI/Input_Message", "Hi, friend" );
+		GameSession.Click( "PostRewardUI/Btn_Reward" );
+		GameSession.StepUntil( () => other.Mails.Count == 1 );
+		Assert.Equal( "Hi, friend", other.Mails[0].Message );
+		GameSession.Click( "FarmBaseUI/Panel_Base/Button_Close" );
+		GameSession.StepUntil( () => !GameSession.IsShown( "FarmBaseUI/Panel_Base" ) );
+
+		// The other player answers it.
 		using( RawClient client = RawClient.LogIn( other ) )
 		{
 			DnReqSystemPostSend req = new DnReqSystemPostSend();
@@ -338,14 +356,14 @@ public class MailSocialTests
 		// Nothing written: nothing goes.
 		GameSession.Click( "PostRewardUI/Btn_Reward" );
 		GameSession.Step( 10 );
-		Assert.Empty( other.Mails );
+		Assert.Single( other.Mails );
 		Assert.True( GameSession.IsShown( "PostRewardUI/Btn_Reward" ) );
 
 		GameSession.Type( "PostRewardUI/Input_Message", "Thanks, friend" );
 		GameSession.Click( "PostRewardUI/Btn_Reward" );
-		GameSession.StepUntil( () => other.Mails.Count == 1 );
-		Assert.Equal( "Thanks, friend", other.Mails[0].Message );
-		Assert.Equal( account.AccountUnique, other.Mails[0].SenderAccountUnique );
+		GameSession.StepUntil( () => other.Mails.Count == 2 );
+		Assert.Equal( "Thanks, friend", other.Mails[1].Message );
+		Assert.Equal( account.AccountUnique, other.Mails[1].SenderAccountUnique );
 		Assert.False( GameSession.IsShown( "PostRewardUI/Btn_Reward" ) );
 
 		CloseMailbox();
@@ -461,6 +479,20 @@ public class MailSocialTests
 		GameSession.Click( "ResultRoot/FriendItem/btn_Plus" );
 		GameSession.Click( "MessageBoxUI/Panel/Button_OK" );
 		GameSession.StepUntil( () => other.Followers.Contains( account.AccountUnique ) );
+		CloseFriends();
+
+		// The next account to log in has asked no one: its search of the same player offers to ask.
+		GameSession.InVillage( 1 );
+		OpenFriends();
+		GameSession.StepUntil( () => GameSession.IsShown( "MessageBoxUI/Panel" ) );
+		GameSession.Click( "MessageBoxUI/Panel/Button_OK" );
+		GameSession.StepUntil( () => GameSession.IsShown( "_FriendSearchRoot/Input" ) );
+		GameSession.Type( "_FriendSearchRoot/Input", other.NickName );
+		GameSession.Click( "_FriendSearchRoot/Button_Search" );
+		GameSession.StepUntil( () => !Task<SocialTask>.Instance.IsRequestWait( SocialTask.SocialType.Search ) );
+		GameSession.Step( 2 );
+		Assert.Equal( other.NickName, GameSession.LabelText( "ResultRoot/FriendItem/Label_Name" ) );
+		Assert.True( GameSession.IsShown( "ResultRoot/FriendItem/btn_Plus" ) );
 		CloseFriends();
 	}
 

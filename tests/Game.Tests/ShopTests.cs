@@ -329,6 +329,8 @@ public class ShopTests
 			Assert.Contains( board, b => b.ItemID == won.ItemID );
 			Assert.NotNull( Task<PlayerTask>.Instance.Inventory.GetFindItemUniqueID( won.SerialID ) );
 			Assert.True( MonoSingleton<UIManager>.instance.IsActiveUI( UIList.GetItemUI ) );
+			// The line names the item won (an XMLString line, shown as its text).
+			Assert.Equal( "You got " + Task<PlayerTask>.Instance.Inventory.GetFindItemUniqueID( won.SerialID ).m_szItemName + "!", Text( "LineMessage/UILabel" ) );
 			DropGetItemUI();
 		}
 		else
