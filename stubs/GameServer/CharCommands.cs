@@ -110,7 +110,7 @@ namespace GameServer
 			return kResponse;
 		}
 
-		// Deletes one of the account's characters, never its last one.
+		// Deletes one of the account's characters (the last one too).
 		[DnRPC_Char( DnProtocol.eSubCommand_Char.DELETE )]
 		private object OnDelete( GameRequest kRequest, DnReqCharDelete kPacket )
 		{
@@ -126,11 +126,6 @@ namespace GameServer
 			if( kAccount.FindCharacter( kPacket.m_nCharacterUnique ) == null )
 			{
 				kResponse.m_nResult = ResultCode.NO_CHARACTER;
-				return kResponse;
-			}
-			if( kAccount.CharacterCount <= 1 )
-			{
-				kResponse.m_nResult = ResultCode.LAST_CHARACTER;
 				return kResponse;
 			}
 

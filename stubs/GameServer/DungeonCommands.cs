@@ -174,6 +174,7 @@ namespace GameServer
 			kKey.m_nCurrentCount -= nKeyCost;
 			if( kEntry != null )
 				--kEntry.m_nCurrentCount;
+			TimeCountCommands.Refill( kAccount, m_kSettings );
 			kAccount.Gold -= nFee;
 			kResponse.m_bReEnter = kAccount.EnteredDungeonTableID == kStage.TableID;
 			kAccount.EnteredDungeonUnique = kAccount.MadeDungeonUnique;

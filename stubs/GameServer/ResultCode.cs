@@ -26,7 +26,6 @@ namespace GameServer
 		public const int NO_CHARACTER			= -500;			// not a character of the account
 		public const int BAD_CLASS				= -501;			// not a class that can be created
 		public const int NO_FREE_SLOT			= -502;			// every character slot is taken
-		public const int LAST_CHARACTER			= -503;			// the account's only character is not deleted
 		public const int NO_VILLAGE				= -600;			// no account has the village asked for
 
 		// The item commands (InventoryCommands).
