@@ -134,6 +134,12 @@ public class FarmTests
 	{
 		GameServer.Account account = InFarmVillage();
 
+		// The smith's house opens on its workers' tab.
+		GameSession.Click( "House_80003" );
+		WaitTab( FarmTabType.TabType.NpcList );
+		Assert.Equal( "Workers", GameSession.LabelText( "FarmBaseUI/Panel_Base/Label_Title" ) );
+		CloseFarmPanel();
+
 		GameSession.Click( "House_80005" );
 		WaitTab( FarmTabType.TabType.CharacterList );
 		Assert.True( GameSession.IsShown( "UIGrid_big/Warrior/Level" ) );

@@ -52,23 +52,25 @@ public class GrowthTests
 	{
 		GameServer.Account account = InVillage( a =>
 		{
-			a.Collections.Add( Collected( 60001, 6001, 2 ) );
-			a.Collections.Add( Collected( 60002, 6003, 3 ) );
+			a.Collections.Add( Collected( 70001, 6001, 1 ) );
+			a.Collections.Add( Collected( 70002, 6003, 3 ) );
 		}, 1 );
 
 		OpenLobbyMenu( "Button_MonsterCollection" );
 		GameSession.StepUntil( () => GameSession.IsShown( "CollectionTable/MonsterCollection_00_001" ) );
 		Assert.Equal( "+5", GameSession.LabelText( "MonsterCollection_00_000/EffectLabel01" ) );
 
-		// The wolf's three kills master its level: its reward (10 dragon stones) is taken once.
+		// The dragon's three kills master its level: its reward (10 dragon stones) is taken once.
 		GameSession.Click( "CollectionTable/MonsterCollection_00_001" );
 		GameSession.StepUntil( () => GameSession.IsShown( "MonsterCollectionInfoUI/MonsterName" ) );
-		Assert.Equal( "Wolf", GameSession.LabelText( "MonsterCollectionInfoUI/MonsterName" ) );
+		Assert.Equal( "Red Dragon", GameSession.LabelText( "MonsterCollectionInfoUI/MonsterName" ) );
 		Assert.Equal( "Mastery (3/3)", GameSession.LabelText( "MonsterCollectionInfoUI/Mastery" ) );
 		GameSession.Click( "MonsterCollectionInfoUI/RewardButton" );
 		GameSession.StepUntil( () => Task<PlayerTask>.Instance.Inventory.Cash == 10 );
-		Assert.True( account.Collections.Single( c => c.m_nMonsterID == 60002 ).m_bGetReward );
-		Assert.False( GameSession.IsShown( "MonsterCollectionInfoUI/RewardButton" ) );
+		Assert.Equal( 6004, account.Collections.Single( c => c.m_nMonsterID == 70002 ).m_nCollectionID );
+		GameSession.Click( "MonsterCollectionInfoUI/RewardButton" );
+		GameSession.Step( 10 );
+		Assert.Equal( 10, account.GameCash );
 
 		GameSession.Click( "MonsterCollectionInfoUI/Button_Close" );
 		GameSession.Click( "MonsterCollectionUI/Button_Close" );
@@ -88,26 +90,24 @@ public class GrowthTests
 	{
 		GameServer.Account account = InVillage( a =>
 		{
-			a.Collections.Add( Collected( 60001, 6001, 5 ) );
-			a.Collections.Add( Collected( 60003, 6004, 1 ) );
-			CollectionNet taken = Collected( 60002, 6003, 3 );
+			a.Collections.Add( Collected( 70001, 6001, 2 ) );
+			CollectionNet taken = Collected( 70002, 6003, 3 );
 			taken.m_bGetReward = true;
 			a.Collections.Add( taken );
 		}, 1 );
 
-		Refused( () => AskMonsterReward( 60003, 6004 ), GameServer.ResultCode.NOT_MASTERED );
-		Assert.Equal( 10000, account.Gold );
-
 		// The goblin's first level: its 500 gold, then the second level from a count of 0 with the
 		// first level's buff kept.
-		AskMonsterReward( 60001, 6001 );
+		AskMonsterReward( 70001, 6001 );
 		GameSession.StepUntil( () => Task<PlayerTask>.Instance.Inventory.Gold == 10500 );
-		CollectionTask.MonsterCollection goblin = Task<CollectionTask>.Instance.GetMonsterCollections( 60001 );
+		CollectionTask.MonsterCollection goblin = Task<CollectionTask>.Instance.GetMonsterCollections( 70001 );
 		Assert.Equal( 2, goblin.RESOURCE._Level );
 		Assert.Equal( 0, goblin.m_nCount );
 		Assert.Contains( Task<CollectionTask>.Instance.GetMonsterCollectionBuffResource(), b => b.TableID == 6001 );
 
-		Refused( () => AskMonsterReward( 60002, 6003 ), GameServer.ResultCode.ALREADY_TAKEN );
+		Refused( () => AskMonsterReward( 70001, 6002 ), GameServer.ResultCode.NOT_MASTERED );
+		Assert.Equal( 10500, account.Gold );
+		Refused( () => AskMonsterReward( 70002, 6003 ), GameServer.ResultCode.ALREADY_TAKEN );
 		Assert.Equal( 0, account.GameCash );
 	}
 
@@ -259,6 +259,13 @@ public class GrowthTests
 		GameSession.Click( "SkillCardInfoUI/Button_Equip" );
 		GameSession.StepUntil( () => !GameSession.IsShown( "Deck/Slot1/Level" ) );
 		Assert.Equal( 0, deck[1] );
+
+		// A card sold brings its price.
+		GameSession.Click( "UITable/CardSlot(Clone)" );
+		GameSession.Click( "SkillCardInfoUI/Button_Sell" );
+		GameSession.StepUntil( () => Task<PlayerTask>.Instance.Inventory.Gold == 10100 );
+		Assert.DoesNotContain( account.Inventory, i => i.SerialID == whirlwind );
+		GameSession.Click( "SkillCardInfoUI/Button_Close" );
 
 		// Iron Skin needs level 10: the page refuses it.
 		GameSession.Click( "SkillCardUI/Tabs/Tab_Passive" );

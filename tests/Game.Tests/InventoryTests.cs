@@ -330,7 +330,7 @@ public class InventoryTests
 			Wear( a, SWORD );
 			a.MaxBaseInventory = 0;
 			a.MaxClearRankInventory = 4;
-			a.Avatars[40501] = 1;
+			a.Avatars[40501] = 2;
 			a.Inventory.RemoveAll( i => i.ItemID == TOKEN );
 		} );
 		long gold = account.Gold;
@@ -356,12 +356,12 @@ public class InventoryTests
 		Assert.Equal( 2, account.Inventory.Single( i => i.ItemID == CHEST ).Count );
 		GameSession.DismissBoxes();
 
-		// No tokens: the avatar stays at its level.
+		// No tokens: the avatar stays at its level 2.
 		GameSession.Click( "ChangeAvatar/Button_HeroBook" );
 		GameSession.StepUntil( () => GameSession.IsShown( "HeroBookInfoUI/Button_Upgrade" ) );
 		GameSession.Click( "HeroBookInfoUI/Button_Upgrade" );
 		GameSession.StepUntil( () => GameSession.IsShown( "MessageBoxUI/Panel" ) && GameSession.LabelText( "MessageBoxUI/Panel/Message" ) == "ErrorCode : " + GameServer.ResultCode.NOT_ENOUGH_ITEM );
-		Assert.Equal( 1, account.Avatars[40501] );
+		Assert.Equal( 2, account.Avatars[40501] );
 		CloseAll();
 	}
 }

@@ -175,6 +175,7 @@ public class JoinTests
 		// The send tab's letter has no receiver yet: nothing goes.
 		GameSession.Click( "UIGrid_Tab/PostSend/Checkbox" );
 		GameSession.Click( "FarmBaseUI/Panel_Base/Btn_AddExtension" );
+		Assert.Equal( "Choose Friend", GameSession.LabelText( "PostRewardUI/Btn_ChangeSender" ) );
 		GameSession.Type( "PostRewardUI/Input_Message", "To nobody" );
 		GameSession.Click( "PostRewardUI/Btn_Reward" );
 		GameSession.Step( 20 );

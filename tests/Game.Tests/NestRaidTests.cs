@@ -48,6 +48,7 @@ public class NestRaidTests
 		GameSession.Click( "EnterRaidSelectUI/ListPanel/Grid/Node0" );
 		GameSession.StepUntil( () => GameSession.IsShown( "EnterDungeonStageInfoUI/Btn_Next" ) );
 		GameSession.Step( 5 );
+		Assert.Equal( "Cost : 3 keys", GameSession.LabelText( "EnterDungeonStageInfoUI/DungeonDescription/4_Description" ) );
 		GameSession.Click( "EnterDungeonStageInfoUI/Btn_Next" );
 		GameSession.StepUntil( () => GameSession.IsShown( "EnterDungeonPartyUI/Button_Enter" ) );
 		GameSession.Step( 10 );

@@ -224,6 +224,7 @@ public class NoticeTests
 		Assert.Equal( steps.Length, titles.Length );
 		Assert.DoesNotContain( titles, l => l.Contains( "20201" ) );
 		Assert.Contains( titles, l => l.EndsWith( "More keys 2" ) );
+		Assert.Contains( titles, l => l.EndsWith( "Party places 2" ) );
 
 		// The keys' step has no button; the rune slot's (the last, of 9 stars) is not reached and takes no press.
 		Assert.False( GameSession.IsShown( "Btn_ShortCut_2" ) );
