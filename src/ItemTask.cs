@@ -300,8 +300,16 @@ public class ItemTask : Task<ItemTask>, IDnNetMsg, IDnNetMsgWorker
 
 		DnInventory kInventory = Task<PlayerTask>.Instance.Inventory;
 		kInventory.SetGold( kResponse.m_nResultGold );
+		DnCard kCard = kInventory.GetSkillCardList().Find( c => c.uniqueID == kResponse.m_nSerialID );
 		kInventory.RemoveItem( kResponse.m_nSerialID );
 		BroadcastRefresh( null );
+		// A sold card leaves the card screen: its list is built again and its card's panel closes.
+		if( kCard != null && SkillCardUI.Instance != null )
+		{
+			SkillCardUI.Instance.RefreshList( kCard );
+			if( SkillCardInfoUI.Instance != null )
+				SkillCardInfoUI.Instance.Close();
+		}
 	}
 
 	[DnRPC_Item(DnProtocol.eSubCommand_Item.ENCHANT_ITEM_2)]

@@ -278,7 +278,7 @@ public class GrowthTests
 		GameSession.Click( "SkillCardInfoUI/Button_Sell" );
 		GameSession.StepUntil( () => Task<PlayerTask>.Instance.Inventory.Gold == 10100 );
 		Assert.DoesNotContain( account.Inventory, i => i.SerialID == whirlwind );
-		GameSession.Click( "SkillCardInfoUI/Button_Close" );
+		GameSession.StepUntil( () => !GameSession.IsShown( "UITable/CardSlot(Clone)" ) && !GameSession.IsShown( "SkillCardInfoUI/Button_Close" ) );
 
 		// Iron Skin needs level 10: the page refuses it.
 		GameSession.Click( "SkillCardUI/Tabs/Tab_Passive" );
