@@ -400,11 +400,8 @@ public class CharInfoUI : LobbyMenuUI {
 		// The checkbox name index is one-based: CATEGORY_TYPE_All (0) maps to "Checkbox_1" and
 		// CATEGORY_TYPE_ETC (5) to "Checkbox_6", matching OnCheckBox_1 to OnCheckBox_6.
 		UICheckbox cb = SundriesFunc.GetComponentInChildren<UICheckbox>(gameObject, string.Format( "Checkbox_{0}", ( (int)mCategoryType + 1 ) ), false );
-		if ( cb && bItemsRefresh ) {
+		if ( cb ) {
 			cb.StartCheck( true );
-		}
-		else if ( cb ) {
-			cb.InitCheck( true );
 		}
 	}
 

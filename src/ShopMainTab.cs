@@ -77,10 +77,11 @@ public class ShopMainTab : MonoBehaviour
         {
             component2.radioButtonRoot = base.transform;
             // Only the tab whose position matches the shop's current main category starts checked
-            // and active: the checkbox announces it to OnActivateTab as it starts.
+            // and active.
             if (ShopMainTab.m_nTabCount == (int)ShopUI.Instance.m_eMainCategoryType)
             {
                 component2.StartCheck(true);
+                component.OnActivateTab(true);
             }
         }
         ShopMainTab.m_nTabCount++;

@@ -19,7 +19,6 @@ public class ShopUI : MonoBehaviour
 
     ShopMainTab mShopMainTab;
     ShopSubTab mShopSubTab;
-    ShopGacha mShopGacha;
 
     bool mInitShopUI;
     bool mInitGachaUI;
@@ -76,7 +75,6 @@ public class ShopUI : MonoBehaviour
         mShopMainTab = SundriesFunc.GetComponentInChildren<ShopMainTab>(gameObject, "ShopMainTab", false);
         mShopSubTab = SundriesFunc.GetComponentInChildren<ShopSubTab>(gameObject, "ShopSubTab", false);
         mSubTabLabel = SundriesFunc.GetComponentInChildren<UILabel>(gameObject, "ShopSubTabLabel", false);
-        mShopGacha = SundriesFunc.GetComponentInChildren<ShopGacha>(gameObject, "ShopGacha", true);
     }
 
     // 용혈석 탭 활성화/비활성화.
@@ -127,9 +125,6 @@ public class ShopUI : MonoBehaviour
         mShopSubTab.Close();
         mShopMainTab.Close();
         CashStoreUI.Instance.Term();
-        // The gacha shows only while asked for (TurnOnInitGachaUI), so the shop reopens on its tabs.
-        if (mShopGacha != null)
-            DnGUITools.SetActive(mShopGacha.gameObject, false);
         DnGUITools.SetActive(gameObject, false);
         mIsOpen = false;
     }
@@ -150,12 +145,6 @@ public class ShopUI : MonoBehaviour
             InitShopUI();
             mInitShopUI = false;
             return;
-        }
-
-        if (mInitGachaUI == true)
-        {
-            InitGachaUI();
-            mInitGachaUI = false;
         }
     }
     public void TurnOnInitShopUI()
@@ -184,16 +173,6 @@ public class ShopUI : MonoBehaviour
             Singleton<EtResMng>.Instance.Load<GameObject>("UI/ShopTabItem"));
     }
 
-    // The shop's gacha: shown over the tabs, its board and prices set up.
-    void InitGachaUI()
-    {
-        if (mShopGacha == null)
-            return;
-
-        DnGUITools.SetActive(mShopGacha.gameObject, true);
-        mShopGacha.Init();
-    }
-
     void OpenInventory()
     {
         Debug.Log("OpenInventory");
@@ -201,7 +180,7 @@ public class ShopUI : MonoBehaviour
     
     public ShopGacha GetShopGacha()
     {
-        return mShopGacha;
+        return null;
     }
 
     public bool IsShopGachaVisible()

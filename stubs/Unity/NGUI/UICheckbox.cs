@@ -28,7 +28,6 @@ public class UICheckbox : MonoBehaviour
 	bool mChecked = true;
 	bool mAwake = false;
 	bool mStarted = false;
-	bool mAnnounceAtStart = false;
 
 	bool InGroup
 	{
@@ -53,16 +52,10 @@ public class UICheckbox : MonoBehaviour
 		ShowState();
 	}
 
-	// A box starts in the state it was given quietly; only a StartCheck made before Start is
-	// announced here.
+	// A box starts in the state it was given quietly.
 	void Start()
 	{
 		mStarted = true;
-		if (mAnnounceAtStart)
-		{
-			mAnnounceAtStart = false;
-			Set(startsChecked, true);
-		}
 	}
 
 	void OnClick()
@@ -72,21 +65,26 @@ public class UICheckbox : MonoBehaviour
 	}
 
 	/// <summary>
-	/// This game's call: puts the box in that state and announces it even if it already had it
-	/// (a checked box also unchecks the rest of its group). Before Start the state is taken at once
-	/// and announced when the box starts.
+	/// This game's call: puts the box in that state (a checked box also unchecks the rest of its
+	/// group). A started box announces it even if it already had it; before Start the box takes it
+	/// quietly as its starting state, as the screens that make a tab and show it themselves expect.
 	/// </summary>
 	public void StartCheck(bool state = true)
 	{
-		startsChecked = state;
 		if (mStarted)
-			Set(state, true);
-		else
 		{
-			mChecked = state;
-			ShowState();
-			mAnnounceAtStart = true;
+			Set(state, true);
+			return;
 		}
+		if (state && InGroup)
+		{
+			foreach (UICheckbox cb in radioButtonRoot.GetComponentsInChildren<UICheckbox>(true))
+			{
+				if (cb != this)
+					cb.InitCheck(false);
+			}
+		}
+		InitCheck(state);
 	}
 
 	/// <summary>This game's call: sets the state quietly, without announcing it or touching the group.</summary>
@@ -94,7 +92,6 @@ public class UICheckbox : MonoBehaviour
 	{
 		startsChecked = state;
 		mChecked = state;
-		mAnnounceAtStart = false;
 		ShowState();
 	}
 
