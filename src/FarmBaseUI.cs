@@ -170,9 +170,7 @@ public class FarmBaseUI : MonoBehaviour
 		}
 		
         // When no tab list was read (a missing Nourish row or an unhandled group type), the old
-        // tab buttons stay in place. The panel is shown first: the tabs look up their parts
-        // among active objects only.
-        NGUITools.SetActive(gameObject, true);
+        // tab buttons stay in place.
         if (szFarmTabIndexs != null)
         {
             CreateTapBtnData(szFarmTabIndexs);
@@ -240,7 +238,6 @@ public class FarmBaseUI : MonoBehaviour
 			case DnStructureBase.TabGroupType.Function: 	{ szFarmTabIndexs = thHouse._FarmFunctionTabType.Split(';'); } break;
 		}
 		
-        NGUITools.SetActive(gameObject, true);
         if (szFarmTabIndexs != null)
         {
             CreateTapBtnData(szFarmTabIndexs);

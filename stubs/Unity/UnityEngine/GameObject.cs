@@ -205,17 +205,20 @@ namespace UnityEngine
 			return Array.ConvertAll(GetComponentsInChildren(typeof(T), includeInactive), c => (T)c);
 		}
 
+		// The object searched is always taken; below it, an inactive child and what it holds only
+		// with includeInactive. So a panel not yet shown finds the parts of what was just added to it.
 		void CollectInChildren(Type type, bool includeInactive, List<Component> found)
 		{
-			if (!includeInactive && !activeInHierarchy)
-				return;
 			foreach (Component c in m_Components)
 			{
 				if (type.IsInstanceOfType(c) && !c.m_Destroyed)
 					found.Add(c);
 			}
 			foreach (Transform child in m_Transform.m_Children)
-				child.gameObject.CollectInChildren(type, includeInactive, found);
+			{
+				if (includeInactive || child.gameObject.m_ActiveSelf)
+					child.gameObject.CollectInChildren(type, includeInactive, found);
+			}
 		}
 
 		public Component GetComponentInParent(Type type)
