@@ -291,7 +291,7 @@ public class WebPacketManager
 		if( null == m_kWWW )
 			m_kWWW = new WWW( ms_strRequestPage, kForm );
 		else
-			m_kWWW = new WWW( ms_strRequestPage, kForm );
+			m_kWWW.InitWWW( ms_strRequestPage, kForm.data, new string[]{ kForm.headers.ToString() } );
 
 		DnLoadingFrame.PacketSend();
 		
