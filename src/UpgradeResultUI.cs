@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 
+using Debug = Debug_<UpgradeResultUI>;
 
 public class UpgradeResultUI : MonoBehaviour 
 {
