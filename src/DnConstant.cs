@@ -68,8 +68,8 @@ public class DnReqItemGacha
 }
 
 /// <summary>
-/// The response echoes m_bUseCash, and m_nCount is the draw's number in a row of draws (the
-/// request's count plus one), which the shop's retry sends back for its discount.
+/// The response echoes m_bUseCash and m_nCount, so the client can match the reply to its request
+/// without keeping the request.
 /// </summary>
 public class DnResItemGacha
 {

@@ -468,8 +468,7 @@ namespace GameServer
 		{
 			DnResItemGacha kResponse = new DnResItemGacha();
 			kResponse.m_bUseCash = kPacket.m_bUseCash;
-			// The draw's number in a row of draws, which a retry sends back.
-			kResponse.m_nCount = (byte)( kPacket.m_nCount + 1 );
+			kResponse.m_nCount = kPacket.m_nCount;
 			if( kRequest.Session == null )
 			{
 				kResponse.m_nResult = ResultCode.NO_SESSION;

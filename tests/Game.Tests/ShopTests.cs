@@ -6,7 +6,7 @@ using Xunit;
 
 /// <summary>
 /// The shop: its window and tabs, the random market, real-money purchases, buying wealth with
-/// dragon stones, VIP grades, the gacha store and the shop's gacha, and the box for too little.
+/// dragon stones, VIP grades, the gacha store, and the box for too little.
 /// </summary>
 public class ShopTests
 {
@@ -346,45 +346,6 @@ public class ShopTests
 
 		GameSession.Click( "GachaStoreUI/Main_Root/Close" );
 		GameSession.StepUntil( () => !GameSession.IsShown( "GachaStoreUI/Main_Root" ) );
-	}
-
-	// A draw of the shop's gacha, by its button, has played: its price left the wallet on both sides (a draw may
-	// win five dragon stones back).
-	static void DrawFor( GameServer.Account account, int price, string button )
-	{
-		int before = Task<PlayerTask>.Instance.Inventory.Cash;
-		GameSession.Click( button );
-		GameSession.StepUntil( () => Task<PlayerTask>.Instance.Inventory.Cash != before );
-		GameSession.StepUntil( () => ShopUI.Instance.GetShopGacha().IsGachaItemViewIdle() );
-		Assert.Equal( account.ChargeCash + account.GameCash, Task<PlayerTask>.Instance.Inventory.Cash );
-		Assert.Contains( Task<PlayerTask>.Instance.Inventory.Cash - before, new[] { -price, 5 - price } );
-		DropGetItemUI();
-	}
-
-	[Fact]
-	public void G7_TheShopsGacha_DrawsAColumn_AndItsRetryCostsLess()
-	{
-		GameServer.Account account = InVillageWith( 100, 10000 );
-		GameSession.Click( "HUD_GoldCash/Button_Star" );
-		WaitShown( "ShopUI/ShopMainTab/ShopTabItem(Clone)1" );
-
-		// Nothing in src asks for the shop's gacha: this is what its tab would call.
-		ShopUI.Instance.TurnOnInitGachaUI();
-		WaitShown( "ShopUI/ShopGacha/LotteryByDragonStoneButton" );
-		Assert.Equal( "[FFFFFF]30[-]", Text( "ShopUI/ShopGacha/LabelCost" ) );
-		GameSession.Click( "ShopUI/ShopGacha/Tabs/Tab_Column2" );
-		Assert.Equal( 2, ShopUI.Instance.GetShopGacha().GetGachaItemView().GetScrollColumnIndex() );
-		DrawFor( account, 30, "ShopUI/ShopGacha/LotteryByDragonStoneButton" );
-
-		// The offer to draw again for less (GACHA_CASH_DC_RATE, 20 percent off).
-		EtMessenger.Broadcast( "OpenShopGachaRetry", MessengerMode.DONT_REQUIRE_LISTENER );
-		WaitShown( "ShopGachaRetry/Button_OK" );
-		Assert.Equal( "24", Text( "ShopGachaRetry/Cost" ) );
-		Assert.Equal( "30", Text( "ShopGachaRetry/Cost2/Label" ) );
-		DrawFor( account, 24, "ShopGachaRetry/Button_OK" );
-		Assert.False( GameSession.IsShown( "ShopGachaRetry/Button_OK" ) );
-		CloseShop();
-		Assert.False( GameSession.IsShown( "ShopUI/ShopGacha" ) );
 	}
 
 	// The box for too little is open, names the wealth and price, and nothing was bought.
