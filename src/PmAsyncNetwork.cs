@@ -4,7 +4,7 @@ using System.Threading;
 
 /// <summary>
 /// A TCP connection to the game server. ConnectToServer connects and waits for the outcome; then
-/// a receive runs in the background, one at a time, each into the free part of the connection's
+/// a thread of its own receives, one receive at a time, each into the free part of the connection's
 /// RecvBuffer that ReadReserve names (IRecvBufferGetter), and ReadCompleted cuts what came into
 /// packets. Update hands them out on the game's thread. Sends go out at once from the caller's
 /// thread. A connection that the server closes, or that fails, goes to DISCONNECTED; Shutdown
@@ -32,15 +32,15 @@ public class PmAsyncNetwork : PmNetwork, IRecvBufferGetter
 		Socket kSocket = new Socket( SocketType.Stream, ProtocolType.Tcp );
 		try
 		{
-			System.Threading.Tasks.Task kConnect = kSocket.ConnectAsync( strIP, nPort );
-			if( false == kConnect.Wait( CONNECT_TIMEOUT_MS ) )
+			IAsyncResult kConnect = kSocket.BeginConnect( strIP, nPort, null, null );
+			if( false == kConnect.AsyncWaitHandle.WaitOne( CONNECT_TIMEOUT_MS ) )
 				throw new TimeoutException( string.Format( "no answer in {0} ms", CONNECT_TIMEOUT_MS ) );
+			kSocket.EndConnect( kConnect );
 			kSocket.NoDelay = true;
 		}
 		catch( Exception e )
 		{
-			Exception kCause = ( e is AggregateException && e.InnerException != null ) ? e.InnerException : e;
-			Debug.LogWarning( string.Format( "PmAsyncNetwork : connect to {0}:{1} failed : {2}", strIP, nPort, kCause.Message ) );
+			Debug.LogWarning( string.Format( "PmAsyncNetwork : connect to {0}:{1} failed : {2}", strIP, nPort, e.Message ) );
 			kSocket.Close();
 			CurrentSessionState = NetworkDefine.eSessionState.CONNECT_FAILED;
 			return false;
@@ -51,7 +51,9 @@ public class PmAsyncNetwork : PmNetwork, IRecvBufferGetter
 		StillAliveTimestamp();
 		CurrentSessionState = NetworkDefine.eSessionState.CONNECTED;
 
-		System.Threading.Tasks.Task.Run( () => _ReceiveLoop( kSocket, kRecvBuffer ) );
+		Thread kThread = new Thread( () => _ReceiveLoop( kSocket, kRecvBuffer ) );
+		kThread.IsBackground = true;
+		kThread.Start();
 		return true;
 	}
 
@@ -104,7 +106,7 @@ public class PmAsyncNetwork : PmNetwork, IRecvBufferGetter
 		m_nReserveSize = nSize;
 	}
 
-	private async System.Threading.Tasks.Task _ReceiveLoop( Socket kSocket, RecvBuffer kRecvBuffer )
+	private void _ReceiveLoop( Socket kSocket, RecvBuffer kRecvBuffer )
 	{
 		try
 		{
@@ -132,11 +134,11 @@ public class PmAsyncNetwork : PmNetwork, IRecvBufferGetter
 					// The buffer is full of packets that Update has not handed out yet: let the
 					// reservation go and try again once there is room.
 					kRecvBuffer.ReadCompleted( 0 );
-					await System.Threading.Tasks.Task.Delay( FULL_BUFFER_WAIT_MS );
+					Thread.Sleep( FULL_BUFFER_WAIT_MS );
 					continue;
 				}
 
-				int nReceived = await kSocket.ReceiveAsync( new ArraySegment<byte>( bytBuffer, nOffset, nSize ), SocketFlags.None );
+				int nReceived = kSocket.Receive( bytBuffer, nOffset, nSize, SocketFlags.None );
 				if( nReceived <= 0 )
 					break;
 
