@@ -95,7 +95,7 @@ namespace GameServer
 
 		/// <summary>
 		/// The defaults, then the environment (GAME_SERVER_PORT, GAME_TCP_PORT, GAME_CLIENT_VERSION,
-		/// GAME_GM_IDS, GAME_START_CASH), then the arguments: --http-port N, --tcp-port N,
+		/// GAME_GM_IDS, GAME_START_CASH, GAME_UPGRADE_SEED), then the arguments: --http-port N, --tcp-port N,
 		/// --client-version N, --gm ID (also as --name=N).
 		/// </summary>
 		public static ServerSettings FromEnvironment( string[] args )
