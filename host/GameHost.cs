@@ -6,7 +6,7 @@ using UnityEngine;
 /// <summary>
 /// Does the engine's part for the game: creates the first scene's frame object, runs the player
 /// loop, creates each scene's frame object when the game loads a scene, and delivers the player's
-/// input (clicks, typing, keys) the way the engine and NGUI would.
+/// input (clicks, drags, typing, keys) the way the engine and NGUI would.
 /// </summary>
 public class GameHost
 {
@@ -121,6 +121,21 @@ public class GameHost
 	{
 		GameObject go = Find( path );
 		return go != null && UICamera.Click( go );
+	}
+
+	// A drag from the object at one path to the object at another, given as "FROM TO": since a
+	// path may hold spaces, the first split at which both paths name an object is taken.
+	public bool Drag( string paths )
+	{
+		string[] words = paths.Trim().Split( ' ' );
+		for( int i = 1; i < words.Length; ++i )
+		{
+			GameObject from = Find( string.Join( " ", words, 0, i ) );
+			GameObject to = Find( string.Join( " ", words, i, words.Length - i ) );
+			if( from != null && to != null )
+				return UICamera.Drag( from, to );
+		}
+		return false;
 	}
 
 	public bool Type( string path, string text )

@@ -7,6 +7,8 @@ using System.Threading;
 /// quits, reading commands from standard input:
 ///   click PATH       click the object at PATH as a touch would (NGUI's OnPress and OnClick);
 ///                    where siblings share a name, PATH names the Nth of them as Name#N
+///   drag FROM TO     drag the object at FROM onto the object at TO as a touch would (press on
+///                    FROM, the pointer moved over frames to TO, release there)
 ///   type PATH TEXT   type TEXT into the input field at PATH and submit it
 ///   key NAME         press a key (e.g. Escape) in the next frame
 ///   wait N           let N frames run before the next command
@@ -66,6 +68,13 @@ public static class Program
 				if( parts.Length < 2 || !host.Click( command.Substring( 6 ) ) )
 					Console.WriteLine( "host: nothing to click at " + ( parts.Length < 2 ? "" : command.Substring( 6 ) ) );
 				return 1;
+			case "drag":
+				if( parts.Length < 3 || !host.Drag( command.Substring( 5 ) ) )
+				{
+					Console.WriteLine( "host: nothing to drag at " + ( parts.Length < 2 ? "" : command.Substring( 5 ) ) );
+					return 1;
+				}
+				return UICamera.dragFrames + 1;
 			case "type":
 				if( parts.Length < 3 || !host.Type( parts[1], parts[2] ) )
 					Console.WriteLine( "host: no input field at " + ( parts.Length < 2 ? "" : parts[1] ) );
