@@ -163,9 +163,10 @@ public class EnchantCraftTests
 			Server.Settings.UpgradeRollSeed = success ? Seed( 0, 2000 ) : Seed( 2000, 10000 );
 			GameSession.Click( "HUD_VillageMenuUI/root/Table/Cast" );
 			GameSession.StepUntil( () => GameSession.IsShown( "CastUI/Panel" ) );
-			// The host cannot drag: the drop of the sword on the table is its own call.
-			Vector3 pos;
-			Assert.True( CastUI.Instance.SetInvenItem( sword, out pos ) );
+			// The sword's slot of the bag is dragged onto the table.
+			InvenItem slot = InventoryUI.Instance.GetComponentsInChildren<InvenItem>().First( s => s.GetItem() != null && s.GetItem().UniqueID == sword.UniqueID );
+			Assert.True( UICamera.Drag( slot.gameObject, GameHost.Find( "CastUI/Panel" ) ) );
+			GameSession.Step( UICamera.dragFrames + 1 );
 			Assert.Equal( "Knight Sword", GameSession.LabelText( "CastUI/EnchantUI/Item_Name_Orig" ) );
 			GameSession.Click( "CastUI/EnchantUI/btn_action" );
 			GameSession.StepUntil( () => GameSession.IsShown( success ? "EnchantResultUI/Success" : "EnchantResultUI/Fail/NextEnchantPoint" ), 600 );

@@ -387,8 +387,10 @@ public class FarmTests
 		GameSession.Click( "HUD_VillageMenuUI/root/Table/Exchange" );
 		GameSession.Click( "ExchangeUI/Tab_Sell" );
 		GameSession.StepUntil( () => GameSession.IsShown( "ExchangeSellUI/SellCount" ) );
-		// The drop of an inventory slot on the panel (InvenDragDrop.Drop) sends the item so.
-		ExchangeSellUI.Instance.SendMessage( "OnRegisterItem", Task<PlayerTask>.Instance.Inventory.GetFindItemItemID( itemID )[0] );
+		// A slot of the item in the bag is dragged onto the panel.
+		InvenItem slot = InventoryUI.Instance.GetComponentsInChildren<InvenItem>().First( s => s.GetItem() != null && s.GetItem().m_nClassID == itemID );
+		Assert.True( UICamera.Drag( slot.gameObject, GameHost.Find( "ExchangeSellUI/Panel" ) ) );
+		GameSession.Step( UICamera.dragFrames + 1 );
 		GameSession.Type( "SellInfo_Price/ItemAmount", count.ToString() );
 		GameSession.Type( "SellInfo_Price/PriceInput", unitPrice.ToString() );
 		Assert.Equal( string.Format( "{0:#,0}", count * unitPrice ), GameSession.LabelText( "SellInfo_Price/Label_Gold" ) );
