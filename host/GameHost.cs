@@ -59,13 +59,16 @@ public class GameHost
 
 	// An active object by its path of names from a root ("A/B/C"), or by the end of its path
 	// ("B/C") when only one object's path ends so. Where siblings share a name, each is named
-	// "Name#N" (the Nth of them, from 1), as Show prints it.
+	// "Name#N" (the Nth of them, from 1), as Show prints it; a path without the "#N" still names
+	// the first object whose path it is, or the only active one whose path ends so.
 	public static GameObject Find( string path )
 	{
 		path = path.Trim().Trim( '/' );
 		GameObject found = null;
 		GameObject plain = null;
+		GameObject plainEnd = null;
 		int count = 0;
+		int plainCount = 0;
 		foreach( Transform t in UnityEngine.Object.FindObjectsOfType<Transform>() )
 		{
 			GameObject go = t.gameObject;
@@ -77,10 +80,20 @@ public class GameHost
 				found = go;
 				++count;
 			}
-			if( plain == null && PlainPathOf( go ) == path )
+			string plainFull = PlainPathOf( go );
+			if( plain == null && plainFull == path )
 				plain = go;
+			if( plainFull.EndsWith( "/" + path ) )
+			{
+				plainEnd = go;
+				++plainCount;
+			}
 		}
-		return count == 1 ? found : plain;
+		if( count == 1 )
+			return found;
+		if( plain != null )
+			return plain;
+		return plainCount == 1 ? plainEnd : null;
 	}
 
 	// The path of names from the root, with "#N" after a name that siblings share.
