@@ -172,6 +172,8 @@ public class DnActor : MonoBehaviour, IDnNetMsg
 		go.AddComponent<MAMovement>();
 		go.AddComponent<MASkillUser>();
 		go.AddComponent<MAPartsBody>();
+		// The body that a pointer ray finds (InvenDragDrop equips an item dropped on the player).
+		go.AddComponent<CharacterController>();
 		T actor = go.AddComponent<T>();
 		actor.Setup( kTable, eUseElement );
 		return actor;
