@@ -58,11 +58,22 @@ public class InventoryUI : MonoBehaviour
 	void OnEnable()
 	{
 		EtMessenger.AddListener( "HideItemDetailInfo", OnHideItemDetailInfo );
+		EtMessenger<DnItem>.AddListener( "EquipDragItem", OnEquipDragItem );
+		EtMessenger.AddListener( "RefreshInvenCount", Refresh );
 	}
 
 	void OnDisable()
 	{
 		EtMessenger.RemoveListener( "HideItemDetailInfo", OnHideItemDetailInfo );
+		EtMessenger<DnItem>.RemoveListener( "EquipDragItem", OnEquipDragItem );
+		EtMessenger.RemoveListener( "RefreshInvenCount", Refresh );
+	}
+
+	// An item dropped on the player, or the detail panel's equip button: the player puts it on.
+	private void OnEquipDragItem( DnItem kItem )
+	{
+		if( kItem != null && DnActor.s_LocalActor != null )
+			DnActor.s_LocalActor.CmdChangeItem( kItem, null );
 	}
 
 	public void Open( bool bEnableTitle = true )
@@ -82,7 +93,8 @@ public class InventoryUI : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Lays out a slot for every item of the bag and the empty places up to its size.
+	/// Lays out a slot for every item of the bag and the empty places up to its size, again when
+	/// the bag changes.
 	/// </summary>
 	private void Refresh()
 	{
