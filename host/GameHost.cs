@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
+using System.Text.RegularExpressions;
 using UnityEngine;
 
 /// <summary>
@@ -64,6 +65,9 @@ public class GameHost
 	public static GameObject Find( string path )
 	{
 		path = path.Trim().Trim( '/' );
+		// Only an object whose path without the marks matches the path without its marks can be
+		// meant; the marks are worked out for those alone.
+		string unmarked = Regex.Replace( path, @"#\d+(?=/|$)", "" );
 		GameObject found = null;
 		GameObject plain = null;
 		GameObject plainEnd = null;
@@ -72,6 +76,9 @@ public class GameHost
 		foreach( Transform t in UnityEngine.Object.FindObjectsOfType<Transform>() )
 		{
 			GameObject go = t.gameObject;
+			string plainFull = PlainPathOf( go );
+			if( plainFull != unmarked && !plainFull.EndsWith( "/" + unmarked ) )
+				continue;
 			string full = PathOf( go );
 			if( full == path )
 				return go;
@@ -81,7 +88,6 @@ public class GameHost
 				++count;
 			}
 			// The path without the "#N" marks, as before they were given.
-			string plainFull = PlainPathOf( go );
 			if( plain == null && plainFull == path )
 				plain = go;
 			if( plainFull.EndsWith( "/" + path ) )
