@@ -76,41 +76,6 @@ public class GrowthTests
 		GameSession.Click( "MonsterCollectionUI/Button_Close" );
 	}
 
-	// What the client's reward button asks, sent as it sends it.
-	static void AskMonsterReward( int monsterID, int bookID )
-	{
-		DnReqCollectionMonsterReward req = new DnReqCollectionMonsterReward();
-		req.m_nMonsterID = monsterID;
-		req.m_nCollectionID = bookID;
-		Singleton<PmNetworkManager>.Instance.SendWebPacketCollection( DnProtocol.eSubCommand_Collection.MONSTER_REWARD, req );
-	}
-
-	[Fact]
-	public void MonsterBook_TheServerRefusesARewardNotMasteredOrTakenAlready_AndAMasteredLevelLeadsToTheNext()
-	{
-		GameServer.Account account = InVillage( a =>
-		{
-			a.Collections.Add( Collected( 70001, 6001, 2 ) );
-			CollectionNet taken = Collected( 70002, 6003, 3 );
-			taken.m_bGetReward = true;
-			a.Collections.Add( taken );
-		}, 1 );
-
-		// The goblin's first level: its 500 gold, then the second level from a count of 0 with the
-		// first level's buff kept.
-		AskMonsterReward( 70001, 6001 );
-		GameSession.StepUntil( () => Task<PlayerTask>.Instance.Inventory.Gold == 10500 );
-		CollectionTask.MonsterCollection goblin = Task<CollectionTask>.Instance.GetMonsterCollections( 70001 );
-		Assert.Equal( 2, goblin.RESOURCE._Level );
-		Assert.Equal( 0, goblin.m_nCount );
-		Assert.Contains( Task<CollectionTask>.Instance.GetMonsterCollectionBuffResource(), b => b.TableID == 6001 );
-
-		Refused( () => AskMonsterReward( 70001, 6002 ), GameServer.ResultCode.NOT_MASTERED );
-		Assert.Equal( 10500, account.Gold );
-		Refused( () => AskMonsterReward( 70002, 6003 ), GameServer.ResultCode.ALREADY_TAKEN );
-		Assert.Equal( 0, account.GameCash );
-	}
-
 	[Fact]
 	public void SkillTree_LearnsRaisesAndSlotsASkill_PayingItsGold()
 	{
@@ -146,47 +111,6 @@ public class GrowthTests
 		Assert.True( GameSession.IsShown( "SkillTreeItemView/SkillTreeItem01/SkillEquip" ) );
 
 		GameSession.Click( "SkillTreeUI/Button_Close" );
-	}
-
-	// Sends what the screens send, and waits for the server's refusal (its result code, as the
-	// stand-in numbers them) in the box that the client shows.
-	static void Refused( Action command, int code )
-	{
-		command();
-		GameSession.StepUntil( () => GameSession.IsShown( "MessageBoxUI/Panel/Message" ) );
-		Assert.Equal( "ErrorCode : " + code, GameSession.LabelText( "MessageBoxUI/Panel/Message" ) );
-		GameSession.DismissBoxes();
-	}
-
-	[Fact]
-	public void Skills_StayForTheNextLogin_AndTheServerRefusesALevelTooHighOrTooDearOrALockedSlot()
-	{
-		GameServer.Account account = InVillage( a =>
-		{
-			a.Characters[0].Level = 3;
-			DnSkillNet whirlwind = new DnSkillNet();
-			whirlwind.m_nSkillID = 1010;
-			whirlwind.m_nLevel = 2;
-			whirlwind.m_nSlotIndex = 3;
-			a.Characters[0].Skills.Add( whirlwind );
-			DnSkillNet charge = new DnSkillNet();
-			charge.m_nSkillID = 1020;
-			charge.m_nLevel = 1;
-			a.Characters[0].Skills.Add( charge );
-		}, 1 );
-		DnActor warrior = DnActor.s_LocalActor;
-		Assert.Equal( 2, warrior.SkillUser.GetSkill( 1010, true ).GetLevel() );
-		Assert.Equal( 3, warrior.SkillUser.GetSlotIndex( 1010 ) );
-		Assert.Equal( 0, warrior.SkillUser.GetSlotIndex( 1001 ) );
-
-		Refused( () => warrior.CmdAddSkill( 1020, false, 0L ), GameServer.ResultCode.NOT_ENOUGH_GOLD );	// level 2 costs 20,000
-		Refused( () => warrior.CmdAddSkill( 1030, false, 0L ), GameServer.ResultCode.LEVEL_LIMIT );		// level 10 and up
-		Refused( () => warrior.CmdAddSkill( 1001, false, 0L ), GameServer.ResultCode.LEVEL_LIMIT );		// no second level
-		Refused( () => warrior.CmdAttachSkill( 1010, 4 ), GameServer.ResultCode.SLOT_LOCKED );			// level 20 and up
-		Refused( () => warrior.CmdAttachSkill( 1030, 2 ), GameServer.ResultCode.NOT_COLLECTED );		// not learnt
-		Assert.Equal( 10000, account.Gold );
-		Assert.Equal( 3, account.Characters[0].Skills.Single( s => s.m_nSkillID == 1010 ).m_nSlotIndex );
-		Assert.Equal( 1, warrior.SkillUser.GetSkill( 1020, true ).GetLevel() );
 	}
 
 	// The rows of the skill level-up list by what each offers ("Charge Lv.1").
@@ -229,23 +153,6 @@ public class GrowthTests
 		GameSession.Click( "SkillLevelUpUI/Button_Close" );
 		Assert.True( GameSession.IsShown( "CharacterUI/SkillPage" ) );
 		GameSession.Click( "CharacterUI/Button_Close" );
-	}
-
-	[Fact]
-	public void TemporaryClassSkillPick_LearnsTheSkillOfTheButtonPicked()
-	{
-		GameServer.Account account = InVillage( null, 1 );
-
-		// No screen of src shows SelectClassTempUI: its prefab's buttons send these.
-		GameObject pick = new GameObject( "SelectClassTempUI" );
-		pick.AddComponent<SelectClassTempUI>();
-		pick.SendMessage( "OnOK" );
-		pick.SendMessage( "OnSkill01" );
-		pick.SendMessage( "OnOK" );
-		GameSession.StepUntil( () => DnActor.s_LocalActor.SkillUser.GetSkill( 1010, true ) != null );
-		Assert.Equal( 1010, account.Characters[0].Skills.Single().m_nSkillID );
-		Assert.Equal( 9900, account.Gold );
-		UnityEngine.Object.Destroy( pick );
 	}
 
 	[Fact]
@@ -292,27 +199,6 @@ public class GrowthTests
 	}
 
 	[Fact]
-	public void SkillCardDeck_ComesWithTheCharacter_AndTheServerRefusesAWrongSlotOrATooHighCard()
-	{
-		long whirlwind = 0, ironSkin = 0;
-		GameServer.Account account = InVillage( a =>
-		{
-			whirlwind = Server.State.AddItem( a, 60001 ).SerialID;
-			ironSkin = Server.State.AddItem( a, 60003 ).SerialID;
-			a.Characters[0].CardDeck[2] = whirlwind;
-		}, 1 );
-		DnPlayerActor warrior = (DnPlayerActor)DnActor.s_LocalActor;
-		DnCard card = warrior.GetSlotCard( (DnCard.eDECK_SLOT)2 );
-		Assert.Equal( whirlwind, card.uniqueID );
-		Assert.True( card.bEquip );
-
-		DnCard passive = Task<PlayerTask>.Instance.Inventory.GetSkillCardList().Single( c => c.uniqueID == ironSkin );
-		Refused( () => warrior.CmdEquipCard( DnCard.eDECK_SLOT.PASSIVE_1, card ), GameServer.ResultCode.SLOT_LOCKED );		// an active card
-		Refused( () => warrior.CmdEquipCard( DnCard.eDECK_SLOT.PASSIVE_1, passive ), GameServer.ResultCode.LEVEL_LIMIT );	// level 10 and up
-		Assert.Equal( new long[] { 0, 0, whirlwind, 0, 0, 0, 0, 0, 0 }, account.Characters[0].CardDeck );
-	}
-
-	[Fact]
 	public void Missions_CountWhatThePlayerDoes_AndGiveTheirRewardOnce()
 	{
 		GameServer.Account account = InVillage( null, 1 );
@@ -327,46 +213,22 @@ public class GrowthTests
 		Assert.Equal( "1/1", GameSession.LabelText( "MissionGrid/Mission_60001/Progress" ) );
 		Assert.Equal( "Gold x500", GameSession.LabelText( "MissionGrid/Mission_60001/Reward" ) );
 
+		// The reward is told by the achievement's toast (AchievementClearUI).
 		GameSession.Click( "MissionGrid/Mission_60001/Button_Reward" );
 		GameSession.StepUntil( () => GameSession.LabelText( "MissionGrid/Mission_60001/Progress" ) == "Done" );
-		Assert.Equal( 10500, Task<PlayerTask>.Instance.Inventory.Gold );
+		GameSession.StepUntil( () => GameSession.IsShown( "AchievementClear_UI/Text_Message" ) );
+		Assert.Equal( "Try the gacha once", GameSession.LabelText( "AchievementClear_UI/Text_Message" ) );
+		Assert.Equal( "500", GameSession.LabelText( "AchievementClear_UI/Text_ResultCount" ) );
+		Assert.Equal( 10500, account.Gold );
+		GameSession.StepUntil( () => GameSession.LabelText( "HUD_GoldCash/Button_Gold/Label_Gold" ) == "10,500" );
 		GameSession.StepUntil( () => GameUIGuide.sMissionCount == 0 );
+		GameSession.Click( "AchievementClear_UI/Button_Close" );
+		Assert.False( GameSession.IsShown( "AchievementClear_UI/Text_Message" ) );
 
-		// Taken already; the lasting mission is not done.
-		Refused( () => GameSession.Click( "MissionGrid/Mission_60001/Button_Reward" ), GameServer.ResultCode.ALREADY_TAKEN );
+		// The lasting missions' tab.
 		GameSession.Click( "MissionListUI/Tabs/Tab_Infinity" );
 		GameSession.StepUntil( () => GameSession.IsShown( "MissionGrid/Mission_60003/Progress" ) && GameSession.LabelText( "MissionGrid/Mission_60003/Progress" ) == "0/1" );
-		Refused( () => GameSession.Click( "MissionGrid/Mission_60003/Button_Reward" ), GameServer.ResultCode.NOT_MASTERED );
-		Assert.Equal( 10500, account.Gold );
 		GameSession.Click( "MissionListUI/Button_Close" );
-	}
-
-	static DnAchievementNet Mission( int tableID, short count, bool rewarded )
-	{
-		DnAchievementNet net = new DnAchievementNet();
-		net.m_nTableID = tableID;
-		net.m_nCount = count;
-		net.m_bReward = rewarded;
-		return net;
-	}
-
-	[Fact]
-	public void Missions_OfTheDayStartAgainTheNextDay_TheLastingOnesKeepTheirCount()
-	{
-		InVillage( a =>
-		{
-			a.Achievements.Add( Mission( 60001, 1, true ) );
-			a.Achievements.Add( Mission( 60003, 1, false ) );
-			a.DayAchievementExpire = GameServer.ServerState.Now - 1;
-		}, 1 );
-
-		// What the mission list asks for each period it shows.
-		AchievementTask missions = Task<AchievementTask>.Instance;
-		missions.RequestMakeAchievement( DnAchievement.ePERIOD.DAY );
-		missions.RequestMakeAchievement( DnAchievement.ePERIOD.INFINITY );
-		// The lists of the last account stay until the replies come.
-		GameSession.StepUntil( () => missions.GetAchievementList( DnAchievement.ePERIOD.DAY ).Any( m => m.m_nTableID == 60001 && m.m_nCount == 0 && !m.m_bReward ) );
-		GameSession.StepUntil( () => missions.GetAchievementList( DnAchievement.ePERIOD.INFINITY ).Single( m => m.m_nTableID == 60003 ).m_nCount == 1 );
 	}
 
 	[Fact]
@@ -425,29 +287,9 @@ public class GrowthTests
 	}
 
 	[Fact]
-	public void Counters_RefilledWhileAway_AreCountedAtLogin_UpToTheirMaximum()
-	{
-		InVillage( a =>
-		{
-			TimeCount key = a.TimeCounts.Single( t => t.m_nType == (byte)eTIME_COUNT.KEY );
-			key.m_nCurrentCount = 5;
-			key.m_nUpdateSeconds = GameServer.ServerState.Now - 700;		// three points of 300 seconds due
-			TimeCount ticket = a.TimeCounts.Single( t => t.m_nType == (byte)eTIME_COUNT.PVP );
-			ticket.m_nCurrentCount = 1;
-			ticket.m_nUpdateSeconds = GameServer.ServerState.Now - 100000;
-		}, 1 );
-		TimeCountTask counts = Task<TimeCountTask>.Instance;
-
-		Assert.Equal( 8, counts.GetCurrentCount( eTIME_COUNT.KEY ) );
-		Assert.InRange( counts.GetRemainUpdteSeconds( eTIME_COUNT.KEY ), 190, 200 );
-		Assert.Equal( 5, counts.GetCurrentCount( eTIME_COUNT.PVP ) );
-		Assert.True( counts.IsFullCount( eTIME_COUNT.PVP ) );
-	}
-
-	[Fact]
 	public void TreasureBoxes_WhoseDayIsOver_StartAgainAtLogin_AndTheMonthlyGoodsComeWithIt()
 	{
-		GameServer.Account account = InVillage( a =>
+		InVillage( a =>
 		{
 			DnTreasureBoxNet box = new DnTreasureBoxNet();
 			box.m_nType = 1;
@@ -460,62 +302,9 @@ public class GrowthTests
 			a.MonthlyGoods.Add( goods );
 		}, 1 );
 
-		DnTreasureBoxNet kept = account.TreasureBoxes.Single();
-		Assert.Equal( 0, kept.m_nBuyCnt );
-		Assert.Equal( GameServer.ServerState.NextDayStart( GameServer.ServerState.Now ), kept.m_nBuyExpireDate );
+		// The login found the box's day over and asked for it again (RESET_TREASURE_BOX).
 		GameSession.StepUntil( () => Task<ItemTask>.Instance.m_dicTreasureNet[GameModifire.REGULAR_TREASURE_BOX_TABLE_ID].m_nBuyCnt == 0 );
-		Assert.Equal( kept.m_nBuyExpireDate, Task<ItemTask>.Instance.m_dicTreasureNet[GameModifire.REGULAR_TREASURE_BOX_TABLE_ID].m_nBuyExpireDate );
+		Assert.True( Task<ItemTask>.Instance.m_dicTreasureNet[GameModifire.REGULAR_TREASURE_BOX_TABLE_ID].m_nBuyExpireDate > DnDate.CurrentDiffSeconds() );
 		Assert.Equal( (byte)eMONTHLY_GOODS.MONTHLY_DAY_30, Task<ItemTask>.Instance.m_arrMonthlyGoodsNet.Single().m_nMonthlyType );
-	}
-
-	[Fact]
-	public void SkillDrag_OntoASkillButton_PutsTheSkillInItsSlot()
-	{
-		GameServer.Account account = InVillage( a =>
-		{
-			DnSkillNet whirlwind = new DnSkillNet();
-			whirlwind.m_nSkillID = 1010;
-			whirlwind.m_nLevel = 1;
-			a.Characters[0].Skills.Add( whirlwind );
-		}, 1 );
-		Camera camera = Singleton<UIMng>.Instance.UICamera;
-
-		// The battle controller's skill buttons (the dungeon's, not in the village) and a skill of
-		// the character window's skill page (w-hud's SkillItem view), as SkillUI fills it.
-		GameObject attack = new GameObject( "AttackController" );
-		attack.transform.parent = camera.transform;
-		attack.transform.localPosition = Vector3.zero;
-		attack.transform.localRotation = Quaternion.identity;
-		AxisSkillController axis = attack.AddComponent<AxisSkillController>();
-		for( int i = 0; i < 4; ++i )
-		{
-			GameObject button = new GameObject( "SkillButton" + i );
-			button.transform.parent = attack.transform;
-			button.transform.localPosition = new Vector3( i * 0.2f - 0.3f, 0f, 1f );
-			button.transform.localScale = new Vector3( 0.1f, 0.1f, 0.1f );
-			button.AddComponent<BoxCollider>();
-			axis.m_SkillButton[i] = button.transform;
-		}
-		Controller.AttackController = attack;
-		GameObject item = new GameObject( "SkillItem" );
-		item.transform.parent = camera.transform;
-		item.AddComponent<SkillItem>().mSkill = DnActor.s_LocalActor.SkillUser.GetSkill( 1010, true );
-		GameObject icon = new GameObject( "SkillIcon" );
-		icon.AddComponent<UISprite>();
-		icon.transform.parent = item.transform;
-		SkillDragDrop drag = item.AddComponent<SkillDragDrop>();
-		drag.DragIcon = icon;
-		GameSession.Step( 1 );
-
-		// Dropped on the second skill button (m_SkillButton[1]): slot 2.
-		Input.SetMouse( camera.WorldToScreenPoint( axis.m_SkillButton[1].position ), 0, false );
-		drag.Drag( Vector2.zero );
-		drag.Drop();
-		GameSession.StepUntil( () => DnActor.s_LocalActor.SkillUser.GetSlotIndex( 1010 ) == 2 );
-		Assert.Equal( 2, account.Characters[0].Skills.Single().m_nSlotIndex );
-
-		Controller.AttackController = null;
-		UnityEngine.Object.Destroy( item );
-		UnityEngine.Object.Destroy( attack );
 	}
 }

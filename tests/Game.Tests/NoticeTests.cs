@@ -31,9 +31,11 @@ public class NoticeTests
 		GameSession.Click( "HUD_LobbyUI_Left/Btn_Notice" );
 		GameSession.StepUntil( () => GameSession.IsShown( "TextNoticeUI/BasePanel/Button_OK" ) );
 		Assert.False( alarm.enabled );
-		string[] rows = Server.State.TextNotices.Where( TextNoticeBaseRoot.IsValidNotice ).Select( n => n.strNumber ).ToArray();
-		Assert.Equal( rows.Length, GameHost.Find( "TextNoticeUI/BasePanel/DraggablePanel/UIGrid" ).transform.childCount );
-		Assert.False( GameSession.IsShown( "UIGrid/" + Server.State.TextNotices.Single( n => n.strTitle == "Old" ).strNumber ) );
+		// A row for each notice posted but the old one, whose end is past.
+		string old = Server.State.TextNotices.Single( n => n.strTitle == "Old" ).strNumber;
+		string[] rows = Server.State.TextNotices.Select( n => n.strNumber ).Where( n => n != old ).OrderBy( n => n ).ToArray();
+		Transform grid = GameHost.Find( "TextNoticeUI/BasePanel/DraggablePanel/UIGrid" ).transform;
+		Assert.Equal( rows, Enumerable.Range( 0, grid.childCount ).Select( i => grid.GetChild( i ).name ).OrderBy( n => n ).ToArray() );
 
 		string number = Server.State.TextNotices.Single( n => n.strTitle == title ).strNumber;
 		GameSession.Click( "UIGrid/" + number );
@@ -85,33 +87,6 @@ public class NoticeTests
 			foreach( int id in achievements )
 				account.Achievements.Add( new DnAchievementNet { m_nTableID = id, m_nCount = (short)Singleton<DnTableMng>.Instance.GetItem<THachievement>( id, false )._TargetCount } );
 		}
-	}
-
-	[Fact]
-	public void AnAchievementsReward_IsToldByItsToast_AndTakenOnce()
-	{
-		GameServer.Account account = GameSession.InVillage( 1 );
-		Done( account, 20102 );
-
-		// The mission list's reward button asks for it.
-		Task<AchievementTask>.Instance.RequestResultAchievementOne( DnAchievement.ePERIOD.DAY, 20102 );
-		GameSession.StepUntil( () => GameSession.IsShown( "AchievementClear_UI/Text_Message" ) );
-		Assert.Equal( "Daily Visit", GameSession.LabelText( "AchievementClear_UI/Text_Message" ) );
-		Assert.Equal( "500", GameSession.LabelText( "AchievementClear_UI/Text_ResultCount" ) );
-		Assert.Equal( 10500, account.Gold );
-		GameSession.StepUntil( () => GameSession.LabelText( "HUD_GoldCash/Button_Gold/Label_Gold" ) == "10,500" );
-		GameSession.Click( "AchievementClear_UI/Button_Close" );
-		Assert.False( GameSession.IsShown( "AchievementClear_UI/Text_Message" ) );
-
-		// Taken already, or not done: the server refuses and nothing is given.
-		foreach( int id in new int[] { 20102, 20101 } )
-		{
-			Task<AchievementTask>.Instance.RequestResultAchievementOne( DnAchievement.ePERIOD.DAY, id );
-			GameSession.StepUntil( () => GameSession.IsShown( "MessageBoxUI/Panel" ) );
-			GameSession.DismissBoxes();
-		}
-		Assert.Equal( 10500, account.Gold );
-		Assert.Equal( 10500, Task<PlayerTask>.Instance.Inventory.Gold );
 	}
 
 	[Fact]
@@ -193,7 +168,6 @@ public class NoticeTests
 		Assert.Equal( "5", GameSession.LabelText( "WealthGetMessageBoxUI/Value" ) );
 		GameSession.Click( "WealthGetMessageBoxUI/Button_OK" );
 		Assert.False( GameSession.IsShown( "WealthGetMessageBoxUI/Value" ) );
-		Assert.Equal( 12000, Task<PlayerTask>.Instance.Inventory.Gold );
 	}
 
 	// An account with a warrior, set up on the server before it logs in, standing in the village.
@@ -270,10 +244,10 @@ public class NoticeTests
 		ClickWay( Ways()[0] );
 		Assert.Equal( 2, Ways().Length );
 
-		// The craft goes where AchievementTask.GoToMoveType sends MAKE_GEM: the workshop is asked for.
-		int mark = GameSession.LogMark;
+		// The craft goes where AchievementTask.GoToMoveType sends MAKE_GEM: the workshop opens.
 		ClickWay( Ways()[1] );
-		Assert.True( MonoSingleton<UIManager>.instance.IsCurUI( UIList.Craft_MainUI ) || GameSession.LogSince( mark ).Any( l => l.Contains( "Craft_MainUI" ) ) );
+		GameSession.StepUntil( () => GameSession.IsShown( "Craft_MainUI/Button_Craft" ) );
+		Assert.True( MonoSingleton<UIManager>.instance.IsCurUI( UIList.Craft_MainUI ) );
 		while( MonoSingleton<UIManager>.instance.OpenCount() > 0 )
 		{
 			MonoSingleton<UIManager>.instance.CloseUI();

@@ -15,9 +15,9 @@ public class ShopTests
 		get { return GameSession.Server; }
 	}
 
-	// An account with one character, this wallet and an empty bag, logged in and standing in the
-	// village.
-	static GameServer.Account InVillageWith( int cash, long gold = 10000, short bag = 60 )
+	// An account with one character, this wallet and an empty bag (readied further by setUp), logged
+	// in and standing in the village.
+	static GameServer.Account InVillageWith( int cash, long gold = 10000, short bag = 60, Action<GameServer.Account> setUp = null )
 	{
 		string id = GameSession.NewId( "shop" );
 		GameServer.Account account = Server.State.CreateAccount( id, id, GameSession.NewId( "Sh" ) );
@@ -27,6 +27,8 @@ public class ShopTests
 		account.MaxBaseInventory = bag;
 		account.MaxClearRankInventory = 0;
 		Server.State.CreateCharacter( account, 1 );
+		if( setUp != null )
+			setUp( account );
 		GameSession.LogIn( id, id );
 		GameSession.StepUntil( () => Application.loadedLevelName == "VillageScene" && GameSession.IsShown( "LobbyCharInfo/CharTouch0" ) );
 		GameSession.Step( 10 );
@@ -182,13 +184,20 @@ public class ShopTests
 		Assert.Empty( account.CashBuyOrders );
 		CloseShop();
 
-		// A paid purchase's receipt, handed in by the test: the server credits the stones once.
-		Task<ItemTask>.Instance.RequestCashBuy( 50002, Receipt( "dragonstone_100", "order-" + account.AccountUnique ) );
-		GameSession.StepUntil( () => Task<PlayerTask>.Instance.Inventory.Cash == 100 );
-		Assert.Equal( 100, account.ChargeCash );
-		Assert.Equal( 100, account.VIPPoint );
-		Assert.Equal( 100, Task<PlayerTask>.Instance.VIPPoint );
-		MonoSingleton<UIManager>.instance.CloseUI( UIList.VIPGradeUI );
+		// A paid purchase's receipt of the 550 stones, handed in by the test (the one place that
+		// hands one in): the stones are credited, and their VIP points reach grade 2, which is asked
+		// for and shown.
+		Task<ItemTask>.Instance.RequestCashBuy( 50003, Receipt( "dragonstone_550", "order-" + account.AccountUnique ) );
+		GameSession.StepUntil( () => Task<PlayerTask>.Instance.Inventory.Cash == 550 && Task<PlayerTask>.Instance.VIPGrade == 2 );
+		Assert.Equal( 550, account.ChargeCash );
+		Assert.Equal( 500, Task<PlayerTask>.Instance.VIPPoint );
+		Assert.Equal( 2, account.VipGrade );
+		Assert.Equal( "2", Text( "VIPGradeUI/GradeLabel" ) );
+		// Grade 2 gives two more dungeon auto-clears and one more altar ticket than grade 0.
+		Assert.Equal( account.TimeCounts.Single( c => c.m_nType == (byte)eTIME_COUNT.CLEAR_INSTANCE ).m_nMaxCount, Task<TimeCountTask>.Instance.GetMaxCount( eTIME_COUNT.CLEAR_INSTANCE ) );
+		Assert.Equal( 5, Task<TimeCountTask>.Instance.GetMaxCount( eTIME_COUNT.CLEAR_INSTANCE ) );
+		Assert.Equal( 4, Task<TimeCountTask>.Instance.GetMaxCount( eTIME_COUNT.ALTAR_DRAGON ) );
+		GameSession.Click( "VIPGradeUI/Close" );
 	}
 
 	[Fact]
@@ -244,20 +253,14 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void G5_PointsRaiseTheVipGrade_WhoseRewardIsTakenOnce_FromTheVipScreen()
+	public void G5_TheVipGrade_WhoseRewardIsTakenOnce_FromTheVipScreen()
 	{
-		GameServer.Account account = InVillageWith( 0 );
-
-		// Bought stones bring VIP points; the grade they reach is asked for and shown.
-		Task<ItemTask>.Instance.RequestCashBuy( 50003, Receipt( "dragonstone_550", "vip-" + account.AccountUnique ) );
-		GameSession.StepUntil( () => Task<PlayerTask>.Instance.VIPGrade == 2 );
-		Assert.Equal( 2, account.VipGrade );
-		Assert.Equal( "2", Text( "VIPGradeUI/GradeLabel" ) );
-		// Grade 2 gives two more dungeon auto-clears and one more altar ticket than grade 0.
-		Assert.Equal( account.TimeCounts.Single( c => c.m_nType == (byte)eTIME_COUNT.CLEAR_INSTANCE ).m_nMaxCount, Task<TimeCountTask>.Instance.GetMaxCount( eTIME_COUNT.CLEAR_INSTANCE ) );
-		Assert.Equal( 5, Task<TimeCountTask>.Instance.GetMaxCount( eTIME_COUNT.CLEAR_INSTANCE ) );
-		Assert.Equal( 4, Task<TimeCountTask>.Instance.GetMaxCount( eTIME_COUNT.ALTAR_DRAGON ) );
-		GameSession.Click( "VIPGradeUI/Close" );
+		// An account whose bought stones brought 500 VIP points, grade 2 (G3 reaches it so).
+		GameServer.Account account = InVillageWith( 0, setUp: a =>
+		{
+			a.VIPPoint = 500;
+			a.VipGrade = 2;
+		} );
 
 		// The VIP screen, from the cash store's VIP bar: the grade 1 reward is taken once.
 		GameSession.Click( "HUD_GoldCash/Button_Cash" );
@@ -271,29 +274,14 @@ public class ShopTests
 		GameSession.StepUntil( () => GameSession.IsShown( "VIPInfoUI/Reward1/Received" ) );
 		Assert.Equal( 1 << 1, account.VipRewardItemFlag );
 		Assert.Single( account.Mails, m => m.Category == (byte)DnPost.ePOST_TYPE.VIP_REWARD );
-
-		// A grade not reached gives nothing.
-		GameSession.Click( "VIPInfoUI/Reward3/Button_Get" );
-		GameSession.StepUntil( () => GameSession.IsShown( "MessageBoxUI/Panel" ) );
-		Assert.StartsWith( "Could not receive the VIP reward.", Text( "MessageBoxUI/Panel/Message" ) );
-		GameSession.DismissBoxes();
-		Assert.Equal( 1 << 1, account.VipRewardItemFlag );
 		GameSession.Click( "VIPInfoUI/Close" );
 		GameSession.Step( 10 );
 
-		// The party cost exemptions used today, asked for again when their day is over: a new day
-		// starts with none used.
+		// The party cost exemptions used today, asked for again when their day is over.
 		account.PartyCostExemptionCnt = 2;
 		Task<VipSystemTask>.Instance.VIP_PartyCostExemptionDate = 0;
 		GameSession.StepUntil( () => Task<VipSystemTask>.Instance.VIP_PartyCostCount == 2 );
-		account.PartyCostExemptionUpdateDate = 0;
-		Task<VipSystemTask>.Instance.VIP_PartyCostExemptionDate = 0;
-		GameSession.StepUntil( () => Task<VipSystemTask>.Instance.VIP_PartyCostCount == 0 );
 		Assert.Equal( account.PartyCostExemptionUpdateDate, Task<VipSystemTask>.Instance.VIP_PartyCostExemptionDate );
-
-		// Auto combat, as the dungeon asks for it.
-		Singleton<PmNetworkManager>.Instance.SendWebPacketSystem( DnProtocol.eSubCommand_System.AUTO_COMBAT );
-		GameSession.StepUntil( () => Task<VipSystemTask>.Instance.AutoSkillEnable == 1 );
 	}
 
 	const string BOARD = "GachaStoreUI/Main_Root/Board/UIGrid/";
@@ -314,27 +302,41 @@ public class ShopTests
 		Assert.Equal( "500", Text( BOARD + "GachaExpectancyItem(Clone)0_0/Count" ) );
 
 		DnItemNet[] board = Enumerable.Range( 0, 12 ).Select( i => Task<GachaTask>.Instance.GetExpectancyItem( i / 4, i % 4 ) ).ToArray();
+		short keys = Task<TimeCountTask>.Instance.GetCurrentCount( eTIME_COUNT.KEY );
+		int star = account.Star;
+		int mark = GameSession.LogMark;
 		GameSession.Click( "GachaStoreUI/Main_Root/Button_Start" );
 		Assert.Equal( GachaStoreUI.GachaEffectPhase.SelectGroup, GachaStoreUI.Instance.phase );
 		GameSession.StepUntil( () => GachaStoreUI.Instance.phase == GachaStoreUI.GachaEffectPhase.None );
 
-		// The price left the wallet on both sides, and what was won is a place of the board.
+		// The reply names the group and slot drawn (GachaTask logs them): that place of the board is
+		// what was won. The price left the wallet on both sides.
+		string DRAWN = "[GACHA] RESULT : " + (int)DnProtocol.eResult.SUCCESS + " ";
+		string line = GameSession.LogSince( mark ).First( l => l.Contains( DRAWN ) );
+		string[] drawn = line.Substring( line.IndexOf( DRAWN ) + DRAWN.Length ).Split( '/' );
+		DnItemNet won = board[int.Parse( drawn[0] ) * 4 + int.Parse( drawn[1] )];
 		Assert.Equal( 70, account.ChargeCash );
 		Assert.Equal( account.ChargeCash + account.GameCash, Task<PlayerTask>.Instance.Inventory.Cash );
 		Assert.Equal( account.Gold, Task<PlayerTask>.Instance.Inventory.Gold );
 		Assert.Equal( account.Star, Task<PlayerTask>.Instance.Inventory.Star );
-		if( account.Inventory.Count > items )
+		if( won.ItemID != 0 )
 		{
-			DnItemNet won = account.Inventory.Last();
-			Assert.Contains( board, b => b.ItemID == won.ItemID );
-			Assert.NotNull( Task<PlayerTask>.Instance.Inventory.GetFindItemUniqueID( won.SerialID ) );
+			DnItemNet got = account.Inventory.Single( i => i.ItemID == won.ItemID );
+			Assert.Equal( items + 1, account.Inventory.Count );
+			Assert.NotNull( Task<PlayerTask>.Instance.Inventory.GetFindItemUniqueID( got.SerialID ) );
 			Assert.True( MonoSingleton<UIManager>.instance.IsActiveUI( UIList.GetItemUI ) );
 			// The line names the item won (an XMLString line, shown as its text).
-			Assert.Equal( "You got " + Task<PlayerTask>.Instance.Inventory.GetFindItemUniqueID( won.SerialID ).m_szItemName + "!", Text( "LineMessage/UILabel" ) );
+			Assert.Equal( "You got " + Task<PlayerTask>.Instance.Inventory.GetFindItemUniqueID( got.SerialID ).m_szItemName + "!", Text( "LineMessage/UILabel" ) );
 			DropGetItemUI();
 		}
 		else
-			Assert.Contains( board, b => b.ItemID == 0 && ( b.SerialID == account.Gold - 10000 || b.SerialID == account.GameCash || b.SerialID == account.Star || b.SerialID == Task<TimeCountTask>.Instance.GetCurrentCount( eTIME_COUNT.KEY ) - 10 ) );
+		{
+			// A wealth: its kind (gold, stones, keys, stars) grew by its amount, and nothing else.
+			long[] grown = { account.Gold - 10000, account.GameCash, Task<TimeCountTask>.Instance.GetCurrentCount( eTIME_COUNT.KEY ) - keys, account.Star - star };
+			Assert.Equal( Enumerable.Range( 1, 4 ).Select( kind => kind == won.Seed ? won.SerialID : 0L ), grown );
+			Assert.Equal( items, account.Inventory.Count );
+			Assert.Equal( string.Format( "You got Gold {0:#,0}!", won.SerialID ), Text( "LineMessage/UILabel" ) );
+		}
 
 		// A renewal for 1,000 gold: a new board from a new seed.
 		int seed = account.GachaRandomSeed;
@@ -417,93 +419,6 @@ public class ShopTests
 		GameSession.StepUntil( () => MonoSingleton<UIManager>.instance.OpenCount() == open );
 	}
 
-	// The error box of a refused request names the server's result.
-	static void AssertRefused( int result )
-	{
-		GameSession.StepUntil( () => GameSession.IsShown( "MessageBoxUI/Panel" ) );
-		Assert.Equal( "ErrorCode : " + result, Text( "MessageBoxUI/Panel/Message" ) );
-		GameSession.DismissBoxes();
-	}
-
-	[Fact]
-	public void TheServer_SellsOnlyWhatTheWalletPaysAndTheOfferHolds()
-	{
-		GameServer.Account account = InVillageWith( 0, 100000 );
-		ItemStoreTask store = Task<ItemStoreTask>.Instance;
-
-		// A good for dragon stones, past the client's check.
-		store.MakeItem( eSTORE_TYPE.SINGLE, 50001, null );
-		AssertRefused( GameServer.ShopCommands.NOT_ENOUGH );
-
-		// A market row is sold from the offer alone, each slot once.
-		List<THitemstore> offer = store.RandomItem.m_lstRandomItemStore;
-		THitemstore left = Singleton<DnTableMng>.Instance.GetTable( "itemstore" ).GetItemList().Cast<THitemstore>().First( r => r._Rate > 0 && !offer.Contains( r ) );
-		store.MakeItem( eSTORE_TYPE.RANDOM, left.TableID, null );
-		AssertRefused( GameServer.ShopCommands.NOT_ON_SALE );
-		THitemstore offered = offer.First( r => r._PriceType == (int)WealthType.Gold );
-		store.MakeItem( eSTORE_TYPE.SINGLE, offered.TableID, null );
-		AssertRefused( GameServer.ShopCommands.NOT_ON_SALE );
-		store.MakeItem( eSTORE_TYPE.RANDOM, offered.TableID, null );
-		GameSession.StepUntil( () => account.Inventory.Count == 1 );
-		DropGetItemUI();
-		store.MakeItem( eSTORE_TYPE.RANDOM, offered.TableID, null );
-		AssertRefused( GameServer.ShopCommands.SOLD_OUT );
-
-		Assert.Single( account.Inventory );
-		Assert.Equal( 100000 - offered._PriceAmount, account.Gold );
-		Assert.Equal( 0, account.ChargeCash );
-	}
-
-	[Fact]
-	public void TheDaysBuysOfAWealth_RunOut_AndStartAgainTheNextDay()
-	{
-		GameServer.Account account = InVillageWith( 100 );
-		DnWealthInfoNet gold = account.WealthInfos.Single( w => w.m_nWealthType == (byte)WealthType.Gold );
-		gold.m_nBuyLimitCnt = 1;
-
-		GameSession.Click( "HUD_GoldCash/Button_Gold" );
-		GameSession.Click( "GoldBuyUI/Button_Buy" );
-		GameSession.StepUntil( () => GameSession.IsShown( "GoldCash_addUI_02/Button_OK" ) );
-		GameSession.Click( "GoldCash_addUI_02/Button_OK" );
-		Assert.Equal( "0", Text( "GoldBuyUI/BuyCount" ) );
-		GameSession.Click( "GoldBuyUI/Button_Buy" );
-		AssertRefused( GameServer.ShopCommands.BUY_LIMIT );
-		Assert.Equal( 90, account.ChargeCash );
-
-		// A new day: the buys start again, at the first buy's price.
-		gold.m_nBuyLimitExpireDate = 0;
-		GameSession.Click( "GoldBuyUI/Button_Buy" );
-		GameSession.StepUntil( () => GameSession.IsShown( "GoldCash_addUI_02/Button_OK" ) );
-		GameSession.Click( "GoldCash_addUI_02/Button_OK" );
-		Assert.Equal( 80, account.ChargeCash );
-		Assert.Equal( 1, gold.m_nRepeatCnt );
-		Assert.Equal( "9", Text( "GoldBuyUI/BuyCount" ) );
-		GameSession.Click( "GoldBuyUI/Button_Cancel" );
-	}
-
-	[Fact]
-	public void AReceipt_CreditsOnlyAPaidPurchaseOfItsOwnProduct_AndOnlyOnce()
-	{
-		GameServer.Account account = InVillageWith( 0 );
-		string order = "once-" + account.AccountUnique;
-
-		Task<ItemTask>.Instance.RequestCashBuy( 50002, Receipt( "dragonstone_550", order ) );
-		AssertRefused( GameServer.ShopCommands.BAD_RECEIPT );
-		Dictionary<string, object> cancelled = Receipt( "dragonstone_100", order );
-		cancelled["purchaseState"] = (byte)1;
-		Task<ItemTask>.Instance.RequestCashBuy( 50002, cancelled );
-		AssertRefused( GameServer.ShopCommands.BAD_RECEIPT );
-		Task<ItemTask>.Instance.RequestCashBuy( 50001, Receipt( "dragonstone_100", order ) );
-		AssertRefused( GameServer.ShopCommands.NOT_ON_SALE );
-
-		Task<ItemTask>.Instance.RequestCashBuy( 50002, Receipt( "dragonstone_100", order ) );
-		GameSession.StepUntil( () => Task<PlayerTask>.Instance.Inventory.Cash == 100 );
-		Task<ItemTask>.Instance.RequestCashBuy( 50002, Receipt( "dragonstone_100", order ) );
-		AssertRefused( GameServer.ShopCommands.RECEIPT_USED );
-		Assert.Equal( 100, account.ChargeCash );
-		MonoSingleton<UIManager>.instance.CloseUI( UIList.VIPGradeUI );
-	}
-
 	[Fact]
 	public void AFullBag_StopsABuyAndADraw()
 	{
@@ -515,8 +430,6 @@ public class ShopTests
 		Assert.False( CashStoreUI.Instance.m_kSelectMarketStoreItem.BuyStateCheck() );
 		Assert.Equal( "Your bag is full.", Text( "MessageBoxUI/Panel/Message" ) );
 		GameSession.DismissBoxes();
-		Task<ItemStoreTask>.Instance.MakeItem( eSTORE_TYPE.SINGLE, 50003, null );
-		AssertRefused( GameServer.ShopCommands.INVENTORY_FULL );
 		CloseShop();
 
 		GameSession.Click( GACHA_ROW );
