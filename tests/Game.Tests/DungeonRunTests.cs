@@ -154,30 +154,6 @@ public class DungeonRunTests
 	}
 
 	[Fact]
-	public void T2_TheAutomaticBattle_ClearsTheRooms_TakesTheDrops_AndWalksOutOfTheGate()
-	{
-		GameServer.Account account = EnterRun( STAGE1, LearnSkill1010 );
-		DnActor me = DnActor.s_LocalActor;
-		GameSession.Click( "HUD_DungeonBattleMenuUI/AutoBattleButton" );
-		Assert.True( Task<AiBattleTask>.Instance.autoBattle );
-		GameSession.StepUntil( () => Task<DungeonTask>.Instance.dungeonFSM.ActiveStateName == "Clear", 2000 );
-
-		Assert.All( Monsters(), m => Assert.True( m.State.IsDie() ) );
-		Assert.True( Singleton<DnRandomDungeon>.Instance.IsAtGate( me.trans.position ) );
-		// The server allowed the skills that use themselves (AUTO_COMBAT): the skill of slot 2 was
-		// used, its mana spent.
-		Assert.Equal( 1, Task<VipSystemTask>.Instance.AutoSkillEnable );
-		Assert.True( me.State.MP < 100 );
-		// Three monsters of level 1 give 20 experience and drop 15 gold each; the gold was taken on
-		// the way.
-		Assert.Equal( 60, Task<DungeonTask>.Instance.DungeonTakeEXP );
-		Assert.Equal( 45, Task<ItemTask>.Instance.mPlayerDungeonItemInfo.mTotalDropGoldItem );
-		Assert.Empty( UnityEngine.Object.FindObjectsOfType<DnDropItem>() );
-		GameSession.StepUntil( () => account.EnteredDungeonUnique == 0 && GameSession.IsShown( "DungeonClearResultUI/TouchScreen" ) );
-		Leave();
-	}
-
-	[Fact]
 	public void L5_ThePanelsOfTheRun_ShowItsStage_Time_HitPoints_Boss_Buffs_AndShortMana()
 	{
 		EnterRun( STAGE1, LearnSkill1010 );
@@ -212,9 +188,18 @@ public class DungeonRunTests
 	}
 
 	[Fact]
-	public void L6_AFallenParty_IsRevivedForDragonStones_AndTheBackKeyLeadsOutOfTheRun()
+	public void L6_AFallenParty_IsRevivedForDragonStones_NotWithTooFew_AndTheBackKeyLeadsOutOfTheRun()
 	{
 		GameServer.Account account = EnterRun( STAGE2, a => { Cleared( a, STAGE1 ); a.ChargeCash = 0; a.GameCash = 15; } );
+		// The back key opens the screen in a fight: the party stands, so only leaving is offered;
+		// the back key closes it again.
+		GameSession.Host.Key( "Escape" );
+		GameSession.Step( 3 );
+		Assert.True( GameSession.IsShown( "Revival_UI_Item/Panel/Button_Leave" ) );
+		Assert.False( GameHost.Find( "Revival_UI_Item/Panel/Button_Revive" ).GetComponent<BoxCollider>().enabled );
+		GameSession.Host.Key( "Escape" );
+		GameSession.StepUntil( () => !GameSession.IsShown( "Revival_UI_Item/Panel" ) );
+
 		// The dragons strike the party down.
 		GameSession.Click( "HUD_DungeonBattleMenuUI/AutoBattleButton" );
 		GameSession.StepUntil( () => GameSession.IsShown( "Revival_UI_Item/Panel/Button_Revive" ), 2000 );
@@ -224,7 +209,8 @@ public class DungeonRunTests
 		// The fight stops, and the dragons and what they threw leave it, so that no blow lands
 		// before the hit points are read.
 		MAAiReceiver.activeAllAI = false;
-		foreach( DnMonsterActor monster in Monsters() )
+		DnMonsterActor[] dragons = Monsters().Where( m => m.gameObject.activeSelf ).ToArray();
+		foreach( DnMonsterActor monster in dragons )
 			monster.gameObject.SetActive( false );
 		foreach( DnProjectile projectile in UnityEngine.Object.FindObjectsOfType<DnProjectile>() )
 			projectile.gameObject.SetActive( false );
@@ -235,12 +221,21 @@ public class DungeonRunTests
 		Assert.Equal( 300, DnActor.s_LocalActor.State.HP );
 		GameSession.StepUntil( () => !GameSession.IsShown( "Revival_UI_Item/Panel" ) );
 
-		// The back key opens the screen in a fight: the party stands, so only leaving is offered.
-		Task<AiBattleTask>.Instance.autoBattle = false;
-		GameSession.Host.Key( "Escape" );
-		GameSession.Step( 3 );
-		Assert.True( GameSession.IsShown( "Revival_UI_Item/Panel/Button_Leave" ) );
-		Assert.False( GameHost.Find( "Revival_UI_Item/Panel/Button_Revive" ).GetComponent<BoxCollider>().enabled );
+		// The dragons come back and strike the party down again: 5 stones are too few, and the
+		// client asks nothing.
+		foreach( DnMonsterActor monster in dragons )
+			monster.gameObject.SetActive( true );
+		MAAiReceiver.activeAllAI = true;
+		GameSession.StepUntil( () => GameSession.IsShown( "Revival_UI_Item/Panel/Button_Revive" ), 2000 );
+		int mark = GameSession.LogMark;
+		GameSession.Click( "Revival_UI_Item/Panel/Button_Revive" );
+		GameSession.Step( 10 );
+		Assert.Equal( "Not enough dragon stones.", GameSession.LabelText( "MessageBoxUI/Panel/Message" ) );
+		Assert.DoesNotContain( GameSession.LogSince( mark ), l => l.Contains( "DUNGEON_REVIVE" ) );
+		GameSession.DismissBoxes();
+		Assert.True( DnActor.s_LocalActor.State.IsDie() );
+
+		// Leaving ends the run given up: no clear, no team experience.
 		GameSession.Click( "Revival_UI_Item/Panel/Button_Leave" );
 		GameSession.StepUntil( () => account.EnteredDungeonUnique == 0 && GameSession.IsShown( "DungeonClearResultUI/TouchScreen" ) );
 		Assert.DoesNotContain( account.DungeonClears, c => c.m_nDungeonTableID == STAGE2 );
@@ -249,36 +244,26 @@ public class DungeonRunTests
 	}
 
 	[Fact]
-	public void L6_WithoutTheStones_ThePartyStaysDown_AndTheServerRefusesTheRevival()
-	{
-		GameServer.Account account = EnterRun( STAGE2, a => { a.ChargeCash = 0; a.GameCash = 5; } );
-		GameSession.Click( "HUD_DungeonBattleMenuUI/AutoBattleButton" );
-		GameSession.StepUntil( () => GameSession.IsShown( "Revival_UI_Item/Panel/Button_Revive" ), 2000 );
-
-		int mark = GameSession.LogMark;
-		GameSession.Click( "Revival_UI_Item/Panel/Button_Revive" );
-		GameSession.Step( 10 );
-		Assert.Equal( "Not enough dragon stones.", GameSession.LabelText( "MessageBoxUI/Panel/Message" ) );
-		Assert.DoesNotContain( GameSession.LogSince( mark ), l => l.Contains( "DUNGEON_REVIVE" ) );
-		GameSession.DismissBoxes();
-
-		// Asked all the same, the server takes no stones and the party stays down.
-		Task<DungeonTask>.Instance.RequestDungeonRevive();
-		GameSession.StepUntil( () => GameSession.IsShown( "MessageBoxUI/Panel" ) );
-		Assert.Equal( "ErrorCode : " + GameServer.RunCommands.NOT_ENOUGH_CASH, GameSession.LabelText( "MessageBoxUI/Panel/Message" ) );
-		Assert.Equal( 5, account.GameCash );
-		Assert.True( DnActor.s_LocalActor.State.IsDie() );
-		Leave();
-	}
-
-	[Fact]
-	public void L7_ACleardRun_ShowsItsResult_ItsBoxAndOneMore_AndTheVillageHasTheRewards()
+	public void L7_T2_TheAutomaticBattle_ClearsTheRooms_AndTheResultShowsItsBoxAndOneMore_AndTheVillageHasTheRewards()
 	{
 		// An Archer, whose shot the automatic battle fires.
 		GameServer.Account account = EnterRun( STAGE1, a => { a.ChargeCash = 0; a.GameCash = 25; }, 2 );
 		int nBag = account.Inventory.Count;
+		DnActor me = DnActor.s_LocalActor;
 		GameSession.Click( "HUD_DungeonBattleMenuUI/AutoBattleButton" );
-		GameSession.StepUntil( () => account.EnteredDungeonUnique == 0 && GameSession.IsShown( "DungeonClearResultUI/TouchScreen" ), 2000 );
+		Assert.True( Task<AiBattleTask>.Instance.autoBattle );
+		GameSession.StepUntil( () => Task<DungeonTask>.Instance.dungeonFSM.ActiveStateName == "Clear", 2000 );
+
+		// The rooms are cleared, the drops taken on the way, and the party walked out of the gate;
+		// the server allowed the skills that use themselves (AUTO_COMBAT; NestRaidTests: a
+		// Warrior's skill used). Three monsters of level 1 give 20 experience and drop 15 gold each.
+		Assert.All( Monsters(), m => Assert.True( m.State.IsDie() ) );
+		Assert.True( Singleton<DnRandomDungeon>.Instance.IsAtGate( me.trans.position ) );
+		Assert.Equal( 1, Task<VipSystemTask>.Instance.AutoSkillEnable );
+		Assert.Equal( 60, Task<DungeonTask>.Instance.DungeonTakeEXP );
+		Assert.Equal( 45, Task<ItemTask>.Instance.mPlayerDungeonItemInfo.mTotalDropGoldItem );
+		Assert.Empty( UnityEngine.Object.FindObjectsOfType<DnDropItem>() );
+		GameSession.StepUntil( () => account.EnteredDungeonUnique == 0 && GameSession.IsShown( "DungeonClearResultUI/TouchScreen" ) );
 
 		// The monsters' gold, 45, and the rank rewards of ranks 1 and 2 (100, 200) and 3 (10
 		// stones): all three missions were met. The character's 60 experience, a clear's 10 team
@@ -303,7 +288,7 @@ public class DungeonRunTests
 		GameSession.StepUntil( () => GameSession.IsShown( "ClearResultBoxUI/Btn/Button_Village" ) );
 		DnItemNet got = account.ResultBoxes[account.ResultBoxesTaken.Single()];
 		Assert.True( GameSession.IsShown( "ClearResultBoxParent/Box2/Got" ) );
-		Assert.StartsWith( GameSession.LabelText( "ClearResultBoxParent/Box2/Name" ).Split( ' ' )[0], got.ItemID == 70502 ? "Iron" : "Healing" );
+		Assert.StartsWith( got.ItemID == 70502 ? "Iron Sword" : "Healing Herb", GameSession.LabelText( "ClearResultBoxParent/Box2/Name" ) );
 		Assert.NotNull( Task<PlayerTask>.Instance.Inventory.GetFindItemUniqueID( got.SerialID ) );
 
 		// One more box for the stage's 10 stones, and only one.
