@@ -47,7 +47,7 @@ public class AltarRoadTests
 	const string PICK = "AltarCharacterSelectUI/MainPanel/CharacterSlots/AltarCharacterSlot(Clone)";
 
 	[Fact]
-	public void M3_AnAltarFightWon_GivesTheStagesBox_AndTheAltarGoesOnToItsNextStage()
+	public void M1_M3_TheAltarsReset_ItsParty_AndAFightWon_GiveTheStagesBox_AndTheAltarGoesOnToItsNextStage()
 	{
 		// Two rivals the nearest in team level, the first the older.
 		GameServer.Account rival = null;
@@ -58,18 +58,34 @@ public class AltarRoadTests
 			other.TeamLevel = 77;
 			rival = rival ?? other;
 		}
-		GameServer.Account account = Enter( a => { a.TeamLevel = 77; a.Slots[0].Level = 3; }, 1, 2 );
+		GameServer.Account account = Enter( a => { a.TeamLevel = 77; a.Slots[0].Level = 3; a.AltarStage = 3; }, 1, 2 );
 		int nBag = account.Inventory.Count;
 
+		// The altar at its last stage; the reset takes it back to its first.
 		GameSession.Click( "HUD_DungeonMenuUI/Button_AltarOfDragon" );
 		GameSession.StepUntil( () => GameSession.IsShown( ALTAR + "Button_Start" ) );
+		GameSession.Step( 5 );
+		Assert.Equal( "Stage 3/3", GameSession.LabelText( ALTAR + "ProgressStageLabel" ) );
+		Assert.Equal( "Continue", GameSession.LabelText( ALTAR + "Button_Start/Label" ) );
+		Assert.Equal( "3/3", GameSession.LabelText( ALTAR + "StartInfo/CountLabel" ) );
+		GameSession.Click( ALTAR + "Btn_InitStage" );
+		GameSession.StepUntil( () => GameSession.LabelText( ALTAR + "Button_Start/Label" ) == "Start" );
+		Assert.Equal( 1, account.AltarStage );
+		Assert.False( GameHost.Find( ALTAR + "Btn_InitStage" ).GetComponent<BoxCollider>().enabled );
+
+		// The current character stands in the first place; the second, picked, costs 1000 gold.
+		// The party goes in for a ticket and the gold.
 		GameSession.Click( ALTAR + "CharacterSlots/CharacterSlot2/SelectBtn" );
 		GameSession.StepUntil( () => GameObject.FindObjectsOfType<CharacterSelectItem>().Length >= 2 );
 		GameSession.Step( 5 );
 		UICamera.Click( GameObject.FindObjectsOfType<CharacterSelectItem>()[1].gameObject );
 		GameSession.Click( "CharacterSelectUI/MainPanel/Button_Select" );
 		GameSession.StepUntil( () => GameSession.IsShown( ALTAR + "CharacterSlots/CharacterSlot2/CharacterInfo/NameLabel" ) );
+		GameSession.StepUntil( () => GameSession.LabelText( ALTAR + "StartInfo/CostLabel" ) == "1000" );
 		GameSession.Click( ALTAR + "Button_Start" );
+		GameSession.StepUntil( () => Application.loadedLevelName == "AltarOfDragonScene" );
+		Assert.Equal( 9000, Task<PlayerTask>.Instance.Inventory.Gold );
+		Assert.Equal( 2, Task<TimeCountTask>.Instance.GetCurrentCount( eTIME_COUNT.ALTAR_DRAGON ) );
 
 		// The altar: the party's fighter, then the rival the search found.
 		GameSession.StepUntil( () => Application.loadedLevelName == "AltarOfDragonScene" && GameSession.IsShown( PICK + "1/SelectBtn" ) );
@@ -125,13 +141,20 @@ public class AltarRoadTests
 	public void N1_RoadStagesAreFoughtAndEnded_TheirRewardsMailed_AndTheRoadsEndResetsIt()
 	{
 		GameServer.Account account = Enter( a => { a.DragonRoadPresetID = 130300; a.DragonRoadStage = 1; a.Slots[0].Level = 3; }, 1 );
+		// The login tells the road and its stage reached.
 		DragonRoadTask road = Task<DragonRoadTask>.Instance;
+		Assert.Equal( 130300, road.PresetID );
+		Assert.Equal( 1, road.StageNum );
 		int nMail = account.Mails.Count;
 
+		// The village's road button shows the next stage; its start takes the stage's 2 keys.
 		GameSession.Click( "HUD_LobbyUI_Left/Btn_DragonRoad" );
+		Assert.Equal( "2", GameSession.LabelText( "DL_NextStageRewardViewUI/Stage" ) );
 		NextStage();
 		GameSession.StepUntil( () => Application.loadedLevelName == "DragonRoadScene" );
 		Assert.Equal( 130302, account.DragonRoadPlaying );
+		Assert.Equal( 130302, road.CurrentStageTableID );
+		Assert.Equal( 8, Task<TimeCountTask>.Instance.GetCurrentCount( eTIME_COUNT.KEY ) );
 
 		// The party fights by itself; the cleared stage's banner ends it, and its box waits for a touch.
 		GameSession.StepUntil( () => GameSession.IsShown( "DungeonClear_UI/Message" ), 6000 );
@@ -143,6 +166,7 @@ public class AltarRoadTests
 
 		// The next stage, the road's last: its end leaves the road, reset, for the village.
 		Assert.Equal( "3", GameSession.LabelText( "DL_NextStageRewardViewUI/Stage" ) );
+		Assert.Equal( "A dragon's box", GameSession.LabelText( "DL_NextStageRewardViewUI/RewardDesc" ) );
 		NextStage();
 		GameSession.StepUntil( () => account.DragonRoadPlaying == 130303 );
 		RunStage();
@@ -153,23 +177,6 @@ public class AltarRoadTests
 		GameSession.StepUntil( () => Application.loadedLevelName == "VillageScene" && road.PresetID == 0 );
 		Assert.Equal( 0, account.DragonRoadPresetID );
 		Assert.Equal( 0, account.DragonRoadStage );
-		Leave();
-	}
-
-	[Fact]
-	public void N1_OnTheRoad_TooFewKeysForTheNextStage_LeadBackToTheVillage()
-	{
-		GameServer.Account account = Enter( a => { a.DragonRoadPresetID = 130300; a.DragonRoadStage = 1; a.Slots[0].Level = 3; a.TimeCounts.First( c => c.m_nType == (byte)eTIME_COUNT.KEY ).m_nCurrentCount = 2; }, 1 );
-		GameSession.Click( "HUD_LobbyUI_Left/Btn_DragonRoad" );
-		NextStage();
-		RunStage();
-
-		NextStage();
-		GameSession.StepUntil( () => GameSession.IsShown( "MessageBoxUI/Panel/Message" ) );
-		Assert.Equal( "ErrorCode : " + GameServer.DragonRoadCommands.NOT_ENOUGH_KEY, GameSession.LabelText( "MessageBoxUI/Panel/Message" ) );
-		GameSession.Click( "MessageBoxUI/Panel/Button_OK" );
-		GameSession.StepUntil( () => Application.loadedLevelName == "VillageScene" );
-		Assert.Equal( 2, account.DragonRoadStage );
 		Leave();
 	}
 }

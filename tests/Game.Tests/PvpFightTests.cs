@@ -52,6 +52,11 @@ public class PvpFightTests
 		GameSession.Click( "PvPMainMenuUI/Button_TagMatch" );
 		GameSession.StepUntil( () => Application.loadedLevelName == "PvPScene" && GameSession.IsShown( HUD + "Label_Rank2" ) );
 		GameSession.StepUntil( () => GameSession.LabelText( HUD + "Label_Rank2" ) != "" );
+		// The match took one of the day's five tickets, and the menu left.
+		PvPTask pvp = Task<PvPTask>.Instance;
+		Assert.True( pvp.isTagMatch );
+		Assert.Equal( 4, Task<TimeCountTask>.Instance.GetCurrentCount( eTIME_COUNT.PVP ) );
+		Assert.False( MonoSingleton<UIManager>.instance.ContainsStack( UIList.PvPMainMenuUI ) );
 		// Each side's fighters and points; the rival has one fighter.
 		Assert.Equal( "55,555", GameSession.LabelText( HUD + "Label_Rank1" ) );
 		Assert.Equal( "55,550", GameSession.LabelText( HUD + "Label_Rank2" ) );
@@ -60,7 +65,6 @@ public class PvpFightTests
 		Assert.False( GameSession.IsShown( HUD + "Party/Right2" ) );
 
 		// The round's introduction, then the fight, until the rival's only fighter falls.
-		PvPTask pvp = Task<PvPTask>.Instance;
 		DnPlayerActor enemy = pvp.listEnemyActors[0];
 		GameSession.StepUntil( () => DnPvPFrame.Instance.phase == DnPvPFrame.PvPPhase.Fight );
 		Assert.Equal( "0 : 0", PvPRoundInfoUI.Instance.LBL_Score.text );

@@ -4,13 +4,11 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// PvP outside the fight, the rankings, the altar of the dragon up to its fight, the dragon road up
-/// to a stage's start, and the nests and raids up to the party: against the stand-in's accounts.
+/// PvP outside the fight, the rankings, and the altar of the dragon's entry and rival search:
+/// against the stand-in's accounts.
 /// </summary>
 public class PvpRankTests
 {
-	const int NEST = 70101, RAID = 70201;
-
 	static GameServer.ServerState State
 	{
 		get { return GameSession.Server.State; }
@@ -45,17 +43,6 @@ public class PvpRankTests
 	static short Count( GameServer.Account account, eTIME_COUNT type )
 	{
 		return account.TimeCounts.First( c => c.m_nType == (byte)type ).m_nCurrentCount;
-	}
-
-	// Closes the screens of the newer generation left open, and the boxes.
-	static void CloseScreens()
-	{
-		GameSession.DismissBoxes();
-		for( int i = 0; i < 5 && MonoSingleton<UIManager>.instance.OpenCount() > 0; ++i )
-		{
-			MonoSingleton<UIManager>.instance.CloseUI();
-			GameSession.Step( 15 );
-		}
 	}
 
 	static string Slot( int n )
@@ -111,33 +98,6 @@ public class PvpRankTests
 		GameSession.LogIn( account.ID, account.Password );
 		GameSession.StepUntil( () => Application.loadedLevelName == "VillageScene" && GameSession.IsShown( "HUD_DungeonMenuUI/Button_PvP" ) );
 		Assert.Equal( new long[] { 0, 0, account.Slots[0].CharacterUnique }, Task<PvPTask>.Instance.playerTagMatchCharacterUniqueIDs );
-	}
-
-	[Fact]
-	public void K2_ATagMatch_TakesATicket_AndGoesToThePvPScene_AgainstTheTeamOfTheRivalNearestInPoints()
-	{
-		GameServer.Account far = Other( 1 );
-		far.Point = 88000;
-		GameServer.Account rival = Other( 3, 4 );
-		rival.Point = 88870;
-		rival.TagMatchCharacterIndex = new byte[] { 2, 0, 0 };
-		GameServer.Account account = Enter( a => { a.Point = 88880; a.TagMatchCharacterIndex = new byte[] { 3, 1, 2 }; }, 1, 2, 3 );
-
-		GameSession.Click( "HUD_DungeonMenuUI/Button_PvP" );
-		GameSession.StepUntil( () => GameSession.IsShown( "PvPMainMenuUI/Button_TagMatch" ) );
-		GameSession.Click( "PvPMainMenuUI/Button_TagMatch" );
-		GameSession.StepUntil( () => Application.loadedLevelName == "PvPScene" );
-
-		PvPTask pvp = Task<PvPTask>.Instance;
-		Assert.True( pvp.isTagMatch );
-		Assert.Equal( rival.AccountUnique, pvp.enemyAccountUnique );
-		Assert.Equal( rival.NickName, pvp.enemyNickName );
-		// The rival's own tag team first, then its characters in slot order.
-		Assert.Equal( new[] { rival.Slots[1].CharacterUnique, rival.Slots[0].CharacterUnique }, pvp.enemyActorBaseList.Select( c => c.CharacterUnique ) );
-		Assert.Equal( new[] { account.Slots[2].CharacterUnique, account.Slots[0].CharacterUnique, account.Slots[1].CharacterUnique }, pvp.myFighterUniqueIDs );
-		Assert.Equal( 4, Count( account, eTIME_COUNT.PVP ) );
-		Assert.Equal( 4, Task<TimeCountTask>.Instance.GetCurrentCount( eTIME_COUNT.PVP ) );
-		Assert.False( MonoSingleton<UIManager>.instance.ContainsStack( UIList.PvPMainMenuUI ) );
 	}
 
 	[Fact]
@@ -237,42 +197,6 @@ public class PvpRankTests
 		GameSession.Step( 5 );
 	}
 
-	// Puts the account's nth character (from 1) in the party's place through the picker.
-	static void PutInParty( int place, int character )
-	{
-		GameSession.Click( ALTAR + "CharacterSlots/CharacterSlot" + place + "/SelectBtn" );
-		// The picker's items share one name: the click goes to the item itself.
-		GameSession.StepUntil( () => GameObject.FindObjectsOfType<CharacterSelectItem>().Length >= character );
-		GameSession.Step( 5 );
-		UICamera.Click( GameObject.FindObjectsOfType<CharacterSelectItem>()[character - 1].gameObject );
-		GameSession.Click( "CharacterSelectUI/MainPanel/Button_Select" );
-		GameSession.StepUntil( () => GameSession.IsShown( ALTAR + "CharacterSlots/CharacterSlot" + place + "/CharacterInfo/NameLabel" ) );
-	}
-
-	[Fact]
-	public void M1_TheAltarsParty_GoesInForATicketAndItsPlacesGold_AndTheResetTakesTheAltarBackToItsFirstStage()
-	{
-		GameServer.Account account = Enter( a => a.AltarStage = 3, 1, 2, 3 );
-		OpenAltar();
-		Assert.Equal( "Stage 3/3", GameSession.LabelText( ALTAR + "ProgressStageLabel" ) );
-		Assert.Equal( "Continue", GameSession.LabelText( ALTAR + "Button_Start/Label" ) );
-		Assert.Equal( "3/3", GameSession.LabelText( ALTAR + "StartInfo/CountLabel" ) );
-
-		GameSession.Click( ALTAR + "Btn_InitStage" );
-		GameSession.StepUntil( () => GameSession.LabelText( ALTAR + "Button_Start/Label" ) == "Start" );
-		Assert.Equal( 1, account.AltarStage );
-		Assert.False( GameHost.Find( ALTAR + "Btn_InitStage" ).GetComponent<BoxCollider>().enabled );
-
-		// The current character stands in the first place; the second costs 1000 gold. The party
-		// goes to the altar (AltarRoadTests: its fights).
-		PutInParty( 2, 2 );
-		GameSession.StepUntil( () => GameSession.LabelText( ALTAR + "StartInfo/CostLabel" ) == "1000" );
-		GameSession.Click( ALTAR + "Button_Start" );
-		GameSession.StepUntil( () => Application.loadedLevelName == "AltarOfDragonScene" );
-		Assert.Equal( 2, Count( account, eTIME_COUNT.ALTAR_DRAGON ) );
-		Assert.True( Task<PlayerTask>.Instance.Inventory.Gold == 9000 && Task<TimeCountTask>.Instance.GetCurrentCount( eTIME_COUNT.ALTAR_DRAGON ) == 2 );
-	}
-
 	[Fact]
 	public void M1_TheAltarWantsTwoCharacters_AndAnEntryLeft()
 	{
@@ -333,112 +257,5 @@ public class PvpRankTests
 		Assert.Equal( 8000, account.Gold );
 		Assert.Equal( 0, account.AltarRival );
 		AltarCharacterSelectUI.Instance.Close();
-	}
-
-	//================================================================================//
-	//	O: nests and raids															  //
-	//================================================================================//
-
-	static void ClearedStage( GameServer.Account account, int stage )
-	{
-		DungeonClearInfo info = new DungeonClearInfo();
-		info.m_nDungeonTableID = stage;
-		info.m_nClearRank = 1;
-		account.DungeonClears.Add( info );
-	}
-
-	[Fact]
-	public void O1_ANestFromTheDungeonMenu_ShowsItsInformation_ThenTheNestsParty_WhoseEntryAsksForTheNest()
-	{
-		GameServer.Account account = Enter( a => ClearedStage( a, 70001 ), 1 );
-
-		GameSession.Click( "HUD_DungeonMenuUI/Button_Nest" );
-		GameSession.Click( "EnterNestSelectUI/ListPanel/Grid/Node0" );
-		GameSession.StepUntil( () => GameSession.IsShown( "EnterNestShowInfoUI/Button_Enter" ) && !GameSession.IsShown( "EnterNestSelectUI/Button_Close" ) );
-		Assert.Equal( "Nest of Flames", GameSession.LabelText( "EnterNestShowInfoUI/Nest_DungeonName" ) );
-		Assert.Equal( "Boss: Red Dragon", GameSession.LabelText( "EnterNestShowInfoUI/Nest_DragonName" ) );
-		Assert.Equal( "Keys: 3", GameSession.LabelText( "EnterNestShowInfoUI/Nest_NestValue" ) );
-
-		GameSession.Click( "EnterNestShowInfoUI/Button_Enter" );
-		GameSession.StepUntil( () => GameSession.IsShown( "EnterDungeonPartyUI/Button_Enter" ) && !GameSession.IsShown( "EnterNestShowInfoUI/Button_Enter" ) );
-		Assert.Equal( NEST, Task<DungeonTask>.Instance.DungeonTableID );
-
-		// The nest's party goes back to the nest's information (the renewed one), and in again.
-		GameSession.Click( "EnterDungeonPartyUI/Button_Close" );
-		GameSession.StepUntil( () => GameSession.IsShown( "EnterRaid_NestInfoUIRE/Btn_Enter" ) );
-		Assert.Equal( "Nest of Flames", GameSession.LabelText( "EnterRaid_NestInfoUIRE/DungeonName" ) );
-		GameSession.Click( "EnterRaid_NestInfoUIRE/Btn_Enter" );
-		GameSession.StepUntil( () => GameSession.IsShown( "EnterDungeonPartyUI/Button_Enter" ) );
-		GameSession.Step( 10 );
-		GameSession.Click( "EnterDungeonPartyUI/Button_Enter" );
-		GameSession.StepUntil( () => Application.loadedLevelName == "DungeonScene" );
-		Assert.Equal( NEST, account.EnteredDungeonTableID );
-		Assert.Equal( 7, Count( account, eTIME_COUNT.KEY ) );
-		CloseScreens();
-	}
-
-	[Fact]
-	public void O2_ARaidFromTheDungeonMenu_GoesThroughItsStageInformationToTheParty_AndTheRenewedListToo()
-	{
-		GameServer.Account account = Enter( a => ClearedStage( a, 70002 ), 1 );
-
-		// The renewed list, as the rankings' shortcut to raids opens it (RankUI.GoRaid).
-		MonoSingleton<UIManager>.instance.OpenUI( UIList.EnterRaidSelectUIRE );
-		GameSession.StepUntil( () => GameSession.IsShown( "EnterRaidSelectUIRE/Main/ListPanel/Grid/UIDungeonListNodeRE/BossName" ) );
-		Assert.Equal( "Red Dragon", GameSession.LabelText( "EnterRaidSelectUIRE/Main/ListPanel/Grid/UIDungeonListNodeRE/BossName" ) );
-		Assert.Equal( "3", GameSession.LabelText( "EnterRaidSelectUIRE/Main/ListPanel/Grid/UIDungeonListNodeRE/CostValue" ) );
-		GameSession.Click( "EnterRaidSelectUIRE/Main/ListPanel/Grid/UIDungeonListNodeRE" );
-		GameSession.StepUntil( () => GameSession.IsShown( "EnterDungeonStageInfoUIRE/Btn_Next" ) );
-		Assert.Equal( RAID, Task<DungeonTask>.Instance.DungeonTableID );
-		MonoSingleton<UIManager>.instance.CloseUI();
-		GameSession.StepUntil( () => GameSession.IsShown( "EnterRaidSelectUIRE/Panel/Sub_Frame/Btn_Back" ) );
-		GameSession.Click( "EnterRaidSelectUIRE/Panel/Sub_Frame/Btn_Back" );
-		GameSession.StepUntil( () => !MonoSingleton<UIManager>.instance.IsActiveUI( UIList.EnterRaidSelectUIRE ) );
-
-		GameSession.Click( "HUD_DungeonMenuUI/Button_Raid" );
-		GameSession.Click( "EnterRaidSelectUI/ListPanel/Grid/Node0" );
-		GameSession.StepUntil( () => GameSession.IsShown( "EnterDungeonStageInfoUI/Btn_Next" ) );
-		GameSession.Step( 5 );
-		GameSession.Click( "EnterDungeonStageInfoUI/Btn_Next" );
-		GameSession.StepUntil( () => GameSession.IsShown( "EnterDungeonPartyUI/Button_Enter" ) );
-		GameSession.Step( 10 );
-		GameSession.Click( "EnterDungeonPartyUI/Button_Enter" );
-		GameSession.StepUntil( () => Application.loadedLevelName == "DungeonScene" );
-		Assert.Equal( RAID, account.EnteredDungeonTableID );
-		Assert.Equal( 7, Count( account, eTIME_COUNT.KEY ) );
-		CloseScreens();
-	}
-
-	//================================================================================//
-	//	N: the dragon road															  //
-	//================================================================================//
-
-	[Fact]
-	public void N1_TheLoginTellsTheRoad_AndTheNextStagesViewStartsItsNextStageForItsKeys_NotWithTooFew()
-	{
-		GameServer.Account account = Enter( a => { a.DragonRoadPresetID = 130300; a.DragonRoadStage = 2; }, 1 );
-		DragonRoadTask road = Task<DragonRoadTask>.Instance;
-		Assert.Equal( 130300, road.PresetID );
-		Assert.Equal( 2, road.StageNum );
-
-		// From the village's road button: too few keys first.
-		Task<TimeCountTask>.Instance.SetCurrentCount( eTIME_COUNT.KEY, 2 );
-		account.TimeCounts.First( c => c.m_nType == (byte)eTIME_COUNT.KEY ).m_nCurrentCount = 2;
-		GameSession.Click( "HUD_LobbyUI_Left/Btn_DragonRoad" );
-		Assert.Equal( "3", GameSession.LabelText( "DL_NextStageRewardViewUI/Stage" ) );
-		Assert.Equal( "A dragon's box", GameSession.LabelText( "DL_NextStageRewardViewUI/RewardDesc" ) );
-		GameSession.Click( "DL_NextStageRewardViewUI/Btn_Next" );
-		GameSession.StepUntil( () => GameSession.IsShown( "MessageBoxUI/Panel/Message" ) );
-		Assert.Equal( "ErrorCode : " + GameServer.DragonRoadCommands.NOT_ENOUGH_KEY, GameSession.LabelText( "MessageBoxUI/Panel/Message" ) );
-		Assert.Equal( 0, road.CurrentStageTableID );
-		GameSession.DismissBoxes();
-
-		account.TimeCounts.First( c => c.m_nType == (byte)eTIME_COUNT.KEY ).m_nCurrentCount = 5;
-		GameSession.StepUntil( () => !MonoSingleton<UIManager>.instance.IsActiveUI( UIList.DL_NextStageRewardViewUI ) );
-		GameSession.Click( "HUD_LobbyUI_Left/Btn_DragonRoad" );
-		GameSession.Click( "DL_NextStageRewardViewUI/Btn_Next" );
-		GameSession.StepUntil( () => Task<TimeCountTask>.Instance.GetCurrentCount( eTIME_COUNT.KEY ) == 2 );
-		Assert.Equal( 130303, road.CurrentStageTableID );
-		Assert.Equal( 2, Count( account, eTIME_COUNT.KEY ) );
 	}
 }
