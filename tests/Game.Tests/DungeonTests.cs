@@ -11,7 +11,7 @@ using Xunit;
 /// </summary>
 public class DungeonTests
 {
-	const int STAGE1 = 70001, STAGE2 = 70002, STAGE3 = 70003, RAID = 70201;
+	const int STAGE1 = 70001, STAGE2 = 70002, STAGE3 = 70003;
 	const int HERB = 70501, SWORD = 70502;
 
 	static GameServer.Server Server
@@ -197,25 +197,6 @@ public class DungeonTests
 
 		CloseScreens();
 		GameSession.Click( "EnterDungeonWorldUINew/Button_Close" );
-	}
-
-	[Fact]
-	public void L2_ARaidsNode_OpensTheOlderStageInformation_WithItsMonstersAndDrops()
-	{
-		Enter( a => Cleared( a, STAGE2, 1 ), 1 );
-		GameSession.Click( "HUD_DungeonMenuUI/Button_Raid" );
-		GameSession.Click( "EnterRaidSelectUI/ListPanel/Grid/Node0" );
-		GameSession.StepUntil( () => GameSession.IsShown( "EnterDungeonStageInfoUI/Btn_Next" ) );
-		GameSession.Step( 5 );
-
-		Assert.Equal( "Dragon's Lair", GameSession.LabelText( "EnterDungeonStageInfoUI/StageTitleLabel" ) );
-		Assert.Equal( RAID, Task<DungeonTask>.Instance.DungeonTableID );
-		Assert.Equal( "Mon_Dragon", Sprite( "MonsterGrid/StageMonsterDragItem(Clone)/MonsterIcon" ) );
-		Assert.Single( GameHost.Find( "StageDropItemDragPanel/Grid" ).GetComponentsInChildren<ItemUI>( true ) );
-		Assert.False( GameSession.IsShown( "EnterDungeonStageInfoUI/SimulationButton" ) );
-
-		GameSession.Click( "EnterDungeonStageInfoUI/Btn_Close" );
-		GameSession.Click( "EnterRaidSelectUI/Button_Close" );
 	}
 
 	[Fact]

@@ -48,7 +48,13 @@ public class NestRaidTests
 		GameSession.Click( "EnterRaidSelectUI/ListPanel/Grid/Node0" );
 		GameSession.StepUntil( () => GameSession.IsShown( "EnterDungeonStageInfoUI/Btn_Next" ) );
 		GameSession.Step( 5 );
+		// The older stage information: the raid's monsters and drops, and no sweep.
+		Assert.Equal( "Dragon's Lair", GameSession.LabelText( "EnterDungeonStageInfoUI/StageTitleLabel" ) );
+		Assert.Equal( RAID, Task<DungeonTask>.Instance.DungeonTableID );
 		Assert.Equal( "Cost : 3 keys", GameSession.LabelText( "EnterDungeonStageInfoUI/DungeonDescription/4_Description" ) );
+		Assert.Equal( "Mon_Dragon", GameHost.Find( "MonsterGrid/StageMonsterDragItem(Clone)/MonsterIcon" ).GetComponent<UISprite>().spriteName );
+		Assert.Single( GameHost.Find( "StageDropItemDragPanel/Grid" ).GetComponentsInChildren<ItemUI>( true ) );
+		Assert.False( GameSession.IsShown( "EnterDungeonStageInfoUI/SimulationButton" ) );
 		GameSession.Click( "EnterDungeonStageInfoUI/Btn_Next" );
 		GameSession.StepUntil( () => GameSession.IsShown( "EnterDungeonPartyUI/Button_Enter" ) );
 		GameSession.Step( 10 );
@@ -72,16 +78,28 @@ public class NestRaidTests
 		GameServer.Account account = Enter( 70001 );
 		GameSession.Click( "HUD_DungeonMenuUI/Button_Nest" );
 		GameSession.Click( "EnterNestSelectUI/ListPanel/Grid/Node0" );
-		GameSession.StepUntil( () => GameSession.IsShown( "EnterNestShowInfoUI/Button_Enter" ) );
+		GameSession.StepUntil( () => GameSession.IsShown( "EnterNestShowInfoUI/Button_Enter" ) && !GameSession.IsShown( "EnterNestSelectUI/Button_Close" ) );
+		Assert.Equal( "Nest of Flames", GameSession.LabelText( "EnterNestShowInfoUI/Nest_DungeonName" ) );
+		Assert.Equal( "Boss: Red Dragon", GameSession.LabelText( "EnterNestShowInfoUI/Nest_DragonName" ) );
+		Assert.Equal( "Keys: 3", GameSession.LabelText( "EnterNestShowInfoUI/Nest_NestValue" ) );
 		GameSession.Click( "EnterNestShowInfoUI/Button_Enter" );
+		GameSession.StepUntil( () => GameSession.IsShown( "EnterDungeonPartyUI/Button_Enter" ) && !GameSession.IsShown( "EnterNestShowInfoUI/Button_Enter" ) );
+		Assert.Equal( NEST, Task<DungeonTask>.Instance.DungeonTableID );
+
+		// The nest's party goes back to the nest's information (the renewed one), and in again.
+		GameSession.Click( "EnterDungeonPartyUI/Button_Close" );
+		GameSession.StepUntil( () => GameSession.IsShown( "EnterRaid_NestInfoUIRE/Btn_Enter" ) );
+		Assert.Equal( "Nest of Flames", GameSession.LabelText( "EnterRaid_NestInfoUIRE/DungeonName" ) );
+		GameSession.Click( "EnterRaid_NestInfoUIRE/Btn_Enter" );
 		GameSession.StepUntil( () => GameSession.IsShown( "EnterDungeonPartyUI/Button_Enter" ) );
 		GameSession.Step( 10 );
 		GameSession.Click( "EnterDungeonPartyUI/Button_Enter" );
 		ClearByAutoBattle( account );
 
-		// The nest is cleared with every mission met; one of its three entries of the day is gone,
-		// and the result tells the client so.
+		// The nest is cleared with every mission met; its 3 keys and one of its three entries of the
+		// day are gone, and the result tells the client so.
 		Assert.Equal( 3, account.DungeonClears.Single( c => c.m_nDungeonTableID == NEST ).m_nClearRank );
+		Assert.Equal( 7, Task<TimeCountTask>.Instance.GetCurrentCount( eTIME_COUNT.KEY ) );
 		Assert.Equal( 2, Count( account, eTIME_COUNT.NEST ).m_nCurrentCount );
 		GameSession.StepUntil( () => Task<TimeCountTask>.Instance.GetCurrentCount( eTIME_COUNT.NEST ) == 2 );
 		Assert.Equal( 10000 + 45, account.Gold );
@@ -98,10 +116,21 @@ public class NestRaidTests
 	[Fact]
 	public void O2_ARaidsRun_IsClearedByTheAutomaticBattle_ToItsResultAndBox_AndBackToTheVillage()
 	{
-		GameServer.Account account = Enter( 70002, a => Count( a, eTIME_COUNT.RAID ).m_nCurrentCount = 1 );
+		// A Warrior with a skill in its first slot.
+		GameServer.Account account = Enter( 70002, a =>
+		{
+			Count( a, eTIME_COUNT.RAID ).m_nCurrentCount = 1;
+			DnSkillNet skill = new DnSkillNet();
+			skill.m_nSkillID = 1010;
+			skill.m_nLevel = 1;
+			skill.m_nSlotIndex = (sbyte)eSkillSlot.SLOT_SKILL1;
+			a.CurrentCharacter.Skills.Add( skill );
+		} );
 		int nBag = account.Inventory.Count;
 		RaidParty();
 		ClearByAutoBattle( account );
+		// The automatic battle used the skill (AUTO_COMBAT allowed it): its mana was spent.
+		Assert.True( DnActor.s_LocalActor.State.MP < 100 );
 
 		// The monsters' gold and the raid's rank rewards (300, 500, 20 stones); its box is in the bag.
 		Assert.Equal( 10000 + 45 + 800, account.Gold );
