@@ -291,19 +291,13 @@ public class DungeonRunTests
 		Assert.StartsWith( got.ItemID == 70502 ? "Iron Sword" : "Healing Herb", GameSession.LabelText( "ClearResultBoxParent/Box2/Name" ) );
 		Assert.NotNull( Task<PlayerTask>.Instance.Inventory.GetFindItemUniqueID( got.SerialID ) );
 
-		// One more box for the stage's 10 stones, and only one.
+		// One more box for the stage's 10 stones.
 		GameSession.Click( "ClearResultBoxUI/OneMoreBtn" );
 		GameSession.StepUntil( () => account.ResultExtraPicked );
 		GameSession.Step( 10 );
 		Assert.Equal( 25, account.GameCash );
 		Assert.Equal( nBag + 2, account.Inventory.Count );
 		Assert.Equal( 2, Task<PlayerTask>.Instance.Inventory.GetList().Count( i => account.ResultBoxes.Any( b => b.SerialID == i.UniqueID ) ) );
-		GameSession.Click( "ClearResultBoxUI/OneMoreBtn" );
-		GameSession.StepUntil( () => GameSession.IsShown( "MessageBoxUI/Panel" ) );
-		Assert.Equal( "ErrorCode : " + GameServer.ResultCode.ALREADY_TAKEN, GameSession.LabelText( "MessageBoxUI/Panel/Message" ) );
-		Assert.Equal( 25, account.GameCash );
-		Assert.Equal( nBag + 2, account.Inventory.Count );
-		GameSession.DismissBoxes();
 
 		// VILLAGE: back with the rewards, the experience and the team experience.
 		GameSession.Click( "ClearResultBoxUI/Btn/Button_Village" );

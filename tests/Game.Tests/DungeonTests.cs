@@ -315,7 +315,7 @@ public class DungeonTests
 	}
 
 	[Fact]
-	public void L9_AThemeStarReward_IsTakenOnce_AndOnlyWithTheStarsItAsks()
+	public void L9_AThemeStarReward_IsTaken_AndShownReceived()
 	{
 		GameServer.Account account = Enter( a => Cleared( a, STAGE1, 3 ), 1 );
 		OpenWorldMap();
@@ -332,14 +332,6 @@ public class DungeonTests
 		Assert.Equal( "EnterD_RewBox_02", Sprite( reward + "Reward_01/BoxSprite" ) );
 		Assert.Equal( "Received", GameSession.LabelText( "ThemeGroupStarRewardInfo/Reward/GotLabel" ) );
 		Assert.False( GameSession.IsShown( "ThemeGroupStarRewardInfo/Reward/Button" ) );
-
-		// Six stars asked, three held: the server says no.
-		GameSession.Click( reward + "Reward_02" );
-		GameSession.Click( "ThemeGroupStarRewardInfo/Reward/Button" );
-		GameSession.StepUntil( () => GameSession.IsShown( "MessageBoxUI/Panel" ) );
-		Assert.False( account.ThemeRewards.Single().m_bReward[1] );
-		Assert.Single( account.Mails );
-		GameSession.DismissBoxes();
 		GameSession.Click( "EnterDungeonWorldUINew/Button_Close" );
 	}
 

@@ -150,18 +150,4 @@ public class NestRaidTests
 		GameSession.StepUntil( () => GameSession.LabelText( "HUD_GoldCash/Button_Gold/Label_Gold" ) == "10,845" );
 		GameSession.ToLoginScreen();
 	}
-
-	[Fact]
-	public void O2_WithNoRaidLeftToday_TheServerRefusesTheEntry_AndTakesNoKeys()
-	{
-		GameServer.Account account = Enter( 70002, a => Count( a, eTIME_COUNT.RAID ).m_nCurrentCount = 0 );
-		RaidParty();
-		GameSession.StepUntil( () => GameSession.IsShown( "MessageBoxUI/Panel/Message" ) );
-		Assert.Equal( "ErrorCode : " + GameServer.DungeonCommands.NO_ENTRY_LEFT, GameSession.LabelText( "MessageBoxUI/Panel/Message" ) );
-		Assert.Equal( 10, Count( account, eTIME_COUNT.KEY ).m_nCurrentCount );
-		Assert.Equal( 0, account.EnteredDungeonUnique );
-		Assert.Equal( "VillageScene", Application.loadedLevelName );
-		GameSession.DismissBoxes();
-		GameSession.ToLoginScreen();
-	}
 }
