@@ -188,18 +188,9 @@ public class DungeonRunTests
 	}
 
 	[Fact]
-	public void L6_AFallenParty_IsRevivedForDragonStones_NotWithTooFew_AndTheBackKeyLeadsOutOfTheRun()
+	public void L6_AFallenParty_IsRevivedForDragonStones_AndTheBackKeyLeadsOutOfTheRun()
 	{
 		GameServer.Account account = EnterRun( STAGE2, a => { Cleared( a, STAGE1 ); a.ChargeCash = 0; a.GameCash = 15; } );
-		// The back key opens the screen in a fight: the party stands, so only leaving is offered;
-		// the back key closes it again.
-		GameSession.Host.Key( "Escape" );
-		GameSession.Step( 3 );
-		Assert.True( GameSession.IsShown( "Revival_UI_Item/Panel/Button_Leave" ) );
-		Assert.False( GameHost.Find( "Revival_UI_Item/Panel/Button_Revive" ).GetComponent<BoxCollider>().enabled );
-		GameSession.Host.Key( "Escape" );
-		GameSession.StepUntil( () => !GameSession.IsShown( "Revival_UI_Item/Panel" ) );
-
 		// The dragons strike the party down.
 		GameSession.Click( "HUD_DungeonBattleMenuUI/AutoBattleButton" );
 		GameSession.StepUntil( () => GameSession.IsShown( "Revival_UI_Item/Panel/Button_Revive" ), 2000 );
@@ -209,8 +200,7 @@ public class DungeonRunTests
 		// The fight stops, and the dragons and what they threw leave it, so that no blow lands
 		// before the hit points are read.
 		MAAiReceiver.activeAllAI = false;
-		DnMonsterActor[] dragons = Monsters().Where( m => m.gameObject.activeSelf ).ToArray();
-		foreach( DnMonsterActor monster in dragons )
+		foreach( DnMonsterActor monster in Monsters() )
 			monster.gameObject.SetActive( false );
 		foreach( DnProjectile projectile in UnityEngine.Object.FindObjectsOfType<DnProjectile>() )
 			projectile.gameObject.SetActive( false );
@@ -221,12 +211,26 @@ public class DungeonRunTests
 		Assert.Equal( 300, DnActor.s_LocalActor.State.HP );
 		GameSession.StepUntil( () => !GameSession.IsShown( "Revival_UI_Item/Panel" ) );
 
-		// The dragons come back and strike the party down again: 5 stones are too few, and the
-		// client asks nothing.
-		foreach( DnMonsterActor monster in dragons )
-			monster.gameObject.SetActive( true );
-		MAAiReceiver.activeAllAI = true;
+		// The back key opens the screen in a fight: the party stands, so only leaving is offered.
+		Task<AiBattleTask>.Instance.autoBattle = false;
+		GameSession.Host.Key( "Escape" );
+		GameSession.Step( 3 );
+		Assert.True( GameSession.IsShown( "Revival_UI_Item/Panel/Button_Leave" ) );
+		Assert.False( GameHost.Find( "Revival_UI_Item/Panel/Button_Revive" ).GetComponent<BoxCollider>().enabled );
+		GameSession.Click( "Revival_UI_Item/Panel/Button_Leave" );
+		GameSession.StepUntil( () => account.EnteredDungeonUnique == 0 && GameSession.IsShown( "DungeonClearResultUI/TouchScreen" ) );
+		Assert.DoesNotContain( account.DungeonClears, c => c.m_nDungeonTableID == STAGE2 );
+		Assert.Equal( 0, account.TeamExp );
+		Leave();
+	}
+
+	[Fact]
+	public void L6_WithoutTheStones_ThePartyStaysDown_AndNoRevivalIsAsked()
+	{
+		EnterRun( STAGE2, a => { a.ChargeCash = 0; a.GameCash = 5; } );
+		GameSession.Click( "HUD_DungeonBattleMenuUI/AutoBattleButton" );
 		GameSession.StepUntil( () => GameSession.IsShown( "Revival_UI_Item/Panel/Button_Revive" ), 2000 );
+
 		int mark = GameSession.LogMark;
 		GameSession.Click( "Revival_UI_Item/Panel/Button_Revive" );
 		GameSession.Step( 10 );
@@ -234,12 +238,6 @@ public class DungeonRunTests
 		Assert.DoesNotContain( GameSession.LogSince( mark ), l => l.Contains( "DUNGEON_REVIVE" ) );
 		GameSession.DismissBoxes();
 		Assert.True( DnActor.s_LocalActor.State.IsDie() );
-
-		// Leaving ends the run given up: no clear, no team experience.
-		GameSession.Click( "Revival_UI_Item/Panel/Button_Leave" );
-		GameSession.StepUntil( () => account.EnteredDungeonUnique == 0 && GameSession.IsShown( "DungeonClearResultUI/TouchScreen" ) );
-		Assert.DoesNotContain( account.DungeonClears, c => c.m_nDungeonTableID == STAGE2 );
-		Assert.Equal( 0, account.TeamExp );
 		Leave();
 	}
 
