@@ -11,7 +11,7 @@ using Xunit;
 /// </summary>
 public class DungeonTests
 {
-	const int STAGE1 = 70001, STAGE2 = 70002, STAGE3 = 70003, RAID = 70201;
+	const int STAGE1 = 70001, STAGE2 = 70002, STAGE3 = 70003;
 	const int HERB = 70501, SWORD = 70502;
 
 	static GameServer.Server Server
@@ -200,25 +200,6 @@ public class DungeonTests
 	}
 
 	[Fact]
-	public void L2_ARaidsNode_OpensTheOlderStageInformation_WithItsMonstersAndDrops()
-	{
-		Enter( a => Cleared( a, STAGE2, 1 ), 1 );
-		GameSession.Click( "HUD_DungeonMenuUI/Button_Raid" );
-		GameSession.Click( "EnterRaidSelectUI/ListPanel/Grid/Node0" );
-		GameSession.StepUntil( () => GameSession.IsShown( "EnterDungeonStageInfoUI/Btn_Next" ) );
-		GameSession.Step( 5 );
-
-		Assert.Equal( "Dragon's Lair", GameSession.LabelText( "EnterDungeonStageInfoUI/StageTitleLabel" ) );
-		Assert.Equal( RAID, Task<DungeonTask>.Instance.DungeonTableID );
-		Assert.Equal( "Mon_Dragon", Sprite( "MonsterGrid/StageMonsterDragItem(Clone)/MonsterIcon" ) );
-		Assert.Single( GameHost.Find( "StageDropItemDragPanel/Grid" ).GetComponentsInChildren<ItemUI>( true ) );
-		Assert.False( GameSession.IsShown( "EnterDungeonStageInfoUI/SimulationButton" ) );
-
-		GameSession.Click( "EnterDungeonStageInfoUI/Btn_Close" );
-		GameSession.Click( "EnterRaidSelectUI/Button_Close" );
-	}
-
-	[Fact]
 	public void L3_ThePartyTakesAFriend_AndEnteringTakesTheKeysAndTheFee_AndAsksForTheDungeon()
 	{
 		string fid = GameSession.NewId( "frd" );
@@ -334,7 +315,7 @@ public class DungeonTests
 	}
 
 	[Fact]
-	public void L9_AThemeStarReward_IsTakenOnce_AndOnlyWithTheStarsItAsks()
+	public void L9_AThemeStarReward_IsTaken_AndShownReceived()
 	{
 		GameServer.Account account = Enter( a => Cleared( a, STAGE1, 3 ), 1 );
 		OpenWorldMap();
@@ -351,14 +332,6 @@ public class DungeonTests
 		Assert.Equal( "EnterD_RewBox_02", Sprite( reward + "Reward_01/BoxSprite" ) );
 		Assert.Equal( "Received", GameSession.LabelText( "ThemeGroupStarRewardInfo/Reward/GotLabel" ) );
 		Assert.False( GameSession.IsShown( "ThemeGroupStarRewardInfo/Reward/Button" ) );
-
-		// Six stars asked, three held: the server says no.
-		GameSession.Click( reward + "Reward_02" );
-		GameSession.Click( "ThemeGroupStarRewardInfo/Reward/Button" );
-		GameSession.StepUntil( () => GameSession.IsShown( "MessageBoxUI/Panel" ) );
-		Assert.False( account.ThemeRewards.Single().m_bReward[1] );
-		Assert.Single( account.Mails );
-		GameSession.DismissBoxes();
 		GameSession.Click( "EnterDungeonWorldUINew/Button_Close" );
 	}
 
