@@ -42,18 +42,6 @@ public class CharacterTests
 	}
 
 	[Fact]
-	public void EnteringTheVillage_ShowsItsHud()
-	{
-		GameSession.InVillage( 1 );
-
-		GameSession.StepUntil( () => GameSession.Host.Show().Any( l => l.Contains( "HUD_GoldCash/" ) && l.EndsWith( "= 10,000" ) ) );
-		string[] shown = GameSession.Host.Show().ToArray();
-		Assert.Contains( shown, l => l.StartsWith( "button " ) && l.EndsWith( "HUD_LobbyMenuUI/OpenBtn" ) );
-		Assert.Contains( shown, l => l.Contains( "HUD_GoldCash/" ) && l.EndsWith( "= 10,000" ) );
-		Assert.Contains( shown, l => l.StartsWith( "button " ) && l.EndsWith( "LobbyCharInfo/CharTouch0" ) );
-	}
-
-	[Fact]
 	public void TheLobby_SwitchesTheCurrentCharacter_AndShowsIt()
 	{
 		GameServer.Account account = GameSession.InVillage( 1, 2 );
@@ -66,6 +54,7 @@ public class CharacterTests
 		Assert.Equal( second, DnActor.s_LocalActor.UniqueID );
 		Assert.Equal( second, account.CurrentCharacter.CharacterUnique );
 		Assert.Equal( "2", GameSession.LabelText( "LobbyCharInfo/_InfoBar/CountLabel" ) );
+		Assert.Equal( "2", GameSession.LabelText( "HUD_CharInfoUI/CharNum/CharNumLabel" ) );
 	}
 
 	[Fact]

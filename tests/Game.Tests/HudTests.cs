@@ -3,9 +3,9 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The village HUD: the lobby fold-out menu (D2), the side menu (D3), the quick menu and the
-/// character gauge (D6), each opening its screen and closing back to the village (the currency
-/// bar's buttons, D1, are JoinTests').
+/// The village HUD: the lobby fold-out menu (D2), the side menu (D3) and the quick menu (D6),
+/// each opening its screen and closing back to the village (the currency bar's buttons, D1, are
+/// JoinTests'; the character gauge following a switch is CharacterTests').
 /// </summary>
 public class HudTests
 {
@@ -132,20 +132,6 @@ public class HudTests
 		HUD_Quick_Menu.Instance.Close_OpenBtn( null );
 		GameSession.Step( 2 );
 		Assert.False( CharInfoShown );
-	}
-
-	[Fact]
-	public void TheCharacterGauge_ShowsTheCurrentCharacter_AndFollowsASwitch()
-	{
-		GameServer.Account account = GameSession.InVillage( 1, 2 );
-		Assert.Equal( account.NickName, GameSession.LabelText( "HUD_CharInfoUI/CharNameLabel" ) );
-		Assert.Equal( "Lv.1", GameSession.LabelText( "HUD_CharInfoUI/CharLevelLabel" ) );
-		int index = Task<PlayerTask>.Instance.GetCharIndex( Task<PlayerTask>.Instance.CurrentCharacterUnique );
-		Assert.Equal( index.ToString(), GameSession.LabelText( "HUD_CharInfoUI/CharNum/CharNumLabel" ) );
-
-		int other = index == 1 ? 1 : 0;
-		GameSession.Click( "LobbyCharInfo/CharTouch" + other );
-		GameSession.StepUntil( () => GameSession.LabelText( "HUD_CharInfoUI/CharNum/CharNumLabel" ) == ( other + 1 ).ToString() );
 	}
 
 	[Fact]

@@ -5,8 +5,9 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The version check, accounts and login, what goes out after login and where it leads, logout,
-/// the game-server socket and the network failure path, against the game-server stand-in.
+/// The version check, accounts and login, what goes out after login and where it leads, the
+/// game-server socket and the network failure path, against the game-server stand-in (logout is
+/// GmSettingsTests', from the settings' button).
 /// </summary>
 public class LoginTests
 {
@@ -162,21 +163,6 @@ public class LoginTests
 		}
 		Assert.True( at == expected.Length, "sent in this order: " + string.Join( " | ", sent ) );
 		Assert.Equal( 2, Task<PlayerTask>.Instance.listCharacters.Count );
-	}
-
-	[Fact]
-	public void Logout_BringsBackTheLoginScene_AndTheStandInEndsTheSession()
-	{
-		string id;
-		GameServer.Account account = NewAccountWithCharacter( out id );
-		GameSession.LogIn( id, "pw" + id );
-		GameSession.StepUntil( () => Application.loadedLevelName == "VillageScene" && Server.State.FindSessionOf( account ) != null );
-
-		Task<LoginTask>.Instance.OnLogoutAndGoLoginscene();
-		GameSession.StepUntil( () => Application.loadedLevelName == "LoginScene" && MonoSingleton<UIManager>.instance.ContainsStack( UIList.New_LoginUI ) );
-		GameSession.StepUntil( () => Server.State.FindSessionOf( account ) == null );
-
-		Assert.False( Singleton<PmNetworkManager>.Instance.IsLoginWeb );
 	}
 
 	[Fact]

@@ -3,8 +3,8 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The start (DnTitleFrame → DnMainFrame.Initialize → login scene), the back key and quit box, the
-/// nickname and chat word filter, and the settings.
+/// The start (DnTitleFrame → DnMainFrame.Initialize → login scene), the back key and quit box, and
+/// the nickname and chat word filter (the settings are GmSettingsTests', from the lobby menu).
 /// </summary>
 public class StartTests
 {
@@ -85,24 +85,5 @@ public class StartTests
 		string chat = "shit and admin";
 		frame.ReplaceBadWord( ref chat );
 		Assert.Equal( "**** and *****", chat );
-	}
-
-	[Fact]
-	public void Settings_AreReadFromWhatWasSaved_AndAChangeIsSavedAndApplied()
-	{
-		GameHost host = GameSession.Host;
-		GameSetting setting = Singleton<GameSetting>.Instance;
-
-		PlayerPrefs.SetFloat( "bgmVolume", 0.25f );
-		PlayerPrefs.SetInt( "cameraView", 2 );
-		setting.LoadSetting();
-		Assert.Equal( 0.25f, setting.bgmVolume );
-		Assert.Equal( 2, setting.cameraView );
-
-		setting.effectVolume = 0.4f;
-		setting.SaveSetting();
-		setting.ApplySetting();
-		Assert.Equal( 0.4f, PlayerPrefs.GetFloat( "effectVolume" ) );
-		Assert.Equal( 0.4f, Singleton<EtSoundMng>.Instance.effectVolume );
 	}
 }
