@@ -117,6 +117,8 @@ public class CharacterTests
 		GameSession.Click( "CharSelectPopUI/Button_OK" );
 
 		Assert.Equal( Task<PlayerTask>.Instance.listCharacters[1].CharacterUnique, picked );
-		Assert.False( MonoSingleton<UIManager>.instance.IsActiveUI( UIList.CharSelectPopUI ) && MonoSingleton<UIManager>.instance.IsCurUI( UIList.CharSelectPopUI ) );
+		// Off the stack at once, and hidden at the end of its closing animation.
+		Assert.False( MonoSingleton<UIManager>.instance.ContainsStack( UIList.CharSelectPopUI ) );
+		GameSession.StepUntil( () => !MonoSingleton<UIManager>.instance.IsActiveUI( UIList.CharSelectPopUI ) );
 	}
 }
