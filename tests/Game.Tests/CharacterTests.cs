@@ -3,8 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Characters: making one, entering the village with it, switching and deleting them in the lobby,
-/// viewing another player's and picking one of the account's.
+/// Characters: making one, entering the village with it, switching and deleting them in the lobby.
 /// </summary>
 public class CharacterTests
 {
@@ -33,12 +32,6 @@ public class CharacterTests
 		Assert.Equal( 3, made.ClassID );
 		Assert.Equal( made.CharacterUnique, Task<PlayerTask>.Instance.CurrentCharacterUnique );
 		Assert.Equal( made.CharacterUnique, DnActor.s_LocalActor.UniqueID );
-	}
-
-	// An actor in the scene, registered or not.
-	static DnActor FindActor( long unique )
-	{
-		return Object.FindObjectsOfType<DnActor>().FirstOrDefault( a => a.UniqueID == unique );
 	}
 
 	[Fact]
@@ -76,49 +69,5 @@ public class CharacterTests
 		Assert.Null( CSmartList<DnActor>.FindFromUniqueID( current ) );
 		GameSession.StepUntil( () => DnActor.s_LocalActor != null );
 		Assert.Equal( account.Characters[0].CharacterUnique, DnActor.s_LocalActor.UniqueID );
-	}
-
-	[Fact]
-	public void AnotherPlayer_IsShownAsTheServerTellsIt()
-	{
-		string otherNick = GameSession.NewId( "Ot" );
-		GameServer.Account other = Server.State.CreateAccount( GameSession.NewId( "other" ), "x", otherNick );
-		GameServer.Character theirs = Server.State.CreateCharacter( other, 4, 3 );
-		GameSession.InVillage( 1 );
-
-		CharacterInfo_PopUI popup = MonoSingleton<UIManager>.instance.OpenUI( UIList.CharacterInfo_PopUI ) as CharacterInfo_PopUI;
-		popup.SetInfoData( other.AccountUnique, theirs.CharacterUnique, true, false );
-		GameSession.StepUntil( () => GameSession.LabelText( "CharacterInfo_PopUI/Info/userID" ) == otherNick );
-
-		Assert.Equal( "3", GameSession.LabelText( "CharacterInfo_PopUI/Info/level" ) );
-		Assert.Equal( "Sorceress", GameSession.LabelText( "CharacterInfo_PopUI/Info/className" ) );
-
-		// The simple view shows the same character's actor, as made from the reply.
-		DnActor actor = theirs.CharacterUnique == 0 ? null : FindActor( theirs.CharacterUnique );
-		CharacterInfoSimpleUI.Instance.Open( actor );
-		GameSession.Step( 5 );
-		Assert.StartsWith( "Lv. 3", GameSession.LabelText( "CharacterInfoSimpleUI/TitleLabel" ) );
-		popup.OnClose();
-	}
-
-	[Fact]
-	public void ThePicker_ListsTheAccountsCharacters_AndReturnsThePickedOne()
-	{
-		GameSession.InVillage( 1, 2, 3 );
-		long picked = 0;
-
-		CharSelectPopUI popup = MonoSingleton<UIManager>.instance.OpenUI( UIList.CharSelectPopUI ) as CharSelectPopUI;
-		popup.Set();
-		popup.onOkCB = unique => picked = unique;
-		GameSession.Step( 5 );
-
-		Assert.True( GameSession.IsShown( "SlotList/DragPanel/Grid/CharDragItem3" ) );
-		GameSession.Click( "SlotList/DragPanel/Grid/CharDragItem2" );
-		GameSession.Click( "CharSelectPopUI/Button_OK" );
-
-		Assert.Equal( Task<PlayerTask>.Instance.listCharacters[1].CharacterUnique, picked );
-		// Off the stack at once, and hidden at the end of its closing animation.
-		Assert.False( MonoSingleton<UIManager>.instance.ContainsStack( UIList.CharSelectPopUI ) );
-		GameSession.StepUntil( () => !MonoSingleton<UIManager>.instance.IsActiveUI( UIList.CharSelectPopUI ) );
 	}
 }

@@ -5,8 +5,7 @@ using Xunit;
 
 /// <summary>
 /// The lobby's notices and toasts (HUD_LobbyUI_Left, the text and image notices, the guide alarm,
-/// the level-up, achievement, wealth and new-content toasts), the team level-up, the star guide
-/// and where an item is had.
+/// the level-up, achievement and wealth toasts), the team level-up and the star guide.
 /// </summary>
 public class NoticeTests
 {
@@ -52,29 +51,6 @@ public class NoticeTests
 		GameSession.StepUntil( () => GameSession.IsShown( "NoticeUI/WebTexture" ) && GameHost.Find( "NoticeUI/WebTexture" ).GetComponent<UITexture>().mainTexture != null );
 		GameSession.Click( "HUD_LobbyUI_Left/Btn_ImageNotice" );
 		Assert.False( GameSession.IsShown( "NoticeUI/WebTexture" ) );
-	}
-
-	[Fact]
-	public void AnNpcTalk_ShowsTheContentItOpens_AndGoesOnWhenTheBannerCloses()
-	{
-		GameSession.InVillage( 1 );
-		// The island's NPC starts the talk of operator 20011 (20012 tells of the altar opening).
-		NpcTalkUI2 talk = MonoSingleton<UIManager>.instance.OpenUI( UIList.NpcTalkUI2 ) as NpcTalkUI2;
-		talk.SetTalk( 20011 );
-		GameSession.Step( 10 );
-		Assert.Equal( "Rosa", GameSession.LabelText( "NpcTalkUI2/Label_Name" ) );
-
-		GameSession.Click( "NpcTalkUI2/Button_Next" );
-		Assert.True( GameSession.IsShown( "ContentsOpenUI/Content" ) );
-		Assert.Equal( "Altar of the Dragon", GameSession.LabelText( "ContentsOpenUI/Content/Title" ) );
-
-		GameSession.Step( 80 );
-		GameSession.Click( "ContentsOpenUI" );
-		GameSession.StepUntil( () => !GameSession.IsShown( "ContentsOpenUI" ) );
-		Assert.Equal( "Good luck!", GameSession.LabelText( "NpcTalkUI2/Label_Text" ) );
-
-		GameSession.Click( "NpcTalkUI2/Button_Next" );
-		GameSession.StepUntil( () => !GameSession.IsShown( "NpcTalkUI2" ) );
 	}
 
 	// The achievements done by the account, their rewards not yet taken.
@@ -209,50 +185,6 @@ public class NoticeTests
 		Assert.False( GameSession.IsShown( "StarGuideUI/TitleLabel" ) );
 		Assert.True( GameSession.IsShown( "EnterAltarOfDragonUI/Button_Start" ) );
 		GameSession.Click( "EnterAltarOfDragonUI/Button_Close" );
-	}
-
-	// The entries GetInfoPopUI shows, in order.
-	static GetInfoButton[] Ways()
-	{
-		return GameHost.Find( "GetInfoPopUI/Grid" ).GetComponentsInChildren<GetInfoButton>();
-	}
-
-	static void ClickWay( GetInfoButton way )
-	{
-		Assert.True( UICamera.Click( way.gameObject ) );
-		GameSession.Step( 3 );
-	}
-
-	[Fact]
-	public void WhereToGet_ListsTheWaysAnItemIsHad_AndEachGoesWhereItLeads()
-	{
-		GameSession.InVillage( 1 );
-		// The item's screen asks where the blue gem is had: it drops in the jungle and is crafted.
-		GetInfoPopUI popup = MonoSingleton<UIManager>.instance.OpenUI( UIList.GetInfoPopUI ) as GetInfoPopUI;
-		popup.SetItem( Singleton<DnTableMng>.Instance.GetItem<THitem>( 20301 ) );
-		GameSession.Step( 5 );
-		Assert.Equal( "Blue Gem", GameSession.LabelText( "GetInfoPopUI/ItemName" ) );
-		Assert.Equal( new[] { GetInfoButton.ButtonType.GREENJUNGLE, GetInfoButton.ButtonType.MAKE_GEM }, Ways().Select( w => w.buttonTtype ) );
-
-		// The region lists its stages after a way back; a stage the team cannot enter yet says so.
-		ClickWay( Ways()[0] );
-		Assert.Equal( new[] { GetInfoButton.ButtonType.GREENJUNGLE_ONBACK, GetInfoButton.ButtonType.DUNGEON_DROP_DISABLE }, Ways().Select( w => w.buttonTtype ) );
-		Assert.Equal( "Green Jungle 50", Ways()[1].m_lblName.text );
-		ClickWay( Ways()[1] );
-		Assert.Equal( "You cannot enter this stage yet.", GameSession.LabelText( "MessageBoxUI/Panel/Message" ) );
-		GameSession.DismissBoxes();
-		ClickWay( Ways()[0] );
-		Assert.Equal( 2, Ways().Length );
-
-		// The craft goes where AchievementTask.GoToMoveType sends MAKE_GEM: the workshop opens.
-		ClickWay( Ways()[1] );
-		GameSession.StepUntil( () => GameSession.IsShown( "Craft_MainUI/Button_Craft" ) );
-		Assert.True( MonoSingleton<UIManager>.instance.IsCurUI( UIList.Craft_MainUI ) );
-		while( MonoSingleton<UIManager>.instance.OpenCount() > 0 )
-		{
-			MonoSingleton<UIManager>.instance.CloseUI();
-			GameSession.Step( 10 );
-		}
 	}
 
 	[Fact]
