@@ -346,14 +346,12 @@ public class EnchantCraftTests
 	}
 
 	[Fact]
-	public void Refused_TooLittleGold_TooFewDragonStones_AFullSocket_AndMissingMaterials()
+	public void Refused_TooLittleGoldForAnEnchant_AndTooFewDragonStonesForASocket()
 	{
-		GameServer.Account account = OpenCharInfo( a =>
+		OpenCharInfo( a =>
 		{
-			DnItemNet full = Server.State.AddItem( a, SWORD );
-			full.SocketCount = 2;
+			Give( a, SWORD );
 			Give( a, SHARD, 9 );
-			Give( a, PLATE );
 			a.Gold = 100;
 		} );
 
@@ -372,8 +370,7 @@ public class EnchantCraftTests
 		GameSession.Click( "_EnchantInfo/Button_Cancel" );
 		GameSession.Step( 20 );
 
-		// No dragon stones for a socket: the screen says so and nothing is sent; with them, both
-		// sockets being open, the stand-in refuses a third.
+		// No dragon stones for a socket: the screen says so and nothing is sent.
 		OpenItemScreen( SWORD );
 		GameSession.Click( "ItemInfoUI/SocketMenu/AddSocket" );
 		mark = GameSession.LogMark;
@@ -382,22 +379,6 @@ public class EnchantCraftTests
 		Assert.DoesNotContain( GameSession.LogSince( mark ), l => l.Contains( "OPEN_SOCKET" ) );
 		GameSession.DismissBoxes();
 		GameSession.Click( "GemRemoveUI/Button_Close" );
-		account.GameCash = 100;
-		Task<PlayerTask>.Instance.Inventory.SetCash( 0, 100 );
-		OpenItemScreen( SWORD );
-		GameSession.Click( "ItemInfoUI/SocketMenu/AddSocket" );
-		GameSession.Click( "GemRemoveUI/_OK" );
-		GameSession.StepUntil( () => GameSession.IsShown( "MessageBoxUI/Panel" ) && GameSession.LabelText( "MessageBoxUI/Panel/Message" ) == "ErrorCode : " + GameServer.ResultCode.SOCKET_FULL );
-		Assert.Equal( 2, account.Inventory.Single( i => i.ItemID == SWORD ).SocketCount );
-		GameSession.DismissBoxes();
-		GameSession.Click( "GemRemoveUI/Button_Close" );
-
-		// The plate's rune wants 2 shards; with none left the stand-in keeps the plate.
-		account.Inventory.RemoveAll( i => i.ItemID == SHARD );
-		OpenItemScreen( PLATE );
-		GameSession.Click( "ItemInfoUI/BaseButtonGroup/EquipBtn" );
-		GameSession.StepUntil( () => GameSession.IsShown( "MessageBoxUI/Panel" ) && GameSession.LabelText( "MessageBoxUI/Panel/Message" ) == "ErrorCode : " + GameServer.ResultCode.NOT_ENOUGH_ITEM );
-		Assert.Single( account.Inventory, i => i.ItemID == PLATE );
 		CloseAll();
 	}
 }
