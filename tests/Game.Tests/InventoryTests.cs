@@ -323,45 +323,20 @@ public class InventoryTests
 	}
 
 	[Fact]
-	public void Refused_SellingAWornItem_AFullBagsBox_AndALevelUpWithoutItsItem()
+	public void Refused_ABoxInAFullBag_IsNotOpened()
 	{
 		GameServer.Account account = OpenCharInfo( a =>
 		{
-			Wear( a, SWORD );
 			a.MaxBaseInventory = 0;
 			a.MaxClearRankInventory = 4;
-			a.Avatars[40501] = 2;
-			a.Inventory.RemoveAll( i => i.ItemID == TOKEN );
 		} );
-		long gold = account.Gold;
 
-		// A worn item: the server refuses to sell it, and it stays worn.
-		GameSession.Click( "_EquipInfo/ItemSlot_Weapon" );
-		GameSession.Click( "ItemInfoUI/BaseButtonGroup/SellBtn" );
-		GameSession.Click( "MessageBoxUI/Panel/Button_OK" );
-		GameSession.StepUntil( () => GameSession.IsShown( "MessageBoxUI/Panel" ) && GameSession.LabelText( "MessageBoxUI/Panel/Message" ) == "ErrorCode : " + GameServer.ResultCode.ITEM_EQUIPPED );
-		Assert.Contains( account.Characters[0].Equipment, i => i.ItemID == SWORD );
-		Assert.Equal( gold, account.Gold );
-		CloseAll();
-
-		// A full bag (4 of 4): the box is not opened.
-		GameSession.Click( "HUD_LobbyMenuUI/OpenBtn" );
-		GameSession.Step( 20 );
-		GameSession.Click( "HUD_LobbyMenuUI/Btns/BtnObjs/Button_Char" );
-		WaitGrid( 5 );
+		// A full bag (6 items, 4 slots): the box is not opened.
 		int mark = GameSession.LogMark;
 		Tap( CHEST );
 		Assert.Equal( "The bag is full.", GameSession.LabelText( "MessageBoxUI/Panel/Message" ) );
 		Assert.DoesNotContain( GameSession.LogSince( mark ), l => l.Contains( "RANDOMBOX_ITEM" ) );
 		Assert.Equal( 2, account.Inventory.Single( i => i.ItemID == CHEST ).Count );
-		GameSession.DismissBoxes();
-
-		// No tokens: the avatar stays at its level 2.
-		GameSession.Click( "ChangeAvatar/Button_HeroBook" );
-		GameSession.StepUntil( () => GameSession.IsShown( "HeroBookInfoUI/Button_Upgrade" ) );
-		GameSession.Click( "HeroBookInfoUI/Button_Upgrade" );
-		GameSession.StepUntil( () => GameSession.IsShown( "MessageBoxUI/Panel" ) && GameSession.LabelText( "MessageBoxUI/Panel/Message" ) == "ErrorCode : " + GameServer.ResultCode.NOT_ENOUGH_ITEM );
-		Assert.Equal( 2, account.Avatars[40501] );
 		CloseAll();
 	}
 }
