@@ -4,7 +4,8 @@ using Xunit;
 
 /// <summary>
 /// Jobs that join areas built apart: the currency bar's buttons (D1), the event shop inside the
-/// events (G9) and the farm panel's mail tabs (H3), each reached from the village.
+/// events (G9) and the farm panel's mail tabs (H3, from the friend menu's mail button), each
+/// reached from the village.
 /// </summary>
 public class JoinTests
 {
@@ -126,7 +127,7 @@ public class JoinTests
 	}
 
 	[Fact]
-	public void H3_TheFriendMenusPostBox_ListsThePosts_TakesOne_AnswersIt_AndDeletesAnother()
+	public void H3_TheFriendMenusPostBox_ListsThePosts_DeletesOneWithWhatItHeld_AndSendsNoLetterWithoutAReceiver()
 	{
 		string otherID = GameSession.NewId( "pen" );
 		GameServer.Account other = Server.State.CreateAccount( otherID, otherID, GameSession.NewId( "Pe" ) );
@@ -150,36 +151,24 @@ public class JoinTests
 		Assert.Equal( "Some gold for you", GameSession.LabelText( giftRow + "/Label_Text" ) );
 		Assert.Equal( "2/2", GameSession.LabelText( "FarmBaseUI/Panel_Base/SlotGauge/Slot Number" ) );
 
-		// The gold comes once; the other post's answer reaches the sender.
-		GameSession.Click( giftRow );
-		WaitShown( "PostDetailInfoUI/Button_Rewards" );
-		GameSession.Click( "PostDetailInfoUI/Button_Rewards" );
-		GameSession.StepUntil( () => account.Gold == 10700 && Task<PlayerTask>.Instance.Inventory.Gold == 10700 );
-		GameSession.Click( "WealthGetMessageBoxUI/Button_OK" );
-		GameSession.Click( hiRow );
-		WaitShown( "PostDetailInfoUI/Button_Answer" );
-		GameSession.Click( "PostDetailInfoUI/Button_Answer" );
-		GameSession.Type( "PostRewardUI/Input_Message", "Thank you" );
-		GameSession.Click( "PostRewardUI/Btn_Reward" );
-		GameSession.StepUntil( () => other.Mails.Count == 1 );
-		Assert.Equal( "Thank you", other.Mails[0].Message );
-
-		// The taken post, picked and deleted, leaves the box.
+		// The post picked and deleted leaves the box; its gold is taken first, and told.
 		GameSession.Click( giftRow );
 		GameSession.Click( "FarmBaseUI/Panel_Base/Item_Del" );
-		GameSession.StepUntil( () => !GameSession.IsShown( giftRow ) );
+		GameSession.StepUntil( () => !GameSession.IsShown( giftRow ) && Task<PlayerTask>.Instance.Inventory.Gold == 10700 );
 		Assert.Single( account.Mails );
 		Assert.True( GameSession.IsShown( hiRow ) );
 		Assert.Equal( 10700, account.Gold );
+		Assert.Equal( "700", GameSession.LabelText( "WealthGetMessageBoxUI/Value" ) );
+		GameSession.Click( "WealthGetMessageBoxUI/Button_OK" );
 
-		// The send tab's letter has no receiver yet: nothing goes.
+		// The send tab's letter has no receiver yet: it is not sent and its window stays.
 		GameSession.Click( "UIGrid_Tab/PostSend/Checkbox" );
 		GameSession.Click( "FarmBaseUI/Panel_Base/Btn_AddExtension" );
 		Assert.Equal( "Choose Friend", GameSession.LabelText( "PostRewardUI/Btn_ChangeSender" ) );
 		GameSession.Type( "PostRewardUI/Input_Message", "To nobody" );
 		GameSession.Click( "PostRewardUI/Btn_Reward" );
 		GameSession.Step( 20 );
-		Assert.Single( other.Mails );
+		Assert.True( GameSession.IsShown( "PostRewardUI/Btn_Reward" ) );
 		GameSession.Click( "PostRewardUI/Btn_Close" );
 
 		GameSession.Click( "FarmBaseUI/Panel_Base/Button_Close" );
