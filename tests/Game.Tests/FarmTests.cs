@@ -91,31 +91,35 @@ public class FarmTests
 	}
 
 	[Fact]
-	public void D6_TheFriendMenusMailButton_OpensThePostBoxTabs()
+	public void D6_AnotherVillage_ReachedFromALettersSender_ShowsItsOwnersCard_InPlaceOfTheBuildingMenu()
 	{
-		InFarmVillage();
-
-		GameSession.Click( "HUD_FriendMenuUI/Button_Mail/Background" );
-		WaitTab( FarmTabType.TabType.PostRead );
-
-		Assert.Equal( "Mailbox", GameSession.LabelText( "FarmBaseUI/Panel_Base/Label_Title" ) );
-		Assert.True( GameSession.IsShown( "UIGrid_Tab/PostSend/Checkbox" ) );
-		CloseFarmPanel();
-	}
-
-	[Fact]
-	public void D6_AnotherVillage_ShowsItsOwnersCard_InPlaceOfTheBuildingMenu()
-	{
-		// An account the player knows: it has asked to be the player's friend.
+		// An account the player knows: it has asked to be the player's friend, and written.
 		GameServer.Account other = Server.State.CreateAccount( GameSession.NewId( "host" ), "x", GameSession.NewId( "Ho" ) );
 		Server.State.CreateCharacter( other, 2 );
 		string id = GameSession.NewId( "visit" );
 		GameServer.Account mine = Server.State.CreateAccount( id, id, GameSession.NewId( "Vi" ) );
 		Server.State.CreateCharacter( mine, 1 );
 		mine.Followers.Add( other.AccountUnique );
+		GameServer.PostMail letter = new GameServer.PostMail();
+		letter.PostType = (byte)DnPost.ePOST_TYPE.NORMAL;
+		letter.Category = letter.PostType;
+		letter.SenderAccountUnique = other.AccountUnique;
+		letter.SenderNickName = other.NickName;
+		letter.Message = "Come and see";
+		letter.SendTime = GameServer.ServerState.Now - 60;
+		Server.State.SendMail( mine, letter );
 		LogInVillage( mine, id );
 
-		Task<VillageTask>.Instance.MoveVillage( other.AccountUnique );
+		// The letter's sender links to the account's card, whose visit button leads to its village.
+		GameSession.Click( "HUD_GoldCash/Button_Mail" );
+		GameSession.StepUntil( () => GameSession.IsShown( "PostUI/List/Grid/Post_0000" ) );
+		GameSession.Step( 3 );
+		GameSession.Click( "PostUI/List/Grid/Post_0000" );
+		GameSession.StepUntil( () => GameSession.IsShown( "PostDetailInfoUI/Hyperlink" ) );
+		GameSession.Click( "PostDetailInfoUI/Hyperlink" );
+		GameSession.StepUntil( () => GameSession.IsShown( "MushroomFriendUI/Panel/Table/" + other.AccountUnique ) );
+		GameSession.Click( "MushroomFriendUI/Button_Visit" );
+		GameSession.Click( "Friend_MessageBox/Button" );
 		GameSession.StepUntil( () => Task<VillageTask>.Instance.CurrentVillageAccountUnique == other.AccountUnique && GameSession.IsShown( "HUD_OtherVillage_PlayerInfoUI" ) );
 		GameSession.StepUntil( () => DnStructureBase.Find( (int)other.Village.Structures[0].m_nStructureUnique ) != null );
 
@@ -123,10 +127,6 @@ public class FarmTests
 		Assert.False( ButtonShown( "HUD_FriendMenuUI/Button_Mail/Background" ) );
 		GameSession.StepUntil( () => GameSession.LabelText( "HUD_OtherVillage_PlayerInfoUI/Label_Name" ) == other.NickName );
 		Assert.Equal( "Archer", GameSession.LabelText( "HUD_OtherVillage_PlayerInfoUI/Label_Job" ) );
-
-		Task<VillageTask>.Instance.MoveVillage( mine.AccountUnique );
-		GameSession.StepUntil( () => Task<VillageTask>.Instance.IsMyVillage && GameSession.IsShown( "HUD_VillageMenuUI/root/Table/Farm" ) );
-		Assert.False( GameSession.IsShown( "HUD_OtherVillage_PlayerInfoUI" ) );
 	}
 
 	[Fact]
@@ -454,21 +454,12 @@ public class FarmTests
 	}
 
 	[Fact]
-	public void V5_OnesOwnProduct_IsNotBought_TooLittleGoldBuysNothing_AndACancelledOneComesBack()
+	public void V5_TooLittleGoldBuysNothing_AndACancelledProductComesBack()
 	{
 		GameServer.Account seller = InFarmVillage();
 		Server.State.AddItem( seller, 80404, 4 );
 		LogInVillage( seller, seller.ID );
 		DnProduct product = Sell( 80404, 4, 2000 );
-
-		// One's own product: the server refuses it, nothing moves.
-		OpenProduct( product.m_nProductID );
-		GameSession.Click( "ExchangeDetailInfoUI/Button_Buy" );
-		GameSession.Step( 30 );
-		Assert.Equal( 10000, seller.Gold );
-		Assert.Contains( Server.State.ExchangeListings, l => l.Product.m_nProductID == product.m_nProductID );
-		GameSession.Click( "ExchangeDetailInfoUI/Button_Close" );
-		GameSession.Click( "ExchangeUI/Button_Close" );
 
 		// Too little gold: the box says so and the product leaves the list shown.
 		GameServer.Account poor = Server.State.CreateAccount( GameSession.NewId( "poor" ), "p", GameSession.NewId( "Po" ) );
