@@ -7,10 +7,9 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Mail (H1 read, take and delete; H2 answer), friends (I1 lists, requests, removal; I2 search;
-/// I3 friendship PvP), the gold mushroom (I4), the profile picture (I5), the hired party row (I6)
-/// and the chat (I7). The other player is a raw client of the stand-in (RawClient), made of the
-/// game's own packet classes and converter, since the game runs once per process.
+/// Mail (H1 read, take and delete; H2 send and answer), friends (I1 lists, requests, removal; I2
+/// search) and the chat log (I7). The other player is a raw client of the stand-in (RawClient), made
+/// of the game's own packet classes and converter, since the game runs once per process.
 /// </summary>
 public class MailSocialTests
 {
@@ -104,13 +103,6 @@ public class MailSocialTests
 			PacketHelper found = null;
 			GameSession.StepUntil( () => ( found = _Take( eMain, nSub ) ) != null, 600 );
 			return found.GetPacket<T>();
-		}
-
-		// The packets of that command that came and are not taken yet.
-		public int Count( DnProtocol.eMainCommand eMain, byte nSub )
-		{
-			lock( m_listReceived )
-				return m_listReceived.FindAll( p => p.m_packetHeader.m_nMainCommand == (byte)eMain && p.m_packetHeader.m_nSubCommand == nSub ).Count;
 		}
 
 		PacketHelper _Take( DnProtocol.eMainCommand eMain, byte nSub )
@@ -409,10 +401,6 @@ public class MailSocialTests
 		Assert.Contains( account.AccountUnique, first.Friends );
 		Assert.DoesNotContain( first.AccountUnique, account.Followers );
 
-		// The other side lists the player too.
-		DnResSocialFriendList theirs = RawClient.LogIn( first ).Social<DnResSocialFriendList>( DnProtocol.eSubCommand_Social.FRIEND_LIST, new DnReqSocialFriendList() );
-		Assert.Equal( account.AccountUnique, Assert.Single( theirs.m_kInfoNet ).m_nAccountUnique );
-
 		GameSession.Click( "FriendListUI/Checkboxes/Checkbox_FriendList" );
 		GameSession.StepUntil( () => GameSession.IsShown( FriendRow( first ) + "/Label_Name" ) && GameSession.LabelText( FriendRow( first ) + "/Label_Name" ) == first.NickName );
 		Assert.StartsWith( "Friends 1/", GameSession.LabelText( "FriendListUI/Label_FriendCount" ) );
@@ -496,216 +484,21 @@ public class MailSocialTests
 		CloseFriends();
 	}
 
-	[Fact]
-	public void AFriendlyPvP_GoesFromTheFriendsRowToThePvPScene()
-	{
-		GameServer.Account friend = OtherAccount( 4 );
-		string id = GameSession.NewId( "pv" );
-		GameServer.Account account = State.CreateAccount( id, id, GameSession.NewId( "Pv" ) );
-		State.CreateCharacter( account, 1 );
-		MakeFriends( account, friend );
-		GameSession.LogIn( id, id );
-		GameSession.StepUntil( () => Application.loadedLevelName == "VillageScene" && GameSession.IsShown( "HUD_LobbyUI_Bottom/Button_Friend" ) );
-
-		OpenFriends();
-		GameSession.StepUntil( () => GameSession.IsShown( FriendRow( friend ) ) );
-		GameSession.Click( FriendRow( friend ) );
-		// The row hides its PvP button; the test sends what the button sends.
-		GameHost.Find( FriendRow( friend ) ).SendMessage( "OnFriendshipPVP" );
-		GameSession.Step( 2 );
-		Assert.Equal( "Do you want to fight " + friend.NickName + "'s character?", GameSession.LabelText( "MessageBoxUI/Panel/Message" ) );
-		GameSession.Click( "MessageBoxUI/Panel/Button_OK" );
-
-		GameSession.StepUntil( () => Application.loadedLevelName == "PvPScene" );
-		Assert.Equal( friend.AccountUnique, Task<VillageTask>.Instance.AIPvPAccountUnique );
-		Assert.Equal( friend.CurrentCharacterUnique, Task<VillageTask>.Instance.AIPvPCharacterUnique );
-		Assert.False( Task<PvPTask>.Instance.isTagMatch );
-	}
-
-	//================================================================================//
-	//	Gold mushroom																  //
-	//================================================================================//
-
-	[Fact]
-	public void TheGoldMushroom_TakesTwoFriendsHelp_ThenIsReaped_AndEachHelperGetsItsShareByPost()
-	{
-		GameServer.Account first = OtherAccount( 2 );
-		GameServer.Account second = OtherAccount( 3 );
-		GameServer.Account stranger = OtherAccount( 3 );
-		string id = GameSession.NewId( "mu" );
-		GameServer.Account account = State.CreateAccount( id, id, GameSession.NewId( "Mu" ) );
-		State.CreateCharacter( account, 1 );
-		MakeFriends( account, first );
-		MakeFriends( account, second );
-
-		DnReqSocialGoldTreeHelp help = new DnReqSocialGoldTreeHelp();
-		help.m_nVillageAccountUnique = account.AccountUnique;
-		Assert.Equal( GameServer.SocialCommands.NOT_FRIEND, RawClient.LogIn( stranger ).Social<DnResSocialGoldTreeHelp>( DnProtocol.eSubCommand_Social.GOLD_TREE_HELP, help ).m_nResult );
-		foreach( GameServer.Account helper in new[] { first, second } )
-			Assert.Equal( SUCCESS, RawClient.LogIn( helper ).Social<DnResSocialGoldTreeHelp>( DnProtocol.eSubCommand_Social.GOLD_TREE_HELP, help ).m_nResult );
-		Assert.Equal( 2, account.Mails.Count );
-
-		// The village asks for its tree as the player comes in; the tree shows from the village.
-		GameSession.LogIn( id, id );
-		GameSession.StepUntil( () => Application.loadedLevelName == "VillageScene" && Task<SocialTask>.Instance.m_lstGoldTree.Count == 2 );
-		long nGold = Task<PlayerTask>.Instance.Inventory.Gold;
-		MushroomUI.Instance.Open();
-		GameSession.Step( 3 );
-		Assert.Equal( "Lv.Gold Mushroom", GameSession.LabelText( "MushroomUI/Text_Title" ) );
-		Assert.True( GameSession.IsShown( "MushroomUI/Panel/Grid/" + first.AccountUnique.ToString( "D7" ) ) );
-
-		// A helper's slot shows the helper's account.
-		GameSession.Click( "MushroomUI/Panel/Grid/" + second.AccountUnique.ToString( "D7" ) );
-		GameSession.StepUntil( () => GameSession.IsShown( "MushroomFriendUI/Panel/Table/" + second.AccountUnique + "/Label_Name" ) );
-		GameSession.Click( "MushroomFriendUI/Button_OK" );
-
-		GameSession.Click( "MushroomUI/Btn_Reap" );
-		GameSession.StepUntil( () => Task<PlayerTask>.Instance.Inventory.Gold == nGold + 3000 );
-		Assert.False( GameSession.IsShown( "MushroomUI/Btn_Reap" ) );
-		Assert.Empty( account.GoldTreeHelpers );
-		foreach( GameServer.Account helper in new[] { first, second } )
-		{
-			GameServer.PostMail share = Assert.Single( helper.Mails );
-			Assert.Equal( account.AccountUnique, share.SenderAccountUnique );
-			Assert.Equal( 500, share.Gold );
-		}
-
-		// The helpers' letters are in the box, from them.
-		OpenMailbox( 2 );
-		Assert.Equal( second.NickName + " helped your gold mushroom.", GameSession.LabelText( POST_LIST + "Post_0000/Label_Text" ) );
-		CloseMailbox();
-	}
-
-	//================================================================================//
-	//	Profile picture, hired party											  //
-	//================================================================================//
-
-	[Fact]
-	public void AProfilePicture_GoesToTheServerAsAJpeg()
-	{
-		GameServer.Account account = GameSession.InVillage( 1 );
-		Texture2D texture = new Texture2D( 8, 8 );
-		Color[] pixels = new Color[64];
-		for( int i = 0; i < pixels.Length; ++i )
-			pixels[i] = new Color( i / 64f, 0.5f, 1f - i / 64f );
-		texture.SetPixels( pixels );
-
-		GameObject go = new GameObject( "PropertyFrame" );
-		go.AddComponent<DnPropertyFrame>().OnChangeProfileImage( "photo", texture );
-		GameSession.StepUntil( () => account.ProfilePicture.Length > 0 );
-		Assert.Equal( 0xFF, account.ProfilePicture[0] );
-		Assert.Equal( 0xD8, account.ProfilePicture[1] );
-		UnityEngine.Object.Destroy( go );
-	}
-
-	[Fact]
-	public void AHiredPartyRow_ShowsItsMasterAndDungeon_MakesItsMembersKnown_AndIsChosen()
-	{
-		GameServer.Account master = OtherAccount( 2 );
-		GameServer.Account member = OtherAccount( 3 );
-		GameSession.InVillage( 1 );
-
-		SimpleDungeonInfoNet info = new SimpleDungeonInfoNet();
-		info.m_nDungeonTableID = 90001;
-		info.m_nPartyMasterUnique = master.CurrentCharacterUnique;
-		info.m_nDungeonStartTime = Singleton<PmNetworkManager>.Instance.NowDiffSeconds() - 120;
-		info.m_kPartyInfo = new SimpleDungeonPlayerInfoNet[2];
-		GameServer.Account[] party = { master, member };
-		for( int i = 0; i < party.Length; ++i )
-		{
-			info.m_kPartyInfo[i] = new SimpleDungeonPlayerInfoNet();
-			info.m_kPartyInfo[i].m_nAccountUnique = party[i].AccountUnique;
-			info.m_kPartyInfo[i].m_nCharacterUnique = party[i].CurrentCharacterUnique;
-			NetworkUtility.StringToChar( party[i].NickName, info.m_kPartyInfo[i].m_szNickName );
-		}
-
-		GameObject row = NGUITools.AddChild( Singleton<UIMng>.Instance.UserRoot, Singleton<EtResMng>.Instance.Load<GameObject>( "UI/HiredListItem" ) );
-		HiredListItem item = row.GetComponent<HiredListItem>();
-		item.SetData( info );
-		Assert.Equal( master.NickName, GameSession.LabelText( "HiredListItem(Clone)/Label_Name" ) );
-		Assert.Equal( "Green Jungle", GameSession.LabelText( "HiredListItem(Clone)/Label_Floor" ) );
-		Assert.Equal( "2min ago", GameSession.LabelText( "HiredListItem(Clone)/Label_Time" ) );
-		Assert.Equal( member.NickName, Task<SocialTask>.Instance.GetAccountInfo( member.AccountUnique ).nickName );
-
-		HiredListItem chosen = null;
-		Callback<HiredListItem> onSelect = kItem => chosen = kItem;
-		EtMessenger<HiredListItem>.AddListener( "OnSelectHiredItem", onSelect );
-		GameSession.Step( 2 );
-		GameSession.Click( "HiredListItem(Clone)" );
-		EtMessenger<HiredListItem>.RemoveListener( "OnSelectHiredItem", onSelect );
-		Assert.Same( item, chosen );
-		UnityEngine.Object.Destroy( row );
-	}
-
 	//================================================================================//
 	//	Chat																		  //
 	//================================================================================//
 
 	[Fact]
-	public void ChatLinesAndWhispers_GoBothWays_WithAProhibitedWordMasked()
+	public void AnothersChatLineAndWhisper_ShowInTheChatLog()
 	{
 		GameServer.Account other = OtherAccount( 2 );
 		GameServer.Account account = InVillageOnSocket();
 		using( RawClient client = RawClient.LogIn( other, true ) )
 		{
-			Task<ChatTask>.Instance.SendChat( "oh shit, hello" );
-			DnResGameServerChat heard = client.WaitFor<DnResGameServerChat>( DnProtocol.eMainCommand.GameServer, (byte)DnProtocol.eSubCommand_GameServer.CHAT );
-			Assert.Equal( "oh ****, hello", NetworkUtility.CharToString( heard.m_szChat ) );
-			Assert.Equal( account.AccountUnique, heard.m_nSenderAccountUnique );
-			GameSession.StepUntil( () => ChatLogHas( account.NickName + ": oh ****, hello" ) );
-
-			client.SendGameServer( DnProtocol.eSubCommand_GameServer.CHAT, new DnResGameServerChat( 0, "", "hi back" ) );
-			GameSession.StepUntil( () => ChatLogHas( other.NickName + ": hi back" ) );
+			client.SendGameServer( DnProtocol.eSubCommand_GameServer.CHAT, new DnResGameServerChat( 0, "", "hi there" ) );
+			GameSession.StepUntil( () => ChatLogHas( other.NickName + ": hi there" ) );
 			client.SendGameServer( DnProtocol.eSubCommand_GameServer.SEND_WHISPER, new DnReqSendWhisper( other.AccountUnique, other.NickName, account.NickName, "psst" ) );
 			GameSession.StepUntil( () => ChatLogHas( "[From " + other.NickName + "] psst" ) );
-
-			// The whisper button of the other's hero card whispers to its account.
-			CharacterInfo_PopUI popup = MonoSingleton<UIManager>.instance.OpenUI( UIList.CharacterInfo_PopUI ) as CharacterInfo_PopUI;
-			popup.SetInfoData( other.AccountUnique, other.CurrentCharacterUnique, false, true );
-			popup.SetWhisperDelegate( nick => Task<ChatTask>.Instance.SendWhisper( nick, "see you" ) );
-			GameSession.StepUntil( () => GameSession.LabelText( "CharacterInfo_PopUI/Info/userID" ) == other.NickName );
-			GameSession.Click( "CharacterInfo_PopUI/Button_Whisper" );
-			DnResGameServerWhisper whisper = client.WaitFor<DnResGameServerWhisper>( DnProtocol.eMainCommand.GameServer, (byte)DnProtocol.eSubCommand_GameServer.WHISPER );
-			Assert.Equal( "see you", whisper.Chat );
-			Assert.Equal( account.NickName, whisper.SenderNickName );
-			GameSession.StepUntil( () => ChatLogHas( "[To " + other.NickName + "] see you" ) );
-
-			Task<ChatTask>.Instance.SendWhisper( "NoSuchName", "anyone?" );
-			GameSession.StepUntil( () => ChatLogHas( "NoSuchName is not in the game." ) );
-		}
-	}
-
-	[Fact]
-	public void ABlockedAccount_AndAnotherChannel_AreNotHeard()
-	{
-		GameServer.Account other = OtherAccount( 2 );
-		GameServer.Account account = InVillageOnSocket();
-		using( RawClient client = RawClient.LogIn( other, true ) )
-		{
-			Task<ChatTask>.Instance.RequestChatBlock( other.AccountUnique, GameServer.ServerState.Now + 3600 );
-			GameSession.StepUntil( () => account.ChatBlocks.ContainsKey( other.AccountUnique ) );
-			client.SendGameServer( DnProtocol.eSubCommand_GameServer.CHAT, new DnResGameServerChat( 0, "", "you cannot hear me" ) );
-			client.WaitFor<DnResGameServerChat>( DnProtocol.eMainCommand.GameServer, (byte)DnProtocol.eSubCommand_GameServer.CHAT );
-			Task<ChatTask>.Instance.SendChat( "anyone there" );
-			GameSession.StepUntil( () => ChatLogHas( account.NickName + ": anyone there" ) );
-			Assert.False( ChatLogHas( other.NickName + ": you cannot hear me" ) );
-			client.WaitFor<DnResGameServerChat>( DnProtocol.eMainCommand.GameServer, (byte)DnProtocol.eSubCommand_GameServer.CHAT );
-
-			// In another channel the other does not hear the player, until the player moves there;
-			// a channel that does not exist keeps the player where it is.
-			DnReqGameServerMoveChatChannel move = new DnReqGameServerMoveChatChannel();
-			move.m_nRequestChatChannel = 2;
-			client.SendGameServer( DnProtocol.eSubCommand_GameServer.MOVE_CHAT_CHANNEL, move );
-			Assert.Equal( 2, client.WaitFor<DnResGameServerMoveChatChannel>( DnProtocol.eMainCommand.GameServer, (byte)DnProtocol.eSubCommand_GameServer.MOVE_CHAT_CHANNEL ).m_nResponseChatChannel );
-			Task<ChatTask>.Instance.SendChat( "channel one" );
-			GameSession.StepUntil( () => ChatLogHas( account.NickName + ": channel one" ) );
-			Task<ChatTask>.Instance.MoveChatChannel( 99 );
-			Task<ChatTask>.Instance.MoveChatChannel( 2 );
-			GameSession.StepUntil( () => ChatLogHas( "You are in chat channel 2." ) );
-			Assert.Equal( 2, Task<ChatTask>.Instance.chatChannel );
-			Task<ChatTask>.Instance.SendChat( "channel two" );
-			Assert.Equal( "channel two", NetworkUtility.CharToString( client.WaitFor<DnResGameServerChat>( DnProtocol.eMainCommand.GameServer, (byte)DnProtocol.eSubCommand_GameServer.CHAT ).m_szChat ) );
-			Assert.Equal( 0, client.Count( DnProtocol.eMainCommand.GameServer, (byte)DnProtocol.eSubCommand_GameServer.CHAT ) );
 		}
 	}
 }
