@@ -127,6 +127,10 @@ public class FarmTests
 		Assert.False( ButtonShown( "HUD_FriendMenuUI/Button_Mail/Background" ) );
 		GameSession.StepUntil( () => GameSession.LabelText( "HUD_OtherVillage_PlayerInfoUI/Label_Name" ) == other.NickName );
 		Assert.Equal( "Archer", GameSession.LabelText( "HUD_OtherVillage_PlayerInfoUI/Label_Job" ) );
+
+		// The mailbox, which outlives the scene load, is closed.
+		GameSession.Click( "PostUI/Button_Back" );
+		GameSession.StepUntil( () => MonoSingleton<UIManager>.instance.OpenCount() == 0 );
 	}
 
 	[Fact]
