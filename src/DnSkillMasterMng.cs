@@ -78,9 +78,12 @@ public class DnSkillMasterMng : Singleton<DnSkillMasterMng>
 			if( kLevel == null || kLevel._LevelLimit > kActor.State.Level )
 				continue;
 			// The skill the level needs, learnt to the level it needs (as the skill tree shows it).
-			DnSkill kNeed = kLevel._NeedSkillID != 0 ? kActor.SkillUser.GetSkill( kLevel._NeedSkillID, true ) : null;
-			if( kLevel._NeedSkillID != 0 && ( kNeed == null || kNeed.GetLevel() < kLevel._NeedSkillLevel ) )
-				continue;
+			if( kLevel._NeedSkillID != 0 )
+			{
+				DnSkill kNeed = kActor.SkillUser.GetSkill( kLevel._NeedSkillID, true );
+				if( kNeed == null || kNeed.GetLevel() < kLevel._NeedSkillLevel )
+					continue;
+			}
 			SkillUpInfo kInfo = new SkillUpInfo();
 			kInfo.skill = kSkill;
 			kInfo.nextLevel = nNextLevel;
