@@ -32,7 +32,7 @@ public class Craft_ItemUI : GeneralUI
 		ClearShown();
 		DnGUITools.ClearChildren( grid.gameObject );
 
-		foreach( THcraftrecipe kRecipe in Singleton<DnTableMng>.Instance.Value2ItemList<int>( "craftrecipe", "_CategoryID", categoryID, false, false ) )
+		foreach( THcraftrecipe kRecipe in Singleton<DnTableMng>.Instance.Value2ItemList<int>( "craftrecipe", "_CategoryID", categoryID, false, false ) ?? new List<ITableHeader>() )
 		{
 			DnItem kItem = DnItem.Create( kRecipe._Result_ItemID, 0, Mathf.Max( 1, Task<PlayerTask>.Instance.Inventory.GetItemCount( kRecipe._Result_ItemID ) ) );
 			if( kItem == null )

@@ -36,6 +36,7 @@ public class DnAchievement
 		TAKE_EPIC_ITEM,
 		TAKE_RARE_ITEM,
 		TAKE_UNIQUE_ITEM,
+		VISIT,
 	}
 
 	// The screen an achievement's "go" button leads to (THachievement._Mtype). Numbers not shown

@@ -205,9 +205,12 @@ public class DnHouseBase : DnStructureBase
 		return nFirst;
 	}
 
-	// Whether the slot takes the decoration: its group fits and it does not hold it already.
+	// Whether the slot takes the decoration: its group fits and it does not hold it already. A paint
+	// (a "color" row) goes on paint slot 0 whatever the slot, when the house does not have it there.
 	public bool CanAddDeco( int nIndex, int nDecoID )
 	{
+		if( Singleton<DnTableMng>.Instance.GetItem<THcolor>( nDecoID, false ) != null )
+			return m_arrColorID[0] != nDecoID;
 		if( nIndex < 0 || nIndex >= m_listDeco.Count )
 			return false;
 

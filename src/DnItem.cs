@@ -44,7 +44,8 @@ public class DnItem : MonoBehaviour
 
 	// The item table's _ItemSubType. The worn ones are the index of their slot in the body's parts
 	// list (back, mask and hat are 10 to 12: ItemSlotUI.cs, InvenItem.cs); the gems follow, each
-	// named after the equipment it fits (ItemInfoSocketUI.cs).
+	// named after the equipment it fits (ItemInfoSocketUI.cs); then the kinds that are not worn, which
+	// the item screens name by their sub type too (ItemDetailInfoUI.cs).
 	public enum ItemSubType
 	{
 		_Helmet		= 1,
@@ -61,6 +62,11 @@ public class DnItem : MonoBehaviour
 		_Topaz		= 16,
 		_Amethyst	= 17,
 		_Emerald	= 18,
+		_EnchantStone	= 19,
+		_Card		= 20,
+		_Rune		= 21,
+		_RunePlate	= 22,
+		_Material	= 23,
 	}
 
 	// The grades from Normal to Legend, as the tables list them (THtreasureclassratevalue.cs); no
@@ -341,7 +347,7 @@ public class DnItem : MonoBehaviour
 			return;
 
 		List<ITableHeader> listAffix = Singleton<DnTableMng>.Instance.Value2ItemList<int>( "affix", "_Group", kItemAffix._RandomAffix, false, false );
-		for( int i = 0; i < kItemAffix._RandomAffixCount && listAffix.Count > 0; ++i )
+		for( int i = 0; i < kItemAffix._RandomAffixCount && listAffix != null; ++i )
 		{
 			int nTotal = 0;
 			foreach( THaffix kAffix in listAffix )

@@ -10,7 +10,7 @@ public static class DnItemUpgrade
 	public static List<int> GetItemUpgradeResultItem( int nItemID )
 	{
 		List<int> list = new List<int>();
-		foreach( THcraftrecipe recipe in Singleton<DnTableMng>.Instance.Value2ItemList<int>( "craftrecipe", "_PrevEquipItem", nItemID, false, false ) )
+		foreach( THcraftrecipe recipe in Singleton<DnTableMng>.Instance.Value2ItemList<int>( "craftrecipe", "_PrevEquipItem", nItemID, false, false ) ?? new List<ITableHeader>() )
 		{
 			if( recipe._Result_ItemID != 0 && !list.Contains( recipe._Result_ItemID ) )
 				list.Add( recipe._Result_ItemID );
@@ -24,7 +24,7 @@ public static class DnItemUpgrade
 	/// </summary>
 	public static long GetCostGold( DnItem.ItemSubType eSubType, DnItem.ItemGrade eGrade )
 	{
-		foreach( THcraftrecipe recipe in Singleton<DnTableMng>.Instance.Value2ItemList<int>( "craftrecipe", "_ItemSubType", (int)eSubType, false, false ) )
+		foreach( THcraftrecipe recipe in Singleton<DnTableMng>.Instance.Value2ItemList<int>( "craftrecipe", "_ItemSubType", (int)eSubType, false, false ) ?? new List<ITableHeader>() )
 		{
 			if( recipe._PrevEquipItem == 0 )
 				continue;

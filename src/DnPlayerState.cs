@@ -48,7 +48,9 @@ public class DnPlayerState : DnActorState
 		int nLevelID = GetPlayerLevelID( eType );
 		if( nLevelID == 0 )
 			return null;
-		return Singleton<DnTableMng>.Instance.GetItem<THplayerlevel>( nLevelID + nLevel - 1, false );
+		// Past the class's last level the row is the next class's: its _Level tells.
+		THplayerlevel kLevel = Singleton<DnTableMng>.Instance.GetItem<THplayerlevel>( nLevelID + nLevel - 1, false );
+		return kLevel != null && kLevel._Level == nLevel ? kLevel : null;
 	}
 
 	// How far the experience has come from this level to the next, from 0 to 1.

@@ -111,9 +111,8 @@ public class DnTableMng : Singleton<DnTableMng>
 	}
 
 	/// <summary>
-	/// Every row of the table whose column szColumn holds value, in table order. The list is never
-	/// null: empty when the table or the value is not found. bWarnNoTable and bWarnNoItem log those
-	/// two cases.
+	/// Every row of the table whose column szColumn holds value, in table order; null when the table
+	/// or the value is not found. bWarnNoTable and bWarnNoItem log those two cases.
 	/// </summary>
 	public List<ITableHeader> Value2ItemList<T>( string szTable, string szColumn, T value, bool bWarnNoTable = true, bool bWarnNoItem = true )
 	{
@@ -122,11 +121,11 @@ public class DnTableMng : Singleton<DnTableMng>
 		{
 			if( bWarnNoTable )
 				Debug.LogWarning( "DnTableMng : no table " + szTable );
-			return new List<ITableHeader>();
+			return null;
 		}
 
 		List<ITableHeader> list = table.Value2ItemList<T>( szColumn, value );
-		if( list.Count == 0 && bWarnNoItem )
+		if( list == null && bWarnNoItem )
 			Debug.LogWarning( string.Format( "DnTableMng : no row of {0} with {1} = {2}", szTable, szColumn, value ) );
 		return list;
 	}

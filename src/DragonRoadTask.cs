@@ -57,7 +57,7 @@ public class DragonRoadTask : Task<DragonRoadTask>, IDnNetMsg, IDnNetMsgWorker
 	/// </summary>
 	public THdragonroadstage GetStage( int nPresetID, int nStage )
 	{
-		foreach( ITableHeader header in Singleton<DnTableMng>.Instance.Value2ItemList<int>( "dragonroadstage", "_PresetID", nPresetID, false, false ) )
+		foreach( ITableHeader header in Singleton<DnTableMng>.Instance.Value2ItemList<int>( "dragonroadstage", "_PresetID", nPresetID, false, false ) ?? new List<ITableHeader>() )
 		{
 			THdragonroadstage row = header as THdragonroadstage;
 			if( row != null && row._Stage == nStage )

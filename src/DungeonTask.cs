@@ -760,7 +760,7 @@ public class DungeonTask : Task<DungeonTask>, IDnNetMsg, IDnNetMsgWorker
 				m_dicClearInfo.Add( DungeonTableID, info );
 			}
 			// The reply's totals leave out the stars: the ranks reached now bring theirs, as on the server.
-			foreach( ITableHeader row in Singleton<DnTableMng>.Instance.Value2ItemList<int>( "dungeonclearrankresult", "_DungeonStorey", DungeonTableID, false, false ) )
+			foreach( ITableHeader row in Singleton<DnTableMng>.Instance.Value2ItemList<int>( "dungeonclearrankresult", "_DungeonStorey", DungeonTableID, false, false ) ?? new List<ITableHeader>() )
 			{
 				THdungeonclearrankresult kRank = (THdungeonclearrankresult)row;
 				if( kRank._RankCount > info.m_nClearRank && kRank._RankCount <= Mathf.Max( m_nSendClearRank, 1 ) )

@@ -57,7 +57,7 @@ public class EnterNestSelectUIRE : GeneralUI
 		if( ListPanel == null )
 			return;
 
-		foreach( ITableHeader header in Singleton<DnTableMng>.Instance.Value2ItemList<int>( "dungeonset", "_DungeonType", (int)Dungeon_Type.NEST, false, false ) )
+		foreach( ITableHeader header in Singleton<DnTableMng>.Instance.Value2ItemList<int>( "dungeonset", "_DungeonType", (int)Dungeon_Type.NEST, false, false ) ?? new List<ITableHeader>() )
 		{
 			THdungeonset row = header as THdungeonset;
 			if( row == null )

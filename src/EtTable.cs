@@ -115,7 +115,7 @@ public class EtTable
 	}
 
 	/// <summary>
-	/// Every row whose column szColumn holds value, in table order; empty when none does.
+	/// Every row whose column szColumn holds value, in table order; null when none does.
 	/// </summary>
 	// bWarnNoColumn and bWarnNoItem log a warning when the column is unknown or no row matches.
 	public List<ITableHeader> Value2ItemList<T>( string szColumn, T value, bool bWarnNoColumn = false, bool bWarnNoItem = false )
@@ -126,7 +126,7 @@ public class EtTable
 		{
 			if( bWarnNoColumn )
 				Debug.LogWarning( "EtTable.Value2ItemList : no column " + szColumn );
-			return list;
+			return null;
 		}
 
 		foreach( ITableHeader item in m_listItem )
@@ -134,9 +134,11 @@ public class EtTable
 			if( _IsEqual( field.GetValue( item ), value ) )
 				list.Add( item );
 		}
-		if( bWarnNoItem && list.Count == 0 )
+		if( list.Count > 0 )
+			return list;
+		if( bWarnNoItem )
 			Debug.LogWarning( "EtTable.Value2ItemList : no row with " + szColumn + " = " + value );
-		return list;
+		return null;
 	}
 
 	private FieldInfo _GetColumn( string szColumn )

@@ -91,9 +91,33 @@ public class EventTask : Task<EventTask>, IDnNetMsg, IDnNetMsgWorker
 		attInfo = kResponse;
 		bool bFirstCheck = LastCheckDate() != nLastCheck;
 
+		// The server gives today's reward with the check: it reaches the wealth shown at once.
+		DnAttendanceCheckInfo kCheck;
+		DnAttendanceRewardInfo kReward;
+		if( bFirstCheck && GetAttendanceTodayInfo( out kCheck, out kReward ) )
+		{
+			AddReward( (eAttendanceReward)kReward.m_nRewardType, kReward.nRewardValue );
+			if( kReward.m_nVipRewardType != 0 && kReward.m_nRewardVip <= kCheck.m_nVipGrade )
+				AddReward( (eAttendanceReward)kReward.m_nVipRewardType, kReward.m_nVipRewarValue );
+		}
+
 		EventUI kEventUI = MonoSingleton<UIManager>.instance.OpenUI( UIList.EventUI ) as EventUI;
 		if( kEventUI != null )
 			kEventUI.Show( EventUI.eEvent.Attendance, bFirstCheck );
+	}
+
+	// A reward of wealth or of counts; an item comes with the next bag that the server sends.
+	private void AddReward( eAttendanceReward eType, long nValue )
+	{
+		DnInventory kInventory = Task<PlayerTask>.Instance.Inventory;
+		switch( eType )
+		{
+		case eAttendanceReward.GOLD:	kInventory.SetGold( kInventory.Gold + nValue );	break;
+		case eAttendanceReward.CASH:	kInventory.SetCash( kInventory.ChargeCash, kInventory.GameCash + (int)nValue );	break;
+		case eAttendanceReward.HEART:	kInventory.SetStar( (short)( kInventory.Star + nValue ) );	break;
+		case eAttendanceReward.KEY:		Task<TimeCountTask>.Instance.AddCurrentCount( eTIME_COUNT.KEY, (short)nValue );	break;
+		case eAttendanceReward.TICKET:	Task<TimeCountTask>.Instance.AddCurrentCount( eTIME_COUNT.PVP, (short)nValue );	break;
+		}
 	}
 
 	[DnRPC_Event( DnProtocol.eSubCommand_Event.EVENT_SHOP_INFO )]

@@ -192,8 +192,8 @@ public class GachaTask : Task<GachaTask>, IDnNetMsg, IDnNetMsgWorker
 	private static THitem PickTreasureItem( int nTreasureClassID, System.Random kRandom, System.Func<string, EtTable> getTable )
 	{
 		EtTable tableClass = getTable( "treasureclass" );
-		List<ITableHeader> listClass = tableClass != null ? tableClass.Value2ItemList<int>( "_TreasureClassID", nTreasureClassID, false, false ) : new List<ITableHeader>();
-		if( listClass.Count == 0 )
+		List<ITableHeader> listClass = tableClass != null ? tableClass.Value2ItemList<int>( "_TreasureClassID", nTreasureClassID, false, false ) : null;
+		if( listClass == null )
 			return null;
 		THtreasureclass kClass = (THtreasureclass)listClass[kRandom.Next( listClass.Count )];
 

@@ -43,7 +43,7 @@ public class GoldBuyUI : GeneralUI
 	public static THmoneybuy GetPrice( DnWealthInfoNet kInfo )
 	{
 		THmoneybuy kLast = null;
-		List<ITableHeader> listRow = Singleton<DnTableMng>.Instance.Value2ItemList<int>( "moneybuy", "_BuyType", kInfo.m_nWealthType, false, false );
+		List<ITableHeader> listRow = Singleton<DnTableMng>.Instance.Value2ItemList<int>( "moneybuy", "_BuyType", kInfo.m_nWealthType, false, false ) ?? new List<ITableHeader>();
 		foreach( THmoneybuy kRow in listRow )
 		{
 			if( kRow._RepeatCount == kInfo.m_nRepeatCnt + 1 )

@@ -36,7 +36,7 @@ public static class GrowUp
 	static System.Collections.Generic.List<THgrowup> GetRows( GrowupType eType )
 	{
 		System.Collections.Generic.List<THgrowup> list = new System.Collections.Generic.List<THgrowup>();
-		foreach( ITableHeader header in Singleton<DnTableMng>.Instance.Value2ItemList<int>( "growup", "_Type", (int)eType, false, false ) )
+		foreach( ITableHeader header in Singleton<DnTableMng>.Instance.Value2ItemList<int>( "growup", "_Type", (int)eType, false, false ) ?? new System.Collections.Generic.List<ITableHeader>() )
 		{
 			THgrowup row = header as THgrowup;
 			if( row != null )

@@ -143,6 +143,7 @@ public class MissionListUI : MonoBehaviour
 		case DnAchievement.eREWARD_TYPE.CASH:	return DnGameAttribute.WealthType2String( WealthType.Cash );
 		case DnAchievement.eREWARD_TYPE.KEY:	return DnGameAttribute.WealthType2String( WealthType.Key );
 		case DnAchievement.eREWARD_TYPE.STAR:	return DnGameAttribute.WealthType2String( WealthType.Star );
+		case DnAchievement.eREWARD_TYPE.TEAM_LEVEL:	return DnGameAttribute.WealthType2String( WealthType.Exp );
 		case DnAchievement.eREWARD_TYPE.ITEM:
 			THitem kItem = Singleton<DnTableMng>.Instance.GetItem<THitem>( kRow._RewardItemID, false );
 			return kItem != null ? Singleton<UIStringMng>.Instance.GetString( kItem._Name ) : string.Empty;

@@ -22,7 +22,7 @@ public class OperatorTask : Task<OperatorTask>
 	private static List<THoperator> GetOperators( string szName )
 	{
 		List<THoperator> list = new List<THoperator>();
-		foreach( ITableHeader row in Singleton<DnTableMng>.Instance.Value2ItemList<string>( "operator", "_Parameter1", szName, false, false ) )
+		foreach( ITableHeader row in Singleton<DnTableMng>.Instance.Value2ItemList<string>( "operator", "_Parameter1", szName, false, false ) ?? new List<ITableHeader>() )
 			list.Add( (THoperator)row );
 		return list;
 	}

@@ -46,7 +46,7 @@ public class RuneTask : Task<RuneTask>, IDnNetMsg, IDnNetMsgWorker
 		int nSlot = kActor.m_lstRune.FindIndex( r => kPutOn != null ? r.m_bOpen && r.m_nRuneID == 0 : kTakeOff != null && r.m_nRuneID == kTakeOff.m_nClassID );
 		if( nSlot < 0 )
 		{
-			MessageBoxUI.Show( Singleton<UIStringMng>.Instance.GetString( 5019 ) );
+			MessageBoxUI.Show( Singleton<UIStringMng>.Instance.GetString( 10110 ) );
 			return;
 		}
 

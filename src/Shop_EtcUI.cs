@@ -39,7 +39,7 @@ public class Shop_EtcUI : GeneralUI
 
 		DnGUITools.ClearChildren( grid.gameObject );
 		int nCategory = (int)m_eTab < categoryIDs.Length ? categoryIDs[(int)m_eTab] : 0;
-		List<ITableHeader> listRow = Singleton<DnTableMng>.Instance.Value2ItemList<int>( "itemstore", "_CategoryID", nCategory, false, false );
+		List<ITableHeader> listRow = Singleton<DnTableMng>.Instance.Value2ItemList<int>( "itemstore", "_CategoryID", nCategory, false, false ) ?? new List<ITableHeader>();
 		foreach( THitemstore row in listRow )
 		{
 			GameObject go = DnGUITools.AddChildItem( grid.gameObject, storeItemPrefab );

@@ -21,6 +21,7 @@ namespace GameServer
 		public string		CountryCode = string.Empty;
 		public bool			Suspended;
 		public byte			GOLevel;
+		public int			LastLoginTime;					// DnDate seconds, of its latest session
 
 		// The characters by slot; null is an empty slot.
 		public Character[]	Slots = new Character[SLOT_COUNT];

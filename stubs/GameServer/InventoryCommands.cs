@@ -295,14 +295,16 @@ namespace GameServer
 
 			THitem kRow = GameTable.Get<THitem>( kDye.ItemID );
 			THcolor kColor = kRow != null ? GameTable.Get<THcolor>( kRow._ColorId ) : null;
-			uint nColor;
-			if( kRow == null || kRow._ItemType != (int)DnItem.ItemType._CharacterColor || kColor == null
-				|| !uint.TryParse( kColor._RGBA, System.Globalization.NumberStyles.HexNumber, null, out nColor ) )
+			string[] arrRGBA = kColor != null ? kColor._RGBA.Split( ';' ) : new string[0];
+			byte[] arrByte = new byte[4];
+			if( kRow == null || kRow._ItemType != (int)DnItem.ItemType._CharacterColor || arrRGBA.Length != 4
+				|| !Array.TrueForAll( new[] { 0, 1, 2, 3 }, i => byte.TryParse( arrRGBA[i], out arrByte[i] ) ) )
 			{
 				kResponse.m_nResult = ResultCode.NOT_USABLE;
 				return kResponse;
 			}
 
+			uint nColor = (uint)( arrByte[0] << 24 | arrByte[1] << 16 | arrByte[2] << 8 | arrByte[3] );
 			if( kRow._EquipPosition == 1 )
 				kCharacter.EyeColor = nColor;
 			else if( kRow._EquipPosition == 2 )

@@ -170,6 +170,7 @@ namespace GameServer
 			m_kState.RenewGacha( kAccount, nNow );
 			m_kState.RenewItemStore( kAccount, nNow );
 			m_kState.RenewWealthInfos( kAccount, nNow );
+			MissionCommands.CountVisit( kAccount );
 			if( nNow >= kAccount.PartyCostExemptionUpdateDate )
 			{
 				kAccount.PartyCostExemptionCnt = 0;

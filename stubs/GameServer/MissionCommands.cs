@@ -43,6 +43,14 @@ namespace GameServer
 			kAccount.DayAchievementExpire = ServerState.NextDayStart( nNow );
 		}
 
+		// A login is the day's visit, which the missions of visits count.
+		internal static void CountVisit( Account kAccount )
+		{
+			Renew( kAccount );
+			foreach( THachievement kRow in GameTable.FindAll<THachievement>( r => r._Type == (int)DnAchievement.eTYPE.VISIT ) )
+				Progress( kAccount, kRow.TableID ).m_nCount = (short)kRow._TargetCount;
+		}
+
 		// The account's progress in the mission, new at 0 when it has none.
 		private static DnAchievementNet Progress( Account kAccount, int nTableID )
 		{

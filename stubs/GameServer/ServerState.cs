@@ -357,7 +357,7 @@ namespace GameServer
 				while( _IsZeroKey( kSession.Key ) || m_dicSessions.ContainsKey( kSession.KeyText ) );
 
 				kSession.Account = kAccount;
-				kSession.LoginTime = Now;
+				kSession.LoginTime = kAccount.LastLoginTime = Now;
 				kSession.LastSeen = DateTime.UtcNow;
 				m_dicSessions.Add( kSession.KeyText, kSession );
 				return kSession;

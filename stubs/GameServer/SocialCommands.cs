@@ -404,11 +404,10 @@ namespace GameServer
 		{
 			SocialInfoNet kInfo = new SocialInfoNet();
 			kInfo.m_nAccountUnique = kAccount.AccountUnique;
-			Session kSession = m_kState.FindSessionOf( kAccount );
 			bool bOnline = m_kState.IsOnline( kAccount );
 			kInfo.m_nState = bOnline ? STATE_ONLINE : STATE_OFFLINE;
 			kInfo.m_nPartyTime = 0;
-			kInfo.m_nConnectedTime = bOnline ? kSession.LoginTime : 0;
+			kInfo.m_nConnectedTime = kAccount.LastLoginTime;
 			kInfo.m_nTeamLevel = kAccount.TeamLevel;
 			NetworkUtility.StringToChar( kAccount.NickName, kInfo.m_szNickName );
 

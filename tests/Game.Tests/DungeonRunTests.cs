@@ -280,6 +280,7 @@ public class DungeonRunTests
 		// Once the missions' bars have filled, a touch opens the boxes; the one touched shows the
 		// reward the server gave.
 		GameSession.Step( 150 );
+		Assert.Equal( 0.6f, GameHost.Find( "RightTop/Party1/ExpBar" ).GetComponent<UISlider>().sliderValue, 3 );
 		GameSession.Click( "DungeonClearResultUI/TouchScreen" );
 		GameSession.StepUntil( () => GameSession.IsShown( "ClearResultBoxParent/Box2" ) );
 		GameSession.Click( "ClearResultBoxParent/Box2" );

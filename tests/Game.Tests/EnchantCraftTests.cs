@@ -151,6 +151,7 @@ public class EnchantCraftTests
 		// The popup shows the sword the upgrade made.
 		GameSession.StepUntil( () => GameSession.IsShown( "SuccessInfoPopUI/Group/item_name" ) && GameSession.LabelText( "SuccessInfoPopUI/Group/item_name" ) == "Hero Sword" );
 		Assert.Equal( "200", GameSession.LabelText( "SuccessInfoPopUI/Group/status_value" ) );
+		Assert.Equal( "Upgraded", GameSession.LabelText( "SuccessInfoPopUI/Group/upgrade_title" ) );
 		CloseAll();
 	}
 
@@ -198,6 +199,9 @@ public class EnchantCraftTests
 		GameSession.Click( "ItemInfoUI/SocketMenu/EquipGem" );
 		GameSession.StepUntil( () => GameSession.IsShown( "_EquipGemInfo/EquipGemBtn" ) && Slots().Length == 1 );
 		GameSession.Step( 10 );
+		GameSession.Click( "_EquipGemInfo/EquipGemBtn" );
+		Assert.Equal( "Choose a gem first", GameSession.LabelText( "MessageBoxUI/Panel/Message" ) );
+		GameSession.DismissBoxes();
 		Tap( RUBY );
 		GameSession.Click( "_EquipGemInfo/EquipGemBtn" );
 		GameSession.StepUntil( () => account.Inventory.All( i => i.ItemID != RUBY ) && GameSession.IsShown( "EquipGemResultUI" ) );
@@ -251,6 +255,16 @@ public class EnchantCraftTests
 		Assert.DoesNotContain( account.Inventory, i => i.ItemID == PLATE || i.ItemID == SHARD );
 		Assert.Equal( 9800, account.Gold );
 
+		// With no rune slot open the rune goes nowhere, and the screen says so.
+		GameSession.Click( "_EquipInfoParent/CharSelectEquipInfo/Btn_EquipRuneInfo" );
+		GameSession.Click( "_EquipInfoParent/CharSelectEquipInfo/Btn_EquipItemInfo" );
+		GameSession.Step( 20 );
+		OpenItemScreen( RUNE );
+		Assert.Equal( "Rune", GameSession.LabelText( "ItemInfoUI/SelectItemInfo/ItemTypeName" ) );
+		GameSession.Click( "ItemInfoUI/BaseButtonGroup/EquipBtn" );
+		Assert.Equal( "No open rune slot is free", GameSession.LabelText( "MessageBoxUI/Panel/Message" ) );
+		GameSession.DismissBoxes();
+
 		GameSession.Click( "_EquipInfoParent/CharSelectEquipInfo/Btn_EquipRuneInfo" );
 		GameSession.Click( "_EquipRuneInfo/Runes/Rune1" );
 		GameSession.StepUntil( () => character.Runes[0].m_bOpen && DnActor.s_LocalActor.m_lstRune[0].m_bOpen );
@@ -295,6 +309,8 @@ public class EnchantCraftTests
 
 		GameSession.Click( "CraftInfoUI/Tabs/Checkbox_BreakUp" );
 		GameSession.Step( 10 );
+		// Only what the breakup table names is listed: the helmet, not the sword or the dye.
+		Assert.Equal( new[] { HELMET }, CraftInfoUI.Instance.GetBreakUpUI().GetComponentsInChildren<InvenItem>().Where( s => s.GetItem() != null ).Select( s => s.GetItem().m_nClassID ) );
 		InvenItem helmet = CraftInfoUI.Instance.GetBreakUpUI().GetComponentsInChildren<InvenItem>().Single( s => s.GetItem() != null && s.GetItem().m_nClassID == HELMET );
 		// The slots share one name: the helmet's is touched itself.
 		Assert.True( UICamera.Click( helmet.gameObject ) );

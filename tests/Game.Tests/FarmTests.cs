@@ -346,6 +346,7 @@ public class FarmTests
 		GameSession.Click( "UIGrid_Tab/Paint/Checkbox" );
 		WaitTab( FarmTabType.TabType.Paint );
 		GameSession.Click( "UIGrid_big/Red Paint" );
+		Assert.Equal( "Try on", GameSession.LabelText( "UIGrid_big/Red Paint/Btn_Make" ) );
 		GameSession.Click( "UIGrid_big/Red Paint/Btn_Make" );
 		Assert.Equal( "800", GameSession.LabelText( "HouseDecoButtonUI/Gold_Price" ) );
 

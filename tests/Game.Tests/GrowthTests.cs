@@ -203,15 +203,16 @@ public class GrowthTests
 	{
 		GameServer.Account account = InVillage( null, 1 );
 
-		// What GachaStoreUI (w-shop's) counts after a draw.
+		// What GachaStoreUI (w-shop's) counts after a draw; the login was the day's visit.
 		Task<AchievementTask>.Instance.AddCount( DnAchievement.eTYPE.GACHA, 1 );
-		GameSession.StepUntil( () => GameUIGuide.sMissionCount == 1 );
+		GameSession.StepUntil( () => GameUIGuide.sMissionCount == 2 );
 
 		OpenLobbyMenu( "Button_Mission" );
 		GameSession.StepUntil( () => GameSession.IsShown( "MissionGrid/Mission_60002/Progress" ) && GameSession.LabelText( "MissionGrid/Mission_60002/Progress" ) == "1/3" );
 		Assert.Equal( "Try the gacha once", GameSession.LabelText( "MissionGrid/Mission_60001/Name" ) );
 		Assert.Equal( "1/1", GameSession.LabelText( "MissionGrid/Mission_60001/Progress" ) );
 		Assert.Equal( "Gold x500", GameSession.LabelText( "MissionGrid/Mission_60001/Reward" ) );
+		Assert.Equal( "1/1", GameSession.LabelText( "MissionGrid/Mission_20102/Progress" ) );
 
 		// The reward is told by the achievement's toast (AchievementClearUI).
 		GameSession.Click( "MissionGrid/Mission_60001/Button_Reward" );
@@ -221,13 +222,14 @@ public class GrowthTests
 		Assert.Equal( "500", GameSession.LabelText( "AchievementClear_UI/Text_ResultCount" ) );
 		Assert.Equal( 10500, account.Gold );
 		GameSession.StepUntil( () => GameSession.LabelText( "HUD_GoldCash/Button_Gold/Label_Gold" ) == "10,500" );
-		GameSession.StepUntil( () => GameUIGuide.sMissionCount == 0 );
+		GameSession.StepUntil( () => GameUIGuide.sMissionCount == 1 );
 		GameSession.Click( "AchievementClear_UI/Button_Close" );
 		Assert.False( GameSession.IsShown( "AchievementClear_UI/Text_Message" ) );
 
 		// The lasting missions' tab.
 		GameSession.Click( "MissionListUI/Tabs/Tab_Infinity" );
 		GameSession.StepUntil( () => GameSession.IsShown( "MissionGrid/Mission_60003/Progress" ) && GameSession.LabelText( "MissionGrid/Mission_60003/Progress" ) == "0/1" );
+		Assert.Equal( "Exp x300", GameSession.LabelText( "MissionGrid/Mission_20101/Reward" ) );
 		GameSession.Click( "MissionListUI/Button_Close" );
 	}
 
@@ -248,6 +250,7 @@ public class GrowthTests
 		Assert.Equal( "x2", GameSession.LabelText( "Event_RewardPopUI/OneItem/Item0/Value" ) );
 		Assert.Equal( 2, account.AttendanceChecks.Count );
 		Assert.Equal( keys + 2, account.TimeCounts.Single( t => t.m_nType == (byte)eTIME_COUNT.KEY ).m_nCurrentCount );
+		GameSession.StepUntil( () => GameSession.LabelText( "HUD_GoldCash/Button_Key/Label_Key" ) == ( keys + 2 ).ToString() );
 
 		GameSession.Click( "Event_RewardPopUI/Button_Close" );
 		GameSession.Step( 15 );

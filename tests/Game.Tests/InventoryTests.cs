@@ -158,11 +158,12 @@ public class InventoryTests
 		Assert.Equal( "Steel Sword", GameSession.LabelText( "ItemInfoUI/SelectItemInfo/ItemName" ) );
 		Assert.Equal( "Bronze Sword", GameSession.LabelText( "ItemInfoUI/EquipItemInfo/ItemName" ) );
 		Assert.Equal( "(20)", GameSession.LabelText( "ItemInfoUI/SelectItemInfo/AttackValuePlus" ) );
+		Assert.Equal( "Sell", GameSession.LabelText( "ItemInfoUI/BaseButtonGroup/SellBtn/Label" ) );
 
 		// The worn sword is of the Bronze Set: its set panel lists the set and its pieces.
 		GameSession.Click( "ItemInfoUI/LeftItemSetBtn" );
 		GameSession.Click( "_ItemSetUI_Equip/_RightBtn" );
-		Assert.StartsWith( "Bronze Set (1/", GameSession.LabelText( "_ItemSetUI_Equip/SetNameLabel" ) );
+		Assert.Equal( "Bronze Set (1/2)", GameSession.LabelText( "_ItemSetUI_Equip/SetNameLabel" ) );
 		Assert.Contains( GameSession.Host.Show(), l => l.Contains( "_ItemSetUI_Equip/RightInfo/" ) && l.EndsWith( "= Leather Helmet" ) );
 		CloseAll();
 	}

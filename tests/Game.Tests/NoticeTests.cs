@@ -115,6 +115,11 @@ public class NoticeTests
 
 		GameSession.Click( "Level UP" );
 		Assert.False( GameSession.IsShown( "Level UP/Level" ) );
+
+		// The Warrior's last level is 10: the rows after it are the next class's.
+		( DnActor.s_LocalActor.State as DnPlayerState ).UpdateExp( 5000, true );
+		Assert.Equal( 660, DnActor.s_LocalActor.State.MaxHP );
+		GameSession.Click( "Level UP" );
 	}
 
 	// A reply of the mail's main command, handed to PostTask as the network hands it on.
