@@ -74,6 +74,9 @@ public class DnDungeonFrame : MonoBehaviour
 		// The banner that names the stage hides itself: it is shown without going on the stack of
 		// screens, which would show it again when a screen over it closes.
 		UIManager kManager = MonoSingleton<UIManager>.instance;
+		// The last run's result screen goes: this run's is made anew from its view, whose tweens
+		// play as it opens (RightTop's starts the party rows' bars).
+		kManager.StackClearAndDestoryUI( UIList.DungeonClearResultUI );
 		if( !m_bTutorial && kManager.Load( UIList.DungeonEnterAlarmUI.ToString() ) )
 			kManager.GetUIComponent<DungeonEnterAlarmUI>( UIList.DungeonEnterAlarmUI ).Open();
 	}

@@ -67,6 +67,11 @@ public class DnItem : MonoBehaviour
 		_Rune		= 21,
 		_RunePlate	= 22,
 		_Material	= 23,
+		_Dye		= 24,
+		_Box		= 25,
+		_Plant		= 26,
+		_Contract	= 27,
+		_Gem		= 28,
 	}
 
 	// The grades from Normal to Legend, as the tables list them (THtreasureclassratevalue.cs); no
