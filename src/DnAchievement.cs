@@ -36,7 +36,7 @@ public class DnAchievement
 		TAKE_EPIC_ITEM,
 		TAKE_RARE_ITEM,
 		TAKE_UNIQUE_ITEM,
-		VISIT,
+		VISIT,				// the server counts it as the account logs in
 	}
 
 	// The screen an achievement's "go" button leads to (THachievement._Mtype). Numbers not shown
