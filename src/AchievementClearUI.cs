@@ -61,6 +61,11 @@ public class AchievementClearUI : MonoBehaviour
                 strIconSpriteName = DnGameAttribute.GetWealthTypeIconName(WealthType.Key);
                 break;
 
+            case DnAchievement.eREWARD_TYPE.TEAM_LEVEL:
+                strAtlasName = "RE_Main";
+                strIconSpriteName = DnGameAttribute.GetWealthTypeIconName(WealthType.Exp);
+                break;
+
             case DnAchievement.eREWARD_TYPE.STAR:
                 strAtlasName = "RE_Main";
                 strIconSpriteName = DnGameAttribute.GetWealthTypeIconName(WealthType.Star);

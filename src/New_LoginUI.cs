@@ -49,6 +49,14 @@ public class New_LoginUI : GeneralUI
 			ShowServerList();
 	}
 
+	// A refused login shows LoginTask's box and leaves the wait on; the ID and password come back
+	// for another try. A login that is taken goes on to the village or character creation.
+	void Update()
+	{
+		if( m_eState == eState.DoingLogin && MessageBox._IS_INSTANCED && MessageBox.Instance.gameObject.activeSelf && !Singleton<PmNetworkManager>.Instance.IsLoginWeb )
+			Set( eState.Login );
+	}
+
 	// The ID typed; an empty one is refused here with its message (null).
 	string TypedID()
 	{

@@ -54,7 +54,7 @@ namespace GameServer
 			if( kItem.Count > kPacket.m_nCount )
 			{
 				kItem.Count -= kPacket.m_nCount;
-				kSold = m_kState.AddItem( kAccount, kItem.ItemID, kPacket.m_nCount );
+				kSold = m_kState.NewItem( kItem.ItemID, kPacket.m_nCount );
 			}
 			kAccount.Inventory.Remove( kSold );
 

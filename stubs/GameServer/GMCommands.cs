@@ -80,11 +80,18 @@ namespace GameServer
 			return _Run( kRequest, kPacket, 1, short.MaxValue, ( a, v ) => a.TeamLevel = (short)v );
 		}
 
-		// The current character's level and experience (an account in the village has one).
+		// The current character's level and experience (an account in the village has one); a level
+		// goes no higher than its class's last "playerlevel" row.
 		[DnRPC_GOCommand( DnProtocol.eSubCommand_GO_Command.LEVEL_UP )]
 		private object OnLevelUp( GameRequest kRequest, DnReqGOCommand kPacket )
 		{
-			return _Run( kRequest, kPacket, 1, short.MaxValue, ( a, v ) => a.CurrentCharacter.Level = (short)v );
+			return _Run( kRequest, kPacket, ( a, n ) =>
+			{
+				if( n.Length != 1 || !_In( n, 0, 1, RunCommands.LevelOf( a.CurrentCharacter.ClassID, int.MaxValue ) ) )
+					return false;
+				a.CurrentCharacter.Level = (short)n[0];
+				return true;
+			} );
 		}
 
 		[DnRPC_GOCommand( DnProtocol.eSubCommand_GO_Command.EXP )]

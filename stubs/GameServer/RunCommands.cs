@@ -44,7 +44,7 @@ namespace GameServer
 
 		// The level that a character of the class reaches with the experience: the class's block of
 		// "playerlevel" rows (the blocks in class order, each from level 1).
-		private static short LevelOf( int nClassID, int nExp )
+		internal static short LevelOf( int nClassID, int nExp )
 		{
 			List<THplayerlevel> listRow = GameTable.FindAll<THplayerlevel>( r => true );
 			listRow.Sort( ( a, b ) => a.TableID.CompareTo( b.TableID ) );
@@ -121,9 +121,7 @@ namespace GameServer
 			if( kGot == null )
 				return null;
 			short nCount = (short)( kGot._MinCount + m_kState.NextRandom() % ( Math.Max( kGot._MaxCount - kGot._MinCount, 0 ) + 1 ) );
-			DnItemNet kItem = m_kState.AddItem( kAccount, kGot._ItemID, Math.Max( nCount, (short)1 ) );
-			kAccount.Inventory.Remove( kItem );
-			return kItem;
+			return m_kState.NewItem( kGot._ItemID, Math.Max( nCount, (short)1 ) );
 		}
 
 		/// <summary>

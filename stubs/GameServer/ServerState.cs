@@ -253,8 +253,27 @@ namespace GameServer
 			}
 		}
 
-		// A new item with a serial id of its own, put in the account's inventory.
+		// nCount of the item come into the account's inventory: onto its stack of the item that has
+		// room (the row's _MaxOverlapCount), else as a new item. The stack it lies in is returned.
 		public DnItemNet AddItem( Account kAccount, int nItemID, short nCount = 1 )
+		{
+			lock( SyncRoot )
+			{
+				THitem kRow = GameTable.Get<THitem>( nItemID );
+				DnItemNet kItem = kRow != null && kRow._MaxOverlapCount > 1 ? kAccount.Inventory.Find( i => i.ItemID == nItemID && i.Count + nCount <= kRow._MaxOverlapCount ) : null;
+				if( kItem != null )
+				{
+					kItem.Count += nCount;
+					return kItem;
+				}
+				kItem = NewItem( nItemID, nCount );
+				kAccount.Inventory.Add( kItem );
+				return kItem;
+			}
+		}
+
+		// A new item with a serial id of its own, in no inventory.
+		public DnItemNet NewItem( int nItemID, short nCount )
 		{
 			lock( SyncRoot )
 			{
@@ -263,7 +282,6 @@ namespace GameServer
 				kItem.ItemID = nItemID;
 				kItem.Count = nCount;
 				kItem.Seed = NextRandom();
-				kAccount.Inventory.Add( kItem );
 				return kItem;
 			}
 		}

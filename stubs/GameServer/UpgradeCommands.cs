@@ -775,12 +775,7 @@ namespace GameServer
 		// nCount of the item come into the bag: onto a stack of it that has room, else a new one.
 		private DnItemNet _Give( Account kAccount, int nItemID, int nCount )
 		{
-			THitem kRow = GameTable.Get<THitem>( nItemID );
-			DnItemNet kStack = kRow != null && kRow._MaxOverlapCount > 1 ? kAccount.Inventory.Find( i => i.ItemID == nItemID && i.Count + nCount <= kRow._MaxOverlapCount ) : null;
-			if( kStack == null )
-				return m_kState.AddItem( kAccount, nItemID, (short)nCount );
-			kStack.Count += (short)nCount;
-			return kStack;
+			return m_kState.AddItem( kAccount, nItemID, (short)nCount );
 		}
 
 		// Spends the earned cash first, then the charged; false when the two do not reach it.

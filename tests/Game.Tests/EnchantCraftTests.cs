@@ -132,7 +132,8 @@ public class EnchantCraftTests
 	[Fact]
 	public void F2_TheGradeUpOfAFullyEnchantedSword_MakesItTheRecipesSword()
 	{
-		GameServer.Account account = OpenCharInfo( a => { Server.State.AddItem( a, SWORD ).Enchant = 3; Give( a, SHARD, 3 ); } );
+		// The shards come in twice: they lie in one stack.
+		GameServer.Account account = OpenCharInfo( a => { Server.State.AddItem( a, SWORD ).Enchant = 3; Give( a, SHARD, 1 ); Give( a, SHARD, 2 ); } );
 		long serial = account.Inventory.Single( i => i.ItemID == SWORD ).SerialID;
 
 		OpenItemScreen( SWORD );

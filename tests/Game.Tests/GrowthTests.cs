@@ -203,9 +203,10 @@ public class GrowthTests
 	{
 		GameServer.Account account = InVillage( null, 1 );
 
-		// What GachaStoreUI (w-shop's) counts after a draw; the login was the day's visit.
+		// What GachaStoreUI (w-shop's) counts after a draw with dragon stones; the login was the day's visit.
 		Task<AchievementTask>.Instance.AddCount( DnAchievement.eTYPE.GACHA, 1 );
-		GameSession.StepUntil( () => GameUIGuide.sMissionCount == 2 );
+		Task<AchievementTask>.Instance.AddCount( DnAchievement.eTYPE.GACHA_USE_CASH, 1 );
+		GameSession.StepUntil( () => GameUIGuide.sMissionCount == 3 );
 
 		OpenLobbyMenu( "Button_Mission" );
 		GameSession.StepUntil( () => GameSession.IsShown( "MissionGrid/Mission_60002/Progress" ) && GameSession.LabelText( "MissionGrid/Mission_60002/Progress" ) == "1/3" );
@@ -222,7 +223,7 @@ public class GrowthTests
 		Assert.Equal( "500", GameSession.LabelText( "AchievementClear_UI/Text_ResultCount" ) );
 		Assert.Equal( 10500, account.Gold );
 		GameSession.StepUntil( () => GameSession.LabelText( "HUD_GoldCash/Button_Gold/Label_Gold" ) == "10,500" );
-		GameSession.StepUntil( () => GameUIGuide.sMissionCount == 1 );
+		GameSession.StepUntil( () => GameUIGuide.sMissionCount == 2 );
 		GameSession.Click( "AchievementClear_UI/Button_Close" );
 		Assert.False( GameSession.IsShown( "AchievementClear_UI/Text_Message" ) );
 
@@ -230,6 +231,7 @@ public class GrowthTests
 		GameSession.Click( "MissionListUI/Tabs/Tab_Infinity" );
 		GameSession.StepUntil( () => GameSession.IsShown( "MissionGrid/Mission_60003/Progress" ) && GameSession.LabelText( "MissionGrid/Mission_60003/Progress" ) == "0/1" );
 		Assert.Equal( "Exp x300", GameSession.LabelText( "MissionGrid/Mission_20101/Reward" ) );
+		Assert.Equal( "1/1", GameSession.LabelText( "MissionGrid/Mission_20101/Progress" ) );
 		GameSession.Click( "MissionListUI/Button_Close" );
 	}
 

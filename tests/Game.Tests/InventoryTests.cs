@@ -161,6 +161,7 @@ public class InventoryTests
 		Assert.Equal( "Sell", GameSession.LabelText( "ItemInfoUI/BaseButtonGroup/SellBtn/Label" ) );
 
 		// The worn sword is of the Bronze Set: its set panel lists the set and its pieces.
+		Assert.Equal( "Set ▼", GameSession.LabelText( "ItemInfoUI/LeftItemSetBtn/Label" ) );
 		GameSession.Click( "ItemInfoUI/LeftItemSetBtn" );
 		GameSession.Click( "_ItemSetUI_Equip/_RightBtn" );
 		Assert.Equal( "Bronze Set (1/2)", GameSession.LabelText( "_ItemSetUI_Equip/SetNameLabel" ) );

@@ -122,6 +122,9 @@ public class LoginTests
 
 		Assert.StartsWith( "Login failed.", GameSession.LabelText( "MessageBoxUI/Panel/Message" ) );
 		Assert.Equal( "LoginScene", Application.loadedLevelName );
+		// The ID and password come back for another try.
+		GameSession.Step( 2 );
+		Assert.True( GameSession.IsShown( "New_LoginUI/Login/Button_Login" ) );
 	}
 
 	[Fact]
