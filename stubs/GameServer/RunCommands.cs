@@ -115,7 +115,7 @@ namespace GameServer
 		}
 
 		// The item of a reward box (DrawBoxRow), not yet in the bag.
-		private DnItemNet MakeBoxItem( Account kAccount, int nBoxID )
+		private DnItemNet MakeBoxItem( int nBoxID )
 		{
 			THrandombox kGot = DrawBoxRow( m_kState, nBoxID );
 			if( kGot == null )
@@ -251,7 +251,7 @@ namespace GameServer
 			// The reward boxes: one is the player's now.
 			foreach( int nBoxID in new int[] { kStage._PickingReward1_RandomBoxID, kStage._PickingReward2_RandomBoxID, kStage._PickingReward3_RandomBoxID } )
 			{
-				DnItemNet kItem = nBoxID > 0 ? MakeBoxItem( kAccount, nBoxID ) : null;
+				DnItemNet kItem = nBoxID > 0 ? MakeBoxItem( nBoxID ) : null;
 				if( kItem != null )
 					kAccount.ResultBoxes.Add( kItem );
 			}

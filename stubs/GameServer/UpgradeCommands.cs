@@ -561,7 +561,7 @@ namespace GameServer
 			foreach( KeyValuePair<int, int> kPair in dicGot )
 			{
 				if( kPair.Value > 0 )
-					listGot.Add( _Give( kAccount, kPair.Key, kPair.Value ) );
+					listGot.Add( m_kState.AddItem( kAccount, kPair.Key, (short)kPair.Value ) );
 			}
 			kResponse.m_kResultItems = listGot.ToArray();
 			kResponse.m_kUseItems = listUsed.ToArray();
@@ -608,7 +608,7 @@ namespace GameServer
 				nMade = kRecipe._Result_ItemID;
 			}
 			if( nMade != 0 )
-				kResponse.m_kResultItems = new DnItemNet[] { _Give( kAccount, nMade, 1 ) };
+				kResponse.m_kResultItems = new DnItemNet[] { m_kState.AddItem( kAccount, nMade ) };
 			kResponse.m_kUseItems = listUsed.ToArray();
 			kResponse.m_nResultGold = kAccount.Gold;
 			return kResponse;
@@ -770,12 +770,6 @@ namespace GameServer
 			kUsed.SerialID = kItem.SerialID;
 			kUsed.Count = (short)Math.Max( 0, (int)kItem.Count );
 			return kUsed;
-		}
-
-		// nCount of the item come into the bag: onto a stack of it that has room, else a new one.
-		private DnItemNet _Give( Account kAccount, int nItemID, int nCount )
-		{
-			return m_kState.AddItem( kAccount, nItemID, (short)nCount );
 		}
 
 		// Spends the earned cash first, then the charged; false when the two do not reach it.
