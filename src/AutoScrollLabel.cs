@@ -122,8 +122,8 @@ public class AutoScrollLabel : MonoBehaviour
             if(loop)
             {
                 float ScrollOffset = 0.0f;
-                // String 2개 이상씩 검사하기 때문에 2개 이하일경우 의미가 없음.
-                if(m_lstTextLabel.Count > 2)
+                // String 2개 이상씩 검사하기 때문에 2개 미만일경우 의미가 없음.
+                if(m_lstTextLabel.Count > 1)
                 {
                     int index = m_lstTextLabel.Count;
                     Vector2 size1 = (m_lstTextLabel[index - 1].font.CalculatePrintedSize(m_lstTextLabel[index - 1].text, m_lstTextLabel[index - 1].supportEncoding, m_lstTextLabel[index - 1].symbolStyle)) * m_lstTextLabel[index - 1].transform.localScale.x;
