@@ -19,6 +19,7 @@ class CashItemItem : MonoBehaviour
     DnObjectCheckBox mObjCheckBox;
 
     UIImageButton mimgbtnMake;
+    string mMakeText;
 
     void Start()
     {
@@ -104,7 +105,19 @@ class CashItemItem : MonoBehaviour
                 UILabel label = SundriesFunc.GetComponent<UILabel>(mimgbtnMake.gameObject);
                 if (null != label)
                 {
+                    if (null == mMakeText)
+                        mMakeText = label.text;
                     label.text = Singleton<UIStringMng>.Instance.GetString(6536);
+                }
+            }
+            else if (null != mimgbtnMake && !mimgbtnMake.enabled)
+            {
+                mimgbtnMake.enabled = true;
+
+                UILabel label = SundriesFunc.GetComponent<UILabel>(mimgbtnMake.gameObject);
+                if (null != label && null != mMakeText)
+                {
+                    label.text = mMakeText;
                 }
             }
 
