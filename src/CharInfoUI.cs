@@ -572,11 +572,11 @@ public class CharInfoUI : LobbyMenuUI {
 		WebPacketWaitBox.Instance._Show( false ); 
 
 		// One queued refresh is consumed here: a new rebuild starts and the counter drops by one.
-		// The rest of this run still finishes and clears m_bRefresh.
+		// This run then ends, and the new rebuild finishes the work below and clears m_bRefresh.
 		if( m_nAgainRefreshCount > 0 ) {
 			StartCoroutine( RefreshList( true ) );
 			--m_nAgainRefreshCount;
-			yield return null;
+			yield break;
 		}
 
 		if( mAddInvenBtn ) {
