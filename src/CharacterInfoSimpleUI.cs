@@ -114,8 +114,9 @@ public class CharacterInfoSimpleUI : MonoBehaviour {
 
 	public void OnClose()
 	{
-		// If SetOKButton was never called, the label gets whatever backupOKButtonText holds.
-		buttonLabel.text = backupOKButtonText;
+		// If SetOKButton was never called, the label keeps its current text.
+		if( backupOKButtonText != null )
+			buttonLabel.text = backupOKButtonText;
 
 		OKButtonFunc = null;
 

@@ -248,6 +248,10 @@ public class PvpRankTests
 		GameSession.Click( slot + "CharacterView" );
 		Assert.StartsWith( "Lv. 9 ", GameSession.LabelText( "CharacterInfoSimpleUI/TitleLabel" ) );
 		GameSession.Click( "CharacterInfoSimpleUI/Button_Close" );
+		// Opened again, the card's friend button keeps its label.
+		GameSession.Click( slot + "CharacterView" );
+		Assert.Equal( "Add Friend", GameSession.LabelText( "CharacterInfoSimpleUI/BTN_RequestFriend/Label" ) );
+		GameSession.Click( "CharacterInfoSimpleUI/Button_Close" );
 		GameSession.Click( slot + "SelectBtn" );
 		GameSession.StepUntil( () => account.AltarRival == first.Slots[0].CharacterUnique );
 
