@@ -270,6 +270,11 @@ public class CharacterInfo_PopUI : GeneralUI
 
     void OnRequestClick()
     {
+        if(curActorBase == null)
+        {
+            return;
+        }
+
         // The friend limit is checked first, and the confirm box is skipped when following is
         // already at the limit.
         if (Task<SocialTask>.Instance.GetCurrentCount(SocialTask.SocialType.Following) >= Task<SocialTask>.Instance.MAX_FRIEND_COUNT)
