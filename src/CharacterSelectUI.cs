@@ -193,10 +193,11 @@ public class CharacterSelectUI : MonoBehaviour
 	//~대기시킨 액터 복귀.
 	void	ReturnPos()
 	{
-		// Every listed item restores its actor's position, including items whose actor was not
+		// Every listed item restores its actor's position, skipping items whose actor was not
 		// found.
 		for ( int i = 0; i < itemList.Count; i++ )
-			itemList[ i ].ReturnActorPos();
+			if ( itemList[ i ] != null && itemList[ i ].Actor != null )
+				itemList[ i ].ReturnActorPos();
 	}
 	
 	//~캐릭터를 선택한다.
