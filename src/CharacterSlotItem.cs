@@ -83,8 +83,9 @@ public class CharacterSlotItem : MonoBehaviour
 			nextExp = levelTable._Experience;
 
 		// Share of the way from this level's threshold to the next: thresholds 100 and 300 with
-		// 200 EXP give 0.5, shown as 50%. A missing row leaves its threshold at 0.
-		float progress = 1f / ( nextExp - currentExp ) * ( actorInfo.EXP - currentExp );
+		// 200 EXP give 0.5, shown as 50%. A missing row leaves its threshold at 0; with no higher
+		// next threshold, as at the top level, the share is 0, as in DnPlayerState.GetExpRate.
+		float progress = ( nextExp > currentExp ) ? 1f / ( nextExp - currentExp ) * ( actorInfo.EXP - currentExp ) : 0f;
 		sliderExp.sliderValue =  progress;
 
 		labelProgress.text = string.Format( "{0}%", ( int )( progress * 100f ) );
@@ -97,7 +98,7 @@ public class CharacterSlotItem : MonoBehaviour
 
 			mgoSelectEffect = Singleton<ObjectPoolMng>.Instance.Instantiate( goPrefab );
 			DnActor actor = CSmartList< DnActor >.FindFromUniqueID(  currentActor.CharacterUnique ) as DnPlayerActor;
-			actorBip = actor.gameObject.GetComponentInChildren< Transform >( "Bip001" );
+			actorBip = ( actor != null ) ? actor.gameObject.GetComponentInChildren< Transform >( "Bip001" ) : null;
 			NGUITools.SetActive( mgoSelectEffect, false );
 			mgoSelectEffect.transform.localScale = Vector3.one;
 		}

@@ -136,7 +136,11 @@ public class FarmTests
 	[Fact]
 	public void V1_TheCharacterRoom_ListsTheCharacters_AndItsExtensionMakesAnother()
 	{
-		GameServer.Account account = InFarmVillage();
+		// A Warrior at its class's top level, whose next row is the next class's level 1.
+		string id = GameSession.NewId( "farm" );
+		GameServer.Account account = Server.State.CreateAccount( id, id, GameSession.NewId( "Fm" ) );
+		Server.State.CreateCharacter( account, 1, 10 ).Exp = 3300;
+		LogInVillage( account, id );
 
 		// The smith's house opens on its workers' tab.
 		GameSession.Click( "House_80003" );
@@ -147,6 +151,7 @@ public class FarmTests
 		GameSession.Click( "House_80005" );
 		WaitTab( FarmTabType.TabType.CharacterList );
 		Assert.True( GameSession.IsShown( "UIGrid_big/Warrior/Level" ) );
+		Assert.Equal( "0%", GameSession.LabelText( "UIGrid_big/Warrior/ExpLabel" ) );
 
 		GameSession.Click( "FarmBaseUI/Panel_Base/Btn_AddExtension" );
 		GameSession.StepUntil( () => Application.loadedLevelName == "CharCreateScene" && GameSession.IsShown( "CharacterCreateUI/Classes/Class2" ) );
