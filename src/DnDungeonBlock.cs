@@ -41,6 +41,7 @@ public class DnDungeonBlock : MonoBehaviour, IDnDungeonElement
     void Awake()
     {
         eventMng = GetComponent<DnEventMng>();
+        visibleWall = true;
 
         // Awake requires a "Prop" child, since its child count is read at once with no null check.
         rootProp = SundriesFunc.FindChildObject(gameObject, "Prop");
