@@ -74,13 +74,14 @@ public class DnHeightDivision : IDisposable
         // grid keeps the real cell count.
         m_Attribute = new byte[twoX, twoZ];
 
-        // Padding cells beyond the real grid are marked blocked. Only the corner block where both
-        // x and z exceed the real size is covered here.
-        for (int z = nZ; z < twoZ; z++)
+        // Padding cells beyond the real grid are marked blocked. Every cell where x or z exceeds
+        // the real size is covered here.
+        for (int z = 0; z < twoZ; z++)
         {
-            for (int x = nX; x < twoX; x++)
+            for (int x = 0; x < twoX; x++)
             {
-                m_Attribute[x, z] = 1;
+                if (x >= nX || z >= nZ)
+                    m_Attribute[x, z] = 1;
             }
         }
 
