@@ -61,7 +61,7 @@ public class DnObjectCheckBox : MonoBehaviour
 	/// </summary>
 	public void ReleaseDisable(DnObjectCheckBox.ECheckState eCheckState = DnObjectCheckBox.ECheckState.eNormal)
 	{
-		this.meCheckState = DnObjectCheckBox.ECheckState.eNormal;
+		this.meCheckState = DnObjectCheckBox.ECheckState.eMax;
 		this.Set(eCheckState);
 	}
 
