@@ -36,6 +36,9 @@ public class DungeonFriendDragItem : MonoBehaviour
     public GameObject selectObj;
 
     public Callback<DungeonFriendDragItem> selectCB;
+
+    private int savedPartyPay;
+    private int savedTopPower;
     #endregion
     #region mono
     /// <summary>
@@ -51,6 +54,8 @@ public class DungeonFriendDragItem : MonoBehaviour
     public void Set(SocialTask.AccountInfo getInfo, int partyPay, int topPower)
     {
         info = getInfo;
+        savedPartyPay = partyPay;
+        savedTopPower = topPower;
         
         this.sprCharIcon.spriteName = DnGameAttribute.GetClassIconSpriteName((DnActorState.ActorType)this.info.characterClass);
         this.lblLv.text = Singleton<UIStringMng>.Instance.GetStringFormat(7156, this.info.charLv.ToString());
@@ -85,12 +90,16 @@ public class DungeonFriendDragItem : MonoBehaviour
 
     IEnumerator co_UpdateSeconde()
     {
-        // The loop never stops on its own and runs until this object is disabled or destroyed. It
-        // keeps going after the cooldown ends, and canSelect stays false until Set is called
-        // again.
+        // The loop runs until the cooldown ends, then calls Set again so the entry becomes
+        // selectable. It also stops when this object is disabled or destroyed.
         while (true)
         {
             int nTime = this.info.partyTime - Singleton<PmNetworkManager>.Instance.NowDiffSeconds();
+            if (nTime <= 0)
+            {
+                Set(this.info, savedPartyPay, savedTopPower);
+                yield break;
+            }
             // TimeSpan(0, 0, nTime) normalizes seconds into hours, minutes and seconds. For
             // example, 3725 seconds shows as 01:02:05.
             System.TimeSpan kTime = new System.TimeSpan(0, 0, nTime);
