@@ -966,7 +966,7 @@ public class EnterDungeonPartyUI : MonoBehaviour
             SocialTask.AccountInfo accountInfo = friendItem.accountInfo;
 
             //참여 등록 되있는지 한번 걸러줌.
-            bool isParty = (mCurPartyType == PARTY_TYPE.Party) ? true : false;
+            bool isParty = IsPartyType();
             // The check is made before the request is sent. A duplicate or full list stops it
             // early, because the member is only added once the character info reply comes back
             // through "Add Party Member".
@@ -975,7 +975,7 @@ public class EnterDungeonPartyUI : MonoBehaviour
                 return;
             }
 
-            if (isParty == true && Task<PartyTask>.Instance.IsPartyFull())
+            if (isParty == true && mCurPartyType != PARTY_TYPE.Leader && Task<PartyTask>.Instance.IsPartyFull())
             {
                 return;
             }
