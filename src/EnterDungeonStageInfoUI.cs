@@ -203,7 +203,6 @@ public class EnterDungeonStageInfoUI : MonoBehaviour {
 			}
 		}
 
-		// Started by name so the coroutine can be stopped by the same name from inside it.
 		StartCoroutine( "SetAddMonsterDragPanel" );
 		SetAddDropItemDragPanel();
 		SetBtnMoveStage();
@@ -340,8 +339,8 @@ public class EnterDungeonStageInfoUI : MonoBehaviour {
 			mMonsterList.Add( pObj1 );
 		}
 		else {
-			// _MonsterID is a ';'-separated ID list; an empty entry, such as a trailing ';', ends
-			// the build with no grid reposition.
+			// _MonsterID is a ';'-separated ID list; an empty entry, such as a trailing ';', is
+			// skipped.
 			string strSplite		= mDungeonsetItem._MonsterID.ToString();
 			string[] monsterIDArr	= strSplite.Split(';');
 			CollectionTask.MonsterCollection pkCollection	= null;
@@ -351,8 +350,7 @@ public class EnterDungeonStageInfoUI : MonoBehaviour {
 				}
 
 				if( string.IsNullOrEmpty( monsterIDArr[i] ) ) {
-					StopCoroutine( "SetAddMonsterDragPanel" );
-					yield break;
+					continue;
 				}
 
 				// int.Parse throws on any non-numeric entry, which stops the coroutine.
