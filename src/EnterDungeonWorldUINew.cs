@@ -423,9 +423,12 @@ public class EnterDungeonWorldUINew : MonoBehaviour
 		if ( null == thTheme )
 		{
 			Debug.LogError( string.Format("ERROR!!!! There is No Theme ID : {0} in the DengeonSetTable.", mCurThemeID ) );
-			// Falls back to the first elite ID, but thTheme stays null, so the later uses of
-			// thTheme._ThemeGroupID still read the missing row.
-			mCurThemeID			= EnterDungeonWorldUINew.ELITE_THEME_START_IDX;
+			// Falls back to the first elite ID and reads that row instead.
+			nThemeID			= EnterDungeonWorldUINew.ELITE_THEME_START_IDX;
+			mCurThemeID			= nThemeID;
+			thTheme				= tempTable.GetItem<THtheme>( mCurThemeID );
+			if ( null == thTheme )
+				return;
 		}
 		
 		if ( bNowEliteTheme )
