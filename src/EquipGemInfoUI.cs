@@ -129,7 +129,8 @@ public class EquipGemInfoUI : MonoBehaviour
 			mEquipGemBtn.enabled = false;				
 			// With all sockets used, UseSocketCount indexes past the last used socket;
 			// mBaseItemSocket has three entries, so this needs UseSocketCount below three.
-			mBaseItemSocket[mBaseItem.UseSocketCount].SetNameVisible( true );
+			if( mBaseItem.UseSocketCount < mBaseItemSocket.Length )
+				mBaseItemSocket[mBaseItem.UseSocketCount].SetNameVisible( true );
 		}
 		else
 		{
