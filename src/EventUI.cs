@@ -63,6 +63,8 @@ public class EventUI : GeneralUI
     {
         // Reset first so SetEvent's early return cannot skip reloading when the same tab is shown
         // again.
+        if (curEvent != eEvent.None)
+            btns[(int)curEvent].SetImg(BTN_COLOR.BLUE);
         curEvent = eEvent.None;
         SetEvent(getEvent);
 
@@ -145,6 +147,8 @@ public class EventUI : GeneralUI
 
     protected override void Close()
     {
+        if (curEvent != eEvent.None)
+            btns[(int)curEvent].SetImg(BTN_COLOR.BLUE);
         curEvent = eEvent.None;
         loadSlot.Clear();
         base.Close();
