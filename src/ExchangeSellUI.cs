@@ -204,8 +204,12 @@ public class ExchangeSellUI : MonoBehaviour {
 		}		
 
 		// The second argument is the whole listing total, count times unit price, computed in int;
-		// for example 3 items at 1,500 each send 4,500. A large count and price can overflow,
-		// unlike the long product shown by RefreshTotalPrice.
+		// for example 3 items at 1,500 each send 4,500. A total beyond the int range is refused
+		// with message 6310 before the request is sent.
+		if( (long)arrItemCount * arrPrice > int.MaxValue ) {
+			MessageBoxUI.Show(Singleton<UIStringMng>.Instance.GetString(6310));
+			return;
+		}
 		Task<ExchangeTask>.Instance.RequestRegister(mItem.UniqueID,arrItemCount*arrPrice,arrItemCount, "OnRecvExchangeRegister");	
 
 	}  
