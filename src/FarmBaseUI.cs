@@ -605,9 +605,8 @@ public class FarmBaseUI : MonoBehaviour
                 case FarmTabType.TabType.Market:
                 case FarmTabType.TabType.Paint:
                 case FarmTabType.TabType.ShoppingBasket:
-                    // mStructure is dereferenced without a check here, so these tab types assume a
-                    // structure is still set when the panel is disabled.
-                    DnHouseBase house = mStructure.GetBaseHouse();
+                    // With no structure set there is no house, and only the deco popup is closed.
+                    DnHouseBase house = (null != mStructure) ? mStructure.GetBaseHouse() : null;
                     if (house != null)
                     {
                         house.ToggleEditMode(false, -1);
@@ -912,7 +911,7 @@ public class FarmBaseUI : MonoBehaviour
     {
         // With no house, both check and uncheck return before doing anything. Edit mode and the
         // deco popup are then not reset here.
-        DnHouseBase house = mStructure.GetBaseHouse();
+        DnHouseBase house = (null != mStructure) ? mStructure.GetBaseHouse() : null;
         if (house == null)
         {
             return;
@@ -1002,7 +1001,7 @@ public class FarmBaseUI : MonoBehaviour
 
     void RefreshPaint(bool bChecked)
     {
-        DnHouseBase house = mStructure.GetBaseHouse();
+        DnHouseBase house = (null != mStructure) ? mStructure.GetBaseHouse() : null;
         if (house == null)
         {
             return;
