@@ -79,13 +79,13 @@ public class FriendListItem : MonoBehaviour {
             int secdiff = Singleton<PmNetworkManager>.Instance.NowDiffSeconds() - accountInfo.connectedTime;
 
             // Only the largest nonzero unit is shown; 3725 seconds gives 1 hour, with minutes
-            // dropped. Days are not counted into Hours, so 90000 seconds (1 day 1 hour) shows as 1
-            // hour.
+            // dropped. Days are counted into hours, so 90000 seconds (1 day 1 hour) shows as 25
+            // hours.
             System.TimeSpan span = new System.TimeSpan(0, 0, secdiff);
 
-            if (span.Hours != 0)
+            if ((int)span.TotalHours != 0)
                 m_FriendTimeLabel.text = string.Format
-                    ("{0}{1}", span.Hours, Singleton<UIStringMng>.Instance.GetString(8887));
+                    ("{0}{1}", (int)span.TotalHours, Singleton<UIStringMng>.Instance.GetString(8887));
             else if (span.Minutes != 0)
                 m_FriendTimeLabel.text = string.Format
                     ("{0}{1}", span.Minutes, Singleton<UIStringMng>.Instance.GetString(8888));
