@@ -44,6 +44,8 @@ public class GachaExpectancyItem : MonoBehaviour
 		if (itemInfo.ItemID == 0 && itemInfo.Count == 0 && itemInfo.SerialID > 0)
 		{
 			itemIcon.gameObject.SetActiveRecursively(false);
+			itemIcon2.gameObject.SetActiveRecursively(true);
+			itemCount.gameObject.SetActiveRecursively(true);
 			itemCount.text = string.Format("{0:#,0}",itemInfo.SerialID);
 		}
 		else
@@ -54,6 +56,7 @@ public class GachaExpectancyItem : MonoBehaviour
 			// An item ID missing from the table leaves the icon unchanged.
 			if (item != null)
 			{
+			    itemIcon.gameObject.SetActiveRecursively(true);
 			    itemIcon.atlas = DnGUITools.GetUIAtlas(item._AtlasName);
 			    SundriesFunc.ChangeSpriteIcon(itemIcon, item._IconName);
 			    gradeBack.color = DnGameAttribute.GetItemGradeColor((DnItem.ItemGrade)item._ItemGrade);
@@ -61,6 +64,7 @@ public class GachaExpectancyItem : MonoBehaviour
 			    // A count of 1 is hidden; only larger counts are shown.
 			    if (itemInfo.Count > 1)
 			    {
+			        itemCount.gameObject.SetActiveRecursively(true);
 			        itemCount.text = string.Format("{0:#,0}",itemInfo.Count);
 			    }
 			    else
