@@ -281,6 +281,7 @@ public class GachaStoreUI : MonoBehaviour
 					NGUITools.AddWidgetCollider(item.gameObject);
 				}
 				mTable.repositionNow = true;
+				break;
 			}
 			// While the shuffle runs, each cell swaps to a random icon on its own timer of 0.05 to
 			// 0.2 seconds, so the cells do not flicker in step.
