@@ -151,7 +151,7 @@ public class SimpleDungeonInfoNet : ICloneable
 
     /// <summary>
     /// m_kPartyInfo is a shallow array copy: the new array holds the same player objects.
-    /// m_nDungeonStartTime is not copied and stays 0.
+    /// m_nDungeonStartTime is copied along with the other values.
     /// </summary>
     public object Clone()
     {
@@ -161,6 +161,7 @@ public class SimpleDungeonInfoNet : ICloneable
             m_nDungeonUnique = m_nDungeonUnique,
             m_nRandomSeed = m_nRandomSeed,
             m_nPartyMasterUnique = m_nPartyMasterUnique,
+            m_nDungeonStartTime = m_nDungeonStartTime,
             m_kPartyInfo = (SimpleDungeonPlayerInfoNet[])m_kPartyInfo.Clone(),
             m_nPartyMasterHighestLevel = m_nPartyMasterHighestLevel
         };
