@@ -116,7 +116,7 @@ public class HUD_BossMonsterGaugeUI : HUDUI
 				m_fPrevHPRatio = 0;
 			}
 		}
-		else if ( m_fHPRatio == fRatio )
+		else if ( m_fHPRatio == fRatio && m_fHPDelta == 0 )
 		{
 			m_fPrevHPRatio = m_fHPRatio;
 		}
@@ -162,7 +162,7 @@ public class HUD_BossMonsterGaugeUI : HUDUI
 
 	private DnActor m_Actor = null;
 
-	public void AttachActor( DnActor actor, float fPrevHPRatio = 0 )
+	public void AttachActor( DnActor actor, float fPrevHPRatio = 1f )
 	{
 		
 		if( actor == null )
@@ -191,7 +191,7 @@ public class HUD_BossMonsterGaugeUI : HUDUI
 		m_fHPDelta  =  m_fHPDelta = 0f;
 
 		SetHP( fRatio );
-		// Set after SetHP so the first drain starts from the caller's ratio, which defaults to 0.
+		// Set after SetHP so the first drain starts from the caller's ratio, which defaults to full.
 		m_fPrevHPRatio = fPrevHPRatio;
 		
 		m_MonsterName.text = actor.State.Name;

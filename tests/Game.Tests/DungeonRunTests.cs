@@ -173,6 +173,15 @@ public class DungeonRunTests
 		Assert.True( GameSession.IsShown( "HUD_DungeonBattleMenuUI/Buffs/Buff_60001" ) );
 		Assert.False( GameSession.IsShown( "HUD_DungeonBattleMenuUI/ControlUINoMp" ) );
 
+		// The boss's bar, shown in its top layers, drains over frames after a hit.
+		Assert.True( GameSession.IsShown( "HUD_BossMonsterGaugeUI/HP0" ) );
+		UISlider bar = GameHost.Find( "HUD_BossMonsterGaugeUI/HP1" ).GetComponent<UISlider>();
+		dragon.State.AddDamage( dragon.State.HP / 2 );
+		GameSession.Step( 2 );
+		float draining = bar.sliderValue;
+		GameSession.Step( 10 );
+		Assert.True( bar.sliderValue < draining );
+
 		me.State.AddDamage( 50 );
 		me.State.MP = 0;
 		GameSession.Click( "HUD_DungeonBattleMenuUI/SkillButton" );
