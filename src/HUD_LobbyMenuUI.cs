@@ -691,7 +691,7 @@ public class HUD_LobbyMenuUI : MonoBehaviour
             RankUI.Instance.Close();
         }
 
-        if (RankUI._IS_INSTANCED && RankUI._MY_NAME != strExceptUI && SettingUI.Instance && SettingUI.Instance.gameObject.activeSelf)
+        if (SettingUI._IS_INSTANCED && SettingUI._MY_NAME != strExceptUI && SettingUI.Instance && SettingUI.Instance.gameObject.activeSelf)
         {
             SettingUI.Instance.OnClose();
         }
