@@ -157,7 +157,13 @@ public class HUD_PvPUI : MonoBehaviour
 
 			// A change while a slide is running only moves the target, and the slide keeps its
 			// start point, so the animation is not restarted every frame.
-			if( m_fHPDelta[index, 0] == 0f )
+			if( m_fHPRatio[index] < 0f )
+			{
+				m_fPrevHPRatio[index] = Mathf.Clamp01( newHPRatio );
+				m_HPProgress[index].sliderValue = m_fPrevHPRatio[index];
+				m_HPBackProgress[index].sliderValue = m_fPrevHPRatio[index];
+			}
+			else if( m_fHPDelta[index, 0] == 0f )
 			{
 				// Must be read before m_fHPRatio is overwritten below, because it is the start
 				// point of the animation.
