@@ -86,9 +86,9 @@ namespace HutongGames.PlayMaker.Actions
 				}
 			}
 
-			// Also leaves idle when more than 10 units away. Unlike the check above this one has
-			// no null guard, so s_LocalActor must exist whenever the actor is not the local one.
-			if( _actor != DnActor.s_LocalActor ) {
+			// Also leaves idle when more than 10 units away. Like the check above, it is skipped
+			// when there is no local actor.
+			if( null != DnActor.s_LocalActor && _actor != DnActor.s_LocalActor ) {
 				float distance = (DnActor.s_LocalActor.trans.position - _actor.trans.position).sqrMagnitude;
 				if(distance > (10.0f * 10.0f)) {
 					this.Fsm.Event("MAIN");
