@@ -33,20 +33,22 @@ namespace HutongGames.PlayMaker.Actions
                 if (playerActor != null)
                 {
                     THplayerai table = playerActor.AITableData;
-                    if (table == null) return;
-
-                    blendFrame = table._BlendFrame;
-                    actionName = table._Stand_ActionName;
-                    actionTime = table._Stand_DurationTime;
+                    if (table != null)
+                    {
+                        blendFrame = table._BlendFrame;
+                        actionName = table._Stand_ActionName;
+                        actionTime = table._Stand_DurationTime;
+                    }
                 }
                 else
                 {
                     THplayerai table = Singleton<DnTableMng>.Instance.GetItem<THplayerai>(1, false);
-                    if (table == null) return;
-
-                    blendFrame = table._BlendFrame;
-                    actionName = table._Stand_ActionName;
-                    actionTime = table._Stand_DurationTime;
+                    if (table != null)
+                    {
+                        blendFrame = table._BlendFrame;
+                        actionName = table._Stand_ActionName;
+                        actionTime = table._Stand_DurationTime;
+                    }
                 }
 
                 _aiReceiver = _actor.GetComponent<MAAiComponent>();
@@ -80,7 +82,7 @@ namespace HutongGames.PlayMaker.Actions
 			}
 
 			// Followers also leave idle beyond 10 units, even when tracePartyStartDist is larger.
-			if (_actor != DnActor.s_LocalActor)
+			if (DnActor.s_LocalActor != null && _actor != DnActor.s_LocalActor)
 			{
 				float actorDist = (DnActor.s_LocalActor.trans.position - _actor.trans.position).sqrMagnitude;
 				if (actorDist > (10 * 10))
