@@ -32,7 +32,10 @@ namespace HutongGames.PlayMaker.Actions
 				_actor = Owner.transform.parent.GetComponent<DnPlayerActor>();
                 var pThePlayerAI = _actor.AITableData;
                 if (pThePlayerAI == null)
+                {
+                    _actor = null;
                     return;
+                }
 
 				_aiReceiver = _actor.GetComponent<MAAiComponent>();
 
@@ -94,6 +97,9 @@ namespace HutongGames.PlayMaker.Actions
 
 		public override void OnUpdate()
 		{
+			if( _aiReceiver == null )
+				return;
+
 			if( _actor.SkillUser.IsUsingSkill() )
 			{
 				// 스킬을 사용하고 있다면 강제적으로 쳐다보게 한다.
