@@ -47,8 +47,8 @@ public class InvenItem :  MonoBehaviour {
 		set
 		{
 			_UseCountMode = value;
-			// Goes through the setter, which does nothing while UseCountMode is false or no item
-			// is bound, so the stored count is not reset in that case.
+			// Goes through the setter, which does nothing while UseCountMode is false, no item
+			// is bound or count mode is off, so the stored count is not reset in that case.
 			selectedCount = 0;
 		}
 	}
@@ -79,7 +79,7 @@ public class InvenItem :  MonoBehaviour {
 		}
 		private set
 		{
-			if( UseCountMode == false || mItem == null )
+			if( UseCountMode == false || mItem == null || isCountMode == false )
 			{
 				return;
 			}
