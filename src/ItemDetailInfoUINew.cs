@@ -92,10 +92,18 @@ public class ItemDetailInfoUINew : MonoBehaviour
         ItemCommonInfo();
 
         // Only runes and rune recipes fill the option labels and the description; for other items
-        // those widgets keep what they last showed.
+        // those widgets are hidden.
         if (item.m_ItemType == DnItem.ItemType._RuneRecipe || item.m_ItemType == DnItem.ItemType._Rune)
         {
             DispRuneRecipeOrRune();
+        }
+        else
+        {
+            for (int i = 0; i < optionLabels.Length; i++)
+            {
+                optionLabels[i].enabled = false;
+            }
+            description.gameObject.SetActiveRecursively(false);
         }
     }
 
@@ -111,6 +119,7 @@ public class ItemDetailInfoUINew : MonoBehaviour
         // classes it is hidden.
         if (actorTypes.Count == 1)
         {
+            itemClassLabel.gameObject.SetActiveRecursively(true);
             itemClassLabel.text = DnGameAttribute.ActorType2String(actorTypes[0]);
             // White means the local player's class matches; otherwise it uses the level-limit
             // colour to show the item is not usable.
@@ -125,8 +134,7 @@ public class ItemDetailInfoUINew : MonoBehaviour
         }
         else
         {
-            // Nothing here turns the class label back on, so once hidden it stays hidden for later
-            // single-class items.
+            // The single-class branch turns the class label back on for later single-class items.
             itemClassLabel.gameObject.SetActiveRecursively(false);
         }
 
