@@ -417,7 +417,7 @@ public class ItemInfoUI : MonoBehaviour
 		{
 			// An equipped rune viewed on its own cannot be sold; the message component is toggled
 			// too so the click is not sent.
-			bool bEquipCheck				= !( kEquipItem.m_ItemType == DnItem.ItemType._Rune && kSelectItem == null );
+			bool bEquipCheck				= !( kEquipItem.m_ItemType == DnItem.ItemType._Rune && kSelectItem == null ) && mSelectItem.sellYN;
 			
 			mSellBtn.gameObject.GetComponent<UIButtonMessage>().enabled = ( bEquipCheck && canSell );
 			mSellBtn.enabled = ( bEquipCheck && canSell );
