@@ -154,11 +154,11 @@ public class ItemSetEntity2UI : MonoBehaviour
         mImg.spriteName = bEnableName ? "Set_GroupIcon_02" : "Set_GroupIcon_01";
 
 		m_nDungeonID = nDungeonID;
-		// The button stays visible for any nonzero dungeon but only responds when the stage can be
+		// The button is clickable for any nonzero dungeon but only responds when the stage can be
 		// entered now.
 		m_bCanEnterDungeon = Task<DungeonTask>.Instance.CanEnterStage(m_nDungeonID);
 		m_btnEnterDungeon.enabled = m_bCanEnterDungeon;
-		m_btnEnterDungeon.gameObject.SetActive(m_nDungeonID != 0);
+		m_colButton.enabled = (m_nDungeonID != 0);
 
 		return mLabel.transform.localScale.y;
 	}
