@@ -57,6 +57,7 @@ public class ItemSlotUI : MonoBehaviour
     GameObject mSocketInfo;
     GameObject mSocket;
     int mCurUseSocketCount = 0;
+    List<GameObject> mSocketClones = new List<GameObject>();
 
     // costume set
     string costumeSetEquipBG = "";
@@ -261,6 +262,12 @@ public class ItemSlotUI : MonoBehaviour
     {
         hiddenGemSocket();
 
+        foreach (GameObject kClone in mSocketClones)
+        {
+            if (kClone != null) Destroy(kClone);
+        }
+        mSocketClones.Clear();
+
         if (kItem == null)
         {
             return;
@@ -308,6 +315,7 @@ public class ItemSlotUI : MonoBehaviour
         else
         {
             kSocket = SundriesFunc.Instantiate(mSocket);
+            mSocketClones.Add(kSocket);
         }
 
         kSocket.transform.parent = mSocketInfo.transform;
