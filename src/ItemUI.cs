@@ -72,6 +72,7 @@ public class ItemUI : MonoBehaviour {
             return;
         }
 
+        gameObject.SetActive(true);
         mItem = item;
         this.isClicked = isClicked;
         mSelectIcon.gameObject.SetActive(false);
