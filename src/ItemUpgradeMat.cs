@@ -33,6 +33,7 @@ public class ItemUpgradeMat : MonoBehaviour
             // An unused material cell counts as satisfied, so empty recipe slots never block the
             // upgrade.
             _hasMat = true;
+            myItem = null;
             return;
         }
         else
