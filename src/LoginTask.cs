@@ -65,7 +65,7 @@ internal class LoginTask : Task<LoginTask>, IDnNetMsg, IDnNetMsgWorker
 		DnReqLoginLogin pkParam = new DnReqLoginLogin(id, pass, Singleton<PmNetworkManager>.Instance.CurrentPlatform(), null, null);
 		Singleton<PmNetworkManager>.Instance.SendWebPacketLogin(DnProtocol.eSubCommand_Login.LOGIN, new object[] { pkParam });
 		PlayerPrefs.SetString(string.Format("UserID_{0}", Application.platform.ToString()), id);
-		PlayerPrefs.SetString(string.Format("UserPW_{0}", Application.platform.ToString()), pass);
+		PlayerPrefs.DeleteKey(string.Format("UserPW_{0}", Application.platform.ToString()));
 	}
 
 	public void RequestCreateAccount(string id, string pass, string nick = null)
@@ -83,7 +83,7 @@ internal class LoginTask : Task<LoginTask>, IDnNetMsg, IDnNetMsgWorker
 			Singleton<PmNetworkManager>.Instance.SendWebPacketLogin(DnProtocol.eSubCommand_Login.CREATE_ACCOUNT, new object[] { pkParam });
 		}
 		PlayerPrefs.SetString(string.Format("UserID_{0}", Application.platform.ToString()), id);
-		PlayerPrefs.SetString(string.Format("UserPW_{0}", Application.platform.ToString()), pass);
+		PlayerPrefs.DeleteKey(string.Format("UserPW_{0}", Application.platform.ToString()));
 	}
 
 	[DnRPC_Login(DnProtocol.eSubCommand_Login.LOGIN_CHINA)]

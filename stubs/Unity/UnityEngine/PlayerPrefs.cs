@@ -82,6 +82,11 @@ namespace UnityEngine
 			return Values.ContainsKey(key);
 		}
 
+		public static void DeleteKey(string key)
+		{
+			Values.Remove(key);
+		}
+
 		public static void Save()
 		{
 			if (s_Values == null)
