@@ -193,7 +193,7 @@ public class MessageBox : MonoBehaviour
 	{
 		if( null != m_btnCancel )
 		{
-			NGUITools.SetActive( m_btnOK.gameObject, true );
+			NGUITools.SetActive( m_btnCancel.gameObject, true );
 			m_btnCancel.transform.localPosition = new Vector3( -( Width / 2f * 0.6f ), m_btnCancel.transform.localPosition.y, m_btnCancel.transform.localPosition.z );
 		}
 
@@ -302,6 +302,7 @@ public class MessageBox : MonoBehaviour
 			if( 0f >= m_fshowdeltatime )
 			{
 				m_fshowdeltatime = 0f;
+				HutongGames.PlayMaker.Actions.DrawFullscreenColor.sForceDisable = false;
 				gameObject.SetActiveRecursively( false );
 			}
 		}
@@ -327,16 +328,19 @@ public class MessageBox : MonoBehaviour
 	/// </summary>
 	private void _ReturnCallBack( MessageBoxReturnType eType )
 	{
+		m_strCustomButtonFunction = string.Empty;
+		m_strCustomButtonText = string.Empty;
+
 		if( m_kReturnTypeCallBack != null )
 		{
-			m_kReturnTypeCallBack( eType, m_objParam );
+			OnReturnCallBack kCallBack = m_kReturnTypeCallBack;
+			object objParam = m_objParam;
 
 			m_kReturnTypeCallBack = null;
 			m_objParam = null;
-		}
 
-		m_strCustomButtonFunction = string.Empty;
-		m_strCustomButtonText = string.Empty;
+			kCallBack( eType, objParam );
+		}
 	}
 
 	void OnCancel()

@@ -48,7 +48,7 @@ public class MessageBoxUI : MessageBox
 	}
 
 	/// <summary>
-	/// Shows the message with one button of the given text, whose answer broadcasts
+	/// Shows the message with Cancel and a button of the given text, whose answer broadcasts
 	/// strButtonFunction (an EtMessenger event).
 	/// </summary>
 	public static new void ShowCustom( string strTitle, string strMessage, string strButtonText, string strButtonFunction = "" )
