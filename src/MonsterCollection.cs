@@ -179,9 +179,11 @@ public class MonsterCollection : MonoBehaviour
 			}
 			
 			// Bonuses are packed into the first free slots in atk, def, hp_max, Cri order, so a
-			// missing stat leaves no gap. Slots are only ever disabled here, never re-enabled.
+			// missing stat leaves no gap. Used slots are enabled here, unused ones disabled below.
 			m_kEffectSprites[nEffectIndex].spriteName	= m_strBuffIconName[ i ];
 			m_kEffectLabels [nEffectIndex].text			= string.Format ( "+{0}", nStateValue );
+			m_kEffectSprites[nEffectIndex].enabled		= true;
+			m_kEffectLabels [nEffectIndex].enabled		= true;
 			
 			++nEffectIndex;
 		}
@@ -194,6 +196,12 @@ public class MonsterCollection : MonoBehaviour
 		}
 		
 		// 개체 MAX 별
+		foreach (UISprite kOldStar in m_StarList)
+		{
+			if (kOldStar != null)
+				Destroy(kOldStar.gameObject);
+		}
+		m_StarList.Clear();
 		if(kCollections == null)
 		{
 			m_StarParent.SetActive(false);
@@ -214,8 +222,8 @@ public class MonsterCollection : MonoBehaviour
 			bool bIsEvenNumber = (nStarCount % 2) == 0 ? false : true;
 			for(int i = 0; i < nStarCount; i++)
 			{
-				// New stars are added on every call and earlier ones are never removed, so calling
-				// this more than once on the same card stacks extra stars.
+				// New stars are added on every call; earlier ones are removed above before the
+				// row is rebuilt.
 				GameObject newStar = NGUITools.AddChild(m_StarParent, m_Star);
 				Transform newTransform = newStar.transform;
 				int nStarPosIdx = i - ((int)nStarCount / (int)2);
