@@ -342,6 +342,9 @@ public class MonsterCollectionInfoUI : MonoBehaviour
 		// The arrow appears only when the description is longer than the panel and can scroll.
 		m_sprArrow.enabled = m_kExplainDraggablePanel.shouldMoveVertically;
 
+		// A refresh calls Show without Close, so the old stars are removed before new ones are added.
+		DestroyStarList();
+
 		if ( kMonsterCollection == null )
 		{
 			m_StarParent.SetActive(false);
