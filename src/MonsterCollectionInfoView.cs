@@ -116,6 +116,19 @@ public class MonsterCollectionInfoView : MonoBehaviour
             NGUITools.DestroyImmediate(m_kMonster.gameObject);
             m_kMonster = null;
         }
+
+        if (null != m_kUITexture && null != m_kUITexture.material)
+        {
+            Destroy(m_kUITexture.material);
+            m_kUITexture.material = null;
+        }
+
+        if (null != m_kRenderTexture)
+        {
+            m_kRenderTexture.Release();
+            Destroy(m_kRenderTexture);
+            m_kRenderTexture = null;
+        }
     }
     
     /// <summary>

@@ -37,5 +37,10 @@ namespace UnityEngine
 			get { return m_Format; }
 			set { m_Format = value; }
 		}
+
+		// No camera draws into it, so there is no drawn copy to free.
+		public void Release()
+		{
+		}
 	}
 }
