@@ -140,6 +140,11 @@ public class PmPacketConverter : Singleton<PmPacketConverter>
 
 			value = member.GetValue(objClassOrStruct);
 
+			if(null == value && member.FieldType.IsArray)
+				value = Array.CreateInstance(member.FieldType.GetElementType(), 0);
+			else if(null == value && _GetConvertType(member.FieldType) == eConvertType.Class)
+				value = FormatterServices.GetUninitializedObject(member.FieldType);
+
 			_PacketToByteHelper(value, byteList, member.FieldType.Name);
 		}
 	}
@@ -176,6 +181,12 @@ public class PmPacketConverter : Singleton<PmPacketConverter>
 			PmBufferInfo bufferInfo = new PmBufferInfo(bytDatas, nStartIndex);
 			tPacket = (_T)_BytesToPacketHelper_ClassOrStruct(packetType, ref bufferInfo);
 			nReadLength = bufferInfo.ReadLength;
+			break;
+
+		case eConvertType.Array :
+			PmBufferInfo arrayBufferInfo = new PmBufferInfo(bytDatas, nStartIndex);
+			tPacket = (_T)(object)_BytesToPacketHelper_Array(packetType.GetElementType(), ref arrayBufferInfo);
+			nReadLength = arrayBufferInfo.ReadLength;
 			break;
 
 		case eConvertType.Value :
@@ -242,6 +253,12 @@ public class PmPacketConverter : Singleton<PmPacketConverter>
 			PmBufferInfo bufferInfo = new PmBufferInfo(bytDatas, nStartIndex);
 			objPacket = _BytesToPacketHelper_ClassOrStruct(packetType, ref bufferInfo);
 			nReadLength = bufferInfo.ReadLength;
+			break;
+
+		case eConvertType.Array :
+			PmBufferInfo arrayBufferInfo = new PmBufferInfo(bytDatas, nStartIndex);
+			objPacket = _BytesToPacketHelper_Array(packetType.GetElementType(), ref arrayBufferInfo);
+			nReadLength = arrayBufferInfo.ReadLength;
 			break;
 
 		case eConvertType.Value :			
