@@ -95,8 +95,7 @@ public class PmValueConverter : Singleton<PmValueConverter>
 	{
 		int nEndIndex = nStartIndex;
 
-		int nCount = 0;
-		while(nCount++ < 512)
+		while(nEndIndex < bytValue.Length)
 		{
 			if(bytValue[nEndIndex] == (byte)'=')
 				break;
