@@ -88,6 +88,13 @@ public class RankingItem : MonoBehaviour
 	
 	public void SetRankingData(SearchRankingInfo kSearchRankingInfo, int nRankingTableID)
 	{
+		EnableSprite(mLblRanking,			true);
+		EnableSprite(mSprOutRankingIcon,	false);
+		EnableSprite(mSprUpIcon,			false);
+		EnableSprite(mSprDownIcon,			false);
+		EnableSprite(mLblNewMark,			false);
+		EnableSprite(mLblChangeRanking,		false);
+
 		// A current rank of 0 means unranked: the number is hidden and the out-of-ranking icon is
 		// shown.
 		if(kSearchRankingInfo.m_nCurrentRanking == 0)
