@@ -24,6 +24,7 @@ public class ShopMarketStoreItem : MonoBehaviour
     GameObject m_SoldOutUI;
 
     DnItem dnItem;
+    int m_DnItemID;
     
     GameObject m_ShakeEffect;
     /// <summary>
@@ -420,10 +421,13 @@ public class ShopMarketStoreItem : MonoBehaviour
 
         DnItemNetSimple itemInfo = new DnItemNetSimple(0, itemID, 0);
 
-        // The preview item is created once and reused, so later selections keep the first item.
-        if (dnItem == null)
+        // The preview item is reused until the entry's item changes.
+        if (dnItem == null || m_DnItemID != itemID)
         {
+            if (dnItem != null)
+                Destroy(dnItem.gameObject);
             dnItem = DnItem.Create(itemInfo, false);
+            m_DnItemID = itemID;
         }
 
         if (dnItem == null)
