@@ -307,7 +307,7 @@ public class StarGuideUI : MonoBehaviour
 		#endregion
 		
 		#region Enter
-		if (EnterNestSelectUIRE._IS_INSTANCED && EnterNestSelectUI.Instance.gameObject.activeSelf)
+		if (EnterNestSelectUIRE._IS_INSTANCED && EnterNestSelectUIRE.Instance.gameObject.activeSelf)
 		{
 			EnterNestSelectUIRE.Instance.OnClose();
 		}
@@ -337,7 +337,7 @@ public class StarGuideUI : MonoBehaviour
 			EnterRaidSelectUIRE.Instance.OnClose();
 		}
 
-		if (EnterDungeonStageInfoUIRE._IS_INSTANCED && EnterDungeonStageInfoUI.Instance.gameObject.activeSelf)
+		if (EnterDungeonStageInfoUIRE._IS_INSTANCED && EnterDungeonStageInfoUIRE.Instance.gameObject.activeSelf)
 		{
 			EnterDungeonStageInfoUIRE.Instance.OnClose();
 		}
