@@ -34,7 +34,7 @@ public static class SundriesFunc
         list.AddRange(go.GetComponents<T>());
 
         // 현재 게임 오브젝트가 가지고 있는 자식 컴포넌트들.
-        list.AddRange(go.GetComponentsInChildren<T>(bIncludeDeactive));
+        list.AddRange(go.GetComponentsInChildren<T>(bIncludeDeactive).Where(c => c.gameObject != go));
 
         return list;
     }
@@ -404,7 +404,7 @@ public static class SundriesFunc
                         // skip them.
                         try
                         {
-                            if (inColors[h * tex.width + (w - i)].a == 0)
+                            if (w - i >= 0 && inColors[h * tex.width + (w - i)].a == 0)
                             {
                                 // 외곽선 검출해서 바꾸기
                                 inColors[h * tex.width + (w - i)].a = alpha;
@@ -415,7 +415,7 @@ public static class SundriesFunc
                         }
                         try
                         {
-                            if (inColors[h * tex.width + (w + i)].a == 0)
+                            if (w + i < tex.width && inColors[h * tex.width + (w + i)].a == 0)
                             {
                                 inColors[h * tex.width + (w + i)].a = alpha;
                             }
@@ -465,7 +465,10 @@ public static class SundriesFunc
 	{
 		// "Assets/Resources/UI/Panel.prefab" becomes "UI/Panel", the path form the resource
 		// manager loads.
-		string szResPath = szPath.Replace("Assets/Resources/", string.Empty).Replace(Path.GetExtension(szPath), string.Empty);
+		string szExt = Path.GetExtension(szPath);
+		string szResPath = szPath.Replace("Assets/Resources/", string.Empty);
+		if (!string.IsNullOrEmpty(szExt))
+			szResPath = szResPath.Replace(szExt, string.Empty);
 		return (T)Singleton<EtResMng>.Instance.Load<T>(szResPath, needCache);
 	}
 
