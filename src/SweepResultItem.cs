@@ -29,6 +29,10 @@ public class SweepResultItem : MonoBehaviour
 
     List<GameObject> mList = new List<GameObject>();
 
+    private bool m_bColliderInit = false;
+    private float m_fOriginColliderY;
+    private float m_fOriginColliderZ;
+
     public void SetInfo(int nIndex, int nAddExp, int nAddGold, int nAddEventGold)
     {
         gameObject.name = string.Format("SweepResultItem_{0}", nIndex);
@@ -123,11 +127,17 @@ public class SweepResultItem : MonoBehaviour
         int nTotalLineCount = Mathf.Max(mList.Count - 1, 0) / MAXCOUNT_PER_LINE + 1;
         m_sprBackground.gameObject.transform.localScale = new Vector2(vecSpriteSize.x, 83 + ITEM_SIZE * nTotalLineCount);
 
-        float fOriginY = m_Collider.size.y;
+        if (!m_bColliderInit)
+        {
+            m_fOriginColliderY = m_Collider.size.y;
+            m_fOriginColliderZ = m_Collider.center.z;
+            m_bColliderInit = true;
+        }
+        float fOriginY = m_fOriginColliderY;
         // The collider grows 100 per extra line, and its center moves down by half the new height
         // so the box extends downward from the top.
         float fChangeSizeY = fOriginY + (ITEM_SIZE * (nTotalLineCount - 1));
-        m_Collider.center = new Vector3(m_Collider.center.x, -(fChangeSizeY * 0.5f), m_Collider.center.z - 9f);
+        m_Collider.center = new Vector3(m_Collider.center.x, -(fChangeSizeY * 0.5f), m_fOriginColliderZ - 9f);
         m_Collider.size = new Vector3(m_Collider.size.x, fChangeSizeY, 1.0f);
     }
 
