@@ -154,7 +154,7 @@ public class TagInfoUI : MonoBehaviour
 	{
 		for (int i = 0; i < mActorList.Count; ++i)
 		{
-			if (mActorList[i].Actor.UniqueID == kActor.UniqueID)
+			if (mActorList[i].Actor != null && mActorList[i].Actor.UniqueID == kActor.UniqueID)
 				return mActorList[i];
 		}
 		return null;
@@ -247,7 +247,7 @@ public class TagInfoUI : MonoBehaviour
 		
 		if (null == kActor)
 		{
-			mSelectedActorList[Index].SetActor(null);
+			mSelectedActorList[Index] = new DnTagActorInfo();
 			
 			SelectCharacter(Index, false);
 			return;
