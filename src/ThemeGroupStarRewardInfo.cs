@@ -195,8 +195,8 @@ public class ThemeGroupStarRewardInfo : MonoBehaviour {
 
 	public void ResGetItem( bool isSuccess )
 	{
-		// isGet becomes true only when isSuccess is false.
-		isGet = !isSuccess;
+		// isGet becomes true only when isSuccess is true.
+		isGet = isSuccess;
 
 		if( isGet == true )
 		{
