@@ -60,11 +60,14 @@ public class TutorialImageItem : MonoBehaviour
         mForeground.depth = mBackground.depth + 1;
 
         // Sized at twice the sprite's inner rect, e.g. inner 120x80 gives a 240x160 scale.
-        Vector3 scale = mForeground.transform.localScale;
-        scale.x = mForeground.GetAtlasSprite().inner.width * 2f;
-        scale.y = mForeground.GetAtlasSprite().inner.height * 2f;
+        if (!string.IsNullOrEmpty(foreImage))
+        {
+            Vector3 scale = mForeground.transform.localScale;
+            scale.x = mForeground.GetAtlasSprite().inner.width * 2f;
+            scale.y = mForeground.GetAtlasSprite().inner.height * 2f;
 
-        mForeground.transform.localScale = scale;
+            mForeground.transform.localScale = scale;
+        }
 
         DnGUITools.SetActive(mNextButton.gameObject, buttonShow);
 
