@@ -51,14 +51,16 @@ public class TutorialTextUI : MonoBehaviour
 
     public void Close()
     {      
-        // Cleared after the call so a second Close does not call it again.
-        if (onClose != null)
-        {
-            onClose();
-            onClose = null;
-        }
+        // Cleared before the call so a second Close does not call it again.
+        OnCloseHandler handler = onClose;
+        onClose = null;
 
         DnGUITools.SetActive(gameObject, false);
+
+        if (handler != null)
+        {
+            handler();
+        }
     }
 
     void Update()
