@@ -42,7 +42,7 @@ public class TweenShake : UITweener
 			}
 			else if(factor > endRatio)
 			{
-				tShakeValue[i] = 1f / endRatio * (1f-factor);
+				tShakeValue[i] = 1f / (1f - endRatio) * (1f-factor);
 				tShakeValue[i] *= shakeValue[i];
 			}
 			else
