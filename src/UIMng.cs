@@ -62,6 +62,8 @@ public class UIMng : Singleton<UIMng>
 			GameObject.DestroyImmediate( m_UIRoot3D );
 		if( m_CutSceneRoot != null )
 			GameObject.DestroyImmediate( m_CutSceneRoot );
+		if( m_Gesture != null )
+			GameObject.DestroyImmediate( m_Gesture );
 	
 		GameObject go = Singleton<EtResMng>.Instance.Load<GameObject>( "UI/UIRoot" );
 		m_UIRoot = SundriesFunc.Instantiate( go );
