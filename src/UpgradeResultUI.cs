@@ -38,6 +38,7 @@ public class UpgradeResultUI : MonoBehaviour
 	private GameObject mEffect1;
 	private GameObject mEffect2;
 	private GameObject mEffect3;
+	private GameObject mEffect4;
 	private GameObject mEffect5;
 
 	/// <summary>
@@ -374,6 +375,9 @@ public class UpgradeResultUI : MonoBehaviour
 		Object.Destroy( mEffect3 );
 		mEffect3	= null;
 
+		Object.Destroy( mEffect4 );
+		mEffect4	= null;
+
 		Object.Destroy( mEffect5 );
 		mEffect5	= null;
 	}
@@ -415,6 +419,8 @@ public class UpgradeResultUI : MonoBehaviour
 		objInst.transform.localPosition			= new Vector3( 0.0f, 0.0f, -20.0f );
 		objInst.transform.localRotation			= Quaternion.Euler( new Vector3( 90.0f, 180.0f, 0.0f ) );
 		objInst.transform.localScale			= new Vector3( 515.0f, 1.0f, 660.0f );
+
+		mEffect4								= objInst;
 
 		objInst	= SundriesFunc.Instantiate( mEffect5Pref );
 
