@@ -116,6 +116,11 @@ public class WebPacketManager
 			Debug.Log( "WWW TimeOut" );
 			if( false == _CanRetry() )
 			{
+				if( false == MonoSingleton<UIManager>.instance.IsActiveUI( UIList.MessageBoxUI ) )
+				{
+					MessageBoxUI.Show( Singleton<UIStringMng>.Instance.GetString(5019),Singleton<UIStringMng>.Instance.GetStringFormat(12080, new object[]{DnProtocol.ToCmdString( m_nLatestMainCommand_, m_nLatestSubCommand_ )}) ,
+						MessageBoxUI.MessageBoxType.OK, OnNetworkErrorMessageBox, null );
+				}
 			}
 			DnLoadingFrame.PacketRecieve();
 			
@@ -200,63 +205,63 @@ public class WebPacketManager
 	{
 		if(info.MainCommand==(byte)DnProtocol.eMainCommand.Packet_Relay)
 		{
-			Debug.Log( "============================================================\nPacket : " + ((DnProtocol.eMainCommand)info.MainCommand).ToString() + ", " + ((DnProtocol.eSubCommand_Packet_Relay)info.SubCommand).ToString() + ", " + info.Datas + "\n=======================================================================\n" );
+			Debug.Log( "============================================================\nPacket : " + ((DnProtocol.eMainCommand)info.MainCommand).ToString() + ", " + ((DnProtocol.eSubCommand_Packet_Relay)info.SubCommand).ToString() + ", " + info.Datas.Length + "\n=======================================================================\n" );
 		}
 		else if(info.MainCommand==(byte)DnProtocol.eMainCommand.System)
 		{
-			Debug.Log( "============================================================\nPacket : " + ((DnProtocol.eMainCommand)info.MainCommand).ToString() + ", " + ((DnProtocol.eSubCommand_System)info.SubCommand).ToString() + ", " + info.Datas + "\n=======================================================================\n" );
+			Debug.Log( "============================================================\nPacket : " + ((DnProtocol.eMainCommand)info.MainCommand).ToString() + ", " + ((DnProtocol.eSubCommand_System)info.SubCommand).ToString() + ", " + info.Datas.Length + "\n=======================================================================\n" );
 		}
 		else if(info.MainCommand==(byte)DnProtocol.eMainCommand.Login)
 		{
-			Debug.Log( "============================================================\nPacket : " + ((DnProtocol.eMainCommand)info.MainCommand).ToString() + ", " + ((DnProtocol.eSubCommand_Login)info.SubCommand).ToString() + ", " + info.Datas + "\n=======================================================================\n" );
+			Debug.Log( "============================================================\nPacket : " + ((DnProtocol.eMainCommand)info.MainCommand).ToString() + ", " + ((DnProtocol.eSubCommand_Login)info.SubCommand).ToString() + ", " + info.Datas.Length + "\n=======================================================================\n" );
 		}
 		else if(info.MainCommand==(byte)DnProtocol.eMainCommand.Character)
 		{
-			Debug.Log( "============================================================\nPacket : " + ((DnProtocol.eMainCommand)info.MainCommand).ToString() + ", " + ((DnProtocol.eSubCommand_Char)info.SubCommand).ToString() + ", " + info.Datas + "\n=======================================================================\n" );
+			Debug.Log( "============================================================\nPacket : " + ((DnProtocol.eMainCommand)info.MainCommand).ToString() + ", " + ((DnProtocol.eSubCommand_Char)info.SubCommand).ToString() + ", " + info.Datas.Length + "\n=======================================================================\n" );
 		}
 		else if(info.MainCommand==(byte)DnProtocol.eMainCommand.GameServer)
 		{
-			Debug.Log( "============================================================\nPacket : " + ((DnProtocol.eMainCommand)info.MainCommand).ToString() + ", " + ((DnProtocol.eSubCommand_GameServer)info.SubCommand).ToString() + ", " + info.Datas + "\n=======================================================================\n" );
+			Debug.Log( "============================================================\nPacket : " + ((DnProtocol.eMainCommand)info.MainCommand).ToString() + ", " + ((DnProtocol.eSubCommand_GameServer)info.SubCommand).ToString() + ", " + info.Datas.Length + "\n=======================================================================\n" );
 		}
 		else if(info.MainCommand==(byte)DnProtocol.eMainCommand.Item)
 		{
-			Debug.Log( "============================================================\nPacket : " + ((DnProtocol.eMainCommand)info.MainCommand).ToString() + ", " + ((DnProtocol.eSubCommand_Item)info.SubCommand).ToString() + ", " + info.Datas + "\n=======================================================================\n" );
+			Debug.Log( "============================================================\nPacket : " + ((DnProtocol.eMainCommand)info.MainCommand).ToString() + ", " + ((DnProtocol.eSubCommand_Item)info.SubCommand).ToString() + ", " + info.Datas.Length + "\n=======================================================================\n" );
 		}
 		else if(info.MainCommand==(byte)DnProtocol.eMainCommand.Village)
 		{
-			Debug.Log( "============================================================\nPacket : " + ((DnProtocol.eMainCommand)info.MainCommand).ToString() + ", " + ((DnProtocol.eSubCommand_Village)info.SubCommand).ToString() + ", " + info.Datas + "\n=======================================================================\n" );
+			Debug.Log( "============================================================\nPacket : " + ((DnProtocol.eMainCommand)info.MainCommand).ToString() + ", " + ((DnProtocol.eSubCommand_Village)info.SubCommand).ToString() + ", " + info.Datas.Length + "\n=======================================================================\n" );
 		}
 		else if(info.MainCommand==(byte)DnProtocol.eMainCommand.GO_Command)
 		{
-			Debug.Log( "============================================================\nPacket : " + ((DnProtocol.eMainCommand)info.MainCommand).ToString() + ", " + ((DnProtocol.eSubCommand_GO_Command)info.SubCommand).ToString() + ", " + info.Datas + "\n=======================================================================\n" );
+			Debug.Log( "============================================================\nPacket : " + ((DnProtocol.eMainCommand)info.MainCommand).ToString() + ", " + ((DnProtocol.eSubCommand_GO_Command)info.SubCommand).ToString() + ", " + info.Datas.Length + "\n=======================================================================\n" );
 		}
 		else if(info.MainCommand==(byte)DnProtocol.eMainCommand.Social)
 		{
-			Debug.Log( "============================================================\nPacket : " + ((DnProtocol.eMainCommand)info.MainCommand).ToString() + ", " + ((DnProtocol.eSubCommand_Social)info.SubCommand).ToString() + ", " + info.Datas + "\n=======================================================================\n" );
+			Debug.Log( "============================================================\nPacket : " + ((DnProtocol.eMainCommand)info.MainCommand).ToString() + ", " + ((DnProtocol.eSubCommand_Social)info.SubCommand).ToString() + ", " + info.Datas.Length + "\n=======================================================================\n" );
 		}
 		else if(info.MainCommand==(byte)DnProtocol.eMainCommand.Search)
 		{
-			Debug.Log( "============================================================\nPacket : " + ((DnProtocol.eMainCommand)info.MainCommand).ToString() + ", " + ((DnProtocol.eSubCommand_Search)info.SubCommand).ToString() + ", " + info.Datas + "\n=======================================================================\n" );
+			Debug.Log( "============================================================\nPacket : " + ((DnProtocol.eMainCommand)info.MainCommand).ToString() + ", " + ((DnProtocol.eSubCommand_Search)info.SubCommand).ToString() + ", " + info.Datas.Length + "\n=======================================================================\n" );
 		}
 		else if(info.MainCommand==(byte)DnProtocol.eMainCommand.Exchange)
 		{
-			Debug.Log( "============================================================\nPacket : " + ((DnProtocol.eMainCommand)info.MainCommand).ToString() + ", " + ((DnProtocol.eSubCommand_Exchange)info.SubCommand).ToString() + ", " + info.Datas + "\n=======================================================================\n" );
+			Debug.Log( "============================================================\nPacket : " + ((DnProtocol.eMainCommand)info.MainCommand).ToString() + ", " + ((DnProtocol.eSubCommand_Exchange)info.SubCommand).ToString() + ", " + info.Datas.Length + "\n=======================================================================\n" );
 		}
 		else if(info.MainCommand==(byte)DnProtocol.eMainCommand.Collection)
 		{
-			Debug.Log( "============================================================\nPacket : " + ((DnProtocol.eMainCommand)info.MainCommand).ToString() + ", " + ((DnProtocol.eSubCommand_Collection)info.SubCommand).ToString() + ", " + info.Datas + "\n=======================================================================\n" );
+			Debug.Log( "============================================================\nPacket : " + ((DnProtocol.eMainCommand)info.MainCommand).ToString() + ", " + ((DnProtocol.eSubCommand_Collection)info.SubCommand).ToString() + ", " + info.Datas.Length + "\n=======================================================================\n" );
 		}
 		else if(info.MainCommand==(byte)DnProtocol.eMainCommand.Event)
 		{
-			Debug.Log( "============================================================\nPacket : " + ((DnProtocol.eMainCommand)info.MainCommand).ToString() + ", " + ((DnProtocol.eSubCommand_Event)info.SubCommand).ToString() + ", " + info.Datas + "\n=======================================================================\n" );
+			Debug.Log( "============================================================\nPacket : " + ((DnProtocol.eMainCommand)info.MainCommand).ToString() + ", " + ((DnProtocol.eSubCommand_Event)info.SubCommand).ToString() + ", " + info.Datas.Length + "\n=======================================================================\n" );
 		}
 		else if(info.MainCommand==(byte)DnProtocol.eMainCommand.Test)
 		{
-			Debug.Log( "============================================================\nPacket : " + ((DnProtocol.eMainCommand)info.MainCommand).ToString() + ", " + ((DnProtocol.eSubCommand_Test)info.SubCommand).ToString() + ", " + info.Datas + "\n=======================================================================\n" );
+			Debug.Log( "============================================================\nPacket : " + ((DnProtocol.eMainCommand)info.MainCommand).ToString() + ", " + ((DnProtocol.eSubCommand_Test)info.SubCommand).ToString() + ", " + info.Datas.Length + "\n=======================================================================\n" );
 		}
 		else if(info.MainCommand==(byte)DnProtocol.eMainCommand.Security)
 		{
-			Debug.Log( "============================================================\nPacket : " + ((DnProtocol.eMainCommand)info.MainCommand).ToString() + ", " + ((DnProtocol.eSubCommand_Security)info.SubCommand).ToString() + ", " + info.Datas + "\n=======================================================================\n" );
+			Debug.Log( "============================================================\nPacket : " + ((DnProtocol.eMainCommand)info.MainCommand).ToString() + ", " + ((DnProtocol.eSubCommand_Security)info.SubCommand).ToString() + ", " + info.Datas.Length + "\n=======================================================================\n" );
 		}
 	}
 
@@ -288,10 +293,7 @@ public class WebPacketManager
 
 		PacketDebugInfo(m_kCurrentPacket);
 
-		if( null == m_kWWW )
-			m_kWWW = new WWW( ms_strRequestPage, kForm );
-		else
-			m_kWWW.InitWWW( ms_strRequestPage, kForm.data, new string[]{ kForm.headers.ToString() } );
+		m_kWWW = new WWW( ms_strRequestPage, kForm );
 
 		DnLoadingFrame.PacketSend();
 		

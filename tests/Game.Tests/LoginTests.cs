@@ -165,6 +165,8 @@ public class LoginTests
 				++at;
 		}
 		Assert.True( at == expected.Length, "sent in this order: " + string.Join( " | ", sent ) );
+		// The log gives a request's length, not its data with the session key.
+		Assert.DoesNotContain( GameSession.LogSince( mark ), l => l.Contains( "Packet : " ) && l.Contains( Server.State.FindSessionOf( account ).KeyText ) );
 		Assert.Equal( 2, Task<PlayerTask>.Instance.listCharacters.Count );
 	}
 
