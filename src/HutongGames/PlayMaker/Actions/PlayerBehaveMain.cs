@@ -152,7 +152,7 @@ namespace HutongGames.PlayMaker.Actions
 					return;
 				}
 
-			} else {
+			} else if( null != DnActor.s_LocalActor ) {
 				// 100 is 10 units squared. A party member farther than that is teleported to a
 				// random spot within 3 units of the local actor instead of walking there.
 				float distance = (DnActor.s_LocalActor.trans.position - _actor.trans.position).sqrMagnitude;

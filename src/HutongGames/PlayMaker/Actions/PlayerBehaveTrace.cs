@@ -146,7 +146,7 @@ namespace HutongGames.PlayMaker.Actions
 				lastPos = _actor.trans.position;
 			}
 
-            if (_actor != DnActor.s_LocalActor)
+            if (DnActor.s_LocalActor != null && _actor != DnActor.s_LocalActor)
             {
                 float actorDist = (DnActor.s_LocalActor.trans.position - _actor.trans.position).sqrMagnitude;
                 if (actorDist > (10 * 10))
