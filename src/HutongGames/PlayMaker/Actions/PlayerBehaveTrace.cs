@@ -39,6 +39,7 @@ namespace HutongGames.PlayMaker.Actions
             if (_actor == null)
             {
                 _actor = Owner.transform.parent.GetComponent<DnActor>();
+                _aiReceiver = _actor.GetComponent<MAAiComponent>();
 				
                 DnPlayerActor playerActor = _actor as DnPlayerActor;
                 if (playerActor != null)
@@ -65,8 +66,6 @@ namespace HutongGames.PlayMaker.Actions
                     angleDir = table._Trace_AngleDir;
                     targetPosDistance = table._Trace_TargetPosDistance;
                 }
-                
-                _aiReceiver = _actor.GetComponent<MAAiComponent>();
             }
 
             _traceTime = actionTime;

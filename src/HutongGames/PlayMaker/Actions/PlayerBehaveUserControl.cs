@@ -27,6 +27,7 @@ namespace HutongGames.PlayMaker.Actions
             if (_actor == null)
             {
                 _actor = Owner.transform.parent.GetComponent<DnActor>();
+                _aiReceiver = _actor.GetComponent<MAAiComponent>();
 
                 DnPlayerActor playerActor = _actor as DnPlayerActor;
                 if (playerActor != null)
@@ -49,7 +50,6 @@ namespace HutongGames.PlayMaker.Actions
                 }
                 
                 _waitTime = _wait_max_time;
-                _aiReceiver = _actor.GetComponent<MAAiComponent>();
             }
 
             _actor.Action.ResetMixedAction(true);
