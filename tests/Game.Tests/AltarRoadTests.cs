@@ -40,14 +40,14 @@ public class AltarRoadTests
 	}
 
 	//================================================================================//
-	//	M3: the altar's fights														  //
+	//	The altar's fights															  //
 	//================================================================================//
 
 	const string ALTAR = "EnterAltarOfDragonUI/";
 	const string PICK = "AltarCharacterSelectUI/MainPanel/CharacterSlots/AltarCharacterSlot(Clone)";
 
 	[Fact]
-	public void M1_M3_TheAltarsReset_ItsParty_AndAFightWon_GiveTheStagesBox_AndTheAltarGoesOnToItsNextStage()
+	public void TheAltarsReset_ItsParty_AndAFightWon_GiveTheStagesBox_AndTheAltarGoesOnToItsNextStage()
 	{
 		// Two rivals the nearest in team level, the first the older.
 		GameServer.Account rival = null;
@@ -119,7 +119,7 @@ public class AltarRoadTests
 	}
 
 	//================================================================================//
-	//	N1: the dragon road's stages												  //
+	//	The dragon road's stages													  //
 	//================================================================================//
 
 	// The road's next stage as the reward box shows it, started.
@@ -138,7 +138,7 @@ public class AltarRoadTests
 	}
 
 	[Fact]
-	public void N1_RoadStagesAreFoughtAndEnded_TheirRewardsMailed_AndTheRoadsEndResetsIt()
+	public void RoadStagesAreFoughtAndEnded_TheirRewardsMailed_AndTheRoadsEndResetsIt()
 	{
 		GameServer.Account account = Enter( a => { a.DragonRoadPresetID = 130300; a.DragonRoadStage = 1; a.Slots[0].Level = 3; }, 1 );
 		// The login tells the road and its stage reached.

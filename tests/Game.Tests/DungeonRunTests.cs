@@ -81,7 +81,7 @@ public class DungeonRunTests
 	}
 
 	[Fact]
-	public void L11_TheDungeon_IsLaidOutFromItsRows_WithItsPartyAndMonsters()
+	public void TheDungeon_IsLaidOutFromItsRows_WithItsPartyAndMonsters()
 	{
 		EnterRun( STAGE1 );
 
@@ -105,7 +105,7 @@ public class DungeonRunTests
 	}
 
 	[Fact]
-	public void T1_TheActionFilesSignals_HitBurnAndBuff_AsTheyAreWritten()
+	public void TheActionFilesSignals_HitBurnAndBuff_AsTheyAreWritten()
 	{
 		EnterRun( STAGE1, LearnSkill1010 );
 		MAAiReceiver.activeAllAI = false;
@@ -154,7 +154,7 @@ public class DungeonRunTests
 	}
 
 	[Fact]
-	public void L5_ThePanelsOfTheRun_ShowItsStage_Time_HitPoints_Boss_Buffs_AndShortMana()
+	public void ThePanelsOfTheRun_ShowItsStage_Time_HitPoints_Boss_Buffs_AndShortMana()
 	{
 		EnterRun( STAGE1, LearnSkill1010 );
 		MAAiReceiver.activeAllAI = false;
@@ -197,7 +197,7 @@ public class DungeonRunTests
 	}
 
 	[Fact]
-	public void L6_AFallenParty_IsRevivedForDragonStones_AndTheBackKeyLeadsOutOfTheRun()
+	public void AFallenParty_IsRevivedForDragonStones_AndTheBackKeyLeadsOutOfTheRun()
 	{
 		GameServer.Account account = EnterRun( STAGE2, a => { Cleared( a, STAGE1 ); a.ChargeCash = 0; a.GameCash = 15; } );
 		// The dragons strike the party down.
@@ -234,7 +234,7 @@ public class DungeonRunTests
 	}
 
 	[Fact]
-	public void L6_WithoutTheStones_ThePartyStaysDown_AndNoRevivalIsAsked()
+	public void WithoutTheStones_ThePartyStaysDown_AndNoRevivalIsAsked()
 	{
 		EnterRun( STAGE2, a => { a.ChargeCash = 0; a.GameCash = 5; } );
 		GameSession.Click( "HUD_DungeonBattleMenuUI/AutoBattleButton" );
@@ -251,7 +251,7 @@ public class DungeonRunTests
 	}
 
 	[Fact]
-	public void L7_T2_TheAutomaticBattle_ClearsTheRooms_AndTheResultShowsItsBoxAndOneMore_AndTheVillageHasTheRewards()
+	public void TheAutomaticBattle_ClearsTheRooms_AndTheResultShowsItsBoxAndOneMore_AndTheVillageHasTheRewards()
 	{
 		// An Archer, whose shot the automatic battle fires.
 		GameServer.Account account = EnterRun( STAGE1, a => { a.ChargeCash = 0; a.GameCash = 25; }, 2 );
@@ -322,7 +322,7 @@ public class DungeonRunTests
 	}
 
 	[Fact]
-	public void S1_ANewAccount_PlaysTheTutorialToItsEnd_AndIsNotLedThereAgain()
+	public void ANewAccount_PlaysTheTutorialToItsEnd_AndIsNotLedThereAgain()
 	{
 		string id = GameSession.NewId( "tut" );
 		GameServer.Account account = Server.State.CreateAccount( id, id, GameSession.NewId( "Tu" ) );

@@ -88,7 +88,7 @@ public class DungeonTests
 	}
 
 	[Fact]
-	public void D5_TheDungeonMenu_OpensTheWorldMap_NestsRaids_AndTheAltar()
+	public void TheDungeonMenu_OpensTheWorldMap_NestsRaids_AndTheAltar()
 	{
 		Enter( a => { Cleared( a, STAGE1, 1 ); Cleared( a, STAGE2, 1 ); }, 1 );
 		Assert.False( GameHost.Find( "HUD_DungeonMenuUI/Button_Raid/LimitLabel" ).GetComponent<UILabel>().enabled );
@@ -113,7 +113,7 @@ public class DungeonTests
 	}
 
 	[Fact]
-	public void D5_ANestOrRaidNotOpenYet_IsGrey_AndTakesNoClick()
+	public void ANestOrRaidNotOpenYet_IsGrey_AndTakesNoClick()
 	{
 		Enter( null, 1 );
 
@@ -126,7 +126,7 @@ public class DungeonTests
 	}
 
 	[Fact]
-	public void L1_TheWorldMap_ShowsTheThemesStages_AndAStageNotOpenYetCannotBePicked()
+	public void TheWorldMap_ShowsTheThemesStages_AndAStageNotOpenYetCannotBePicked()
 	{
 		Enter( a => Cleared( a, STAGE1, 3 ), 1 );
 		OpenWorldMap();
@@ -149,7 +149,7 @@ public class DungeonTests
 	}
 
 	[Fact]
-	public void L1_TheRenewedWorldMap_ShowsTheStages_AndOpensAnOpenOnesInformation()
+	public void TheRenewedWorldMap_ShowsTheStages_AndOpensAnOpenOnesInformation()
 	{
 		Enter( a => Cleared( a, STAGE1, 2 ), 1 );
 
@@ -175,7 +175,7 @@ public class DungeonTests
 	}
 
 	[Fact]
-	public void L2_AStagesInformation_ShowsItsRewardsAndKeys_AndStepsToItsOpenNeighbours()
+	public void AStagesInformation_ShowsItsRewardsAndKeys_AndStepsToItsOpenNeighbours()
 	{
 		Enter( a => { Cleared( a, STAGE1, 2 ); Cleared( a, STAGE2, 1 ); }, 1 );
 		OpenStageInfo();
@@ -200,7 +200,7 @@ public class DungeonTests
 	}
 
 	[Fact]
-	public void L3_ThePartyTakesAFriend_AndEnteringTakesTheKeysAndTheFee_AndAsksForTheDungeon()
+	public void ThePartyTakesAFriend_AndEnteringTakesTheKeysAndTheFee_AndAsksForTheDungeon()
 	{
 		string fid = GameSession.NewId( "frd" );
 		GameServer.Account friend = Server.State.CreateAccount( fid, fid, GameSession.NewId( "Fr" ) );
@@ -233,7 +233,7 @@ public class DungeonTests
 	}
 
 	[Fact]
-	public void L3_WithTooFewKeys_NoDungeonIsMade()
+	public void WithTooFewKeys_NoDungeonIsMade()
 	{
 		GameServer.Account account = Enter( a => Count( a, eTIME_COUNT.KEY ).m_nCurrentCount = 1, 1 );
 		OpenStageInfo();
@@ -252,7 +252,7 @@ public class DungeonTests
 	}
 
 	[Fact]
-	public void L4_AnItemChosenBeforeTheRun_IsUsed_AndLeavesTheBag()
+	public void AnItemChosenBeforeTheRun_IsUsed_AndLeavesTheBag()
 	{
 		GameServer.Account account = Enter( a => Server.State.AddItem( a, HERB, 2 ), 1 );
 		OpenStageInfo();
@@ -269,7 +269,7 @@ public class DungeonTests
 	}
 
 	[Fact]
-	public void L8_TheSweepOfAStageClearedWithEveryStar_BringsItsRewards_AndTakesItsKeys()
+	public void TheSweepOfAStageClearedWithEveryStar_BringsItsRewards_AndTakesItsKeys()
 	{
 		GameServer.Account account = Enter( a => Cleared( a, STAGE1, 3 ), 1 );
 		OpenStageInfo();
@@ -299,7 +299,7 @@ public class DungeonTests
 	}
 
 	[Fact]
-	public void L8_AStageNotClearedWithEveryStar_IsNotSwept()
+	public void AStageNotClearedWithEveryStar_IsNotSwept()
 	{
 		GameServer.Account account = Enter( a => Cleared( a, STAGE1, 2 ), 1 );
 		OpenStageInfo();
@@ -315,7 +315,7 @@ public class DungeonTests
 	}
 
 	[Fact]
-	public void L9_AThemeStarReward_IsTaken_AndShownReceived()
+	public void AThemeStarReward_IsTaken_AndShownReceived()
 	{
 		GameServer.Account account = Enter( a => Cleared( a, STAGE1, 3 ), 1 );
 		OpenWorldMap();
@@ -336,7 +336,7 @@ public class DungeonTests
 	}
 
 	[Fact]
-	public void L9_TheRenewedMapsStarReward_IsTaken_WhenItsStarsAreHeld()
+	public void TheRenewedMapsStarReward_IsTaken_WhenItsStarsAreHeld()
 	{
 		GameServer.Account account = Enter( a => { Cleared( a, STAGE1, 3 ); Cleared( a, STAGE2, 3 ); }, 1 );
 		MonoSingleton<UIManager>.instance.OpenUI( UIList.EnterDungeonWorldUIRE );
@@ -356,7 +356,7 @@ public class DungeonTests
 	}
 
 	[Fact]
-	public void L10_TheChallengeRecord_OfAStage_ShowsItsRankRewardsAndDrops()
+	public void TheChallengeRecord_OfAStage_ShowsItsRankRewardsAndDrops()
 	{
 		Enter( a => Cleared( a, STAGE1, 1 ), 1 );
 		OpenStageInfo();

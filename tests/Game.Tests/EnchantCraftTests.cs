@@ -92,7 +92,7 @@ public class EnchantCraftTests
 	}
 
 	[Fact]
-	public void F1_ShardsEnchantTheSwordForTheirGold_AndTheResultShowsTheNewLevel()
+	public void ShardsEnchantTheSwordForTheirGold_AndTheResultShowsTheNewLevel()
 	{
 		GameServer.Account account = OpenCharInfo( a => { Give( a, SWORD ); Give( a, SHARD, 6 ); } );
 		Server.Settings.UpgradeRollSeed = Seed( 2500, 10000 );
@@ -130,7 +130,7 @@ public class EnchantCraftTests
 	}
 
 	[Fact]
-	public void F2_TheGradeUpOfAFullyEnchantedSword_MakesItTheRecipesSword()
+	public void TheGradeUpOfAFullyEnchantedSword_MakesItTheRecipesSword()
 	{
 		// The shards come in twice: they lie in one stack.
 		GameServer.Account account = OpenCharInfo( a => { Server.State.AddItem( a, SWORD ).Enchant = 3; Give( a, SHARD, 1 ); Give( a, SHARD, 2 ); } );
@@ -157,7 +157,7 @@ public class EnchantCraftTests
 	}
 
 	[Fact]
-	public void F4_TheSmithsTableEnchantsByAStone_AndTheResultShowsSuccessOrFailure()
+	public void TheSmithsTableEnchantsByAStone_AndTheResultShowsSuccessOrFailure()
 	{
 		GameServer.Account account = OpenCharInfo( a => { Give( a, SWORD ); Give( a, STONE, 2 ); } );
 		CloseAll();
@@ -192,7 +192,7 @@ public class EnchantCraftTests
 	}
 
 	[Fact]
-	public void F5_ARubyGoesIntoTheSwordsOpenSocket()
+	public void ARubyGoesIntoTheSwordsOpenSocket()
 	{
 		GameServer.Account account = OpenCharInfo( a => { Server.State.AddItem( a, SWORD ).SocketCount = 1; Give( a, RUBY ); } );
 
@@ -216,7 +216,7 @@ public class EnchantCraftTests
 	}
 
 	[Fact]
-	public void F7_ASocketOpensForDragonStones_ItsGemsBreakForGold_OrComeBackForDragonStones()
+	public void ASocketOpensForDragonStones_ItsGemsBreakForGold_OrComeBackForDragonStones()
 	{
 		GameServer.Account account = OpenCharInfo( a => { Give( a, SWORD ); a.GameCash = 100; } );
 		DnItemNet sword = account.Inventory.Single( i => i.ItemID == SWORD );
@@ -245,7 +245,7 @@ public class EnchantCraftTests
 	}
 
 	[Fact]
-	public void F8_APlateMakesARune_ASlotOpensForGold_AndTheRuneGoesIntoIt()
+	public void APlateMakesARune_ASlotOpensForGold_AndTheRuneGoesIntoIt()
 	{
 		GameServer.Account account = OpenCharInfo( a => { Give( a, PLATE ); Give( a, SHARD, 2 ); } );
 		GameServer.Character character = account.Characters[0];
@@ -303,7 +303,7 @@ public class EnchantCraftTests
 	}
 
 	[Fact]
-	public void F9_TheHelmetBreaksUpIntoShards()
+	public void TheHelmetBreaksUpIntoShards()
 	{
 		GameServer.Account account = InVillageWith( a => { } );
 		OpenWorkshop();
@@ -329,7 +329,7 @@ public class EnchantCraftTests
 	}
 
 	[Fact]
-	public void F10_TheWorkshopCraftsARubyFromShards_AndAFailedRollMakesNothing()
+	public void TheWorkshopCraftsARubyFromShards_AndAFailedRollMakesNothing()
 	{
 		GameServer.Account account = InVillageWith( a => Give( a, SHARD, 4 ) );
 		OpenWorkshop();

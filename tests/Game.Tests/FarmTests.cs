@@ -65,7 +65,7 @@ public class FarmTests
 	}
 
 	[Fact]
-	public void D4_TheBuildingMenu_ShowsTheRowsTheTableLets_EachCallingItsHandler()
+	public void TheBuildingMenu_ShowsTheRowsTheTableLets_EachCallingItsHandler()
 	{
 		InFarmVillage();
 
@@ -91,7 +91,7 @@ public class FarmTests
 	}
 
 	[Fact]
-	public void D6_AnotherVillage_ReachedFromALettersSender_ShowsItsOwnersCard_InPlaceOfTheBuildingMenu()
+	public void AnotherVillage_ReachedFromALettersSender_ShowsItsOwnersCard_InPlaceOfTheBuildingMenu()
 	{
 		// An account the player knows: it has asked to be the player's friend, and written.
 		GameServer.Account other = Server.State.CreateAccount( GameSession.NewId( "host" ), "x", GameSession.NewId( "Ho" ) );
@@ -134,7 +134,7 @@ public class FarmTests
 	}
 
 	[Fact]
-	public void V1_TheCharacterRoom_ListsTheCharacters_AndItsExtensionMakesAnother()
+	public void TheCharacterRoom_ListsTheCharacters_AndItsExtensionMakesAnother()
 	{
 		// A Warrior at its class's top level, whose next row is the next class's level 1.
 		string id = GameSession.NewId( "farm" );
@@ -163,7 +163,7 @@ public class FarmTests
 	}
 
 	[Fact]
-	public void V2_ACrop_IsPlanted_Grows_AndItsHarvestComesIntoTheInventory()
+	public void ACrop_IsPlanted_Grows_AndItsHarvestComesIntoTheInventory()
 	{
 		GameServer.Account account = InFarmVillage();
 		Farm.Crops[80201].Seconds = 1;
@@ -191,7 +191,7 @@ public class FarmTests
 	}
 
 	[Fact]
-	public void V2_AFullFarmOpensNoField_AndAnUnripeFieldIsNotHarvested()
+	public void AFullFarmOpensNoField_AndAnUnripeFieldIsNotHarvested()
 	{
 		string id = GameSession.NewId( "full" );
 		GameServer.Account account = Server.State.CreateAccount( id, id, GameSession.NewId( "Fu" ) );
@@ -223,7 +223,7 @@ public class FarmTests
 	}
 
 	[Fact]
-	public void V2_ACropDearerThanTheGoldHeld_IsNotPlanted()
+	public void ACropDearerThanTheGoldHeld_IsNotPlanted()
 	{
 		string id = GameSession.NewId( "poor" );
 		GameServer.Account account = Server.State.CreateAccount( id, id, GameSession.NewId( "Pf" ) );
@@ -270,7 +270,7 @@ public class FarmTests
 	}
 
 	[Fact]
-	public void V3_AWorker_IsHired_Works_AndIsDismissed()
+	public void AWorker_IsHired_Works_AndIsDismissed()
 	{
 		GameServer.Account account = InFarmVillage();
 
@@ -308,7 +308,7 @@ public class FarmTests
 	}
 
 	[Fact]
-	public void V3_AFullVillageEmploysNoMore_AndAWorkingWorkerIsNotDismissed()
+	public void AFullVillageEmploysNoMore_AndAWorkingWorkerIsNotDismissed()
 	{
 		string id = GameSession.NewId( "crew" );
 		GameServer.Account account = Server.State.CreateAccount( id, id, GameSession.NewId( "Cw" ) );
@@ -338,7 +338,7 @@ public class FarmTests
 	}
 
 	[Fact]
-	public void V4_ADecorationAndAPaint_AreTriedOnTheHouse_BoughtAndOwned()
+	public void ADecorationAndAPaint_AreTriedOnTheHouse_BoughtAndOwned()
 	{
 		GameServer.Account account = InFarmVillage();
 
@@ -372,7 +372,7 @@ public class FarmTests
 	}
 
 	[Fact]
-	public void G10_NothingTriedOnIsNotBought_NorADecorationForMoreCashThanThePlayerHas()
+	public void NothingTriedOnIsNotBought_NorADecorationForMoreCashThanThePlayerHas()
 	{
 		GameServer.Account account = InFarmVillage();
 
@@ -431,7 +431,7 @@ public class FarmTests
 	}
 
 	[Fact]
-	public void V5_AProductOfOneAccount_IsBoughtByAnother_TheItemAndTheGoldChangingHands()
+	public void AProductOfOneAccount_IsBoughtByAnother_TheItemAndTheGoldChangingHands()
 	{
 		GameServer.Account seller = InFarmVillage();
 		Server.State.AddItem( seller, 80403, 5 );
@@ -464,7 +464,7 @@ public class FarmTests
 	}
 
 	[Fact]
-	public void V5_TooLittleGoldBuysNothing_AndACancelledProductComesBack()
+	public void TooLittleGoldBuysNothing_AndACancelledProductComesBack()
 	{
 		GameServer.Account seller = InFarmVillage();
 		Server.State.AddItem( seller, 80404, 4 );
@@ -503,7 +503,7 @@ public class FarmTests
 	}
 
 	[Fact]
-	public void V6_TheSkyIsland_ShowsItsMapAndTheCharacterStrip_AfterItsCameraAnimation_AndBackAsksToQuit()
+	public void TheSkyIsland_ShowsItsMapAndTheCharacterStrip_AfterItsCameraAnimation_AndBackAsksToQuit()
 	{
 		GameSession.InVillage( 1, 3 );
 		long second = Task<PlayerTask>.Instance.listCharacters[1].CharacterUnique;

@@ -3,9 +3,9 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The village HUD: the lobby fold-out menu (D2), the side menu (D3) and the quick menu (D6),
-/// each opening its screen and closing back to the village (the currency bar's buttons, D1, are
-/// JoinTests'; the character gauge following a switch is CharacterTests').
+/// The village HUD: the lobby fold-out menu, the side menu and the quick menu, each
+/// opening its screen and closing back to the village (the currency bar's buttons are JoinTests';
+/// the character gauge following a switch is CharacterTests').
 /// </summary>
 public class HudTests
 {

@@ -92,7 +92,7 @@ public class InventoryTests
 	}
 
 	[Fact]
-	public void E1_TheGridListsTheBag_AndTheTabsAndSortNarrowAndReorderIt()
+	public void TheGridListsTheBag_AndTheTabsAndSortNarrowAndReorderIt()
 	{
 		GameServer.Account account = OpenCharInfo();
 
@@ -111,7 +111,7 @@ public class InventoryTests
 	}
 
 	[Fact]
-	public void E2_EquipPutsTheItemOnForTheServerAndTheSlot_AndTakeOffBringsItBack()
+	public void EquipPutsTheItemOnForTheServerAndTheSlot_AndTakeOffBringsItBack()
 	{
 		GameServer.Account account = OpenCharInfo();
 		GameServer.Character character = account.Characters[0];
@@ -139,7 +139,7 @@ public class InventoryTests
 	}
 
 	[Fact]
-	public void E3_ThePopupComparesTheItemWithTheWornOne_AndTheItemScreenShowsItsSet()
+	public void ThePopupComparesTheItemWithTheWornOne_AndTheItemScreenShowsItsSet()
 	{
 		OpenCharInfo( a =>
 		{
@@ -170,7 +170,7 @@ public class InventoryTests
 	}
 
 	[Fact]
-	public void E4_SellingAsksWithThePrice_AndTheServerPaysIt()
+	public void SellingAsksWithThePrice_AndTheServerPaysIt()
 	{
 		GameServer.Account account = OpenCharInfo();
 
@@ -188,7 +188,7 @@ public class InventoryTests
 	}
 
 	[Fact]
-	public void E5_DeleteModeDeletesThePickedItemsAfterAsking()
+	public void DeleteModeDeletesThePickedItemsAfterAsking()
 	{
 		GameServer.Account account = OpenCharInfo();
 
@@ -208,7 +208,7 @@ public class InventoryTests
 	}
 
 	[Fact]
-	public void E6_TheBagGrowsForItsGold_AndTooLittleGoldReachesTheNotEnoughBox()
+	public void TheBagGrowsForItsGold_AndTooLittleGoldReachesTheNotEnoughBox()
 	{
 		GameServer.Account account = OpenCharInfo();
 
@@ -232,7 +232,7 @@ public class InventoryTests
 	}
 
 	[Fact]
-	public void E7_ARandomBoxGivesItsRowsIntoTheBag()
+	public void ARandomBoxGivesItsRowsIntoTheBag()
 	{
 		GameServer.Account account = OpenCharInfo();
 		long gold = account.Gold;
@@ -250,7 +250,7 @@ public class InventoryTests
 	}
 
 	[Fact]
-	public void E8_ADyeColoursTheCharacterOnTheServer_AndOneIsUsed()
+	public void ADyeColoursTheCharacterOnTheServer_AndOneIsUsed()
 	{
 		GameServer.Account account = OpenCharInfo();
 
@@ -265,7 +265,7 @@ public class InventoryTests
 	}
 
 	[Fact]
-	public void E9_TheRankingListsThePlayersHoldingTheItem_BestFirst()
+	public void TheRankingListsThePlayersHoldingTheItem_BestFirst()
 	{
 		string otherNick = GameSession.NewId( "Rk" );
 		GameServer.Account other = Server.State.CreateAccount( GameSession.NewId( "rank" ), "x", otherNick );
@@ -289,7 +289,7 @@ public class InventoryTests
 	}
 
 	[Fact]
-	public void E10_TheHeroBookUnsealsRaisesAndPutsOnAnAvatar_AndThePanelShowsAndTakesItOff()
+	public void TheHeroBookUnsealsRaisesAndPutsOnAnAvatar_AndThePanelShowsAndTakesItOff()
 	{
 		GameServer.Account account = OpenCharInfo();
 		GameServer.Character character = account.Characters[0];

@@ -3,9 +3,9 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs that join areas built apart: the currency bar's buttons (D1), the event shop inside the
-/// events (G9) and the farm panel's mail tabs (H3, from the friend menu's mail button), each
-/// reached from the village.
+/// Jobs that join areas built apart: the currency bar's buttons, the event shop inside the events
+/// and the farm panel's mail tabs (from the friend menu's mail button), each reached from the
+/// village.
 /// </summary>
 public class JoinTests
 {
@@ -48,7 +48,7 @@ public class JoinTests
 	}
 
 	[Fact]
-	public void D1_EachButtonOfTheCurrencyBar_OpensItsScreen_WhichClosesBackToTheVillage()
+	public void EachButtonOfTheCurrencyBar_OpensItsScreen_WhichClosesBackToTheVillage()
 	{
 		InVillageWith( 12345, 0 );
 		GameSession.StepUntil( () => GameSession.LabelText( "HUD_GoldCash/Button_Gold/Label_Gold" ) == "12,345" );
@@ -73,7 +73,7 @@ public class JoinTests
 	}
 
 	[Fact]
-	public void G9_TheEventShop_FromTheLobbysEventButton_SellsItsGoods_AndSaysWhenTheWalletIsShort()
+	public void TheEventShop_FromTheLobbysEventButton_SellsItsGoods_AndSaysWhenTheWalletIsShort()
 	{
 		GameServer.Account account = InVillageWith( 10000, 5 );
 
@@ -127,7 +127,7 @@ public class JoinTests
 	}
 
 	[Fact]
-	public void H3_TheFriendMenusPostBox_ListsThePosts_DeletesOneWithWhatItHeld_AndSendsNoLetterWithoutAReceiver()
+	public void TheFriendMenusPostBox_ListsThePosts_DeletesOneWithWhatItHeld_AndSendsNoLetterWithoutAReceiver()
 	{
 		string otherID = GameSession.NewId( "pen" );
 		GameServer.Account other = Server.State.CreateAccount( otherID, otherID, GameSession.NewId( "Pe" ) );

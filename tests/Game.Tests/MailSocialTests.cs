@@ -5,9 +5,9 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Mail (H1 read, take and delete; H2 send and answer), friends (I1 lists, requests, removal; I2
-/// search). The other player is a raw client of the stand-in (RawClient), made
-/// of the game's own packet classes and converter, since the game runs once per process.
+/// Mail (read, take and delete; send and answer), friends (lists, requests, removal; search).
+/// The other player is a raw client of the stand-in (RawClient), made of the game's own packet
+/// classes and converter, since the game runs once per process.
 /// </summary>
 public class MailSocialTests
 {

@@ -73,7 +73,7 @@ public class NestRaidTests
 	}
 
 	[Fact]
-	public void O1_ANestsRun_IsClearedByTheAutomaticBattle_AndItsResultLeadsToTheSkyIsland()
+	public void ANestsRun_IsClearedByTheAutomaticBattle_AndItsResultLeadsToTheSkyIsland()
 	{
 		GameServer.Account account = Enter( 70001 );
 		GameSession.Click( "HUD_DungeonMenuUI/Button_Nest" );
@@ -114,7 +114,7 @@ public class NestRaidTests
 	}
 
 	[Fact]
-	public void O2_ARaidsRun_IsClearedByTheAutomaticBattle_ToItsResultAndBox_AndBackToTheVillage()
+	public void ARaidsRun_IsClearedByTheAutomaticBattle_ToItsResultAndBox_AndBackToTheVillage()
 	{
 		// A Warrior with a skill in its first slot.
 		GameServer.Account account = Enter( 70002, a =>

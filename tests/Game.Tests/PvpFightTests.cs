@@ -39,7 +39,7 @@ public class PvpFightTests
 	}
 
 	[Fact]
-	public void K2_K3_ATagMatch_IsFoughtToItsResult_ThePointsAndRecordFollow_AndTheLogKeepsIt()
+	public void ATagMatch_IsFoughtToItsResult_ThePointsAndRecordFollow_AndTheLogKeepsIt()
 	{
 		string rivalId = GameSession.NewId( "pvr" );
 		GameServer.Account rival = State.CreateAccount( rivalId, rivalId, GameSession.NewId( "Pr" ) );
@@ -101,7 +101,7 @@ public class PvpFightTests
 	}
 
 	[Fact]
-	public void K2_ALostTagMatch_BringsTheNextFighterInEachRound_AndEndsTheWinStreak()
+	public void ALostTagMatch_BringsTheNextFighterInEachRound_AndEndsTheWinStreak()
 	{
 		string rivalId = GameSession.NewId( "pvr" );
 		GameServer.Account rival = State.CreateAccount( rivalId, rivalId, GameSession.NewId( "Pr" ) );

@@ -65,7 +65,7 @@ public class PvpRankTests
 	//================================================================================//
 
 	[Fact]
-	public void K1_TheDungeonMenusPvP_SetsTheTagTeamThroughThePicker_AndTheStandInKeepsItForTheNextLogin()
+	public void TheDungeonMenusPvP_SetsTheTagTeamThroughThePicker_AndTheStandInKeepsItForTheNextLogin()
 	{
 		GameServer.Account account = Enter( null, 1, 2 );
 		long second = account.Slots[1].CharacterUnique;
@@ -101,7 +101,7 @@ public class PvpRankTests
 	}
 
 	[Fact]
-	public void K2_AnAutoMatch_FightsTheCurrentCharacter_AndAMatchWantsATicket_AndATagMatchAFullTeam()
+	public void AnAutoMatch_FightsTheCurrentCharacter_AndAMatchWantsATicket_AndATagMatchAFullTeam()
 	{
 		GameServer.Account rival = Other( 2 );
 		rival.Point = 77770;
@@ -146,7 +146,7 @@ public class PvpRankTests
 	}
 
 	[Fact]
-	public void J1_TheLobbyMenusRanking_ShowsATabsFirstPage_MyOwnPage_AndARowsCharacter()
+	public void TheLobbyMenusRanking_ShowsATabsFirstPage_MyOwnPage_AndARowsCharacter()
 	{
 		// Ten players with more stage stars than the account: its place is on the second page.
 		GameServer.Account[] ahead = Enumerable.Range( 0, RankingTask.RANKING_PAGE_SIZE ).Select( i => Other( 2 ) ).ToArray();
@@ -198,7 +198,7 @@ public class PvpRankTests
 	}
 
 	[Fact]
-	public void M1_TheAltarWantsTwoCharacters_AndAnEntryLeft()
+	public void TheAltarWantsTwoCharacters_AndAnEntryLeft()
 	{
 		GameServer.Account account = Enter( a => a.TimeCounts.First( c => c.m_nType == (byte)eTIME_COUNT.ALTAR_DRAGON ).m_nCurrentCount = 0, 1, 2 );
 		OpenAltar();
@@ -219,7 +219,7 @@ public class PvpRankTests
 	}
 
 	[Fact]
-	public void M2_TheAltarsSearch_FindsTheRivalsNearestInTeamLevel_WhoseCardShowsTheCharacter_AndThePickIsTold()
+	public void TheAltarsSearch_FindsTheRivalsNearestInTeamLevel_WhoseCardShowsTheCharacter_AndThePickIsTold()
 	{
 		GameServer.Account first = Other( 2 );
 		first.TeamLevel = 93;

@@ -57,7 +57,7 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void G1_TheHeartAndCashButtons_OpenTheShop_AndEachTabShowsItsGoods()
+	public void TheHeartAndCashButtons_OpenTheShop_AndEachTabShowsItsGoods()
 	{
 		InVillageWith( 0 );
 
@@ -111,7 +111,7 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void G2_TheRandomMarket_SellsItsOffer_AndTheResetDrawsANewOne()
+	public void TheRandomMarket_SellsItsOffer_AndTheResetDrawsANewOne()
 	{
 		GameServer.Account account = InVillageWith( 100, 100000 );
 		GameSession.Click( "HUD_GoldCash/Button_Star" );
@@ -164,7 +164,7 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void G3_ARealMoneyPurchase_StaysUnpaidFromTheStore_AndAReceiptCreditsItsStones()
+	public void ARealMoneyPurchase_StaysUnpaidFromTheStore_AndAReceiptCreditsItsStones()
 	{
 		GameServer.Account account = InVillageWith( 0 );
 		GameSession.Click( "HUD_GoldCash/Button_Cash" );
@@ -201,7 +201,7 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void G4_TheGoldAndKeyButtons_BuyThemWithDragonStones_AsDoesTheCashStoresGoldPack()
+	public void TheGoldAndKeyButtons_BuyThemWithDragonStones_AsDoesTheCashStoresGoldPack()
 	{
 		GameServer.Account account = InVillageWith( 100, 10000 );
 		short keys = Task<TimeCountTask>.Instance.GetCurrentCount( eTIME_COUNT.KEY );
@@ -253,9 +253,9 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void G5_TheVipGrade_WhoseRewardIsTakenOnce_FromTheVipScreen()
+	public void TheVipGrade_WhoseRewardIsTakenOnce_FromTheVipScreen()
 	{
-		// An account whose bought stones brought 500 VIP points, grade 2 (G3 reaches it so).
+		// An account whose bought stones brought 500 VIP points, grade 2.
 		GameServer.Account account = InVillageWith( 0, setUp: a =>
 		{
 			a.VIPPoint = 500;
@@ -289,7 +289,7 @@ public class ShopTests
 	const string GACHA_ROW = "HUD_VillageMenuUI/root/Table/Gacha";
 
 	[Fact]
-	public void G6_TheGachaStore_DrawsFromItsBoard_AndARenewalDrawsANewBoard()
+	public void TheGachaStore_DrawsFromItsBoard_AndARenewalDrawsANewBoard()
 	{
 		GameServer.Account account = InVillageWith( 100, 10000 );
 		int items = account.Inventory.Count;
@@ -361,7 +361,7 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void G8_EachPurchaseTheWalletCannotPay_ShowsTheBox_WhoseButtonLeadsToTheStore()
+	public void EachPurchaseTheWalletCannotPay_ShowsTheBox_WhoseButtonLeadsToTheStore()
 	{
 		GameServer.Account account = InVillageWith( 0, 0 );
 		int open = MonoSingleton<UIManager>.instance.OpenCount();
