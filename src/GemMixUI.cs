@@ -26,13 +26,13 @@ public class GemMixUI : MonoBehaviour
 	/// Slot 0 is the "BaseItem" widget and slots 1 and 2 are "MatItem0" and "MatItem1"; all three
 	/// arrays share these indices.
 	/// </summary>
-	DnItem[] 					mMatItem = new DnItem[3];
+	DnItem[] 					mMatItem = new DnItem[MIX_ITEM_COUNT];
 	DnItem						mResultItem;
 
-	InvenItem[] 				mMatInvenItem = new InvenItem[3];
+	InvenItem[] 				mMatInvenItem = new InvenItem[MIX_ITEM_COUNT];
 
 	EnchantItemUI 				mResultItemUI;
-	EnchantItemUI[] 			mMatItemUI = new EnchantItemUI[3];
+	EnchantItemUI[] 			mMatItemUI = new EnchantItemUI[MIX_ITEM_COUNT];
 
 	List<GameObject>			effectList = new List<GameObject>();
 
@@ -61,7 +61,7 @@ public class GemMixUI : MonoBehaviour
 
 		// Three prefabs, one per Effect value; they are moved to the "gui" layer so the UI camera
 		// renders them.
-		effectObjs				= new GameObject[3];
+		effectObjs				= new GameObject[(int)Effect.Count];
 
 		effectObjs[0]			= Singleton<EtResMng>.Instance.Load<GameObject>("Particle@/Actor/dungeon/dungeon_combination/dungeon_combination_01/dungeon_combination_01_01_prefab", false);
 		SundriesFunc.ChangeLayer(effectObjs[0],"gui");
@@ -381,7 +381,7 @@ public class GemMixUI : MonoBehaviour
 
 		TweenScale tweenScale;
 
-		for(int i = 0; i < 3; ++i )
+		for(int i = 0; i < MIX_ITEM_COUNT; ++i )
 		{
 			tweenScale = TweenScale.Begin( mMatItemUI[i].gameObject , durationSec2 , new Vector3(0f,0f,0f) );
 			tweenScale.delay = durationSec1 + 0.5f;

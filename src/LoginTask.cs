@@ -94,7 +94,7 @@ internal class LoginTask : Task<LoginTask>, IDnNetMsg, IDnNetMsgWorker
 		{
 			case 1050000001:
 				break;
-			case 2147483547:
+			case (int)DnProtocol.eResult.SUCCESS:
 				this.OnResLogin(kResponse);
 				break;
 			default:
@@ -108,7 +108,7 @@ internal class LoginTask : Task<LoginTask>, IDnNetMsg, IDnNetMsgWorker
 	private void OnResLogin(DnResLoginLogin kResponse)
 	{
 		Debug.Log(string.Format("LOGIN RESULT : {0}/{1}", kResponse.m_nResult, kResponse.m_nPhase));
-		if (kResponse.m_nResult != 2147483547)
+		if (kResponse.m_nResult != (int)DnProtocol.eResult.SUCCESS)
 		{
 			switch (kResponse.m_nResult)
 			{
@@ -301,7 +301,7 @@ internal class LoginTask : Task<LoginTask>, IDnNetMsg, IDnNetMsgWorker
 	private void OnResCreateAccount(DnResLoginCreateAccount kResponse)
 	{
 		Debug.Log(string.Format("CREATE_ACCOUNT RESULT : {0}", kResponse.m_nResult));
-		if (kResponse.m_nResult != 2147483547)
+		if (kResponse.m_nResult != (int)DnProtocol.eResult.SUCCESS)
 		{
 			switch (kResponse.m_nResult)
 			{
@@ -345,7 +345,7 @@ internal class LoginTask : Task<LoginTask>, IDnNetMsg, IDnNetMsgWorker
 	[DnRPC_Login(DnProtocol.eSubCommand_Login.CREATE_NICKNAME)]
 	private void OnReqCreateNick(DnResCreateNickName kResponse)
 	{
-		if (kResponse.m_nResult != 2147483547)
+		if (kResponse.m_nResult != (int)DnProtocol.eResult.SUCCESS)
 		{
 			switch (kResponse.m_nResult)
 			{
@@ -377,7 +377,7 @@ internal class LoginTask : Task<LoginTask>, IDnNetMsg, IDnNetMsgWorker
 	private void OnResCreateAccount(DnResLoginAccountCheck kResponse)
 	{
 		Debug.Log("[ACCOUNT_CHECK] : " + kResponse.m_nResult);
-		if (kResponse.m_nResult != 2147483547)
+		if (kResponse.m_nResult != (int)DnProtocol.eResult.SUCCESS)
 		{
 			MessageBoxUI.Show(Singleton<UIStringMng>.Instance.GetString(5019), "ACCOUNT_CHECK : Unknown Network Error");
 			return;
@@ -442,7 +442,7 @@ internal class LoginTask : Task<LoginTask>, IDnNetMsg, IDnNetMsgWorker
 				this.currentFSM.SendEvent("CHARCREATE");
 			}
 		}
-		if (kResponse.m_nResult != 2147483547)
+		if (kResponse.m_nResult != (int)DnProtocol.eResult.SUCCESS)
 		{
 			return;
 		}
@@ -454,7 +454,7 @@ internal class LoginTask : Task<LoginTask>, IDnNetMsg, IDnNetMsgWorker
 	private void OnResItem_GetInventory(DnResItemGetInventory kResponse)
 	{
 		Debug.Log(string.Format("[ITEM INVENTORY] Result : {0} - {1}", kResponse.m_nResult, kResponse.m_kInventory.Length));
-		if (kResponse.m_nResult != 2147483547)
+		if (kResponse.m_nResult != (int)DnProtocol.eResult.SUCCESS)
 		{
 			MessageBoxUI.Show(Singleton<UIStringMng>.Instance.GetString(5019), string.Format("{0}\n ErrorCode : {1}", Singleton<UIStringMng>.Instance.GetString(13959), kResponse.m_nResult));
 		}
@@ -462,7 +462,7 @@ internal class LoginTask : Task<LoginTask>, IDnNetMsg, IDnNetMsgWorker
 		{
 			EtMessenger<DnResItemGetInventory>.Broadcast("OnRecvItemList", kResponse);
 		}
-		if (kResponse.m_nResult == 2147483547)
+		if (kResponse.m_nResult == (int)DnProtocol.eResult.SUCCESS)
 		{
 			Singleton<FocusManager>.Instance.SetFocusInfo(kResponse.m_kHeroFocusInfo);
 			Debug.Log(string.Format("[ITEM INVENTORY] SUCCESS : {0} - {1}", kResponse.m_nResult, kResponse.m_kInventory.Length));
@@ -489,7 +489,7 @@ internal class LoginTask : Task<LoginTask>, IDnNetMsg, IDnNetMsgWorker
 	[DnRPC_Login(DnProtocol.eSubCommand_Login.LOGOUT)]
 	private void OnResLogout(DnResLoginLogout kResponse)
 	{
-		if (kResponse.m_nResult != 2147483547)
+		if (kResponse.m_nResult != (int)DnProtocol.eResult.SUCCESS)
 		{
 			return;
 		}
@@ -542,7 +542,7 @@ internal class LoginTask : Task<LoginTask>, IDnNetMsg, IDnNetMsgWorker
 	[DnRPC_Login(DnProtocol.eSubCommand_Login.AUTH)]
 	public void ResCheckVersion(DnResAuth kResponse)
 	{
-		if (kResponse.m_nResult != 2147483547)
+		if (kResponse.m_nResult != (int)DnProtocol.eResult.SUCCESS)
 		{
 			MessageBoxUI.Show(string.Empty, Singleton<UIStringMng>.Instance.GetString(8857), MessageBoxUI.MessageBoxType.OK, new MessageBoxUI.OnReturnCallBack(this.OnQuit), null);
 			return;

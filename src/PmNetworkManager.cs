@@ -104,7 +104,7 @@ public class PmNetworkManager : Singleton<PmNetworkManager>
         m_kNetwork = new PmAsyncNetwork();
         m_kPacketHelper = new PacketHelper();
         m_lstNetMsgWorker = new List<IDnNetMsgWorker>(); 
-        m_lstSendMessage = new List<byte>(32000);
+        m_lstSendMessage = new List<byte>(DnProtocol.PACKET_MAXSIZE);
         m_bytSessionKey = new byte[17];
 
         m_kWebPacketManager = new WebPacketManager();
@@ -121,7 +121,7 @@ public class PmNetworkManager : Singleton<PmNetworkManager>
     private void MakeNetMessageHeader()
     {
         // 릴레이에서 유니크를 보고 타겟에게 보낸다.
-        PacketHeader kHeader = new PacketHeader(0, (byte)1, (byte)1);
+        PacketHeader kHeader = new PacketHeader(0, (byte)DnProtocol.eMainCommand.Packet_Relay, (byte)1);
         m_bytNetMessageHeader = Singleton<PmPacketConverter>.Instance.PacketToBytes(kHeader);
     }
 
@@ -249,97 +249,97 @@ public class PmNetworkManager : Singleton<PmNetworkManager>
     // Packet Char
     public void SendWebPacketChar(DnProtocol.eSubCommand_Char nSubCmd, params object[] objPackets)
     {
-        SendWebPacket((byte)4, (byte)nSubCmd, objPackets);
+        SendWebPacket((byte)DnProtocol.eMainCommand.Character, (byte)nSubCmd, objPackets);
     }
 
     // Packet Login
     public void SendWebPacketLogin(DnProtocol.eSubCommand_Login nSubCmd, params object[] objPackets)
     {
-        SendWebPacket((byte)3, (byte)nSubCmd, objPackets);
+        SendWebPacket((byte)DnProtocol.eMainCommand.Login, (byte)nSubCmd, objPackets);
     }
 
     // Packet Item
     public void SendWebPacketItem(DnProtocol.eSubCommand_Item nSubCmd, params object[] objPackets)
     {
-        SendWebPacket((byte)6, (byte)nSubCmd, objPackets);
+        SendWebPacket((byte)DnProtocol.eMainCommand.Item, (byte)nSubCmd, objPackets);
     }
 
     // Packet System
     public void SendWebPacketSystem(DnProtocol.eSubCommand_System nSubCmd, params object[] objPackets)
     {
-        SendWebPacket((byte)2, (byte)nSubCmd, objPackets);
+        SendWebPacket((byte)DnProtocol.eMainCommand.System, (byte)nSubCmd, objPackets);
     }
 
     public void SendWebPacketVillage(DnProtocol.eSubCommand_Village nSubCmd, params object[] objPackets)
     {
-        SendWebPacket((byte)7, (byte)nSubCmd, objPackets);
+        SendWebPacket((byte)DnProtocol.eMainCommand.Village, (byte)nSubCmd, objPackets);
     }
 
     //Packet Social
     public void SendWebPacketSocial(DnProtocol.eSubCommand_Social nSubCmd, params object[] objPackets)
     {
-        SendWebPacket((byte)9, (byte)nSubCmd, objPackets);
+        SendWebPacket((byte)DnProtocol.eMainCommand.Social, (byte)nSubCmd, objPackets);
     }
 
     //Packet Search
     public void SendWebPacketSearch(DnProtocol.eSubCommand_Search nSubCmd, params object[] objPackets)
     {
-        SendWebPacket((byte)10, (byte)nSubCmd, objPackets);
+        SendWebPacket((byte)DnProtocol.eMainCommand.Search, (byte)nSubCmd, objPackets);
     }
 
 	// Packet Exchange
     public void SendWebPacketExchange(DnProtocol.eSubCommand_Exchange nSubCmd, params object[] objPackets)
     {
-        SendWebPacket((byte)11, (byte)nSubCmd, objPackets);
+        SendWebPacket((byte)DnProtocol.eMainCommand.Exchange, (byte)nSubCmd, objPackets);
 	}
 	
 	public void SendWebPacketCollection( DnProtocol.eSubCommand_Collection nSubCmd, params object[] objPackets )
 	{
-		SendWebPacket((byte)12, (byte)nSubCmd, objPackets);
+		SendWebPacket((byte)DnProtocol.eMainCommand.Collection, (byte)nSubCmd, objPackets);
 	}
 
     public void SendWebPacketEvent(DnProtocol.eSubCommand_Event nSubCmd, params object[] objPackets)
     {
-        SendWebPacket((byte)13, (byte)nSubCmd, objPackets);
+        SendWebPacket((byte)DnProtocol.eMainCommand.Event, (byte)nSubCmd, objPackets);
     }
 
     public void SendWebPacketTest(DnProtocol.eSubCommand_Test nSubCmd, params object[] objPackets)
     {
-        SendWebPacket((byte)15, (byte)nSubCmd, objPackets);
+        SendWebPacket((byte)DnProtocol.eMainCommand.Test, (byte)nSubCmd, objPackets);
     }
 
     public void SendWebPacketDragonRoad(DnProtocol.eSubCommand_DragonRoad nSubCmd, params object[] objPackets)
     {
-        SendWebPacket((byte)14, (byte)nSubCmd, objPackets);
+        SendWebPacket((byte)DnProtocol.eMainCommand.DragonRoad, (byte)nSubCmd, objPackets);
     }
 
     public void SendWebPacketSecurity(DnProtocol.eSubCommand_Security nSubCmd, params object[] objPackets)
     {
-        SendWebPacket( (byte)16, (byte)nSubCmd, objPackets);
+        SendWebPacket( (byte)DnProtocol.eMainCommand.Security, (byte)nSubCmd, objPackets);
     }
 
     // Packet Relay
     public void SendPacketForRelay(DnProtocol.eSubCommand_Packet_Relay nSubCmd, params object[] objPackets)
     {
-        SendPacket((byte)1, (byte)nSubCmd, objPackets);
+        SendPacket((byte)DnProtocol.eMainCommand.Packet_Relay, (byte)nSubCmd, objPackets);
     }
 
     // Packet System
     public void SendPacketForSystem(DnProtocol.eSubCommand_System nSubCmd, params object[] objPackets)
     {
-        SendPacket((byte)2, (byte)nSubCmd, objPackets);
+        SendPacket((byte)DnProtocol.eMainCommand.System, (byte)nSubCmd, objPackets);
     }
 
     // Packet GameServer
     public void SendPacketForGameServer(DnProtocol.eSubCommand_GameServer nSubCmd, params object[] objPackets)
     {
-        SendPacket((byte)5, (byte)nSubCmd, objPackets);
+        SendPacket((byte)DnProtocol.eMainCommand.GameServer, (byte)nSubCmd, objPackets);
     }
 
     // Packet Login
     public void SendPacketForLogin(DnProtocol.eSubCommand_Login nSubCmd, params object[] objPackets)
     {
-        SendPacket((byte)3, (byte)nSubCmd, objPackets);
+        SendPacket((byte)DnProtocol.eMainCommand.Login, (byte)nSubCmd, objPackets);
     }
 
     public void SendWebNetMessage(byte nMainCmd, byte nSubCmd, int nRetryCount, byte[] bytDatas)
@@ -374,10 +374,10 @@ public class PmNetworkManager : Singleton<PmNetworkManager>
         byte[] bytBuffer = Singleton<PmPacketConverter>.Instance.PacketToBytes(kHeader);
 
         // 32000 byte 초과하는 패킷에 대해서는 로그 출력
-        if (32000 < kHeader.m_nSize)
+        if (DnProtocol.PACKET_MAXSIZE < kHeader.m_nSize)
         {
             Debug.LogError(string.Format("{0} bytes 초과 : 대분류 = {1} , 서브커맨드 = {2}",
-                (short)32000, nMainCmd, nSubCmd));
+                DnProtocol.PACKET_MAXSIZE, nMainCmd, nSubCmd));
             return;
         }
 
@@ -399,10 +399,10 @@ public class PmNetworkManager : Singleton<PmNetworkManager>
     public void RelayNetMessage(PacketHelper kPacketHelper)
     {
         short nPacketSize = PacketHeader.CalcSize(kPacketHelper.m_packetHeader.m_nSize);
-        if (32000 < nPacketSize)
+        if (DnProtocol.PACKET_MAXSIZE < nPacketSize)
         {
             Debug.LogError(string.Format("{0} bytes 초과 : 대분류 = {1} , 서브커맨드 = {2}",
-                (short)32000, kPacketHelper.m_packetHeader.m_nMainCommand, kPacketHelper.m_packetHeader.m_nSubCommand));
+                DnProtocol.PACKET_MAXSIZE, kPacketHelper.m_packetHeader.m_nMainCommand, kPacketHelper.m_packetHeader.m_nSubCommand));
             return;
         }
 
@@ -433,10 +433,10 @@ public class PmNetworkManager : Singleton<PmNetworkManager>
 
         // 릴레이 헤더 크기 업데이트
         short nPacketSize = PacketHeader.CalcSize(kHeader.m_nSize);
-        if (32000 < nPacketSize)
+        if (DnProtocol.PACKET_MAXSIZE < nPacketSize)
         {
             Debug.LogError(string.Format("{0} bytes 초과 : 대분류 = {1} , 서브커맨드 = {2}",
-                (short)32000, nMainCmd, nSubCmd));
+                DnProtocol.PACKET_MAXSIZE, nMainCmd, nSubCmd));
             return;
         }
 

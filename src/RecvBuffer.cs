@@ -221,7 +221,7 @@ public class RecvBuffer
 					break;
 				}
 
-				if(nPostion + 2 > m_nBufferSize)
+				if(nPostion + PACKET_READ_SIZE > m_nBufferSize)
 				{
 					m_bytBuffer[m_nBufferSize] = m_bytBuffer[0];
 				}
@@ -233,7 +233,7 @@ public class RecvBuffer
 					throw new System.InvalidOperationException("[ReadCompleted] Packet Size Is Zero");
 				}
 
-				if(32000 < nPacketSize)
+				if(DnProtocol.PACKET_MAXSIZE < nPacketSize)
 				{
 					// 패킷 수신 오버
 					throw new System.InvalidOperationException("[ReadCompleted] Packet Size Over The Max Size");

@@ -279,7 +279,7 @@ public class ShopGacha : MonoBehaviour
 	{
 		// Only this result code counts as a successful draw; only then is the response kept for
 		// the retry popup and for CompleteGachaResult.
-		if (kResponse.m_nResult == 2147483547)
+		if (kResponse.m_nResult == (int)DnProtocol.eResult.SUCCESS)
 		{
 			DnItemNet expectancyItem = Task<GachaTask>.Instance.GetExpectancyItem(kResponse.m_nGroupID, kResponse.m_nSlotID);
 			if (expectancyItem.ItemID > 0)
@@ -472,7 +472,7 @@ public class ShopGacha : MonoBehaviour
 		}
 		// Wealth and key counts are copied from the response only on the success code; the item
 		// handling below runs for any kept response.
-		if (this.responseResult.m_nResult == 2147483547)
+		if (this.responseResult.m_nResult == (int)DnProtocol.eResult.SUCCESS)
 		{
 			Task<PlayerTask>.Instance.Inventory.SetWealth(this.responseResult.m_nResultGold, this.responseResult.m_nResultChargeCash, this.responseResult.m_nResultGameCash, this.responseResult.m_nResultStar);
 			Task<TimeCountTask>.Instance.SetTimeCount(eTIME_COUNT.KEY, this.responseResult.m_nResultKey, -1);

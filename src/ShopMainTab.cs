@@ -69,7 +69,7 @@ public class ShopMainTab : MonoBehaviour
         {
             // Each tab sits 93 units below the one before, so the third tab is at y = 65 - 186 =
             // -121.
-            component.transform.localPosition = this.tabItem_Default_Pos + Vector3.up * (-93f * (float)(ShopMainTab.m_nTabCount - 1));
+            component.transform.localPosition = this.tabItem_Default_Pos + Vector3.up * (tabItem_H * (ShopMainTab.m_nTabCount - 1));
             component.InitTap(tabInfo);
         }
         UICheckbox component2 = gameObject.GetComponent<UICheckbox>();

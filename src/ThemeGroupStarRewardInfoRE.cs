@@ -244,7 +244,7 @@ public class ThemeGroupStarRewardInfoRE : MonoBehaviour
             EtMessenger<DnResSystemDungeonThemeItem>.RemoveListener("DUNGEON_THEME_ITEM", ResGetThemeItem);
 
         // Any result other than this success code leaves the display unchanged.
-        if (kResponse.m_nResult != 2147483547 ){ return ; }
+        if (kResponse.m_nResult != (int)DnProtocol.eResult.SUCCESS ){ return ; }
 
         ResGetItem(true);  
 
