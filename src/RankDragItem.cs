@@ -166,8 +166,7 @@ public class RankDragItem : MonoBehaviour
 
     public long GetCharacterUnique()
     {
-        long ret = 0;
-        return ret;
+        return 0;
     }
 
 
