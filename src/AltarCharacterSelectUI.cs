@@ -169,7 +169,7 @@ public class AltarCharacterSelectUI : MonoBehaviour
     /// </summary>
     void SetSlotPosition()
     {
-        bool isTrueNum = !((bool)(characterSlotList.Count % 2 == 0));
+        bool isTrueNum = !(characterSlotList.Count % 2 == 0);
 
         for (int i = 0; i < characterSlotList.Count; ++i)
         {
@@ -180,7 +180,7 @@ public class AltarCharacterSelectUI : MonoBehaviour
         }
 
         //@ 막대 바 위치 지정
-        bool isTrueNum2 = !((bool)(lineBarList.Count % 2 == 0));
+        bool isTrueNum2 = !(lineBarList.Count % 2 == 0);
 
         for (int i = 0; i < lineBarList.Count; ++i)
         {

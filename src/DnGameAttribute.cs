@@ -241,7 +241,7 @@ public class DnGameAttribute : Singleton<DnGameAttribute>
 	/// </summary>
 	public static string GetItemTypeName( DnItem.ItemType eType, DnItem.ItemSubType eSubType )
 	{
-		return System.Enum.IsDefined( typeof( DnItem.ItemSubType ), eSubType ) && (int)eSubType != 0 ? ItemSubType2String( eSubType ) : ItemType2String( eType );
+		return System.Enum.IsDefined( typeof( DnItem.ItemSubType ), eSubType ) && eSubType != 0 ? ItemSubType2String( eSubType ) : ItemType2String( eType );
 	}
 
 	// The icon of an item's kind where no item is named.

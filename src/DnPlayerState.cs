@@ -107,8 +107,8 @@ public class DnPlayerState : DnActorState
 		{
 			foreach( DnItem kItem in kPartsBody.GetEquipItemList() )
 			{
-				nAttack += (int)kItem.attackValue;
-				nDefence += (int)kItem.defenceValue;
+				nAttack += kItem.attackValue;
+				nDefence += kItem.defenceValue;
 			}
 		}
 

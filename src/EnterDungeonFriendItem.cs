@@ -216,7 +216,7 @@ public class EnterDungeonFriendItem : MonoBehaviour
                 {
                     // A partyTime of 0 means no cooldown. Example: partyTime 5000 and
                     // NowDiffSeconds 1337 leave 3663 s, shown as 01:01:03.
-                    if (Singleton<PmNetworkManager>.Instance.NowDiffSeconds() >= accountInfo.partyTime || accountInfo.partyTime == (int)0)
+                    if (Singleton<PmNetworkManager>.Instance.NowDiffSeconds() >= accountInfo.partyTime || accountInfo.partyTime == 0)
                     { 
                         mTimeCondition = true;
                         mFriendTime.SetActiveRecursively(false);

@@ -226,7 +226,7 @@ public class MonsterCollection : MonoBehaviour
 				// row is rebuilt.
 				GameObject newStar = NGUITools.AddChild(m_StarParent, m_Star);
 				Transform newTransform = newStar.transform;
-				int nStarPosIdx = i - ((int)nStarCount / (int)2);
+				int nStarPosIdx = i - (nStarCount / 2);
 
 				Vector3 vec3NewLocalPos = newTransform.localPosition;
 				// Odd star counts sit on 20-unit slots centred on zero; even counts shift by 10 so

@@ -14,7 +14,7 @@ public class ThemeGroupStarRewardRE : MonoBehaviour
     ThemeGroupStarRewardInfoRE rewardInfo;
         
     THtheme thTheme;
-    int m_nRewardIndex = (int)1;
+    int m_nRewardIndex = 1;
 
     void Awake()
     {
@@ -62,22 +62,22 @@ public class ThemeGroupStarRewardRE : MonoBehaviour
 
         // && binds tighter than ||, so each test is (count within range) or (reward not yet
         // claimed).
-        if (0 <= nPlayersClearRankCount && nPlayersClearRankCount <= thTheme._LimitedStarItem1 - 1 || !Task<DungeonTask>.Instance.IsGetThemeRankReward(thTheme.TableID, (int)1))    // 1번째 보상 미획득
+        if (0 <= nPlayersClearRankCount && nPlayersClearRankCount <= thTheme._LimitedStarItem1 - 1 || !Task<DungeonTask>.Instance.IsGetThemeRankReward(thTheme.TableID, 1))    // 1번째 보상 미획득
         {
-            m_nRewardIndex = (int)1;
+            m_nRewardIndex = 1;
         }
         else if (thTheme._LimitedStarItem1 + 1 <= nPlayersClearRankCount && nPlayersClearRankCount <= thTheme._LimitedStarItem2 - 1 || !Task<DungeonTask>.Instance.IsGetThemeRankReward(thTheme.TableID, (int)2))   // 2번째 보상 미획득
         {
-            m_nRewardIndex = (int)2;
+            m_nRewardIndex = 2;
         }
         else if (thTheme._LimitedStarItem2 + 1 <= nPlayersClearRankCount && nPlayersClearRankCount <= thTheme._LimitedStarItem3 - 1 || !Task<DungeonTask>.Instance.IsGetThemeRankReward(thTheme.TableID, (int)3))    // 3번째 보상 미획득
         {
-            m_nRewardIndex = (int)3;
+            m_nRewardIndex = 3;
         }
         else   // 모든 보상 획득함
         {
             // 기본값으로 3을 넘겨준다.
-            m_nRewardIndex = (int)3;
+            m_nRewardIndex = 3;
         }
 
         OnRewardInfoOpen(m_nRewardIndex);

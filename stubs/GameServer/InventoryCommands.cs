@@ -593,7 +593,7 @@ namespace GameServer
 				int nLeft = nItemIDs[i] != 0 ? nAmounts[i] : 0;
 				foreach( DnItemNet kItem in kAccount.Inventory.FindAll( s => s.ItemID == nItemIDs[i] ) )
 				{
-					int nTake = Math.Min( nLeft, (int)kItem.Count );
+					int nTake = Math.Min( nLeft, kItem.Count );
 					kItem.Count -= (short)nTake;
 					nLeft -= nTake;
 					if( kItem.Count <= 0 )

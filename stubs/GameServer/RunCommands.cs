@@ -222,7 +222,7 @@ namespace GameServer
 					kEntry.m_nCollectionID = (short)kBook.TableID;
 					kAccount.Collections.Add( kEntry );
 				}
-				kEntry.m_nCount += (short)kKill.m_nKillCount;
+				kEntry.m_nCount += kKill.m_nKillCount;
 			}
 			if( kPacket.m_nDungeonResult != 0 )
 				return ResultCode.SUCCESS;

@@ -480,7 +480,7 @@ namespace GameServer
 			int nCash, nStar, nResetGold;
 			GachaTask.GetCost( kTable, out nCash, out nStar, out nResetGold );
 			if( kPacket.m_nCount > 0 )
-				nCash = Math.Max( 0, nCash - (int)( (float)nCash / 10000f * (float)GameModifire.GACHA_CASH_DC_RATE ) );
+				nCash = Math.Max( 0, nCash - (int)( nCash / 10000f * GameModifire.GACHA_CASH_DC_RATE ) );
 
 			WealthType ePrice = kPacket.m_bUseCash ? WealthType.Cash : WealthType.Star;
 			int nPrice = kPacket.m_bUseCash ? nCash : nStar;

@@ -751,7 +751,7 @@ namespace GameServer
 				{
 					if( nLeft <= 0 )
 						break;
-					int nTake = Math.Min( nLeft, (int)kItem.Count );
+					int nTake = Math.Min( nLeft, kItem.Count );
 					listUsed.Add( _Use( kAccount, kItem, (short)nTake ) );
 					nLeft -= nTake;
 				}

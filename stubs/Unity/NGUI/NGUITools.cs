@@ -18,7 +18,7 @@ public static class NGUITools
 	{
 		if (prefab == null)
 			return AddChild(parent);
-		GameObject go = (GameObject)Object.Instantiate(prefab);
+		GameObject go = Object.Instantiate(prefab);
 		Attach(parent, go);
 		return go;
 	}

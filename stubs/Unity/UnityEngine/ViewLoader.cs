@@ -203,7 +203,7 @@ namespace UnityEngine
 			{
 				Type et = type.IsArray ? type.GetElementType() : type.GetGenericArguments()[0];
 				List<string> items = SplitList(value);
-				IList list = type.IsArray ? (IList)Array.CreateInstance(et, items.Count) : (IList)Activator.CreateInstance(type);
+				IList list = type.IsArray ? Array.CreateInstance(et, items.Count) : (IList)Activator.CreateInstance(type);
 				for (int i = 0; i < items.Count; ++i)
 				{
 					object item = Parse(items[i], et, root);
