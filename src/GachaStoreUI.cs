@@ -164,15 +164,15 @@ public class GachaStoreUI : MonoBehaviour
 			// linearly to 1000 once effectDelta reaches the 4-second cap. Every 1000 units moves
 			// the highlight one group, so the spin starts fast and settles to one group per
 			// second.
-			float num4 = 1000f + (float)sSpeedDelta * sGroupEffectTime - effectDelta * (float)sSpeedDelta;
-			effectIndex += (int)(Time.deltaTime * num4);
+			float groupSpinRate = 1000f + (float)sSpeedDelta * sGroupEffectTime - effectDelta * (float)sSpeedDelta;
+			effectIndex += (int)(Time.deltaTime * groupSpinRate);
 			// A division by 1000 turns the accumulated index into a step count, and modulo 3 wraps
 			// it over the three groups.
-			int num5 = effectIndex / 1000 % 3;
+			int groupIndex = effectIndex / 1000 % 3;
 			// The exact equality holds because effectDelta is clamped to sGroupEffectTime below.
 			// The spin stops only after the full duration and only on the group the server picked,
 			// so the highlight may keep cycling at the slow rate until it lands there.
-			if (effectDelta == sGroupEffectTime && num5 == responseResult.m_nGroupID)
+			if (effectDelta == sGroupEffectTime && groupIndex == responseResult.m_nGroupID)
 			{
 				phase = GachaEffectPhase.SelectSlot;
 				effectDelta = 0f;
@@ -181,13 +181,13 @@ public class GachaStoreUI : MonoBehaviour
 			}
 			// The tick sound plays only when the highlight moves onto a group that was not already
 			// lit.
-			if (!selectGroup[num5].gameObject.active)
+			if (!selectGroup[groupIndex].gameObject.active)
 			{
 				NGUITools.PlaySound(slotSoundCLip, Singleton<EtSoundMng>.Instance.effectVolume);
 			}
 			for (int j = 0; j < 3; j++)
 			{
-				selectGroup[j].gameObject.SetActiveRecursively((j == num5) ? true : false);
+				selectGroup[j].gameObject.SetActiveRecursively((j == groupIndex) ? true : false);
 			}
 			// effectDelta does not advance until the server response has arrived, so the spin
 			// keeps its fastest rate for as long as the request is pending.
@@ -219,23 +219,23 @@ public class GachaStoreUI : MonoBehaviour
 			// This uses the same deceleration curve as the group spin, but wraps over the 4 slots
 			// of the chosen group. This phase is entered only after responseResult is set, so it
 			// is not null here.
-			float num2 = 1000f + (float)sSpeedDelta * sSlotEffectTime - effectDelta * (float)sSpeedDelta;
-			effectIndex += (int)(Time.deltaTime * num2);
-			int num3 = effectIndex / 1000 % 4;
+			float slotSpinRate = 1000f + (float)sSpeedDelta * sSlotEffectTime - effectDelta * (float)sSpeedDelta;
+			effectIndex += (int)(Time.deltaTime * slotSpinRate);
+			int slotIndex = effectIndex / 1000 % 4;
 			// The spin finishes only when the clamped duration has elapsed and the highlight is on
 			// the server's slot. The same one-second pause then runs before the result is applied.
-			if (effectDelta == sSlotEffectTime && num3 == responseResult.m_nSlotID)
+			if (effectDelta == sSlotEffectTime && slotIndex == responseResult.m_nSlotID)
 			{
 				phase = GachaEffectPhase.Complete;
 				effectDelta2 = sFixedDelayTime;
 			}
 			// The sound plays only on a slot change, judged by whether the slot is already in the
 			// select state.
-			if (expectancyItems[responseResult.m_nGroupID, num3].CheckState != DnObjectCheckBox.ECheckState.eSelect)
+			if (expectancyItems[responseResult.m_nGroupID, slotIndex].CheckState != DnObjectCheckBox.ECheckState.eSelect)
 			{
 				NGUITools.PlaySound(slotSoundCLip, Singleton<EtSoundMng>.Instance.effectVolume);
 			}
-			expectancyItems[responseResult.m_nGroupID, num3].CheckState = DnObjectCheckBox.ECheckState.eSelect;
+			expectancyItems[responseResult.m_nGroupID, slotIndex].CheckState = DnObjectCheckBox.ECheckState.eSelect;
 			if (effectDelta < sSlotEffectTime)
 			{
 				effectDelta += Time.deltaTime;
@@ -321,14 +321,14 @@ public class GachaStoreUI : MonoBehaviour
 	{
 		// The seconds left until renewal, measured against the server-adjusted clock and clamped
 		// at zero so the label never shows a negative time.
-		int num = Task<GachaTask>.Instance.nextRenewalTime - Singleton<PmNetworkManager>.Instance.NowDiffSeconds();
-		if (num < 0)
+		int remainSeconds = Task<GachaTask>.Instance.nextRenewalTime - Singleton<PmNetworkManager>.Instance.NowDiffSeconds();
+		if (remainSeconds < 0)
 		{
-			num = 0;
+			remainSeconds = 0;
 		}
 		// Only minutes and seconds are shown, because hours are dropped by % 3600. For example,
 		// 3725 s displays as "02:05".
-		renewalTime.text = $"{num % 3600 / 60:00}:{num % 60:00}";
+		renewalTime.text = $"{remainSeconds % 3600 / 60:00}:{remainSeconds % 60:00}";
 		if (!timeOnly)
 		{
 			forceResetValue.text = $"{Task<GachaTask>.Instance.needForceResetGold:#,0}";

@@ -422,17 +422,17 @@ internal class HUD_MoneyUI : MonoBehaviour
 		}
 		else
 		{
-			int num = Task<TimeCountTask>.Instance.GetRemainUpdteSeconds(eTIME_COUNT.KEY);
-			if (num < 0)
+			int remainSeconds = Task<TimeCountTask>.Instance.GetRemainUpdteSeconds(eTIME_COUNT.KEY);
+			if (remainSeconds < 0)
 			{
-				num = 0;
+				remainSeconds = 0;
 			}
 			remainTimeStr.Remove(0, remainTimeStr.Length);
 			// Minutes wrap at one hour. For example, 3725 seconds gives 62 % 60 = 2 and shows
 			// "2:05", so countdowns longer than an hour lose their hours.
-			int num2 = num % 3600 / 60;
-			int num3 = num % 60;
-			remainTimeStr.Append($"{num2}:{num3:0#}");
+			int minutes = remainSeconds % 3600 / 60;
+			int seconds = remainSeconds % 60;
+			remainTimeStr.Append($"{minutes}:{seconds:0#}");
 		}
 		if (null != mRemainTime)
 		{
@@ -445,15 +445,15 @@ internal class HUD_MoneyUI : MonoBehaviour
 		}
 		else
 		{
-			int num4 = Task<TimeCountTask>.Instance.GetRemainUpdteSeconds(eTIME_COUNT.PVP);
-			if (num4 < 0)
+			int remainSecondsPvP = Task<TimeCountTask>.Instance.GetRemainUpdteSeconds(eTIME_COUNT.PVP);
+			if (remainSecondsPvP < 0)
 			{
-				num4 = 0;
+				remainSecondsPvP = 0;
 			}
 			remainTimeStrPvP.Remove(0, remainTimeStrPvP.Length);
-			int num5 = num4 % 3600 / 60;
-			int num6 = num4 % 60;
-			remainTimeStrPvP.Append($"{num5}:{num6:0#}");
+			int minutesPvP = remainSecondsPvP % 3600 / 60;
+			int secondsPvP = remainSecondsPvP % 60;
+			remainTimeStrPvP.Append($"{minutesPvP}:{secondsPvP:0#}");
 		}
 		if (null != mRemainTimePvP)
 		{
@@ -473,15 +473,15 @@ internal class HUD_MoneyUI : MonoBehaviour
 	{
 		if (postAlarmPoint.transform.parent.gameObject.active)
 		{
-			int num = Task<PostTask>.Instance.newPostCount;
+			int newPostCount = Task<PostTask>.Instance.newPostCount;
 			// The count is capped at 99, but the label only ever shows "New" when the count is
 			// positive.
-			num = Mathf.Min(num, 99);
-			if (postCount && num > 0)
+			newPostCount = Mathf.Min(newPostCount, 99);
+			if (postCount && newPostCount > 0)
 			{
 				postCount.text = "New";
 			}
-			SundriesFunc.SetActivate(postAlarmPoint, (num != 0 && DnMainFrame.sceneType == DnMainFrame.SceneType.village) ? true : false);
+			SundriesFunc.SetActivate(postAlarmPoint, (newPostCount != 0 && DnMainFrame.sceneType == DnMainFrame.SceneType.village) ? true : false);
 		}
 		else
 		{
@@ -548,9 +548,9 @@ internal class HUD_MoneyUI : MonoBehaviour
 			origScale = updateCapacity.origScale;
 			// The sine wobble fades as delta falls from 1 to 0, so the icon's extra scale starts
 			// near 20 and shrinks to nothing.
-			float num = Mathf.Sin((updateCapacity.maxDelta - updateCapacity.delta) * 10f) * (20f * updateCapacity.delta);
-			origScale.x += num;
-			origScale.y += num;
+			float wobble = Mathf.Sin((updateCapacity.maxDelta - updateCapacity.delta) * 10f) * (20f * updateCapacity.delta);
+			origScale.x += wobble;
+			origScale.y += wobble;
 			updateCapacity.icon.cachedTransform.localScale = origScale;
 			// Linear step from prevValue to curValue as valueDelta falls. For example, from 100 to
 			// 200 with maxValueDelta 1 and valueDelta 0.25, it shows 175. The result is truncated

@@ -78,14 +78,14 @@ public class ShopGachaRetry : MonoBehaviour
         // Marking the label as changed first lets relativeSize reflect the new text, and the
         // original price is then placed right after the label's width.
         this.mCost.MarkAsChanged();
-        float num = this.mCost.relativeSize.x * this.mCost.transform.localScale.x;
-        this.mCost2.transform.localPosition = new Vector3(num, this.mCost2.transform.localPosition.y, this.mCost2.transform.localPosition.z);
+        float costWidth = this.mCost.relativeSize.x * this.mCost.transform.localScale.x;
+        this.mCost2.transform.localPosition = new Vector3(costWidth, this.mCost2.transform.localPosition.y, this.mCost2.transform.localPosition.z);
         // The rate shown as a percent: a rate of 1000 is shown as 10.
-        int num2 = GameModifire.GACHA_CASH_DC_RATE / 100;
-        string @string = Singleton<UIStringMng>.Instance.GetString(7553);
-        this.mTitle.text = string.Format(@string, num2);
-        string string2 = Singleton<UIStringMng>.Instance.GetString(7554);
-        this.mDisCount.text = string.Format(string2, num2);
+        int discountPercent = GameModifire.GACHA_CASH_DC_RATE / 100;
+        string titleFormat = Singleton<UIStringMng>.Instance.GetString(7553);
+        this.mTitle.text = string.Format(titleFormat, discountPercent);
+        string discountFormat = Singleton<UIStringMng>.Instance.GetString(7554);
+        this.mDisCount.text = string.Format(discountFormat, discountPercent);
     }
 
     public void Close()
