@@ -169,18 +169,18 @@ public class AltarCharacterSelectUI : MonoBehaviour
     /// </summary>
     void SetSlotPosition()
     {
-        bool isTrueNum = !(characterSlotList.Count % 2 == 0);
+        bool isOddSlotCount = !(characterSlotList.Count % 2 == 0);
 
         for (int i = 0; i < characterSlotList.Count; ++i)
         {
-            int num = i - (int)(characterSlotList.Count / 2);
-            Vector3 pos = isTrueNum ? new Vector3(180.0f * num, -137.0f, 0.0f) : new Vector3(180.0f * num + 90.0f, -137.0f, 0.0f);
+            int slotOffset = i - (int)(characterSlotList.Count / 2);
+            Vector3 pos = isOddSlotCount ? new Vector3(180.0f * slotOffset, -137.0f, 0.0f) : new Vector3(180.0f * slotOffset + 90.0f, -137.0f, 0.0f);
 
             characterSlotList[i].transform.localPosition = pos;
         }
 
         //@ 막대 바 위치 지정
-        bool isTrueNum2 = !(lineBarList.Count % 2 == 0);
+        bool isOddBarCount = !(lineBarList.Count % 2 == 0);
 
         for (int i = 0; i < lineBarList.Count; ++i)
         {
@@ -189,8 +189,8 @@ public class AltarCharacterSelectUI : MonoBehaviour
 
             Transform trans = obj.transform;
             
-            int num = i - (int)(lineBarList.Count / 2);
-            Vector3 pos = isTrueNum2 ? new Vector3(180.0f * num, -160.0f, 0.0f) : new Vector3(180.0f * num + 90.0f, -160.0f, 0.0f);
+            int barOffset = i - (int)(lineBarList.Count / 2);
+            Vector3 pos = isOddBarCount ? new Vector3(180.0f * barOffset, -160.0f, 0.0f) : new Vector3(180.0f * barOffset + 90.0f, -160.0f, 0.0f);
             trans.localPosition = pos;
             trans.localScale = new Vector3(1f, 350.0f, 0.0f);
         }

@@ -309,15 +309,15 @@ public class ClearResultBoxUI : GeneralUI
 
     public void SetButtonEnableByVillageEvent()
     {
-        bool flag = false;
+        bool hasVillageEvent = false;
         if (Task<OperatorTask>.Instance != null && Task<OperatorTask>.Instance.CheckAchieveEvent(OperatorTask.eEventNotifyType.VillageLobby))
         {
-            flag = true;
+            hasVillageEvent = true;
         }
 
         if(this.mAlarmPoint != null)
         {
-            DnGUITools.SetActive(this.mAlarmPoint, flag);
+            DnGUITools.SetActive(this.mAlarmPoint, hasVillageEvent);
         }
 
         // The next stage needs both a table row and enough team level for ID + 1.

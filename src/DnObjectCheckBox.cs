@@ -135,30 +135,30 @@ public class DnObjectCheckBox : MonoBehaviour
 		{
 			return;
 		}
-		bool activeSelf = false;
-		bool activeSelf2 = false;
+		bool selectActive = false;
+		bool disableActive = false;
 		switch (eCheckState)
 		{
 		case DnObjectCheckBox.ECheckState.eNormal:
-			activeSelf = false;
-			activeSelf2 = false;
+			selectActive = false;
+			disableActive = false;
 			break;
 		case DnObjectCheckBox.ECheckState.eSelect:
-			activeSelf = true;
-			activeSelf2 = false;
+			selectActive = true;
+			disableActive = false;
 			break;
 		case DnObjectCheckBox.ECheckState.eDisable:
-			activeSelf = false;
-			activeSelf2 = true;
+			selectActive = false;
+			disableActive = true;
 			break;
 		}
 		if (null != this.select)
 		{
-			this.select.SetActiveRecursively(activeSelf);
+			this.select.SetActiveRecursively(selectActive);
 		}
 		if (null != this.disable)
 		{
-			this.disable.SetActiveRecursively(activeSelf2);
+			this.disable.SetActiveRecursively(disableActive);
 		}
 	}
 

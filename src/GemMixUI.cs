@@ -355,9 +355,9 @@ public class GemMixUI : MonoBehaviour
 			effectList.Add( obj );
 		}
 
-		GameObject obj2 = SundriesFunc.Instantiate( effectObjs[(int)Effect.BlueFog] );
-		UIUtil.AddEffect( mResultItemUI.gameObject , obj2 , false , -10.0f );
-		effectList.Add( obj2 );
+		GameObject resultFog = SundriesFunc.Instantiate( effectObjs[(int)Effect.BlueFog] );
+		UIUtil.AddEffect( mResultItemUI.gameObject , resultFog , false , -10.0f );
+		effectList.Add( resultFog );
 
 	}
 

@@ -44,10 +44,10 @@ public class HUD_OtherVillage_PlayerInfoUI : MonoBehaviour
 		{
 			component.SetInfo(mAccountInfo, SocialTask.SocialType.None);
 		}
-		DnObjectCheckBox component2 = GetComponent<DnObjectCheckBox>();
-		if (component2 != null)
+		DnObjectCheckBox checkBox = GetComponent<DnObjectCheckBox>();
+		if (checkBox != null)
 		{
-			component2.CheckState = DnObjectCheckBox.ECheckState.eSelect;
+			checkBox.CheckState = DnObjectCheckBox.ECheckState.eSelect;
 		}
 	}
 }

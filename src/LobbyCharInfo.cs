@@ -335,9 +335,9 @@ public class LobbyCharInfo : MonoBehaviour {
         
         // 삭제 후 남은 캐릭터 SmartList
         List<DnActor> charList = new List<DnActor>( Task<PlayerTask>.Instance.listCharacters.Count );
-        foreach( DnActorBaseNet actor2 in Task<PlayerTask>.Instance.listCharacters )
+        foreach( DnActorBaseNet actorNet in Task<PlayerTask>.Instance.listCharacters )
         {
-            DnActor act = CSmartList<DnActor>.FindFromUniqueID( actor2.CharacterUnique );
+            DnActor act = CSmartList<DnActor>.FindFromUniqueID( actorNet.CharacterUnique );
             if( act != null )
                 charList.Add( act );
         }
@@ -381,13 +381,13 @@ public class LobbyCharInfo : MonoBehaviour {
         
         // 버튼 이름에 숫자는 현재 캐릭터리스트에서 고유번호와 같다.
         string charNum = kObj.name.Substring(9, 1);
-        int num = System.Convert.ToInt32(charNum);
+        int charIndex = System.Convert.ToInt32(charNum);
 
         // 해당 고유번호가 없을경우 리턴.
-        if( num >= Task<PlayerTask>.Instance.listCharacters.Count )
+        if( charIndex >= Task<PlayerTask>.Instance.listCharacters.Count )
             return;
 
-        long nCharUniqueID = Task<PlayerTask>.Instance.listCharacters[num].CharacterUnique;
+        long nCharUniqueID = Task<PlayerTask>.Instance.listCharacters[charIndex].CharacterUnique;
 
         // 자기 자신이면 모션 연출
         if( nCharUniqueID == Task<PlayerTask>.Instance.CurrentCharacterUnique )

@@ -255,13 +255,13 @@ internal class LoginTask : Task<LoginTask>, IDnNetMsg, IDnNetMsgWorker
 		Task<SocialTask>.Instance.FRIEND_DELETE_TIME = kResponse.m_nFriendDeleteTime;
 		DnReqSocialFollowerList pkParam = new DnReqSocialFollowerList();
 		Singleton<PmNetworkManager>.Instance.SendWebPacketSocial(DnProtocol.eSubCommand_Social.FRIEND_REGISTRATION, new object[] { pkParam });
-		byte b = 0;
+		byte tagCharIndex = 0;
 		for (int m = 0; m < 3; m++)
 		{
-			b = kResponse.m_nTagMatchCharacterIndex[m];
-			if (b != 0)
+			tagCharIndex = kResponse.m_nTagMatchCharacterIndex[m];
+			if (tagCharIndex != 0)
 			{
-				Task<PvPTask>.Instance.playerTagMatchCharacterUniqueIDs[m] = kResponse.m_nCharacterUnique[b - 1];
+				Task<PvPTask>.Instance.playerTagMatchCharacterUniqueIDs[m] = kResponse.m_nCharacterUnique[tagCharIndex - 1];
 			}
 			else
 				Task<PvPTask>.Instance.playerTagMatchCharacterUniqueIDs[m] = 0;

@@ -193,18 +193,18 @@ internal class PostDetaulInfoUI : MonoBehaviour
 					}
 					if (DnItem.IsEquipItem((DnItem.ItemType)item._ItemType))
 					{
-						string @class = item._Class;
+						string itemClass = item._Class;
 						// The class field is a semicolon-separated list and only its first entry
 						// is shown, as an actor type number; for example "3;5" shows the name for
 						// actor type 3.
-						string[] array = @class.Split(new char[]
+						string[] array = itemClass.Split(new char[]
 						{
 							';'
 						});
 						this.mItemCount.text = string.Format("{0} {1}", this.mItemCount.text, DnGameAttribute.ActorType2String((DnActorState.ActorType)int.Parse(array[0])));
 					}
 				}
-				bool flag = false;
+				bool isTempItem = false;
 				// The item detail panel needs a DnItem object, so one is created from the network
 				// item when no live item has this serial ID, and the flag records that it must be
 				// removed again.
@@ -212,12 +212,12 @@ internal class PostDetaulInfoUI : MonoBehaviour
 				if (null == dnItem)
 				{
 					dnItem = DnItem.Create(dnPost.m_kItemNet, false);
-					flag = true;
+					isTempItem = true;
 				}
 				ItemDetailInfo componentInChildren = SundriesFunc.GetComponentInChildren<ItemDetailInfo>(this.mgoItemSelectRoot.gameObject, "ItemDetailInfo_root", true);
 				DnItem parts = DnActor.s_LocalActor.PartsBody.GetParts(dnItem);
 				componentInChildren.SetItem(dnItem, parts);
-				if (flag)
+				if (isTempItem)
 				{
 					// Only the temporary item made above is destroyed; an item found by its unique
 					// ID belongs to the player and stays.

@@ -173,13 +173,13 @@ public class SelectStage : MonoBehaviour
         {
             // Only the second space-separated word of the name is shown. A one-word name leaves
             // the label text unchanged.
-            string[] array2 = Singleton<UIStringMng>.Instance.GetString(this.mDungeonsetItem._Name).Split(new char[]
+            string[] nameWords = Singleton<UIStringMng>.Instance.GetString(this.mDungeonsetItem._Name).Split(new char[]
             {
                 ' '
             });
-            if (array2.Length > 1)
+            if (nameWords.Length > 1)
             {
-                this.mStageNameLabel.text = string.Format(array2[1], new object[0]);
+                this.mStageNameLabel.text = string.Format(nameWords[1], new object[0]);
             }
         }
         else
@@ -187,9 +187,9 @@ public class SelectStage : MonoBehaviour
             this.mStageNameLabel.enabled = false;
         }
         // Values of zero or below mean no special reward, and the reward sprite is hidden.
-        bool flag = this.mDungeonsetItem._SpecialReward > 0;
-        this.spacialRewardSprite.enabled = flag;
-        if (flag)
+        bool hasSpecialReward = this.mDungeonsetItem._SpecialReward > 0;
+        this.spacialRewardSprite.enabled = hasSpecialReward;
+        if (hasSpecialReward)
         {
             this.spacialRewardSprite.spriteName = DnGameAttribute.GetSpacialRewardSpriteName(this.mDungeonsetItem._SpecialReward);
         }

@@ -98,9 +98,9 @@ public class ShopGacha : MonoBehaviour
 			int scrollColumnIndex = this.mGachaItemView.GetScrollColumnIndex();
 			if (scrollColumnIndex == 4)
 			{
-				int num = 1;
-				this.mGachaItemView.SetScrollColumnIndex(num);
-				this.mLstBtnColumn[num].isChecked = true;
+				int fallbackColumnIndex = 1;
+				this.mGachaItemView.SetScrollColumnIndex(fallbackColumnIndex);
+				this.mLstBtnColumn[fallbackColumnIndex].isChecked = true;
 			}
 		}
 	}
@@ -285,13 +285,13 @@ public class ShopGacha : MonoBehaviour
 			if (expectancyItem.ItemID > 0)
 			{
 				THitem item = Singleton<DnTableMng>.Instance.GetItem<THitem>(expectancyItem.ItemID, false);
-				THitem item2 = Singleton<DnTableMng>.Instance.GetItem<THitem>(kResponse.m_kResultItem.ItemID, false);
+				THitem resultItem = Singleton<DnTableMng>.Instance.GetItem<THitem>(kResponse.m_kResultItem.ItemID, false);
 				Debug.Log(string.Format("OnResItemGacha {0} {1} {2} {3} seed {4} class {5}", new object[]
 				{
 					kResponse.m_nGroupID,
 					kResponse.m_nSlotID,
 					Singleton<UIStringMng>.Instance.GetString(item._Name),
-					Singleton<UIStringMng>.Instance.GetString(item2._Name),
+					Singleton<UIStringMng>.Instance.GetString(resultItem._Name),
 					Task<GachaTask>.Instance.GetSeed(),
 					DnActor.s_LocalActor.State.ClassID
 				}));
@@ -336,23 +336,23 @@ public class ShopGacha : MonoBehaviour
 
 	private void UpdateMenuUI()
 	{
-		bool flag = true;
+		bool requiredIdle = true;
 		this.mUpdateMenuUICallCount++;
 		// Seconds until the item list renews; clamped to zero below so the label never shows a
 		// negative countdown once the renewal time has passed.
-		int num = Task<GachaTask>.Instance.nextRenewalTime - Singleton<PmNetworkManager>.Instance.NowDiffSeconds();
-		if (num < 0)
+		int remainSeconds = Task<GachaTask>.Instance.nextRenewalTime - Singleton<PmNetworkManager>.Instance.NowDiffSeconds();
+		if (remainSeconds < 0)
 		{
-			num = 0;
+			remainSeconds = 0;
 		}
 		// The first call always writes every label, because the caches start at false and zero and
 		// could otherwise match real values and skip the first draw.
-		if (this.mUpdateMenuUICallCount == 1 || this.mOldElapsedTime != num)
+		if (this.mUpdateMenuUICallCount == 1 || this.mOldElapsedTime != remainSeconds)
 		{
 			// Minutes and seconds only: the hour part is dropped by the modulo, so 3725 seconds
 			// left shows as "02:05" rather than "62:05".
-			this.renewalTime.text = string.Format("{0:00}:{1:00}", (num % 3600) / 60, num % 60);
-			this.mOldElapsedTime = num;
+			this.renewalTime.text = string.Format("{0:00}:{1:00}", (remainSeconds % 3600) / 60, remainSeconds % 60);
+			this.mOldElapsedTime = remainSeconds;
 		}
 		// Labels are rebuilt only when the enough-state or the required amount changes, so the
 		// per-frame call avoids reformatting strings each frame.
@@ -373,7 +373,7 @@ public class ShopGacha : MonoBehaviour
 		}
 		// The star button also needs enough stars, while the cash button below only needs an idle
 		// view because a shortfall opens the cash store message instead.
-		this.mLotteryByStarButton.enabled = (Task<GachaTask>.Instance.IsEnoughStar() && this.mGachaItemView.IsIdle() == flag);
+		this.mLotteryByStarButton.enabled = (Task<GachaTask>.Instance.IsEnoughStar() && this.mGachaItemView.IsIdle() == requiredIdle);
 		if (HUD_MoneyUI.Instance != null)
 		{
 			// Money HUD buttons are locked while the view scrolls; OnDisable re-enables them so
@@ -384,38 +384,38 @@ public class ShopGacha : MonoBehaviour
 
 	private void UpdateForceResetUI()
 	{
-		bool flag = Task<GachaTask>.Instance.IsEnoughForceResetGold();
+		bool isEnoughGold = Task<GachaTask>.Instance.IsEnoughForceResetGold();
 		string text = "[FFFFFF]{0:#,0}";
-		if (!flag)
+		if (!isEnoughGold)
 		{
 			text = "[FF2020]{0:#,0}";
 		}
 		this.forceResetValue.text = string.Format(text, Task<GachaTask>.Instance.needForceResetGold);
-		this.mForceResetUICacheInfo.UpdateCacheInfo(flag, (long)Task<GachaTask>.Instance.needForceResetGold);
+		this.mForceResetUICacheInfo.UpdateCacheInfo(isEnoughGold, (long)Task<GachaTask>.Instance.needForceResetGold);
 	}
 
 	private void UpdateNeedStarUI()
 	{
-		bool flag = Task<GachaTask>.Instance.IsEnoughStar();
+		bool isEnoughStar = Task<GachaTask>.Instance.IsEnoughStar();
 		string text = "[FFFFFF]{0:#,0}[-]";
-		if (!flag)
+		if (!isEnoughStar)
 		{
 			text = "[FF2020]{0:#,0}[-]";
 		}
 		this.gachaCostStar.text = string.Format(text, Task<GachaTask>.Instance.needStar);
-		this.mStarUICacheInfo.UpdateCacheInfo(flag, (long)Task<GachaTask>.Instance.needStar);
+		this.mStarUICacheInfo.UpdateCacheInfo(isEnoughStar, (long)Task<GachaTask>.Instance.needStar);
 	}
 
 	private void UpdateNeedCashUI()
 	{
-		bool flag = Task<GachaTask>.Instance.IsEnoughCash();
+		bool isEnoughCash = Task<GachaTask>.Instance.IsEnoughCash();
 		string text = "[FFFFFF]{0:#,0}[-]";
-		if (!flag)
+		if (!isEnoughCash)
 		{
 			text = "[FF2020]{0:#,0}[-]";
 		}
 		this.gachaCost.text = string.Format(text, Task<GachaTask>.Instance.needCash);
-		this.mCashUICacheInfo.UpdateCacheInfo(flag, (long)Task<GachaTask>.Instance.needCash);
+		this.mCashUICacheInfo.UpdateCacheInfo(isEnoughCash, (long)Task<GachaTask>.Instance.needCash);
 	}
 
 	private void OpenInventory()

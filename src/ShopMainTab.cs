@@ -72,15 +72,15 @@ public class ShopMainTab : MonoBehaviour
             component.transform.localPosition = this.tabItem_Default_Pos + Vector3.up * (tabItem_H * (ShopMainTab.m_nTabCount - 1));
             component.InitTap(tabInfo);
         }
-        UICheckbox component2 = gameObject.GetComponent<UICheckbox>();
-        if (component2 != null)
+        UICheckbox tabCheckbox = gameObject.GetComponent<UICheckbox>();
+        if (tabCheckbox != null)
         {
-            component2.radioButtonRoot = base.transform;
+            tabCheckbox.radioButtonRoot = base.transform;
             // Only the tab whose position matches the shop's current main category starts checked
             // and active.
             if (ShopMainTab.m_nTabCount == (int)ShopUI.Instance.m_eMainCategoryType)
             {
-                component2.StartCheck(true);
+                tabCheckbox.StartCheck(true);
                 component.OnActivateTab(true);
             }
         }
