@@ -24,7 +24,6 @@ public class ShopMarketStoreItem : MonoBehaviour
     GameObject m_SoldOutUI;
 
     DnItem dnItem;
-    int m_DnItemID;
     
     GameObject m_ShakeEffect;
     /// <summary>
@@ -422,12 +421,11 @@ public class ShopMarketStoreItem : MonoBehaviour
         DnItemNetSimple itemInfo = new DnItemNetSimple(0, itemID, 0);
 
         // The preview item is reused until the entry's item changes.
-        if (dnItem == null || m_DnItemID != itemID)
+        if (dnItem == null || dnItem.m_nClassID != itemID)
         {
             if (dnItem != null)
                 Destroy(dnItem.gameObject);
             dnItem = DnItem.Create(itemInfo, false);
-            m_DnItemID = itemID;
         }
 
         if (dnItem == null)
