@@ -36,9 +36,6 @@ public class DungeonFriendDragItem : MonoBehaviour
     public GameObject selectObj;
 
     public Callback<DungeonFriendDragItem> selectCB;
-
-    private int savedPartyPay;
-    private int savedTopPower;
     #endregion
     #region mono
     /// <summary>
@@ -54,8 +51,6 @@ public class DungeonFriendDragItem : MonoBehaviour
     public void Set(SocialTask.AccountInfo getInfo, int partyPay, int topPower)
     {
         info = getInfo;
-        savedPartyPay = partyPay;
-        savedTopPower = topPower;
         
         this.sprCharIcon.spriteName = DnGameAttribute.GetClassIconSpriteName((DnActorState.ActorType)this.info.characterClass);
         this.lblLv.text = Singleton<UIStringMng>.Instance.GetStringFormat(7156, this.info.charLv.ToString());
@@ -82,13 +77,13 @@ public class DungeonFriendDragItem : MonoBehaviour
             this.sprPrice.enabled = false;
             this.lblPrice.enabled = false;
             this.lblTime.enabled = true;
-            StartCoroutine(co_UpdateSeconde());
+            StartCoroutine(co_UpdateSeconde(partyPay, topPower));
         }
 
         SetSprCondition((DnActorState.ActorType)getInfo.characterClass);
     }
 
-    IEnumerator co_UpdateSeconde()
+    IEnumerator co_UpdateSeconde(int partyPay, int topPower)
     {
         // The loop runs until the cooldown ends, then calls Set again so the entry becomes
         // selectable. It also stops when this object is disabled or destroyed.
@@ -97,7 +92,7 @@ public class DungeonFriendDragItem : MonoBehaviour
             int nTime = this.info.partyTime - Singleton<PmNetworkManager>.Instance.NowDiffSeconds();
             if (nTime <= 0)
             {
-                Set(this.info, savedPartyPay, savedTopPower);
+                Set(this.info, partyPay, topPower);
                 yield break;
             }
             // TimeSpan(0, 0, nTime) normalizes seconds into hours, minutes and seconds. For
