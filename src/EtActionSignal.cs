@@ -206,6 +206,10 @@ public class EtActionSignal : System.IComparable
 		{
 			return 1;
 		}
+		else if (this.StartFrame > signal.StartFrame)
+		{
+			return -1;
+		}
 
 		return 0;
 	}
@@ -467,13 +471,13 @@ public class EtActionSignal : System.IComparable
 						}
 						break;
 					case "textasset":
-						value = new UnityEngine.TextAsset[iArrayCount];
+						value = new object[iArrayCount];
 						for (int i = 0; i < iArrayCount; ++i)
 						{
-							((UnityEngine.TextAsset[])value)[i] = SundriesFunc.LoadObjectResource<UnityEngine.TextAsset>(splitValues[i]);
-							if (((UnityEngine.TextAsset[])value)[i] == null && szValue.IndexOf("Assets/Script/") == 0)
+							((object[])value)[i] = SundriesFunc.LoadObjectResource<UnityEngine.TextAsset>(splitValues[i]);
+							if (((object[])value)[i] == null && splitValues[i].IndexOf("Assets/Script/") == 0)
 							{
-								((object[])value)[i] = System.IO.Path.GetFileNameWithoutExtension(szValue);
+								((object[])value)[i] = System.IO.Path.GetFileNameWithoutExtension(splitValues[i]);
 							}
 						}
 						break;
