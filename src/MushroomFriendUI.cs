@@ -62,14 +62,14 @@ public class MushroomFriendUI : MonoBehaviour {
 	/// </summary>
 	bool RefreshInfo( long accountUnique )
 	{
+		SocialTask.AccountInfo accountInfo = Task<SocialTask>.Instance.GetAccountInfo(accountUnique);
+		if (accountInfo == null)
+			return false;
+
 		this.mbtnAddFriend.enabled = true;
 		this.mbtnAddPost.enabled = true;
 		this.mbtnAddPvP.enabled = false;
 		this.mbtnVisit.enabled = true;
-
-		SocialTask.AccountInfo accountInfo = Task<SocialTask>.Instance.GetAccountInfo(accountUnique);
-		if (accountInfo == null)
-			return false;
 
 		mAccountUnique = accountInfo.accountUniqueID;
 		mAccountNickName = accountInfo.nickName;
