@@ -310,6 +310,11 @@ public class PmPacketConverter : Singleton<PmPacketConverter>
 				objMemberValue = _BytesToPacketHelper_Array(fieldType.GetElementType(), ref kBufferInfo);
 				break;
 
+			case eConvertType.SerializeInterface :
+				//- IPacketSerializable
+				objMemberValue = _BytesToPacketHelper_SerializeInterface(fieldType, ref kBufferInfo);
+				break;
+
 			case eConvertType.Value :		
 				//- Value
 				objMemberValue = Singleton<PmValueConverter>.Instance.BytesToValue(fieldType, kBufferInfo.Buffer, kBufferInfo.CurrentIndex, ref nConvertLength);
@@ -348,6 +353,10 @@ public class PmPacketConverter : Singleton<PmPacketConverter>
 			case eConvertType.Struct :
 				elementValue = _BytesToPacketHelper_ClassOrStruct(elementType, ref kBufferInfo);
 				break;
+
+			case eConvertType.SerializeInterface :
+				elementValue = _BytesToPacketHelper_SerializeInterface(elementType, ref kBufferInfo);
+				break;
 				
 			case eConvertType.Value :		
 				elementValue = Singleton<PmValueConverter>.Instance.BytesToValue(elementType, kBufferInfo.Buffer, kBufferInfo.CurrentIndex, ref nConvertLength);
@@ -359,6 +368,19 @@ public class PmPacketConverter : Singleton<PmPacketConverter>
 		}
 
 		return elementArray;
+	}
+
+	private object _BytesToPacketHelper_SerializeInterface(Type serializeType, ref PmBufferInfo kBufferInfo)
+	{
+		PacketHelper kPacketHelper = new PacketHelper();
+		kPacketHelper.m_bytDatas = kBufferInfo.Buffer;
+		kPacketHelper.m_nStartIndex = kBufferInfo.CurrentIndex;
+
+		object objPacket = FormatterServices.GetUninitializedObject(serializeType);
+		((IPacketSerializable)objPacket).PacketDeserialize(new PacketDeserializer(kPacketHelper));
+
+		kBufferInfo.AppendReadLength(kPacketHelper.m_nStartIndex - kBufferInfo.CurrentIndex);
+		return objPacket;
 	}
 
 	private eConvertType _GetConvertType(Type objType, string fieldName = "")
