@@ -68,7 +68,7 @@ public class LoadRankSlot : DynamicLoadSlot
 			GameObject rankDragItemObject = AddSlot();
 			RankDragItem rankDragItem = rankDragItemObject.GetComponent<RankDragItem>();
 
-			rankDragItem.Init( this, rankingList.m_kInfos[i] );
+			rankDragItem.Init( this, rankingList.m_kInfos[i], ( curPageIndex - 1 ) * RankingTask.RANKING_PAGE_SIZE + i + 1 );
 			dragList.Add( rankDragItem );
 
 			if( rankDragItem.isMine == true )

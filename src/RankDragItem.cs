@@ -41,10 +41,11 @@ public class RankDragItem : MonoBehaviour
         bgSprite = SundriesFunc.GetComponentInChildren<UISprite>(gameObject, "BG");
     }
 
-    public void Init(LoadRankSlot getLoadRankslot, RankingInfo getRankInfo)
+    public void Init(LoadRankSlot getLoadRankslot, RankingInfo getRankInfo, int rank)
     {
         loadRankslot = getLoadRankslot;
         rankInfo = getRankInfo;
+        rankLabel.text = rank.ToString();
         // The rank type is taken from RankUI at Init time and not refreshed afterward.
         type = RankUI.Instance.rankType;
         SetIsMine();

@@ -162,6 +162,7 @@ public class PvpRankTests
 		Assert.Equal( "Stage Stars", GameSession.LabelText( "RankUI/Tabs/RankTab_DUNGEON_CLEAR_RANK_WORLD/Label" ) );
 		Assert.Equal( ahead[9].NickName, GameSession.LabelText( Row( 1 ) + "Label_Name" ) );
 		Assert.Equal( "209", GameSession.LabelText( Row( 1 ) + "Label_Score" ) );
+		Assert.Equal( "1", GameSession.LabelText( Row( 1 ) + "Label_Rank" ) );
 		// The first row is chosen: its player's character comes (CHAR_INFO) with its equipment.
 		GameSession.StepUntil( () => GameSession.IsShown( "RankUI/_EquipInfoParent/CharSelectEquipInfo/_EquipInfo/_DetailInfo/LevelLabel" ) );
 		Assert.Equal( "Lv.7", GameSession.LabelText( "RankUI/_EquipInfoParent/CharSelectEquipInfo/_EquipInfo/_DetailInfo/LevelLabel" ) );
@@ -172,6 +173,7 @@ public class PvpRankTests
 		Assert.Equal( 2, Task<RankingTask>.Instance.ReceivedPage );
 		RankDragItem mine = GameObject.FindObjectsOfType<RankDragItem>().Single( r => r.isMine );
 		Assert.Equal( "150", mine.rankInfo.m_nPoint.ToString() );
+		Assert.Equal( "11", GameSession.LabelText( "RankUI/RankDragPanel/UIGrid/" + mine.name + "/Label_Rank" ) );
 		Assert.True( mine.isSelect );
 
 		// Another tab: the team levels.
