@@ -102,9 +102,9 @@ public class ItemUI : MonoBehaviour {
         // upgrade mat icon..
         if (1 >= item.m_nCount)
         {
-            // The count check runs after the enchant check and overrides it: a stack of 2 or more
-            // shows its count, while a single item hides the label even when enchanted.
-            mEnchantLabel.gameObject.SetActive(false);
+            // The count check runs after the enchant check: a stack of 2 or more shows its count
+            // instead, while a single item shows its enchant, if it has one.
+            mEnchantLabel.gameObject.SetActive(item.EnchantCount != 0);
         }
         else
         {

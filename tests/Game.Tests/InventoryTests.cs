@@ -274,6 +274,7 @@ public class InventoryTests
 		GameServer.Account account = OpenCharInfo( a => a.Inventory.Single( i => i.ItemID == SWORD ).Enchant = 1 );
 
 		Tap( SWORD );
+		Assert.Equal( "+1", GameSession.LabelText( "ItemInfoPopUI/ItemInfo/ItemUI/EnchantLabel" ) );
 		GameSession.Click( "ItemInfoPopUI/DetailInfo/Button_Ranking" );
 		GameSession.StepUntil( () => GameSession.IsShown( "ItemRankingUI/MyRankLabel" ) && GameSession.LabelText( "ItemRankingUI/MyRankLabel" ) != string.Empty );
 
