@@ -51,6 +51,16 @@ public class CharacterUI : MonoBehaviour
         enableBlind = enableBackBlind;
         mActor = actor;
         mCurrentType = type;
+
+        // The equip camera comes to the actor, and Close goes back to the camera kept here; the
+        // equipment slots open once the camera has arrived.
+        if (bEquipCamera && DnGUITools.IsActive(gameObject) == false)
+        {
+            mPrevCamera = DnCamera.ActiveCamera;
+            DnEquipViewCamera camera = DnCamera.SetActive<DnEquipViewCamera>(DnCamera.ActiveCameraEffect.MovePosition, 1f);
+            camera.targetActor = mActor;
+            camera.onCameraActivated += OnCameraActivated;
+        }
         DnGUITools.SetActiveSelf(gameObject, true);
 
         // All three panels are closed first, so only the chosen one is left open.

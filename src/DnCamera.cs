@@ -27,6 +27,12 @@ public class DnCamera : MonoBehaviour
 	private float m_fMoveTime;
 	private float m_fMoveElapsed;
 
+	// The mode that leads the main camera now, or null.
+	public static DnCamera ActiveCamera
+	{
+		get { return s_kActiveCamera; }
+	}
+
 	public static bool IsActive<T>() where T : DnCamera
 	{
 		return s_kActiveCamera != null && s_kActiveCamera is T;

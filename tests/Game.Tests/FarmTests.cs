@@ -153,6 +153,17 @@ public class FarmTests
 		Assert.True( GameSession.IsShown( "UIGrid_big/Warrior/Level" ) );
 		Assert.Equal( "0%", GameSession.LabelText( "UIGrid_big/Warrior/ExpLabel" ) );
 
+		// Its information: the equip camera comes to it with its equipment, and closing goes back
+		// to the room's camera and list.
+		GameSession.Click( "UIGrid_big/Warrior" );
+		GameSession.Click( "UIGrid_big/Warrior/Select/Button_Detail" );
+		GameSession.StepUntil( () => GameSession.IsShown( "CharacterItemSlotUI/Panel/ItemSlot_Weapon" ) );
+		Assert.True( DnCamera.IsActive<DnEquipViewCamera>() );
+		GameSession.Click( "CharacterUI/Button_Close" );
+		WaitTab( FarmTabType.TabType.CharacterList );
+		Assert.True( DnCamera.IsActive<DnRestAreaCamera>() );
+		Assert.False( GameSession.IsShown( "CharacterItemSlotUI/Panel" ) );
+
 		GameSession.Click( "FarmBaseUI/Panel_Base/Btn_AddExtension" );
 		GameSession.StepUntil( () => Application.loadedLevelName == "CharCreateScene" && GameSession.IsShown( "CharacterCreateUI/Classes/Class2" ) );
 		GameSession.Click( "CharacterCreateUI/Classes/Class2" );
