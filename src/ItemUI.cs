@@ -100,10 +100,10 @@ public class ItemUI : MonoBehaviour {
             mEnchantLabel.text = string.Format("+{0}", item.EnchantCount);
 
         // upgrade mat icon..
-        if (1 >= item.m_nCount)
+        if (1 >= item.m_nCount || item.EnchantCount != 0)
         {
-            // The count check runs after the enchant check: a stack of 2 or more shows its count
-            // instead, while a single item shows its enchant, if it has one.
+            // An enchanted item shows its enchant; of the others, only a stack of 2 or more shows
+            // its count.
             mEnchantLabel.gameObject.SetActive(item.EnchantCount != 0);
         }
         else
